@@ -1,0 +1,19 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace PeltaVik.Harvest.Engine
+{
+    /// <summary>
+    /// Each value is a separate bit, so options can be combined; InternalExecute checks the Execute
+    /// bit.
+    /// </summary>
+    [SuppressMessage( "Microsoft.Design", "CA1027:MarkEnumsWithFlags" )]
+    [Flags]
+    public enum DatabaseExecutionOptions
+    {
+        Execute = 0x01,
+        ExecutionPlan = 0x02,
+        ParseOnly = 0x04,
+        TestConnect = 0x08
+    }
+}

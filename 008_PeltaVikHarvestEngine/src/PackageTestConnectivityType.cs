@@ -1,0 +1,14 @@
+namespace PeltaVik.Harvest.Engine
+{
+    public enum PackageTestConnectivityType
+    {
+        UseSettings,
+
+        /// <summary>
+        /// ForceTest and SuppressTest set the connectivity test without looking at the settings.
+        /// </summary>
+        ForceTest,
+
+        SuppressTest
+    }
+}
