@@ -95,7 +95,7 @@ namespace PeltaVik.ServiceProcess
 			// While monitoring is off, the text shows that instead of a stale status.
 			if (Configuration.ServiceSettings.Instance.MonitorEnabled)
 			{
-				return Status.GetDescription();
+				return EnumEx.GetDescription(Status);
 			}
 			return "Monitoring is disabled";
 		}
