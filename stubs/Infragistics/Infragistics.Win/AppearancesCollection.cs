@@ -1,0 +1,32 @@
+// Stands in for Infragistics.Win.AppearancesCollection: the named appearances a control keeps so
+// that its parts can share them.
+using System.Collections;
+using Infragistics.Shared;
+
+namespace Infragistics.Win
+{
+	public partial class AppearancesCollection : KeyedSubObjectsCollectionBase
+	{
+		public Appearance this[int index] => (Appearance)GetItem(index);
+
+		public Appearance this[string key] => (Appearance)GetItem(key);
+
+		/// <summary>Adds a new appearance under <paramref name="key"/> and returns it.</summary>
+		public Appearance Add(string key)
+		{
+			Appearance appearance = new Appearance(key);
+			InternalInsert(Count, appearance);
+			return appearance;
+		}
+
+		public int Add(Appearance appearance)
+		{
+			InternalInsert(Count, appearance);
+			return Count - 1;
+		}
+
+		public void Remove(Appearance appearance) => InternalRemove(appearance);
+
+		public void Clear() => InternalClear();
+	}
+}

@@ -1,0 +1,10 @@
+// Stands in for Infragistics.Win.EmbeddableElementDisplayStyle: the look of editors drawn inside controls.
+namespace Infragistics.Win
+{
+	public enum EmbeddableElementDisplayStyle
+	{
+		Default,
+		Standard,
+		Office2007
+	}
+}

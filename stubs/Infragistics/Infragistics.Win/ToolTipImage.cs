@@ -1,0 +1,12 @@
+// Stands in for Infragistics.Win.ToolTipImage: the icon a tooltip shows.
+namespace Infragistics.Win
+{
+	public enum ToolTipImage
+	{
+		Default,
+		None,
+		Info,
+		Warning,
+		Error
+	}
+}

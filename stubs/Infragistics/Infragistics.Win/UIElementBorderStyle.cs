@@ -1,0 +1,13 @@
+// Stands in for Infragistics.Win.UIElementBorderStyle: the border drawn around an element.
+namespace Infragistics.Win
+{
+	public enum UIElementBorderStyle
+	{
+		Default,
+		None,
+		Solid,
+		Inset,
+		InsetSoft,
+		Etched
+	}
+}

@@ -1,0 +1,25 @@
+// Stands in for Infragistics.Win.UIElementDrawParams: what a draw filter gets to draw an element:
+// the element, where to draw, the Graphics and the colours the element is drawn with.
+using System.Drawing;
+
+namespace Infragistics.Win
+{
+	public partial struct UIElementDrawParams
+	{
+		public UIElementDrawParams(UIElement element, Graphics graphics, AppearanceData appearanceData)
+		{
+			Element = element;
+			Graphics = graphics;
+			AppearanceData = appearanceData;
+		}
+
+		public UIElement Element { get; }
+
+		public Graphics Graphics { get; }
+
+		public AppearanceData AppearanceData { get; }
+
+		/// <summary>The rectangle the element is drawn in.</summary>
+		public Rectangle ElementDrawingRect => Element == null ? Rectangle.Empty : Element.Rect;
+	}
+}

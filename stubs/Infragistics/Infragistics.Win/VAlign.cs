@@ -1,0 +1,11 @@
+// Stands in for Infragistics.Win.VAlign: vertical alignment of text or an image.
+namespace Infragistics.Win
+{
+	public enum VAlign
+	{
+		Default,
+		Top,
+		Middle,
+		Bottom
+	}
+}
