@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using log4net;
-using PeltaVik.Bxl;
 using PeltaVik.Diagnostics;
 
 namespace PeltaVik.Snippets
