@@ -2,7 +2,7 @@
 // generated parsers and lexers test lookahead against.
 using System.Collections.Generic;
 
-namespace antlr
+namespace antlr.collections.impl
 {
 	/// <summary>
 	/// A set of small non-negative numbers held as bits: number n is bit (n % 64) of word n / 64.

@@ -2,6 +2,7 @@
 // derive from (LLkParser), its shared input state, and the match, lookahead and recovery calls
 // generated rules make.
 using System;
+using antlr.collections.impl;
 
 namespace antlr
 {
