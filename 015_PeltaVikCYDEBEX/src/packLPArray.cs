@@ -28,7 +28,7 @@ namespace PeltaVik.CYDEBEX
                 this.arrayPtr = Marshal.AllocCoTaskMem(ptrArraySize);
                 for(int i = this.Length - 1; i >= 0; i--)
                 {
-                    _strings[i] = Marshal.StringToCoTaskMemUni(theArray[i]);
+                    _strings[i] = Marshal.StringToCoTaskMemAnsi(theArray[i]);
                     Marshal.WriteIntPtr(
                             arrayPtr,
                             i * ptrSize,
