@@ -384,7 +384,7 @@ namespace PeltaVik.Scheduling.UI
 			// 
 			// everyCombo
 			// 
-			this.everyCombo.DropDownStyle = DropDownStyle.DropList;
+			this.everyCombo.DropDownStyle = DropDownStyle.DropDownList;
 			valueListItem1.DataValue = "ValueListItem0";
 			valueListItem1.DisplayText = "minutes";
 			valueListItem2.DataValue = "ValueListItem1";

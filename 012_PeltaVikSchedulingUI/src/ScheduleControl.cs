@@ -1072,7 +1072,7 @@ namespace PeltaVik.Scheduling.UI
 			//
 			// startTime
 			//
-			this.startTime.CustomFormat = ( (DateTimeFormatInfo)resources.GetObject( "resource1" ) ).ShortTimePattern;
+			this.startTime.CustomFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
 			this.startTime.Format = DateTimePickerFormat.Custom;
 			this.startTime.Location = new Point( 192, 27 );
 			this.startTime.Name = "startTime";

@@ -91,7 +91,7 @@ namespace PeltaVik.ServiceProcess
 			foreach (ManagedMachine machine in machines)
 			{
 				// Compares on Name, so "." and an empty name resolve to the same machine.
-				if (string.Compare(machine.Name, machineName, StringComparison.OrdinalIgnoreCase) == 0)
+				if (string.Compare(machine.Name, (machineName.Length == 0 ? "." : machineName), StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					return machine;
 				}
