@@ -53,7 +53,7 @@ namespace ActiproSoftware.SyntaxEditor
 			Language?.OnPatternsChanged();
 		}
 
-		/// <summary>Returns the length of the longest pattern that matches at <paramref name="offset"/> (0 when none), and that pattern.</summary>
+		/// <summary>Returns the length of the longest pattern that matches at <paramref name="offset"/> (0 when none), and that pattern (a regular expression may match empty text: 0 with the pattern).</summary>
 		internal int Match(string text, int offset, out LexicalPattern matched)
 		{
 			matched = null;
@@ -97,7 +97,7 @@ namespace ActiproSoftware.SyntaxEditor
 			for (int i = 0; i < regexes.Count; i++)
 			{
 				Match match = regexes[i].Match(text, offset);
-				if (match.Success && (match.Length > best) && LookAheadMatches(text, offset + match.Length))
+				if (match.Success && ((match.Length > best) || (matched == null)) && LookAheadMatches(text, offset + match.Length))
 				{
 					best = match.Length;
 					matched = patterns[i];

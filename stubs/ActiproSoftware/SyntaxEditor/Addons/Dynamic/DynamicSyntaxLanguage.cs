@@ -268,6 +268,18 @@ namespace ActiproSoftware.SyntaxEditor.Addons.Dynamic
 				if ((state.ScopeEnd != null) && (states.Count > 1))
 				{
 					length = state.ScopeEnd.Match(text, offset, out pattern);
+					if ((length == 0) && (pattern != null))
+					{
+						// An empty scope end (a look-ahead) closes the state without a token
+						if (runStart >= 0)
+						{
+							tokens.Add(MakeToken(text, state.DefaultTokenKey, runStart, offset, parents.Peek(), state.DefaultHighlightingStyle, state));
+							runStart = -1;
+						}
+						states.Pop();
+						parents.Pop();
+						continue;
+					}
 					if (length > bestLength)
 					{
 						bestLength = length;
