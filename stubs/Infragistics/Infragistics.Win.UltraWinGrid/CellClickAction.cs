@@ -1,0 +1,12 @@
+// Stands in for Infragistics.Win.UltraWinGrid.CellClickAction: what a click on a cell does.
+namespace Infragistics.Win.UltraWinGrid
+{
+	public enum CellClickAction
+	{
+		Default,
+		Edit,
+		RowSelect,
+		CellSelect,
+		EditAndSelectText
+	}
+}
