@@ -355,7 +355,7 @@ namespace ActiproSoftware.SyntaxEditor
 			updating++;
 			try
 			{
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+				SelectInBox();
 			}
 			finally
 			{
@@ -367,6 +367,19 @@ namespace ActiproSoftware.SyntaxEditor
 		internal void ScrollToCaret()
 		{
 			box.ScrollToCaret();
+		}
+
+		/// <summary>Shows the view's selection in the text box (a failure of the text box leaves its own).</summary>
+		private void SelectInBox()
+		{
+			try
+			{
+				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+			}
+			catch (Exception)
+			{
+				// The text box of Mono can fail to select around empty last lines; it keeps its selection
+			}
 		}
 
 		private void ScrollLineToTop(int lineIndex)
@@ -383,10 +396,14 @@ namespace ActiproSoftware.SyntaxEditor
 				box.ScrollToCaret();
 				box.Select(box.GetFirstCharIndexFromLine(lineIndex), 0);
 				box.ScrollToCaret();
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+			}
+			catch (Exception)
+			{
+				// As in SelectInBox: the view then stays where it was
 			}
 			finally
 			{
+				SelectInBox();
 				updating--;
 			}
 			margin.Invalidate();
@@ -667,7 +684,7 @@ namespace ActiproSoftware.SyntaxEditor
 				anchor = caret = Math.Min(caret, Document.Length);
 				ColourRange(0, Document.Length, false);
 				ApplyIndicators();
-				box.Select(caret, 0);
+				SelectInBox();
 			}
 			finally
 			{
@@ -685,32 +702,21 @@ namespace ActiproSoftware.SyntaxEditor
 			updating++;
 			try
 			{
-				if (modification.IsProgrammaticTextReplacement)
+				bool reloaded = modification.IsProgrammaticTextReplacement || !ReplaceInBox(offset, deleted, modification.InsertedText);
+				if (reloaded)
+				{
+					// The whole text goes in again and is coloured throughout
 					box.Text = Document.Text;
+					ColourRange(0, Document.Length, false);
+					indicatorRanges.Clear();
+				}
 				else
 				{
-					box.Select(offset, deleted);
-					box.SelectedText = modification.InsertedText;
+					ColourChange(oldTokens, offset, deleted, inserted);
+					// The look of the indicators shown moved with the text
+					for (int i = 0; i < indicatorRanges.Count; i++)
+						indicatorRanges[i] = new TextRange(Document.MapOffset(indicatorRanges[i].FirstOffset, offset, deleted, inserted, false), Document.MapOffset(indicatorRanges[i].LastOffset, offset, deleted, inserted, true));
 				}
-
-				// Recolour from the first token that differs to the last one
-				List<DynamicToken> newTokens = Document.Tokens.List;
-				int shift = inserted - deleted;
-				int from = 0;
-				while ((from < oldTokens.Count) && (from < newTokens.Count) && (oldTokens[from].EndOffset <= offset) && Same(oldTokens[from], newTokens[from], 0))
-					from++;
-				int oldIndex = oldTokens.Count - 1;
-				int newIndex = newTokens.Count - 1;
-				while ((oldIndex > from) && (newIndex > from) && (oldTokens[oldIndex].StartOffset >= offset + deleted) && Same(newTokens[newIndex], oldTokens[oldIndex], shift))
-				{
-					oldIndex--;
-					newIndex--;
-				}
-				int start = (from < newTokens.Count) ? newTokens[from].StartOffset : Document.Length;
-				int end = (newIndex >= 0) ? newTokens[Math.Max(from, newIndex)].EndOffset : Document.Length;
-				start = Math.Min(start, offset);
-				end = Math.Max(end, Math.Min(Document.Length, offset + inserted));
-				ColourRange(start, end, true);
 				ApplyIndicators();
 
 				// Where the caret goes
@@ -723,7 +729,7 @@ namespace ActiproSoftware.SyntaxEditor
 				}
 				else
 					anchor = caret = offset + inserted;
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+				SelectInBox();
 				if ((modification.Options & DocumentModificationOptions.PreserveCaretOrWritingCaretOffsets) == 0)
 					box.ScrollToCaret();
 			}
@@ -732,6 +738,44 @@ namespace ActiproSoftware.SyntaxEditor
 				updating--;
 			}
 			margin.UpdateWidth();
+		}
+
+		/// <summary>Recolours the tokens from the first that differs after a change to the last that differs.</summary>
+		private void ColourChange(List<DynamicToken> oldTokens, int offset, int deleted, int inserted)
+		{
+			// Recolour from the first token that differs to the last one
+			List<DynamicToken> newTokens = Document.Tokens.List;
+			int shift = inserted - deleted;
+			int from = 0;
+			while ((from < oldTokens.Count) && (from < newTokens.Count) && (oldTokens[from].EndOffset <= offset) && Same(oldTokens[from], newTokens[from], 0))
+				from++;
+			int oldIndex = oldTokens.Count - 1;
+			int newIndex = newTokens.Count - 1;
+			while ((oldIndex > from) && (newIndex > from) && (oldTokens[oldIndex].StartOffset >= offset + deleted) && Same(newTokens[newIndex], oldTokens[oldIndex], shift))
+			{
+				oldIndex--;
+				newIndex--;
+			}
+			int start = (from < newTokens.Count) ? newTokens[from].StartOffset : Document.Length;
+			int end = (newIndex >= 0) ? newTokens[Math.Max(from, newIndex)].EndOffset : Document.Length;
+			start = Math.Min(start, offset);
+			end = Math.Max(end, Math.Min(Document.Length, offset + inserted));
+			ColourRange(start, end, true);
+		}
+
+		/// <summary>Writes a change into the text box; returns false when the box failed (the text box of Mono can fail on some replacements), so the caller reloads the text.</summary>
+		private bool ReplaceInBox(int offset, int deleted, string inserted)
+		{
+			try
+			{
+				box.Select(offset, deleted);
+				box.SelectedText = inserted;
+				return Document.Normalize(box.Text).Length == Document.Length;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		private static bool Same(DynamicToken a, DynamicToken b, int shift)
@@ -750,7 +794,7 @@ namespace ActiproSoftware.SyntaxEditor
 				ColourRange(0, Document.Length, true);
 				indicatorRanges.Clear();
 				ApplyIndicators();
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+				SelectInBox();
 			}
 			finally
 			{
@@ -766,7 +810,7 @@ namespace ActiproSoftware.SyntaxEditor
 			try
 			{
 				ApplyIndicators();
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+				SelectInBox();
 			}
 			finally
 			{
@@ -820,10 +864,18 @@ namespace ActiproSoftware.SyntaxEditor
 		{
 			if (end <= start)
 				return;
-			box.Select(start, end - start);
-			box.SelectionColor = foreColor.IsEmpty ? editor.ForeColor : foreColor;
-			box.SelectionBackColor = backColor.IsEmpty ? editor.BackColor : backColor;
-			box.SelectionFont = GetFont(fontStyle);
+			try
+			{
+				box.Select(start, end - start);
+				box.SelectionColor = foreColor.IsEmpty ? editor.ForeColor : foreColor;
+				box.SelectionBackColor = backColor.IsEmpty ? editor.BackColor : backColor;
+				box.SelectionFont = GetFont(fontStyle);
+			}
+			catch (Exception)
+			{
+				// The text box of Mono can fail to format some ranges (around empty last lines);
+				// the text then keeps the look it had
+			}
 		}
 
 		private Font GetFont(FontStyle style)
@@ -848,14 +900,21 @@ namespace ActiproSoftware.SyntaxEditor
 				int end = Math.Min(indicator.TextRange.LastOffset, box.TextLength);
 				if (end <= start)
 					continue;
-				box.Select(start, end - start);
-				if (!resolver.BackColor.IsEmpty)
-					box.SelectionBackColor = resolver.BackColor;
-				if (!resolver.ForeColor.IsEmpty)
-					box.SelectionColor = resolver.ForeColor;
-				if (resolver.Underline)
-					box.SelectionFont = GetFont(FontStyle.Underline);
 				indicatorRanges.Add(new TextRange(start, end));
+				try
+				{
+					box.Select(start, end - start);
+					if (!resolver.BackColor.IsEmpty)
+						box.SelectionBackColor = resolver.BackColor;
+					if (!resolver.ForeColor.IsEmpty)
+						box.SelectionColor = resolver.ForeColor;
+					if (resolver.Underline)
+						box.SelectionFont = GetFont(FontStyle.Underline);
+				}
+				catch (Exception)
+				{
+					// As in Format: a range the text box cannot format keeps its look
+				}
 			}
 		}
 
