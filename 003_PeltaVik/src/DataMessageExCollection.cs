@@ -5,10 +5,8 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Xml.Serialization;
 
-namespace PeltaVik
+namespace PeltaVik.Data
 {
-	namespace Data
-	{
 		/// <summary>
 		/// A collection that stores <see cref='PeltaVik.Data.DataMessageEx'/> objects.
 		/// </summary>
@@ -365,5 +363,4 @@ namespace PeltaVik
 				}
 			}
 		}
-	}
 }

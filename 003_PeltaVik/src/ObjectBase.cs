@@ -1578,7 +1578,7 @@ namespace PeltaVik
 
                 if( null != this.Parent )
                 {
-                    if( ItemAffectedType.Unspecified == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
+                    if( ItemAffectedType.This == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
                     else if( ItemAffectedType.Item == e.AffectedType ) e.AffectedType = ItemAffectedType.Descendant;
 
                     this.Parent.OnItemAdded( e );
@@ -2626,7 +2626,7 @@ namespace PeltaVik
                 // ancestor, reaches the caller.
                 if( null != this.Parent )
                 {
-                    if( ItemAffectedType.Unspecified == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
+                    if( ItemAffectedType.This == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
                     else if( ItemAffectedType.Item == e.AffectedType ) e.AffectedType = ItemAffectedType.Descendant;
 
                     this.Parent.OnBeforeItemModified( e );
@@ -2680,7 +2680,7 @@ namespace PeltaVik
                 // passed on unchanged.
                 if( null != this.Parent )
                 {
-                    if( ItemAffectedType.Unspecified == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
+                    if( ItemAffectedType.This == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
                     else if( ItemAffectedType.Item == e.AffectedType ) e.AffectedType = ItemAffectedType.Descendant;
 
                     this.Parent.OnItemModified( e );
@@ -2703,7 +2703,7 @@ namespace PeltaVik
 
                 if( null != this.Parent )
                 {
-                    if( ItemAffectedType.Unspecified == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
+                    if( ItemAffectedType.This == e.AffectedType ) e.AffectedType = ItemAffectedType.Item;
                     else if( ItemAffectedType.Item == e.AffectedType ) e.AffectedType = ItemAffectedType.Descendant;
 
                     this.Parent.OnItemRemoved( e );

@@ -417,7 +417,7 @@ namespace PeltaVik
                 // collection unchanged.
                 var validateResult = item.ValidateAsChild(mParent);
 
-                if (validateResult != ValidateResult.Success)
+                if (validateResult != ValidateResult.Valid)
                 {
                     throw new ArgumentException(string.Format("This object cannot be added as a child for the following reason: {0}.", validateResult));
                 }

@@ -10,7 +10,7 @@ namespace PeltaVik
     /// <summary>
     /// Static reflection helpers for attributes, type membership and field access.
     /// </summary>
-    public class TypeEx
+    public static class TypeEx
     {
         /// <summary>
         ///     Gets an attribute.
@@ -74,7 +74,7 @@ namespace PeltaVik
         /// <summary>
         ///     Specifies, if the specified type is any of the specified types.
         /// </summary>
-        public static bool IsAnyOf(Type type, params Type[] args)
+        public static bool IsAnyOf(this Type type, params Type[] args)
         {
             // Only exact matches count. A type derived from one of the arguments returns false,
             // and an empty argument list also returns false.
@@ -84,7 +84,7 @@ namespace PeltaVik
         /// <summary>
         ///     Specifies, if the specified type is any of the specified types or derived from the specified types
         /// </summary>
-        public static bool IsAnyOfOrDerivedFromAnyOf(Type type, params Type[] args)
+        public static bool IsAnyOfOrDerivedFromAnyOf(this Type type, params Type[] args)
         {
             foreach (Type t in args)
             {

@@ -9,7 +9,6 @@ using System.Reflection;
 using log4net;
 using PeltaVik.Collections;
 using PeltaVik.Diagnostics;
-using PeltaVik.Globalization;
 
 namespace PeltaVik.ComponentModel
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using PeltaVik.Windows;
 
 namespace PeltaVik.Imaging
 {
@@ -31,9 +32,9 @@ namespace PeltaVik.Imaging
         var screenDc = IntPtr.Zero;
       try
       {
-        screenDc = Win32.GetDC(IntPtr.Zero);
-        colorPlanes     = Win32.GetDeviceCaps(screenDc, PLANES);
-        bitsPerPixel    = Win32.GetDeviceCaps(screenDc, BITSPIXEL);
+        screenDc = Win32Api.GetDC(IntPtr.Zero);
+        colorPlanes     = Win32Api.GetDeviceCaps(screenDc, PLANES);
+        bitsPerPixel    = Win32Api.GetDeviceCaps(screenDc, BITSPIXEL);
       }
       catch
       {
@@ -48,7 +49,7 @@ namespace PeltaVik.Imaging
         {
           try
           {
-            Win32.ReleaseDC(IntPtr.Zero, screenDc);
+            Win32Api.ReleaseDC(IntPtr.Zero, screenDc);
           }
           catch { }
         }

@@ -87,7 +87,7 @@ namespace PeltaVik.Stores
                     // Integrated authentication switches IntegratedSecurity on and leaves any
                     // earlier UserID and Password in place. Any other type turns it off and copies
                     // both fields.
-                    if (credentials.AuthenticationType == DatabaseAuthenticationType.Integrated)
+                    if (credentials.AuthenticationType == DatabaseAuthenticationType.NTAuthentication)
                         ConnectionProperties.IntegratedSecurity = true;
                     else
                     {

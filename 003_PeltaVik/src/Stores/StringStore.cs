@@ -60,7 +60,7 @@ namespace PeltaVik.Stores
         protected override StoredObjectBase InternalLoad()
         {
             StoredObjectBase storedObjectBase;
-            long startTicks = Diagnostics.HiResTimer.Ticks;
+            long startTicks = HiResTimer.Ticks;
             try
             {
                 storedObjectBase = XmlSerializerEx.DeserializeFromString(this.Text, StoredType, true) as StoredObjectBase;
@@ -72,7 +72,7 @@ namespace PeltaVik.Stores
             }
             finally
             {
-                double elapsedSeconds = Diagnostics.HiResTimer.Seconds(startTicks);
+                double elapsedSeconds = HiResTimer.Seconds(startTicks);
                 Diagnostics.Lawg.Debug(Log, "Loaded 'Text Store' in {0:0.000} seconds.", elapsedSeconds);
             }
             return storedObjectBase;
@@ -81,7 +81,7 @@ namespace PeltaVik.Stores
         protected override bool InternalSave(StoredObjectBase storedObjectBase)
         {
             bool result = false;
-            long startTicks = Diagnostics.HiResTimer.Ticks;
+            long startTicks = HiResTimer.Ticks;
             try
             {
                 Text = XmlSerializerEx.SerializeToString(storedObjectBase, StoredType);
@@ -94,7 +94,7 @@ namespace PeltaVik.Stores
             }
             finally
             {
-                double elapsedSeconds = Diagnostics.HiResTimer.Seconds(startTicks);
+                double elapsedSeconds = HiResTimer.Seconds(startTicks);
                 Diagnostics.Lawg.Debug(Log, "Saved 'Text Store' in {0:0.000} seconds.", elapsedSeconds);
             }
             return result;
