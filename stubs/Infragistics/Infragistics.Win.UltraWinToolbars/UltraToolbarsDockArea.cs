@@ -1,0 +1,171 @@
+// Stands in for Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea (Infragistics NetAdvantage): the strip along
+// one side of the DockWithinContainer that holds the toolbars docked there, one ToolStrip per toolbar, laid out in rows
+// (top and bottom) or columns (left and right) by DockedRow and DockedColumn.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinToolbars
+{
+	public class UltraToolbarsDockArea : Panel
+	{
+		private DockedPosition dockedPosition = DockedPosition.Top;
+		private UltraToolbarsManager toolbarsManager;
+		private readonly List<ToolStrip> strips = new List<ToolStrip>();
+
+		public UltraToolbarsDockArea()
+		{
+			this.Dock = DockStyle.Top;
+			this.Size = Size.Empty;
+		}
+
+		public DockedPosition DockedPosition
+		{
+			get { return this.dockedPosition; }
+			set
+			{
+				this.dockedPosition = value;
+				switch (value)
+				{
+					case DockedPosition.Bottom:
+						this.Dock = DockStyle.Bottom;
+						break;
+					case DockedPosition.Left:
+						this.Dock = DockStyle.Left;
+						break;
+					case DockedPosition.Right:
+						this.Dock = DockStyle.Right;
+						break;
+					default:
+						this.Dock = DockStyle.Top;
+						break;
+				}
+				this.toolbarsManager?.InvalidateToolbars();
+			}
+		}
+
+		public UltraToolbarsManager ToolbarsManager
+		{
+			get { return this.toolbarsManager; }
+			set
+			{
+				if (this.toolbarsManager == value)
+				{
+					return;
+				}
+				this.toolbarsManager?.UnregisterDockArea(this);
+				this.toolbarsManager = value;
+				value?.RegisterDockArea(this);
+			}
+		}
+
+		private bool IsVertical
+		{
+			get { return DockedPosition.Left == this.dockedPosition || DockedPosition.Right == this.dockedPosition; }
+		}
+
+		/// <summary>Builds one ToolStrip per visible toolbar and sizes the area to hold them.</summary>
+		internal void Arrange(IList<UltraToolbar> toolbars)
+		{
+			this.SuspendLayout();
+			foreach (ToolStrip strip in this.strips)
+			{
+				UltraToolbarsManager.ReleaseItems(strip.Items);
+				strip.Parent?.Controls.Remove(strip);
+				strip.Dispose();
+			}
+			this.strips.Clear();
+			foreach (Control line in this.Controls.Cast<Control>().ToArray())
+			{
+				this.Controls.Remove(line);
+				line.Dispose();
+			}
+
+			int extent = 0;
+			bool vertical = this.IsVertical;
+			var lines = toolbars.Where(t => t.Visible).GroupBy(t => t.DockedRow).OrderBy(g => g.Key).ToList();
+			// Docked controls are laid out from the last in the collection, so lines and strips are added in reverse.
+			List<Panel> linePanels = new List<Panel>();
+			foreach (var line in lines)
+			{
+				Panel linePanel = new Panel();
+				linePanel.Dock = vertical ? DockStyle.Left : DockStyle.Top;
+				int lineExtent = 0;
+				List<ToolStrip> lineStrips = new List<ToolStrip>();
+				foreach (UltraToolbar toolbar in line.OrderBy(t => t.DockedColumn))
+				{
+					ToolStrip strip = this.CreateStrip(toolbar, vertical);
+					lineStrips.Add(strip);
+					this.strips.Add(strip);
+					Size preferred = strip.GetPreferredSize(Size.Empty);
+					lineExtent = System.Math.Max(lineExtent, vertical ? preferred.Width : preferred.Height);
+				}
+				for (int i = lineStrips.Count - 1; i >= 0; i--)
+				{
+					linePanel.Controls.Add(lineStrips[i]);
+				}
+				if (vertical)
+				{
+					linePanel.Width = lineExtent;
+				}
+				else
+				{
+					linePanel.Height = lineExtent;
+				}
+				extent += lineExtent;
+				linePanels.Add(linePanel);
+			}
+			for (int i = linePanels.Count - 1; i >= 0; i--)
+			{
+				this.Controls.Add(linePanels[i]);
+			}
+			if (vertical)
+			{
+				this.Width = extent;
+			}
+			else
+			{
+				this.Height = extent;
+			}
+			this.ResumeLayout(true);
+		}
+
+		private ToolStrip CreateStrip(UltraToolbar toolbar, bool vertical)
+		{
+			ToolStrip strip = toolbar.IsMainMenuBar ? new MenuStrip() : new ToolStrip();
+			strip.Name = toolbar.Key;
+			strip.Text = toolbar.Text;
+			strip.Tag = toolbar;
+			strip.Stretch = true;
+			GrabHandleStyle grip = toolbar.Settings.GrabHandleStyleResolved;
+			bool locked = null != this.toolbarsManager && this.toolbarsManager.LockToolbars;
+			strip.GripStyle = locked || GrabHandleStyle.None == grip || GrabHandleStyle.Hidden == grip ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;
+			int paddingLeft = toolbar.Settings.PaddingLeftResolved;
+			if (paddingLeft > 0)
+			{
+				strip.Padding = new Padding(paddingLeft, strip.Padding.Top, strip.Padding.Right, strip.Padding.Bottom);
+			}
+			if (vertical)
+			{
+				strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
+				strip.Dock = DockStyle.Top;
+			}
+			else
+			{
+				strip.Dock = toolbar.Settings.FillEntireRowResolved || toolbar.IsMainMenuBar ? DockStyle.Fill : DockStyle.Left;
+			}
+			this.toolbarsManager.FillItems(strip.Items, toolbar.Tools, toolbar.IsMainMenuBar);
+			return strip;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				this.ToolbarsManager = null;
+			}
+			base.Dispose(disposing);
+		}
+	}
+}
