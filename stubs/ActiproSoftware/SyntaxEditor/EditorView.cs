@@ -52,6 +52,7 @@ namespace ActiproSoftware.SyntaxEditor
 			box.Font = editor.Font;
 			box.BackColor = editor.BackColor;
 			box.WordWrap = editor.WordWrap != WordWrapType.None;
+			box.ContextMenuStrip = editor.DefaultContextMenu;
 			box.SelectionChanged += Box_SelectionChanged;
 			box.TextChanged += Box_TextChanged;
 			box.MouseDown += Box_MouseDown;

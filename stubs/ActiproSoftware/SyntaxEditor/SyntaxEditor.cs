@@ -26,6 +26,7 @@ namespace ActiproSoftware.SyntaxEditor
 		private readonly ColumnGuideCollection columnGuides = new ColumnGuideCollection();
 		private readonly PrintSettings printSettings;
 		private List<DynamicToken> tokensBeforeChange;
+		private ContextMenuStrip defaultContextMenu;
 		private WordWrapType wordWrap = WordWrapType.None;
 		private bool overwriteMode;
 		private bool lineNumberMarginVisible;
@@ -50,6 +51,7 @@ namespace ActiproSoftware.SyntaxEditor
 			ForeColor = SystemColors.WindowText;
 			commandLinks.Add(new CommandLink(new ActiproSoftware.WinUICore.Input.KeyBinding(Keys.Return, ActiproSoftware.WinUICore.Input.ModifierKeys.None), new Commands.InsertLineBreakCommand()));
 			Document = new Document();
+			DefaultContextMenuEnabled = true;
 		}
 
 		#region Events
@@ -235,13 +237,20 @@ namespace ActiproSoftware.SyntaxEditor
 		/// <summary>Whether the editor's own context menu (cut, copy, paste) shows on a right click.</summary>
 		public bool DefaultContextMenuEnabled
 		{
-			get { return ContextMenuStrip != null; }
+			get { return defaultContextMenu != null; }
 			set
 			{
 				if (value == DefaultContextMenuEnabled)
 					return;
-				ContextMenuStrip = value ? CreateDefaultContextMenu() : null;
+				defaultContextMenu = value ? CreateDefaultContextMenu() : null;
+				foreach (EditorView view in views)
+					view.TextBox.ContextMenuStrip = defaultContextMenu;
 			}
+		}
+
+		internal ContextMenuStrip DefaultContextMenu
+		{
+			get { return defaultContextMenu; }
 		}
 
 		public bool WordWrapGlyphVisible { get; set; }
