@@ -137,7 +137,7 @@ namespace PeltaVik.Snippets
             // and Modified is left as it was.
             if (!_readSnippetXMLFile)
             {
-                _description = Path.GetFileNameWithoutExtension(_snippetFile);
+                _description = System.IO.Path.GetFileNameWithoutExtension(_snippetFile);
                 _title = _description;
                 _toolTip = _description;
                 this.Name = _title;
@@ -214,7 +214,7 @@ namespace PeltaVik.Snippets
 
                 // An empty Title falls back to the file name, e.g. "C:\snips\Top10.xml" gives
                 // "Top10".
-                this.Name = _title.Length > 0 ? _title : Path.GetFileNameWithoutExtension(snippetFile);
+                this.Name = _title.Length > 0 ? _title : System.IO.Path.GetFileNameWithoutExtension(snippetFile);
                 return true;
             }
             catch(Exception ex)

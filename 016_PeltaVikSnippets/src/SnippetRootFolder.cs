@@ -334,7 +334,7 @@ namespace PeltaVik.Snippets
                         if( pathTooLongException || System.IO.File.Exists( snippetFileName ) )
                         {
                             // Only files with the .snippet extension count, in any letter case.
-                            if( String.Compare( Path.GetExtension( snippetFileName ), ".SNIPPET", StringComparison.OrdinalIgnoreCase ) == 0 )
+                            if( String.Compare( System.IO.Path.GetExtension( snippetFileName ), ".SNIPPET", StringComparison.OrdinalIgnoreCase ) == 0 )
                             {
                                 Snippet snippet = new Snippet( snippetFileName, false );
 
@@ -398,10 +398,12 @@ namespace PeltaVik.Snippets
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error );
             }
-
-            // Runs on success, on early return and after an error, so whatever was read before a
-            // failure is still shown.
-            Items.AddRange( items );
+            finally
+            {
+                // Runs on success, on early return and after an error, so whatever was read before a
+                // failure is still shown.
+                Items.AddRange( items );
+            }
         }
         #endregion
     }
