@@ -5,10 +5,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace PeltaVik
+namespace PeltaVik.Data
 {
-	namespace Data
-	{
 		/// <summary>
 		/// The XmlInclude attributes let XmlSerializer read and write the derived collections
 		/// wherever this base type is declared.
@@ -356,5 +354,4 @@ namespace PeltaVik
 				}
 			}
 		}
-	}
 }

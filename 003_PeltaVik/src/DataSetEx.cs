@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace PeltaVik
+namespace PeltaVik.Data
 {
-	namespace Data
-	{
 		/// <summary>
 		/// Represents an in-memory cache of data.
 		/// </summary>
@@ -299,5 +297,4 @@ namespace PeltaVik
 				return !string.IsNullOrEmpty(this.UserOrLoginName);
 			}
 		}
-	}
 }
