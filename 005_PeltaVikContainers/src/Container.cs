@@ -159,7 +159,7 @@ namespace PeltaVik.Containers
 									// Any stops at the first child that fails, so the children
 									// after it are not created and the method returns false.
 									if (Items.Cast<ObjectBase>().Any(o =>
-										!o.ExecuteRepositoryOperation(conn, RepositoryOperation.Create, false))) return false;
+										!o.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false))) return false;
 								}
 							}
 							catch (System.Data.SqlClient.SqlException ex)
@@ -253,7 +253,7 @@ namespace PeltaVik.Containers
 						var dict = new PeltaVik.Collections.Generic.Set<string>(System.StringComparer.CurrentCultureIgnoreCase);
 
 						foreach (ObjectBase obj in Items) 
-						if (obj is MsSqlDatabaseInfo) dict.Add(((MsSqlDatabaseInfo)obj).DataSource, false);
+						if (obj is MsSqlDatabaseInfo) dict.Add(((MsSqlDatabaseInfo)obj).DataSource);
 
 						distinctServerCount = dict.Count;
 					}

@@ -6,7 +6,6 @@ using System.Linq;
 using log4net;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Diagnostics;
-using PeltaVik.Repositories;
 using PeltaVik.Stores;
 using System.Xml.Serialization;
 

@@ -221,7 +221,7 @@ namespace PeltaVik.Containers
 			// an entry replaces any earlier list for this container.
 			if ( null != list && 0 != list.Count )
 			{
-				foundVars.AddMany( list, false );
+				foundVars.AddMany( list );
 				varToObjectMap[ this ] = list;
 			}
 		}
@@ -443,17 +443,17 @@ namespace PeltaVik.Containers
 				if ( null != mergeItemsCollisionDetected )
 				{
 					MergeItemsCollisionDetectedEventArgs e =
-						new MergeItemsCollisionDetectedEventArgs( item, this.Reference, CollisionType.RepositoryID );
+						new MergeItemsCollisionDetectedEventArgs( item, this.Reference, CollisionType.Item );
 					mergeItemsCollisionDetected( this, e );
 					solution = e.CollisionSolution;
 				}
 
-				if ( CollisionSolution.Replace == solution )
+				if ( CollisionSolution.Overwrite == solution )
 				{
 					//Indicates that all children should be replaced with the new ones
 					Reference.InitializeFrom(item, true);
 					Reference.OnItemModified();
-					this.ExecuteRepositoryOperation(RepositoryOperation.Update);
+					this.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 				}
 			}
 			else if ( item is DynamicContainerQuery )
@@ -464,17 +464,17 @@ namespace PeltaVik.Containers
 				if ( null != mergeItemsCollisionDetected )
 				{
 					MergeItemsCollisionDetectedEventArgs e =
-						new MergeItemsCollisionDetectedEventArgs( item, this.Query, CollisionType.RepositoryID );
+						new MergeItemsCollisionDetectedEventArgs( item, this.Query, CollisionType.Item );
 					mergeItemsCollisionDetected( this, e );
 					solution = e.CollisionSolution;
 				}
 
-				if ( CollisionSolution.Replace == solution )
+				if ( CollisionSolution.Overwrite == solution )
 				{
 					//Indicates that all children should be replaced with the new ones
 					Query.InitializeFrom(item, true);
 					Query.OnItemModified();
-					this.ExecuteRepositoryOperation(RepositoryOperation.Update);
+					this.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 				}
 			}
 			else

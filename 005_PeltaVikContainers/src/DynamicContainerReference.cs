@@ -7,7 +7,6 @@ using System.Security.Permissions;
 using System.Xml.Serialization;
 using PeltaVik.ComponentModel;
 using PeltaVik.Design;
-using PeltaVik.Extensions;
 using PeltaVik.IO;
 
 namespace PeltaVik.Containers
@@ -161,7 +160,7 @@ namespace PeltaVik.Containers
 
                     if (null != this.Parent)
                     {
-                        this.Parent.ExecuteRepositoryOperation(RepositoryOperation.Update);
+                        this.Parent.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
                     }
                 }
             }

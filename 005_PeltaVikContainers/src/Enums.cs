@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using PeltaVik.Collections.Generic;
 using PeltaVik.ComponentModel;
 using PeltaVik.Data.SqlClient;
-using PeltaVik.Resources;
 
 namespace PeltaVik.Containers
 {

@@ -14,7 +14,6 @@ using PeltaVik.Containers.Repository;
 using PeltaVik.Containers.Variables;
 using PeltaVik.Design;
 using PeltaVik.Diagnostics;
-using PeltaVik.Extensions;
 using PeltaVik.IO;
 
 namespace PeltaVik.Containers
@@ -162,7 +161,7 @@ namespace PeltaVik.Containers
                     // does not write to the repository.
                     if (!this.Initializing)
                     {
-                        this.variables.ExecuteRepositoryOperation(RepositoryOperation.Insert);
+                        this.variables.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
                     }
                 }
             }
@@ -287,12 +286,12 @@ namespace PeltaVik.Containers
                                         // Variables are inserted before items, and Any stops at
                                         // the first failure, so later variables and items are left
                                         // unsaved.
-                                        if (this.Variables.Any(v => false == v.ExecuteRepositoryOperation(conn, RepositoryOperation.Insert, false)))
+                                        if (this.Variables.Any(v => false == v.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false)))
                                         {
                                             return false;
                                         }
 
-                                        if (this.Items.Cast<ObjectBase>().Any(o => false == o.ExecuteRepositoryOperation(conn, RepositoryOperation.Insert, false)))
+                                        if (this.Items.Cast<ObjectBase>().Any(o => false == o.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false)))
                                         {
                                             return false;
                                         }

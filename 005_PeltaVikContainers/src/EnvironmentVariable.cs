@@ -9,7 +9,6 @@ using PeltaVik.Diagnostics;
 using PeltaVik.Containers.Variables;
 using PeltaVik.IO;
 using PeltaVik.Containers.Repository;
-using PeltaVik.Drawing.Design;
 using PeltaVik.Xml.Serialization;
 using PeltaVik.ComponentModel;
 using System.Data.SqlClient;
@@ -60,7 +59,7 @@ namespace PeltaVik.Containers
 					description = value;
 					if ( null != Environment )
 						Environment.OnItemModified();
-					ExecuteRepositoryOperation( RepositoryOperation.Replace );
+					ExecuteRepositoryOperation( RepositoryOperation.InsertUpdate );
 				}
 			}
 		}
@@ -115,7 +114,7 @@ namespace PeltaVik.Containers
                     name = valueP;
 					if ( null != Environment )
 						Environment.OnItemModified();
-					ExecuteRepositoryOperation( RepositoryOperation.Replace );
+					ExecuteRepositoryOperation( RepositoryOperation.InsertUpdate );
 				}
 			}
 		}
@@ -187,7 +186,7 @@ namespace PeltaVik.Containers
 					this.value = value;
 					if ( null != Environment )
 						Environment.OnItemModified();
-					ExecuteRepositoryOperation( RepositoryOperation.Replace );
+					ExecuteRepositoryOperation( RepositoryOperation.InsertUpdate );
 				}
 			}
 		}
@@ -278,7 +277,7 @@ namespace PeltaVik.Containers
                     string varName = CombineVariable.PrepareName( innerGroup.ToString() );
 					// Names are normalized by PrepareName before adding, and the set ignores case,
 					// so "<$Foo$>" and "<$foo$>" count once.
-					foundVars.Add( varName, false );
+					foundVars.Add( varName );
 					int index = outerGroup.Index + outerGroup.Length;
 					m = FindVarsRegEx.Match( text, index );
 				}
@@ -347,7 +346,7 @@ namespace PeltaVik.Containers
 			}
 
 			// Remove?
-			if ( RepositoryOperation.Remove == operation )
+			if ( RepositoryOperation.Delete == operation )
 			{
 				// RepositoryID stays -1 until an insert succeeds, so -1 means the row was never
 				// stored and there is nothing to delete.

@@ -209,7 +209,7 @@ namespace PeltaVik.Containers
 			{
 				foreach (var item in items)
 				{
-					item.ExecuteRepositoryOperation(RepositoryOperation.Remove);
+					item.ExecuteRepositoryOperation(RepositoryOperation.Delete);
 					item.Environment = null;
 				}
 				items.Clear();
@@ -277,7 +277,7 @@ namespace PeltaVik.Containers
 				if (item != null)
 				{
 					item.Environment = Environment;
-					item.ExecuteRepositoryOperation(RepositoryOperation.Insert);
+					item.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 				}
 			}
 			finally
@@ -295,7 +295,7 @@ namespace PeltaVik.Containers
 				var item = items[index];
 				if (item != null)
 				{
-					item.ExecuteRepositoryOperation(RepositoryOperation.Remove);
+					item.ExecuteRepositoryOperation(RepositoryOperation.Delete);
 					item.Environment = null;
 				}
 				items.RemoveAt(index);
@@ -328,7 +328,7 @@ namespace PeltaVik.Containers
 					var item = items[index];
 					if (item != null)
 					{
-						item.ExecuteRepositoryOperation(RepositoryOperation.Remove);
+						item.ExecuteRepositoryOperation(RepositoryOperation.Delete);
 						item.Environment = null;
 					}
 					items[index] = value;
@@ -336,7 +336,7 @@ namespace PeltaVik.Containers
 					if (value != null)
 					{
 						value.Environment = Environment;
-						value.ExecuteRepositoryOperation(RepositoryOperation.Insert);
+						value.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 					}
 				}
 				finally
@@ -418,7 +418,7 @@ namespace PeltaVik.Containers
 						if (null == sourceItem)
 						{
 							items.RemoveAt(i);
-							item.ExecuteRepositoryOperation(conn, RepositoryOperation.Remove, false);
+							item.ExecuteRepositoryOperation(conn, RepositoryOperation.Delete, false);
 							item.Environment = null;
 						}
 						else
@@ -426,7 +426,7 @@ namespace PeltaVik.Containers
 							item.DescriptionSlient = sourceItem.Description;
 							item.NameSlient = sourceItem.Name;
 							item.ValueSlient = sourceItem.Value;
-							item.ExecuteRepositoryOperation(conn, RepositoryOperation.Insert, false);
+							item.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false);
 						}
 					}
 					foreach (var item in source)
@@ -437,7 +437,7 @@ namespace PeltaVik.Containers
 							// The repository op is skipped in Add and done on the next line over
 							// the shared connection instead.
 							Add(newItem, true);
-							newItem.ExecuteRepositoryOperation(conn, RepositoryOperation.Insert, false);
+							newItem.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false);
 						}
 					}
 				}
@@ -487,7 +487,7 @@ namespace PeltaVik.Containers
 				item.Environment = Environment;
 				if (!skipRepoOp)
 				{
-					item.ExecuteRepositoryOperation(RepositoryOperation.Insert);
+					item.ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 				}
 			}
 			finally
@@ -616,7 +616,7 @@ namespace PeltaVik.Containers
 					if (0 == string.Compare(item.Name, name,
 									StringComparison.OrdinalIgnoreCase))
 					{
-						item.ExecuteRepositoryOperation(RepositoryOperation.Remove);
+						item.ExecuteRepositoryOperation(RepositoryOperation.Delete);
 						item.Environment = null;
 						items.RemoveAt(i);
 						result = true;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Linq;
 using PeltaVik.Diagnostics;
-using PeltaVik.Repository;
 using System.Data.SqlClient;
 using PeltaVik.Containers.Repository;
 using System.Runtime.Serialization;
@@ -141,7 +140,7 @@ namespace PeltaVik.Containers
                 // Children are inserted only after this folder has its RepositoryID, because a
                 // child Folder reads its parent's RepositoryID as its parent folder ID. Any stops
                 // at the first child that fails, so later children are not attempted.
-                if (Items.Cast<ObjectBase>().Any(o => !o.ExecuteRepositoryOperation(conn, RepositoryOperation.Insert, false)))
+                if (Items.Cast<ObjectBase>().Any(o => !o.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false)))
                   return false;
               }
             }

@@ -106,7 +106,7 @@ namespace PeltaVik.Containers
 						OnAfterDataSourceChanged();
 						Modified = true;
 						OnAfterNameChanged();
-						ExecuteRepositoryOperation(RepositoryOperation.Update);
+						ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 					}
 				}
 			}
@@ -175,7 +175,7 @@ namespace PeltaVik.Containers
 						OnAfterDatabaseNameChanged();
 						Modified = true;
 						OnAfterNameChanged();
-						ExecuteRepositoryOperation(RepositoryOperation.Update);
+						ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
 					}
 				}
 			}

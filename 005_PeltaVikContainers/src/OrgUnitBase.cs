@@ -183,7 +183,7 @@ namespace PeltaVik.Containers
                 {
                     description = value;
                     Modified = true;
-                    ExecuteRepositoryOperation(RepositoryOperation.Update);
+                    ExecuteRepositoryOperation(RepositoryOperation.InsertUpdate);
                 }
             }
         }

@@ -169,9 +169,8 @@ namespace PeltaVik.Containers.Variables
                     // skip it if we are only looking for only invalid variables and this variable is a valid one.
                     if ((false == invalidOnly) || (false == IsValid(varName)))
                     {
-                        // The second argument is passed as false so that a duplicate name is
-                        // skipped instead of being treated as an error.
-                        variables.Add(varName, false);
+                        // A duplicate name is skipped instead of being treated as an error.
+                        variables.Add(varName);
                     }
 
                     // Searching resumes just past the closing delimiter, so tokens never overlap;
