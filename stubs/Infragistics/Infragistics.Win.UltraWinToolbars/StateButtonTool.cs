@@ -9,6 +9,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class StateButtonTool : ToolBase
 	{
 		private bool isChecked;
+		private bool checkedSetUnattached;
 		private string optionSetKey;
 
 		public StateButtonTool(string key) : base(key)
@@ -48,6 +49,11 @@ namespace Infragistics.Win.UltraWinToolbars
 		private void SetChecked(bool value, bool raiseToolClick)
 		{
 			StateButtonTool root = (StateButtonTool)this.Root;
+			if (root == this && !this.OwnerIsToolbarsManager)
+			{
+				// Set on a toolbar or menu tool before its manager's tool exists: handed on once it does.
+				this.checkedSetUnattached = true;
+			}
 			if (root.isChecked == value)
 			{
 				return;
@@ -58,9 +64,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.UncheckOthersInOptionSet();
 			}
 			this.RefreshItems();
-			if (raiseToolClick)
+			UltraToolbarsManager manager = this.ToolbarsManager;
+			if (raiseToolClick && null != manager && !manager.IsInitializing)
 			{
-				this.ToolbarsManager?.RaiseToolClick(this);
+				manager.RaiseToolClick(this);
 			}
 		}
 
@@ -80,6 +87,15 @@ namespace Infragistics.Win.UltraWinToolbars
 					other.isChecked = false;
 					other.RefreshItems();
 				}
+			}
+		}
+
+		internal override void MergeInto(ToolBase root)
+		{
+			if (this.checkedSetUnattached)
+			{
+				this.checkedSetUnattached = false;
+				((StateButtonTool)root).SetChecked(this.isChecked, false);
 			}
 		}
 

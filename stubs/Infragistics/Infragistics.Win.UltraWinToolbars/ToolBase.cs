@@ -164,6 +164,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected abstract ToolBase CreateInstanceCore();
 
+		/// <summary>Hands state set on this toolbar or menu tool before its manager's tool existed on to that tool.</summary>
+		internal virtual void MergeInto(ToolBase root)
+		{
+		}
+
 		internal IEnumerable<ToolBase> GetInstances()
 		{
 			UltraToolbarsManager manager = this.ToolbarsManager;

@@ -194,6 +194,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		private void OnChanged()
 		{
+			this.Manager?.MergePendingState();
 			this.Manager?.InvalidateToolbars();
 		}
 

@@ -48,6 +48,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			toolbar.ToolbarsManager = this.manager;
 			this.toolbars.Add(toolbar);
+			this.manager.MergePendingState();
 			this.manager.InvalidateToolbars();
 			return this.toolbars.Count - 1;
 		}
@@ -66,6 +67,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				toolbar.ToolbarsManager = this.manager;
 				this.toolbars.Add(toolbar);
 			}
+			this.manager.MergePendingState();
 			this.manager.InvalidateToolbars();
 		}
 

@@ -101,9 +101,17 @@ namespace Infragistics.Win.UltraWinToolbars
 					Size preferred = strip.GetPreferredSize(Size.Empty);
 					lineExtent = System.Math.Max(lineExtent, vertical ? preferred.Width : preferred.Height);
 				}
+				// A strip filling the rest of its line is laid out last, so it goes first.
+				foreach (ToolStrip strip in lineStrips.Where(s => DockStyle.Fill == s.Dock))
+				{
+					linePanel.Controls.Add(strip);
+				}
 				for (int i = lineStrips.Count - 1; i >= 0; i--)
 				{
-					linePanel.Controls.Add(lineStrips[i]);
+					if (DockStyle.Fill != lineStrips[i].Dock)
+					{
+						linePanel.Controls.Add(lineStrips[i]);
+					}
 				}
 				if (vertical)
 				{
@@ -154,6 +162,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			else
 			{
 				strip.Dock = toolbar.Settings.FillEntireRowResolved || toolbar.IsMainMenuBar ? DockStyle.Fill : DockStyle.Left;
+				// Docking left turns a strip vertical; a toolbar in a row stays horizontal.
+				strip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
 			}
 			this.toolbarsManager.FillItems(strip.Items, toolbar.Tools, toolbar.IsMainMenuBar);
 			return strip;

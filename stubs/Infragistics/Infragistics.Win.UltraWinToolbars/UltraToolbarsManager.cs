@@ -232,6 +232,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>Between BeginInit and EndInit (the designer's code runs).</summary>
+		internal bool IsInitializing
+		{
+			get { return this.initializing; }
+		}
+
 		internal void RaiseToolClick(ToolBase tool)
 		{
 			this.OnToolClick(new ToolClickEventArgs(tool));
@@ -339,6 +345,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public void EndInit()
 		{
 			this.initializing = false;
+			this.MergePendingState();
 			this.ArrangeToolbars();
 		}
 
@@ -433,6 +440,22 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>Toolbar and menu tools given state before their manager's tool existed hand it on.</summary>
+		internal void MergePendingState()
+		{
+			foreach (ToolBase tool in this.GetAllToolInstances().ToArray())
+			{
+				if (!tool.OwnerIsToolbarsManager)
+				{
+					ToolBase root = tool.Root;
+					if (root != tool)
+					{
+						tool.MergeInto(root);
+					}
+				}
+			}
+		}
+
 		/// <summary>A manager's tool was removed: so are its instances on toolbars and menus.</summary>
 		internal void RemoveInstancesOf(string key)
 		{
@@ -455,6 +478,22 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				if (!tool.VisibleResolved)
 				{
+					continue;
+				}
+				MdiWindowListTool windowList = tool as MdiWindowListTool;
+				if (null != windowList && inMenu)
+				{
+					// A window list shows its windows in the menu itself.
+					IList<ToolStripItem> windowItems = windowList.CreateWindowItems();
+					if (0 != windowItems.Count && tool.InstanceProps.IsFirstInGroup && any)
+					{
+						target.Add(new ToolStripSeparator());
+					}
+					foreach (ToolStripItem windowItem in windowItems)
+					{
+						target.Add(windowItem);
+						any = true;
+					}
 					continue;
 				}
 				if (tool.InstanceProps.IsFirstInGroup && any)
