@@ -4,8 +4,28 @@ using System;
 
 namespace Infragistics.Shared
 {
-	public abstract partial class SubObjectBase
+	public abstract partial class SubObjectBase : IDisposable
 	{
+		/// <summary>Whether Dispose was called.</summary>
+		public bool Disposed { get; private set; }
+
+		/// <summary>Raised when the object is disposed.</summary>
+		public event EventHandler Disposing;
+
+		/// <summary>Lets the object go: it leaves what holds it and frees what it holds (see OnDispose).</summary>
+		public void Dispose()
+		{
+			if (Disposed)
+				return;
+			Disposed = true;
+			Disposing?.Invoke(this, EventArgs.Empty);
+			OnDispose();
+		}
+
+		protected virtual void OnDispose()
+		{
+		}
+
 		public object Tag { get; set; }
 
 		/// <summary>Raised after a property of this object changed.</summary>

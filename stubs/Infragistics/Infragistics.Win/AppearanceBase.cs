@@ -9,6 +9,8 @@ namespace Infragistics.Win
 {
 	public abstract partial class AppearanceBase : Infragistics.Shared.KeyedSubObjectBase
 	{
+		Color backColor2 = Color.Empty;
+		BackHatchStyle backHatchStyle;
 		Color backColor = Color.Empty, foreColor = Color.Empty, borderColor = Color.Empty;
 		object image;
 		HAlign textHAlign, imageHAlign;
@@ -36,6 +38,21 @@ namespace Infragistics.Win
 		}
 
 		public Color BackColor { get => backColor; set => Set(ref backColor, value); }
+		/// <summary>The second colour of a hatched or graded background.</summary>
+		public Color BackColor2 { get => backColor2; set => Set(ref backColor2, value); }
+
+		/// <summary>The hatch of the background (drawn in BackColor2 over BackColor).</summary>
+		public BackHatchStyle BackHatchStyle { get => backHatchStyle; set => Set(ref backHatchStyle, value); }
+
+		/// <summary>A brush for the background: hatched when BackHatchStyle is set, else plain BackColor.</summary>
+		public Brush CreateBackBrush(Color fallback)
+		{
+			Color back = backColor.IsEmpty ? fallback : backColor;
+			if (backHatchStyle > BackHatchStyle.None)
+				return new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)(backHatchStyle - 2), backColor2.IsEmpty ? fallback : backColor2, back);
+			return new SolidBrush(back);
+		}
+
 		public Color ForeColor { get => foreColor; set => Set(ref foreColor, value); }
 		public Color BorderColor { get => borderColor; set => Set(ref borderColor, value); }
 
@@ -84,7 +101,8 @@ namespace Infragistics.Win
 		/// <summary>Puts every setting back to its default.</summary>
 		public virtual void Reset()
 		{
-			backColor = foreColor = borderColor = Color.Empty;
+			backColor = foreColor = borderColor = backColor2 = Color.Empty;
+			backHatchStyle = BackHatchStyle.Default;
 			image = null;
 			textHAlign = imageHAlign = HAlign.Default;
 			textVAlign = imageVAlign = VAlign.Default;
@@ -109,6 +127,8 @@ namespace Infragistics.Win
 			backColor = source.backColor;
 			foreColor = source.foreColor;
 			borderColor = source.borderColor;
+			backColor2 = source.backColor2;
+			backHatchStyle = source.backHatchStyle;
 			image = source.image;
 			textHAlign = source.textHAlign;
 			textVAlign = source.textVAlign;

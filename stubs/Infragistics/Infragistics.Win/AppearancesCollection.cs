@@ -9,7 +9,15 @@ namespace Infragistics.Win
 	{
 		public Appearance this[int index] => (Appearance)GetItem(index);
 
-		public Appearance this[string key] => (Appearance)GetItem(key);
+		/// <summary>The appearance with <paramref name="key"/>, null for none.</summary>
+		public Appearance this[string key]
+		{
+			get
+			{
+				int index = IndexOf(key);
+				return index < 0 ? null : (Appearance)GetItem(index);
+			}
+		}
 
 		/// <summary>Adds a new appearance under <paramref name="key"/> and returns it.</summary>
 		public Appearance Add(string key)

@@ -94,6 +94,24 @@ namespace Infragistics.Win
 
 		public bool Contains(ValueListItem item) => items.Contains(item);
 
+		/// <summary>Whether an item holds <paramref name="dataValue"/> (or is it).</summary>
+		public bool Contains(object dataValue) => Find(dataValue) != null;
+
+		/// <summary>Removes the first item that holds <paramref name="dataValue"/> (or is it).</summary>
+		public void Remove(object dataValue)
+		{
+			ValueListItem item = Find(dataValue);
+			if (item != null)
+				Remove(item);
+		}
+
+		ValueListItem Find(object dataValue)
+		{
+			if (dataValue is ValueListItem item)
+				return items.Contains(item) ? item : null;
+			return items.Find(i => Equals(i.DataValue, dataValue));
+		}
+
 		public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator();
 
 		internal ValueListItem[] ToArray() => items.ToArray();

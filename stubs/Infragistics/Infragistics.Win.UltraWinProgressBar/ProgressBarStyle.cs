@@ -1,0 +1,12 @@
+// Stands in for Infragistics.Win.UltraWinProgressBar.ProgressBarStyle: continuous, in segments, or
+// a moving marquee for work of unknown length.
+namespace Infragistics.Win.UltraWinProgressBar
+{
+	public enum ProgressBarStyle
+	{
+		Default,
+		Continuous,
+		Segmented,
+		Marquee
+	}
+}

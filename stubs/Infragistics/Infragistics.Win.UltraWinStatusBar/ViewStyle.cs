@@ -1,0 +1,12 @@
+// Stands in for Infragistics.Win.UltraWinStatusBar.ViewStyle: the look of a status bar.
+namespace Infragistics.Win.UltraWinStatusBar
+{
+	public enum ViewStyle
+	{
+		Default,
+		Standard,
+		Office,
+		Windows,
+		Windows2000
+	}
+}

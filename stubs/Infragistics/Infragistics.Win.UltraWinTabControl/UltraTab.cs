@@ -1,0 +1,71 @@
+// Stands in for Infragistics.Win.UltraWinTabControl.UltraTab: a tab of an UltraTabControl, found by
+// Key, with its text, appearance (image) and page of controls (TabPage).
+using System;
+
+namespace Infragistics.Win.UltraWinTabControl
+{
+	public partial class UltraTab : Infragistics.Shared.KeyedSubObjectBase
+	{
+		string text = string.Empty;
+		UltraTabPageControl tabPage;
+		AppearanceBase appearance;
+
+		public UltraTab()
+		{
+		}
+
+		public UltraTab(string key, string text)
+		{
+			Key = key;
+			this.text = text ?? string.Empty;
+		}
+
+		internal event EventHandler Changed;
+
+		void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+		public string Text { get => text; set { text = value ?? string.Empty; OnChanged(); } }
+
+		public UltraTabPageControl TabPage
+		{
+			get => tabPage;
+			set
+			{
+				if (tabPage != null)
+					tabPage.Tab = null;
+				tabPage = value;
+				if (tabPage != null)
+					tabPage.Tab = this;
+				OnChanged();
+			}
+		}
+
+		public AppearanceBase Appearance
+		{
+			get
+			{
+				if (appearance == null)
+					Appearance = new Appearance();
+				return appearance;
+			}
+			set
+			{
+				appearance = value;
+				if (appearance != null)
+					appearance.Changed += (s, e) => OnChanged();
+				OnChanged();
+			}
+		}
+
+		internal bool HasAppearance => appearance != null;
+
+		/// <summary>The control showing the tab (null while in none).</summary>
+		public UltraTabControl TabControl { get; internal set; }
+
+		/// <summary>The tab's position, -1 while in no control.</summary>
+		public int Index => TabControl == null ? -1 : TabControl.Tabs.IndexOf(this);
+
+		/// <summary>Whether this is the tab shown.</summary>
+		public bool Selected => TabControl != null && TabControl.SelectedTab == this;
+	}
+}

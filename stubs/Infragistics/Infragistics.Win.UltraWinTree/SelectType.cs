@@ -1,0 +1,11 @@
+// Stands in for Infragistics.Win.UltraWinTree.SelectType: how many nodes the user may select at once (Override.SelectionType).
+namespace Infragistics.Win.UltraWinTree
+{
+	public enum SelectType
+	{
+		Default,
+		None,
+		Single,
+		Extended
+	}
+}

@@ -1,0 +1,225 @@
+// Part of the UltraWinTree stand-in (UltraTree): the TreeView's expand, collapse, check and label
+// edit notifications turned into the tree's node events, and double-click actions.
+using System;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinTree
+{
+	public partial class UltraTree
+	{
+		public new event BeforeNodeChangedEventHandler BeforeExpand;
+		public new event AfterNodeChangedEventHandler AfterExpand;
+		public new event BeforeNodeChangedEventHandler BeforeCollapse;
+		public new event AfterNodeChangedEventHandler AfterCollapse;
+		public new event BeforeNodeChangedEventHandler BeforeCheck;
+		public new event AfterNodeChangedEventHandler AfterCheck;
+		public new event BeforeNodeChangedEventHandler BeforeLabelEdit;
+		public new event AfterNodeChangedEventHandler AfterLabelEdit;
+		public event ValidateLabelEditEventHandler ValidateLabelEdit;
+
+		protected virtual void OnBeforeExpand(CancelableNodeEventArgs e) => BeforeExpand?.Invoke(this, e);
+		protected virtual void OnAfterExpand(NodeEventArgs e) => AfterExpand?.Invoke(this, e);
+		protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e) => BeforeCollapse?.Invoke(this, e);
+		protected virtual void OnAfterCollapse(NodeEventArgs e) => AfterCollapse?.Invoke(this, e);
+		protected virtual void OnBeforeCheck(CancelableNodeEventArgs e) => BeforeCheck?.Invoke(this, e);
+		protected virtual void OnAfterCheck(NodeEventArgs e) => AfterCheck?.Invoke(this, e);
+		protected virtual void OnBeforeLabelEdit(CancelableNodeEventArgs e) => BeforeLabelEdit?.Invoke(this, e);
+		protected virtual void OnAfterLabelEdit(NodeEventArgs e) => AfterLabelEdit?.Invoke(this, e);
+		protected virtual void OnValidateLabelEdit(ValidateLabelEditEventArgs e) => ValidateLabelEdit?.Invoke(this, e);
+
+		static UltraTreeNode Owner(TreeNode node) => (node as NodeTreeNode)?.Owner;
+
+		bool suppressToggle;
+
+		protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
+		{
+			base.OnBeforeExpand(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			if (suppressToggle)
+			{
+				e.Cancel = true;
+				return;
+			}
+			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
+			OnBeforeExpand(args);
+			e.Cancel = args.Cancel;
+		}
+
+		protected override void OnAfterExpand(TreeViewEventArgs e)
+		{
+			base.OnAfterExpand(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			node.treeNode.UpdateFromOwner();
+			OnAfterExpand(new NodeEventArgs(node));
+		}
+
+		protected override void OnBeforeCollapse(TreeViewCancelEventArgs e)
+		{
+			base.OnBeforeCollapse(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			if (suppressToggle)
+			{
+				e.Cancel = true;
+				return;
+			}
+			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
+			OnBeforeCollapse(args);
+			e.Cancel = args.Cancel;
+		}
+
+		protected override void OnAfterCollapse(TreeViewEventArgs e)
+		{
+			base.OnAfterCollapse(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			node.treeNode.UpdateFromOwner();
+			OnAfterCollapse(new NodeEventArgs(node));
+		}
+
+		protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+		{
+			base.OnBeforeCheck(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
+			OnBeforeCheck(args);
+			e.Cancel = args.Cancel;
+		}
+
+		protected override void OnAfterCheck(TreeViewEventArgs e)
+		{
+			base.OnAfterCheck(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			// A click on the box of a tri-state node that was neither ends its third state.
+			if (e.Action != TreeViewAction.Unknown)
+				node.treeNode.Indeterminate = false;
+			// An option button that is checked unchecks the option buttons beside it.
+			if (e.Node.Checked && node.HasOverride && node.Override.NodeStyle == NodeStyle.OptionButton && node.ParentCollection != null)
+			{
+				foreach (UltraTreeNode sibling in node.ParentCollection)
+					if (sibling != node && sibling.HasOverride && sibling.Override.NodeStyle == NodeStyle.OptionButton && sibling.treeNode.Checked)
+						sibling.treeNode.Checked = false;
+			}
+			RaiseAfterCheck(node);
+		}
+
+		internal void RaiseAfterCheck(UltraTreeNode node)
+		{
+			OnAfterCheck(new NodeEventArgs(node));
+		}
+
+		#region Label editing
+
+		UltraTreeNode editRequested;
+
+		/// <summary>Whether the text of <paramref name="node"/> may be edited (its Override's LabelEdit, else the tree's).</summary>
+		bool LabelEditAllowed(UltraTreeNode node)
+		{
+			DefaultableBoolean allowed = node.HasOverride ? node.Override.LabelEdit : DefaultableBoolean.Default;
+			if (allowed == DefaultableBoolean.Default)
+				allowed = treeOverride.LabelEdit;
+			return allowed == DefaultableBoolean.True;
+		}
+
+		/// <summary>Starts editing the text of <paramref name="node"/> (for BeginEdit, allowed or not by LabelEdit).</summary>
+		internal void BeginNodeEdit(UltraTreeNode node)
+		{
+			editRequested = node;
+			base.LabelEdit = true;
+			node.treeNode.BeginEdit();
+		}
+
+		protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
+		{
+			base.OnBeforeLabelEdit(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			if (node != editRequested && !LabelEditAllowed(node))
+			{
+				e.CancelEdit = true;
+				return;
+			}
+			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
+			OnBeforeLabelEdit(args);
+			e.CancelEdit = args.Cancel;
+			if (e.CancelEdit)
+				EndLabelEditMode();
+		}
+
+		protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+		{
+			base.OnAfterLabelEdit(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null)
+				return;
+			if (e.Label == null)
+			{
+				// Escape, or no change.
+				EndLabelEditMode();
+				return;
+			}
+			ValidateLabelEditEventArgs args = new ValidateLabelEditEventArgs(node, e.Label);
+			OnValidateLabelEdit(args);
+			// The stub sets the text itself (the handler may have changed it).
+			e.CancelEdit = true;
+			if (args.Cancel)
+			{
+				if (args.StayInEditMode)
+				{
+					BeginInvoke((Action)(() =>
+					{
+						if (node.Control == this)
+							node.treeNode.BeginEdit();
+					}));
+				}
+				else
+				{
+					EndLabelEditMode();
+				}
+				return;
+			}
+			EndLabelEditMode();
+			BeginInvoke((Action)(() =>
+			{
+				node.Text = args.LabelEditText;
+				OnAfterLabelEdit(new NodeEventArgs(node));
+			}));
+		}
+
+		void EndLabelEditMode()
+		{
+			editRequested = null;
+			base.LabelEdit = treeOverride.LabelEdit == DefaultableBoolean.True;
+		}
+
+		#endregion
+
+		/// <summary>Does what the node's NodeDoubleClickAction says; the TreeView's own open/close is held back unless that is ToggleExpansion.</summary>
+		void HandleDoubleClick(UltraTreeNode node)
+		{
+			NodeDoubleClickAction action = node.HasOverride ? node.Override.NodeDoubleClickAction : NodeDoubleClickAction.Default;
+			if (action == NodeDoubleClickAction.Default)
+				action = treeOverride.NodeDoubleClickAction;
+			if (action == NodeDoubleClickAction.Default || action == NodeDoubleClickAction.ToggleExpansion)
+				return;
+			suppressToggle = true;
+			if (action == NodeDoubleClickAction.EnterEditMode && LabelEditAllowed(node))
+				BeginInvoke((Action)(() =>
+				{
+					if (node.Control == this)
+						node.BeginEdit();
+				}));
+		}
+	}
+}
