@@ -261,7 +261,7 @@ namespace Infragistics.Win.UltraWinDock
 			label.Text = pane.Text;
 			label.ForeColor = SystemColors.ActiveCaptionText;
 			label.TextAlign = ContentAlignment.MiddleLeft;
-			Button pin = WindowDockingArea.CaptionButton("\u2195", "Dock");
+			Button pin = WindowDockingArea.CaptionButton("-", "Dock");
 			pin.Click += (sender, e) =>
 			{
 				this.HideFlyout();
@@ -270,7 +270,7 @@ namespace Infragistics.Win.UltraWinDock
 				this.OnAfterPaneButtonClick(new PaneButtonEventArgs(pane, PaneButton.Pin));
 				this.RaiseAfterDockChange(pane);
 			};
-			Button close = WindowDockingArea.CaptionButton("\u00d7", "Close");
+			Button close = WindowDockingArea.CaptionButton("x", "Close");
 			close.Click += (sender, e) =>
 			{
 				pane.Close();

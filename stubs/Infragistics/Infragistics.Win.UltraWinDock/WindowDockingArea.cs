@@ -153,9 +153,9 @@ namespace Infragistics.Win.UltraWinDock
 			this.captionLabel.TextAlign = ContentAlignment.MiddleLeft;
 			this.captionLabel.ForeColor = SystemColors.ActiveCaptionText;
 			this.captionLabel.Click += (sender, e) => this.area?.SelectedPane?.Activate();
-			Button pin = CaptionButton("\u2195", "Auto Hide");
+			Button pin = CaptionButton("-", "Auto Hide");
 			pin.Click += (sender, e) => this.Owner?.OnPinButton(this.area);
-			Button close = CaptionButton("\u00d7", "Close");
+			Button close = CaptionButton("x", "Close");
 			close.Click += (sender, e) => this.Owner?.OnCloseButton(this.area);
 			caption.Controls.Add(this.captionLabel);
 			caption.Controls.Add(pin);
@@ -170,8 +170,11 @@ namespace Infragistics.Win.UltraWinDock
 			button.Text = text;
 			button.Dock = DockStyle.Right;
 			button.Width = 20;
-			button.FlatStyle = FlatStyle.Flat;
-			button.FlatAppearance.BorderSize = 0;
+			button.BackColor = SystemColors.Control;
+			button.Padding = Padding.Empty;
+			button.Margin = Padding.Empty;
+			button.Font = new Font(FontFamily.GenericSansSerif, 7f);
+			button.TextAlign = ContentAlignment.MiddleCenter;
 			button.TabStop = false;
 			button.AccessibleName = toolTip;
 			return button;
