@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using PeltaVik.Containers;
+using PeltaVik.Containers.Variables;
+using Environment = PeltaVik.Containers.Environment;
+using Xunit;
+
+namespace PeltaVik.Tests.Containers
+{
+	public class EnvironmentTests : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "pv005-" + Guid.NewGuid().ToString("N"));
+
+		public EnvironmentTests()
+		{
+			TestHost.Ensure();
+			Directory.CreateDirectory(dir);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		private static Environment BuildEnvironment()
+		{
+			var environment = new Environment { Name = "Prod", Description = "production" };
+			environment.Variables.Add("Schema", "dbo", "default schema");
+			environment.Variables.Add("Owner", "sa", string.Empty);
+
+			var folder = new Folder { Name = "Europe" };
+			environment.Items.Add(folder);
+			var container = new Container { Name = "Sales" };
+			folder.Items.Add(container);
+			var database = new MsSqlDatabaseInfo { DataSource = @"SRV1\INST", DatabaseName = "SalesDb" };
+			container.Items.Add(database);
+			return environment;
+		}
+
+		[Fact]
+		public void EnvironmentWithFoldersContainersAndVariablesRoundTripsThroughFileStore()
+		{
+			string fileName = Path.Combine(dir, "Team.xml");
+
+			var manager = new ContainerStoreManager();
+			var store = new ContainerFileStore { FileName = fileName };
+			manager.Stores.Add(store);
+			store.StoredObjectBase = new StoredEnvironments { Name = "Environments" };
+			store.StoredObjectBase.Items.Add(BuildEnvironment());
+			Assert.True(store.Save());
+
+			// Saved the way the export wizard does, read back the way cpaexec finds an environment: "{store}\name".
+			var manager2 = new ContainerStoreManager();
+			manager2.Stores.Add(new ContainerFileStore { FileName = fileName });
+			Environment environment = manager2.GetEnvironment(@"{Team.xml}\prod");
+
+			Assert.NotNull(environment);
+			Assert.Equal("Prod", environment.Name);
+			Assert.Equal("production", environment.Description);
+			Assert.Equal(new[] { "Schema", "Owner" }, environment.Variables.Select(v => v.Name));
+			Assert.Equal("dbo", environment.Variables.GetItem("schema").Value);
+			Assert.Same(environment, environment.Variables.GetItem("Owner").Environment);
+
+			var folder = Assert.IsType<Folder>(environment.Items[0]);
+			Assert.Equal("Europe", folder.Name);
+			var container = Assert.IsType<Container>(folder.Items[0]);
+			Assert.Equal("Sales", container.Name);
+			Assert.Same(environment, container.Environment);
+			var database = Assert.IsType<MsSqlDatabaseInfo>(container.Items[0]);
+			Assert.Equal("SRV1", database.ServerName);
+			Assert.Equal("INST", database.InstanceName);
+			Assert.Equal("SalesDb", database.DatabaseName);
+			Assert.Equal(1, container.DatabaseCount);
+		}
+
+		[Fact]
+		public void UnknownEnvironmentNameGivesNull()
+		{
+			string fileName = Path.Combine(dir, "Team.xml");
+			var manager = new ContainerStoreManager();
+			var store = new ContainerFileStore { FileName = fileName };
+			manager.Stores.Add(store);
+			store.StoredObjectBase = new StoredEnvironments { Name = "Environments" };
+			store.StoredObjectBase.Items.Add(BuildEnvironment());
+			store.Save();
+
+			Assert.Null(manager.GetEnvironment(@"{Team.xml}\Test"));
+			Assert.Null(manager.GetEnvironment(@"{Other.xml}\Prod"));
+		}
+
+		[Fact]
+		public void ReplaceVariablesSubstitutesEveryMarkerAndRecordsLocations()
+		{
+			Environment environment = BuildEnvironment();
+
+			VariableReplacementResult result = environment.ReplaceVariables("select * from <$Schema$>.T where o = '<$ owner $>' -- <$schema$>");
+
+			Assert.Equal("select * from dbo.T where o = 'sa' -- dbo", result.Text);
+			Assert.Empty(result.MissingVariables);
+			ReplacedVariable schema = result.ReplacedVariables.GetItem("Schema");
+			Assert.Equal("dbo", schema.Value);
+			Assert.Equal(new[] { 14, 54 }, schema.Locations.Select(l => l.NameOffset));
+			Assert.Equal(new[] { 14, 38 }, schema.Locations.Select(l => l.ValueOffset));
+		}
+
+		[Fact]
+		public void MissingVariableIsLeftInTextAndReported()
+		{
+			Environment environment = BuildEnvironment();
+
+			VariableReplacementResult result = environment.ReplaceVariables("use <$Db$>; select '<$Schema$>', '<$Db$>'");
+
+			Assert.Equal("use <$Db$>; select 'dbo', '<$Db$>'", result.Text);
+			MissingVariable missing = Assert.Single(result.MissingVariables);
+			Assert.Equal("Db", missing.Name);
+			Assert.Equal(new[] { 4, 27 }, missing.Locations.Select(l => l.Offset));
+			Assert.Equal("dbo", Assert.Single(result.ReplacedVariables).Value);
+		}
+
+		[Fact]
+		public void FindVariablesNormalisesNamesAndIgnoresCase()
+		{
+			var found = EnvironmentVariable.FindVariables("<$a$b$> <$ Name $> <$NAME$> <$x=y$>");
+
+			Assert.Equal(new[] { "a_b", "Name", "x_y" }, found.OrderBy(n => n));
+			Assert.Null(EnvironmentVariable.FindVariables(string.Empty));
+		}
+	}
+}
