@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PeltaVik.CYDEBEX;
+using Xunit;
+
+namespace PeltaVik.Tests.SourceControl
+{
+	public class SFCCIManagedTests
+	{
+		private static SFCCIManaged HandlerKnowing(string path, int statusBits)
+		{
+			var scc = new SFCCIManaged(IntPtr.Zero, "tests");
+			scc.ControlledFiles.Add(path.ToUpper(), new ControlledFile(path, path, statusBits, false));
+			return scc;
+		}
+
+		[Fact]
+		public void KnownStatusIsKeptWithoutAskingTheProvider()
+		{
+			var scc = HandlerKnowing(@"C:\Scripts\a.sql", 0x0003);
+			ControlledFile known = scc.ControlledFiles[@"C:\SCRIPTS\A.SQL"];
+
+			Assert.True(scc.SccQueryInfoManagedUpdateControlledFiles(new[] { @"c:\scripts\A.sql", @"C:\SCRIPTS\a.sql", "" }, false, IntPtr.Zero));
+			Assert.True(scc.SccQueryInfoManagedUpdateControlledFiles(new Dictionary<string, string> { { @"C:\SCRIPTS\A.SQL", @"C:\Scripts\a.sql" } }, false, IntPtr.Zero));
+
+			Assert.Same(known, Assert.Single(scc.ControlledFiles).Value);
+			Assert.Same(known, scc.FindControlledFile(@"c:\Scripts\A.SQL", IntPtr.Zero));
+			Assert.Equal(string.Empty, scc.LastError);
+		}
+
+		[Fact]
+		public void AskingWithoutAProviderFailsAndKeepsTheKnownStatus()
+		{
+			var scc = HandlerKnowing(@"C:\Scripts\a.sql", 0x0003);
+
+			Assert.False(scc.SccQueryInfoManagedUpdateControlledFiles(new[] { @"C:\Scripts\a.sql" }, true, IntPtr.Zero));
+			Assert.NotEqual(string.Empty, scc.LastError);
+			Assert.False(scc.SccQueryInfoManagedUpdateControlledFiles(new[] { @"C:\Scripts\b.sql" }, false, IntPtr.Zero));
+
+			Assert.Equal(0x0003, Assert.Single(scc.ControlledFiles).Value.StatusBits);
+			Assert.Null(scc.FindControlledFile(@"C:\Scripts\b.sql", IntPtr.Zero));
+
+			scc.ResetControlledFiles();
+			Assert.Empty(scc.ControlledFiles);
+		}
+
+		[Fact]
+		public void ProjectFromTheProviderIsUnquotedAndTheRootIsKnown()
+		{
+			var scc = new SFCCIManaged(IntPtr.Zero, "tests");
+			string server = @" \\vss\db ", project = "\"$/Scripts/Nightly\", ABCDAAAA";
+
+			scc.PreparePathsAfterSccGetProjPath(ref server, ref project);
+
+			Assert.Equal(@"\\vss\db", server);
+			Assert.Equal("$/Scripts/Nightly", project);
+			Assert.True(scc.IsRootProject("$/"));
+			Assert.False(scc.IsRootProject(project));
+		}
+
+		[Fact]
+		public void NumbersAndFolderCopies()
+		{
+			Assert.True(SFCCIManaged.IsNumeric("042"));
+			Assert.False(SFCCIManaged.IsNumeric("4 2"));
+			Assert.False(SFCCIManaged.IsNumeric(""));
+
+			string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(root, "from", "sub"));
+			File.WriteAllText(Path.Combine(root, "from", "sub", "a.sql"), "select 1");
+			try
+			{
+				Assert.Equal(0u, SFCCIManaged.DirectoryCopy(Path.Combine(root, "from"), Path.Combine(root, "to"), true));
+				Assert.Equal("select 1", File.ReadAllText(Path.Combine(root, "to", "sub", "a.sql")));
+				Assert.NotEqual(0u, SFCCIManaged.DirectoryCopy(Path.Combine(root, "missing"), Path.Combine(root, "to2"), true));
+			}
+			finally
+			{
+				Directory.Delete(root, true);
+			}
+		}
+	}
+}
