@@ -390,7 +390,7 @@ namespace PeltaVik.UI.UltraGridExs
             // moveUpButton
             //
             this.moveUpButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.moveUpButton.Image = PeltaVik.UI.Properties.Resources.moveDown;
+            this.moveUpButton.Image = PeltaVik.UI.Properties.Resources.moveUp;
             this.moveUpButton.Location = new System.Drawing.Point(297, 12);
             this.moveUpButton.Name = "moveUpButton";
             this.moveUpButton.Size = new System.Drawing.Size(20, 20);

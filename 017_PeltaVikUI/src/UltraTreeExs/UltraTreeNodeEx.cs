@@ -243,9 +243,9 @@ namespace PeltaVik.UI.UltraTreeExs {
           while (enumerator.MoveNext()) {
             UltraTreeNode node=enumerator.Current;
             if (node is UltraTreeNodeEx nodeEx)
-              Nodes.Add(nodeEx.Clone(true));
+              Nodes.Add((UltraTreeNode)nodeEx.Clone(true));
             else
-              Nodes.Add(node.Clone());
+              Nodes.Add((UltraTreeNode)node.Clone());
           } // End while
         } // End using
       } // End if

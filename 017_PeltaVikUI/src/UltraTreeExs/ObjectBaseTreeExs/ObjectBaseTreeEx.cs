@@ -133,7 +133,7 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                         if (null != (node = ActiveNode as ObjectBaseTreeNodeEx) && null != node.ObjectBase)
                         {
                             return objectBaseClipboardData.Items.Cast<ObjectBase>().All(item =>
-                                ValidateResult.InvalidParentType != item.ValidateAsChild(node.ObjectBase));
+                                ValidateResult.InvalidChildType != item.ValidateAsChild(node.ObjectBase));
                         }
                     }
                 }
@@ -543,13 +543,14 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                         // they were selected in.
                         selectedNodes.SortByPosition();
 
-                        CollisionSolution initialCollisionSolution = CollisionSolution.Unspecified;
-                        // Only a move starts by asking about clashes. A copy starts Unspecified,
-                        // so the merge code decides. The variable is passed by ref, so an AskToAll
-                        // answer carries over to the later items.
+                        CollisionSolution initialCollisionSolution = CollisionSolution.Rename;
+                        // Only a move starts by asking about clashes (None). A copy starts with
+                        // Rename, so the merge code gives a name clash a unique copy name. The
+                        // variable is passed by ref, so an OverwriteAll answer carries over to the
+                        // later items.
                         if (e.Effect == DragDropEffects.Move)
                         {
-                            initialCollisionSolution = CollisionSolution.Ask;
+                            initialCollisionSolution = CollisionSolution.None;
                         }
 
                         ObjectBase pivotItem = null;
@@ -597,7 +598,7 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                             // This handler collects the keys of newly added items, so the new
                             // nodes can be selected, and checked in check mode, after the reload.
                             targetItem.ItemAdded += (sender, de) => {
-                                if (ItemAffectedType.Added == de.AffectedType && null != de.Item)
+                                if (ItemAffectedType.Item == de.AffectedType && null != de.Item)
                                 {
                                     newKeys.Add(de.Item.Key.ToString());
                                 }
@@ -1120,7 +1121,7 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 
                                     if (!o.AllowRename)
                                     {
-                                        node.Override.LabelEdit = DefaultableBoolean.False;
+                                        node.Override.LabelEdit = Infragistics.Win.DefaultableBoolean.False;
                                     }
                                 }
                                 else
@@ -1451,15 +1452,15 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                         {
                             activeItem.MergeItemsCollisionDetected += new ObjectBase.MergeItemsCollisionDetectedHandler(ObjectBase_MergeItemsCollisionDetected);
                             activeItem.ItemAdded += (sender, de) => {
-                                if (ItemAffectedType.Added == de.AffectedType && null != de.Item)
+                                if (ItemAffectedType.Item == de.AffectedType && null != de.Item)
                                 {
                                     newKeys.Add(de.Item.Key.ToString());
                                 }
                             };
 
-                            // A paste from a cut asks about clashes. A paste from a copy leaves
-                            // the choice Unspecified for the merge code.
-                            CollisionSolution collisionSolution = clipboard.IsCopy ? CollisionSolution.Unspecified : CollisionSolution.Ask;
+                            // A paste from a cut asks about clashes (None). A paste from a copy
+                            // renames on a name clash.
+                            CollisionSolution collisionSolution = clipboard.IsCopy ? CollisionSolution.Rename : CollisionSolution.None;
                             activeItem.MergeItems(objectBaseClipboardData.Items, ref collisionSolution, false);
                         }
                         finally
@@ -2068,8 +2069,8 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
             // solution has been set.
             if (InvokeRequired)
             {
-                IAsyncResult result = BeginInvoke(new ObjectBase_MergeItemsCollisionDetectedDelegate(ObjectBase_MergeItemsCollisionDetected), sender, e);
-                EndInvoke(result);
+                IAsyncResult asyncResult = BeginInvoke(new ObjectBase_MergeItemsCollisionDetectedDelegate(ObjectBase_MergeItemsCollisionDetected), sender, e);
+                EndInvoke(asyncResult);
                 return;
             }
 
@@ -2093,23 +2094,23 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 
             Type type = e.TargetItem.GetType();
             MessageBoxEx messageBox = MessageBoxExManager.CreateMessageBox("CollisionSolution");
-            messageBox.Caption = string.Format("Confirm {0} Replace", type.GetDescription());
+            messageBox.Caption = string.Format("Confirm {0} Replace", TypeEx.GetDescription(type));
             if (e.CollisionType == CollisionType.Name)
             {
                 if (sourceItemIsGroup && targetItemIsGroup)
                 {
                     messageBox.Text = string.Format("{0} {1} with the name '{2}' already exists.\n\nIf the items in the existing {1} have the same name as items in the {1} you are moving or copying, they will be replaced. Do you sill want to move or copy the {1}?",
-                        type.GetDescriptionPrefix(), type.GetDescription(), e.TargetItem.Name);
+                        TypeEx.GetDescriptionPrefix(type), TypeEx.GetDescription(type), e.TargetItem.Name);
                 }
                 else if (!isValidParentType && targetItemIsGroup)
                 {
                     messageBox.Text = string.Format("{0} {1} with the name '{2}' already exists. Would you like to replace the existing {1}?\n\nAny items below the existing {1} will be lost.",
-                        type.GetDescriptionPrefix(), type.GetDescription(), e.TargetItem.Name);
+                        TypeEx.GetDescriptionPrefix(type), TypeEx.GetDescription(type), e.TargetItem.Name);
                 }
                 else
                 {
                     messageBox.Text = string.Format("{0} {1} with the name '{2}' already exists. Would you like to replace the existing {1}?",
-                        type.GetDescriptionPrefix(), type.GetDescription(), e.TargetItem.Name);
+                        TypeEx.GetDescriptionPrefix(type), TypeEx.GetDescription(type), e.TargetItem.Name);
                 }
             }
             else
@@ -2118,11 +2119,11 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                 if (possibleName.Length != 0)
                 {
                     messageBox.Text = string.Format("The {0} '{1}' already exists. Would you like to replace the existing {0}?",
-                        type.GetDescription(), possibleName);
+                        TypeEx.GetDescription(type), possibleName);
                 }
                 else
                 {
-                    messageBox.Text = string.Format("The {0} already exists. Would you like to replace the existing {0}?", type.GetDescription());
+                    messageBox.Text = string.Format("The {0} already exists. Would you like to replace the existing {0}?", TypeEx.GetDescription(type));
                 }
 
                 // A clash that is not about names always gets the plain two-button box, because
@@ -2162,22 +2163,22 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
             // Yes to all
             if ("Yes to All" == result)
             {
-                e.CollisionSolution = CollisionSolution.AskToAll;
+                e.CollisionSolution = CollisionSolution.OverwriteAll;
             }
             // Yes
             else if ("Yes" == result)
             {
-                e.CollisionSolution = CollisionSolution.Add;
+                e.CollisionSolution = CollisionSolution.Overwrite;
             }
             // No
             else if ("No" == result)
             {
-                e.CollisionSolution = CollisionSolution.Update;
+                e.CollisionSolution = CollisionSolution.Skip;
             }
             // Cancel and escape
             else
             {
-                e.CollisionSolution = CollisionSolution.NoUpdate;
+                e.CollisionSolution = CollisionSolution.Cancel;
             }
         }
 

@@ -12,7 +12,6 @@ using Infragistics.Win.UltraWinTree;
 using PeltaVik.Diagnostics;
 using PeltaVik.Packages;
 using PeltaVik.UI;
-using PeltaVik.UI.Utilities;
 
 using log4net;
 
