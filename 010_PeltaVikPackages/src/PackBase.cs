@@ -1408,8 +1408,8 @@ namespace PeltaVik.Packages
         {
             get
             {
-                // An explicit override wins, then the Package's setting. Unspecified is used only
-                // when there is neither.
+                // An explicit override wins, then the Package's setting. The default aggregation is
+                // used only when there is neither.
                 if (this.AggregationTypeOverride.HasValue)
                 {
                     return this.AggregationTypeOverride.Value;
@@ -1421,7 +1421,7 @@ namespace PeltaVik.Packages
                     return package.AggregationType;
                 }
 
-                return AggregationType.Unspecified;
+                return default(AggregationType);
             }
         }
         #endregion

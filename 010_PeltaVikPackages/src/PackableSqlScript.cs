@@ -20,8 +20,6 @@ using PeltaVik.Containers.Variables;
 using PeltaVik.Data.SqlClient;
 using PeltaVik.Design;
 using PeltaVik.IO;
-using PeltaVik.Resources;
-using PeltaVik.Serializers;
 using PeltaVik.Scheduling;
 using SqlBulkCopyColumnMappingCollection = System.Data.SqlClient.SqlBulkCopyColumnMappingCollection;
 
@@ -95,7 +93,7 @@ using SqlBulkCopyColumnMappingCollection = System.Data.SqlClient.SqlBulkCopyColu
                     EnvironmentVariable.FindVariables(this.Text);
                 if (null != foundVarsInText && 0 != foundVarsInText.Count)
                 {
-                    foundVars.AddMany(foundVarsInText, false);
+                    foundVars.AddMany(foundVarsInText);
                     // Replaces any earlier entry for this script instead of merging into it.
                     varToObjectMap[this] = foundVarsInText;
                 }
@@ -343,7 +341,7 @@ using SqlBulkCopyColumnMappingCollection = System.Data.SqlClient.SqlBulkCopyColu
             if (sameDirectory)
             {
                 string fullPath = FullPath;
-                string directory = Path.GetDirectoryName(fullPath);
+                string directory = System.IO.Path.GetDirectoryName(fullPath);
                 // The containing folder is created first so writing the file cannot fail on a
                 // missing directory.
                 if (!Directory.Exists(directory))

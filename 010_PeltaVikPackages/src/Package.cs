@@ -90,7 +90,7 @@ namespace PeltaVik.Packages
 		{
 			get
 			{
-				return Path.GetFileName(PackageFileName);
+				return System.IO.Path.GetFileName(PackageFileName);
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace PeltaVik.Packages
 		{
 			get
 			{
-				return Path.GetDirectoryName(PackageFileName);
+				return System.IO.Path.GetDirectoryName(PackageFileName);
 			}
 		}
 
@@ -452,7 +452,7 @@ namespace PeltaVik.Packages
 		/// </summary>
 		public override string GetFullPathBase()
 		{
-			return Path.GetDirectoryName(PackageFileName);
+			return System.IO.Path.GetDirectoryName(PackageFileName);
 		}
 
 		/// <summary>
@@ -584,7 +584,7 @@ namespace PeltaVik.Packages
 			// Only properties named in EmailNotificationHidableProperties are hidden, and only
 			// when the e-mail setting is Never; the name lookup ignores case. Any other property
 			// falls through to the base rule.
-			return ((PackageSettings.Instance.EmailNotificationEnabled == EmailNotificationSetting.Never) && EmailNotificationHidableProperties.ContainsKey(pd.Name))
+			return ((PackageSettings.Instance.EmailNotificationEnabled == PackageNotificationEnabled.Never) && EmailNotificationHidableProperties.ContainsKey(pd.Name))
 				|| base.ShouldHideProperty(pd);
 		}
 

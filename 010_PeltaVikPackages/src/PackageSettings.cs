@@ -48,7 +48,7 @@ namespace PeltaVik.Packages
     private bool autoSaveResultOverwriteExistingFile;
     private bool autoSaveResultSaveOnCancel = false;
     private bool createNewPackagesInSubFolder = true;
-    private AggregationType defaultAggregationType = AggregationType.Ammend;
+    private AggregationType defaultAggregationType = AggregationType.IdenticalSchema;
     private string defaultPackagePath = string.Empty;
     private DefaultPackageType defaultPackageType = DefaultPackageType.Unwrapped;
     /// <summary>
@@ -237,7 +237,7 @@ namespace PeltaVik.Packages
         if ( credentials != null )
         {
           // now lets set our new connection properties
-          if ( credentials.AuthenticationType == DatabaseAuthenticationType.Microsoft )
+          if ( credentials.AuthenticationType == DatabaseAuthenticationType.NTAuthentication )
           {
             // Integrated security clears any stored user name and password, so none are carried
             // into the connection.
@@ -363,7 +363,7 @@ namespace PeltaVik.Packages
     [Category( "Aggregation" )]
     [Description( "Indicates the default method of aggregating results for use in new packages." )]
     [DisplayName( "Default Aggregation Type" )]
-    [DefaultValue( AggregationType.Ammend )]
+    [DefaultValue( AggregationType.IdenticalSchema )]
     public AggregationType DefaultAggregationType
     {
       get { return defaultAggregationType; }

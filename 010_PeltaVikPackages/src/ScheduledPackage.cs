@@ -221,7 +221,7 @@ namespace PeltaVik.Packages
                 // The split uses Environment.NewLine, which matches how StringBuilder.AppendLine
                 // wrote the file. Removing empty entries means blank lines never sit between a
                 // package and its errorlevel line.
-                string[] lines = batFileContents.Split(new string[] { Environment.NewLine }, SplitOptions);
+                string[] lines = batFileContents.Split(new string[] { System.Environment.NewLine }, SplitOptions);
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string line = lines[i].Trim();

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using PeltaVik.Containers;
-using PeltaVik.Scheduling;
 using PeltaVik.Stores;
 
 namespace PeltaVik.Packages

@@ -6,7 +6,6 @@ using System.Data.SqlTypes;
 using System.IO;
 using System.Text;
 
-using PeltaVik.Containers.Archiving;
 using PeltaVik.Data;
 
 namespace PeltaVik.Packages.Repository
