@@ -29,6 +29,12 @@ namespace PeltaVik.Scheduling
 		TaskNoValidTriggers = 0x00041307,
 		[Description("Event trigger")]
 		TaskEventTrigger = 0x00041308,
+
+		// The names the scheduled packages window reads these two by.
+		[Description("No more runs")]
+		NoMoreRuns = TaskNoMoreRuns,
+		[Description("Not scheduled")]
+		NotScheduled = TaskNotScheduled,
 	}
 
 	/// <summary>
