@@ -47,20 +47,27 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			if (string.IsNullOrEmpty(key))
 				return null;
-			return Find(nodes, key);
+			return keyIndex.TryGetValue(key, out UltraTreeNode node) ? node : null;
 		}
 
-		static UltraTreeNode Find(TreeNodesCollection collection, string key)
+		/// <summary>Every node of the tree that has a key, by key.</summary>
+		readonly Dictionary<string, UltraTreeNode> keyIndex = new Dictionary<string, UltraTreeNode>(StringComparer.OrdinalIgnoreCase);
+
+		internal void OnNodeKeyChanged(UltraTreeNode node, string oldKey)
 		{
-			UltraTreeNode found = collection[key];
-			if (found != null)
-				return found;
-			foreach (UltraTreeNode node in collection)
-			{
-				if (node.HasNodes && (found = Find(node.Nodes, key)) != null)
-					return found;
-			}
-			return null;
+			if (!string.IsNullOrEmpty(oldKey) && keyIndex.TryGetValue(oldKey, out UltraTreeNode indexed) && indexed == node)
+				keyIndex.Remove(oldKey);
+			if (!string.IsNullOrEmpty(node.Key))
+				keyIndex[node.Key] = node;
+		}
+
+		void Unindex(UltraTreeNode node)
+		{
+			if (!string.IsNullOrEmpty(node.Key) && keyIndex.TryGetValue(node.Key, out UltraTreeNode indexed) && indexed == node)
+				keyIndex.Remove(node.Key);
+			if (node.HasNodes)
+				foreach (UltraTreeNode child in node.Nodes)
+					Unindex(child);
 		}
 
 		/// <summary>The node whose row is at <paramref name="point"/> (client coordinates), null for none.</summary>
@@ -105,6 +112,8 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			if (node.Control != this)
 				return;
+			if (!string.IsNullOrEmpty(node.Key))
+				keyIndex[node.Key] = node;
 			node.treeNode.UpdateFromOwner();
 			if (node.HasOverride && node.Override.NodeStyle != NodeStyle.Default && node.Override.NodeStyle != NodeStyle.Standard)
 				CheckBoxes = true;
@@ -117,6 +126,7 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			if (node.Control != this)
 				return;
+			Unindex(node);
 			// Leaving the tree, the node and all below it leave the selection.
 			selectedNodes.List.RemoveAll(n => n == node || node.IsAncestorOf(n));
 			if (selectionAnchor != null && (selectionAnchor == node || node.IsAncestorOf(selectionAnchor)))

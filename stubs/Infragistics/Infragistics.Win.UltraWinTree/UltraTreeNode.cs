@@ -62,6 +62,19 @@ namespace Infragistics.Win.UltraWinTree
 			GetObjectData(info, context);
 		}
 
+		/// <summary>The key the node is found by (GetNodeByKey, Nodes[key]).</summary>
+		public override string Key
+		{
+			get => base.Key;
+			set
+			{
+				string old = base.Key;
+				base.Key = value;
+				if (old != value)
+					Control?.OnNodeKeyChanged(this, old);
+			}
+		}
+
 		#region Place in the tree
 
 		/// <summary>The collection holding this node (its parent's Nodes or the tree's).</summary>
@@ -317,7 +330,7 @@ namespace Infragistics.Win.UltraWinTree
 				if (tree == null || value == Selected)
 					return;
 				if (value)
-					tree.SelectNodes(new[] { this }, false);
+					tree.SelectNodes(new[] { this }, true);
 				else
 					tree.UnselectNode(this);
 			}
