@@ -14,6 +14,13 @@ namespace PeltaVik.CYDEBEX
     {
         DoNotUse,
         UseIfAvailable,
-        ShowDialog
+        ShowDialog,
+
+        // The names the main window and the package explorer pass: the options already chosen
+        // with SccGetCommandOptionsManaged, or the provider's options dialog first (its cancel is
+        // read back through SccOptionsCancelledByUser).
+        UseDefault = UseIfAvailable,
+        ShowSourceControlItemsCheckedOutMessageRequireQuestion = ShowDialog,
+        DownloadPreProcessOn = ShowDialog
     };
 }
