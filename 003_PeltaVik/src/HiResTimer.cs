@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Security;
 using System.Runtime.InteropServices;
 
@@ -35,10 +36,13 @@ namespace PeltaVik
 		/// </summary>
 		static HiResTimer()
 		{
-			if (!QueryPerformanceFrequency(out freq))
+			// Stopwatch reads the same performance counter where the system has one (and a
+			// monotonic clock where Kernel32 does not exist, as under Mono on Linux).
+			if (!Stopwatch.IsHighResolution)
 			{
 				throw new ApplicationException("HighPerformace counter not supported.");
 			}
+			freq = Stopwatch.Frequency;
 		}
 		
 		/// <summary>
@@ -49,9 +53,7 @@ namespace PeltaVik
 			// Raw counter units, not DateTime ticks; convert them through Seconds or Milliseconds.
 			get
 			{
-				long ticks;
-				QueryPerformanceCounter(out ticks);
-				return ticks;
+				return Stopwatch.GetTimestamp();
 			}
 		}
 
@@ -60,8 +62,7 @@ namespace PeltaVik
 		/// </summary>
 		public static double Seconds(long startTicks)
 		{
-			long ticks;
-			QueryPerformanceCounter(out ticks);
+			long ticks = Stopwatch.GetTimestamp();
 			// For example, 5,000,000 counts at a frequency of 10,000,000 per second give 0.5
 			// seconds.
 			return (double) (ticks - startTicks) / (double) freq;

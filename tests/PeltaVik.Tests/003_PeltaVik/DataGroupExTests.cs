@@ -1,0 +1,63 @@
+using PeltaVik.Data;
+using Xunit;
+
+namespace PeltaVik.Tests.Core
+{
+	public class DataGroupExTests
+	{
+		private static DataSetEx MakeSet(string server, int rows, DataMessageEx message)
+		{
+			var table = new DataTableEx();
+			table.Columns.Add(new DataColumnEx("Id", 0, 4, typeof(int)));
+			table.Rows.BeginAdd();
+			for (int i = 0; i < rows; i++)
+				table.Rows.Add(new object[] { i });
+			table.Rows.EndAdd();
+
+			var set = new DataSetEx { ServerName = server, DatabaseName = "db" };
+			set.Tables.Add(table);
+			set.Messages.Add(message);
+			return set;
+		}
+
+		[Fact]
+		public void AggregateJoinsTheTablesAndMessagesOfAllSets()
+		{
+			using (var group = new DataGroupEx { Name = "Run" })
+			{
+				group.Sets.Add(MakeSet("s1", 2, new DataMessageEx("(2 rows affected)")));
+				group.Sets.Add(MakeSet("s2", 3, new DataMessageEx("(3 rows affected)")));
+
+				group.Aggregate();
+
+				Assert.Equal(1, group.AggregatedTables.Count);
+				Assert.Equal(5, group.AggregatedTables[0].Rows.Count);
+				Assert.Equal(2, group.AggregatedTables[0].Rows[4][0]);
+				Assert.Equal(2, group.AggregatedMessages.Count);
+				var second = Assert.IsType<AggregatedDataMessageEx>(group.AggregatedMessages[1]);
+				Assert.Equal("s2", second.ServerName);
+				Assert.Equal(2, group.AllAggregatedMessages.Count);
+				Assert.False(group.HasErrors);
+			}
+		}
+
+		[Fact]
+		public void AnErrorMessageInASubGroupMarksTheGroupAsFailed()
+		{
+			using (var group = new DataGroupEx())
+			{
+				var script = new ScriptDataGroupEx { Name = "a.sql" };
+				script.Sets.Add(MakeSet("s1", 1, new DataMessageEx("Invalid object name") { IsError = true }));
+				group.SubGroups.Add(script);
+
+				group.Aggregate();
+
+				Assert.True(script.HasErrors);
+				Assert.True(group.HasErrors);
+				// The script's messages come under a header naming it.
+				Assert.IsType<HeaderScriptAggregatedDataMessageEx>(group.AllAggregatedMessages[0]);
+				Assert.Equal("a.sql", group.AllAggregatedMessages[0].Message);
+			}
+		}
+	}
+}
