@@ -394,7 +394,7 @@ namespace Infragistics.Win.UltraWinDock
 		internal void Invalidate()
 		{
 			this.dirty = true;
-			if (this.initializing || this.updateCount > 0 || null == this.hostControl)
+			if (this.initializing || this.updateCount > 0 || null == this.hostControl || this.hostControl.IsDisposed || this.hostControl.Disposing)
 			{
 				return;
 			}

@@ -29,7 +29,8 @@ namespace Infragistics.Win.UltraWinToolbars
 				Control found = root.control ?? this.control;
 				if (null == found)
 				{
-					found = FindControl(this.ToolbarsManager, this.ControlName);
+					// Kept once found: while a toolbar is rebuilt the control is out of the form.
+					found = root.control = FindControl(this.ToolbarsManager, this.ControlName);
 				}
 				return found;
 			}
@@ -61,7 +62,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 			hosted.Parent?.Controls.Remove(hosted);
 			hosted.Visible = true;
-			return new ToolStripControlHost(hosted);
+			return new HostedControlItem(hosted);
 		}
 
 		internal override void UpdateItem(ToolStripItem item)

@@ -24,7 +24,13 @@ namespace Infragistics.Win.UltraWinToolbars
 			get
 			{
 				PopupControlContainerTool root = (PopupControlContainerTool)this.Root;
-				return root.control ?? this.control ?? ControlContainerTool.FindControl(this.ToolbarsManager, this.ControlName);
+				Control found = root.control ?? this.control;
+				if (null == found)
+				{
+					// Kept once found: between drop-downs the control is out of the form.
+					found = root.control = ControlContainerTool.FindControl(this.ToolbarsManager, this.ControlName);
+				}
+				return found;
 			}
 			set { this.control = value; }
 		}
@@ -56,7 +62,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				UltraToolbarsManager.ReleaseItems(dropDown.Items);
 				hosted.Parent?.Controls.Remove(hosted);
 				hosted.Visible = true;
-				dropDown.Items.Add(new ToolStripControlHost(hosted) { AutoSize = false, Size = hosted.Size });
+				dropDown.Items.Add(new HostedControlItem(hosted) { AutoSize = false, Size = hosted.Size });
 			};
 			dropDown.Closed += (sender, e) => this.ToolbarsManager?.RaiseAfterToolCloseup(this);
 			item.DropDown = dropDown;

@@ -146,6 +146,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			strip.Text = toolbar.Text;
 			strip.Tag = toolbar;
 			strip.Stretch = true;
+			ToolbarStyle style = null == this.toolbarsManager ? ToolbarStyle.Default : this.toolbarsManager.Style;
+			// The older styles draw flat like the system; the Office and Visual Studio ones with gradients.
+			strip.RenderMode = ToolbarStyle.Office2000 == style || ToolbarStyle.WindowsXP == style ? ToolStripRenderMode.System : ToolStripRenderMode.Professional;
 			GrabHandleStyle grip = toolbar.Settings.GrabHandleStyleResolved;
 			bool locked = null != this.toolbarsManager && this.toolbarsManager.LockToolbars;
 			strip.GripStyle = locked || GrabHandleStyle.None == grip || GrabHandleStyle.Hidden == grip ? ToolStripGripStyle.Hidden : ToolStripGripStyle.Visible;

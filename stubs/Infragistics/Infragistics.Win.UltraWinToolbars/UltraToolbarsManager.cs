@@ -82,7 +82,13 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public Type DockWithinContainerBaseType { get; set; }
 
-		public ToolbarStyle Style { get; set; } = ToolbarStyle.Default;
+		/// <summary>The look of the toolbars: the system's for Office2000 and WindowsXP, gradients otherwise.</summary>
+		public ToolbarStyle Style
+		{
+			get { return this.style; }
+			set { this.style = value; this.InvalidateToolbars(); }
+		}
+		private ToolbarStyle style = ToolbarStyle.Default;
 
 		public RuntimeCustomizationOptions RuntimeCustomizationOptions { get; set; } = RuntimeCustomizationOptions.AllowAll;
 
@@ -358,6 +364,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				return;
 			}
 			Control container = this.dockWithinContainer;
+			if (null != container && (container.IsDisposed || container.Disposing))
+			{
+				return;
+			}
 			if (null != container && container.IsHandleCreated)
 			{
 				if (!this.arrangePosted)
@@ -505,7 +515,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Removes the items, letting their tools forget them (and the items of their drop-downs).</summary>
+		/// <summary>
+		/// Removes and disposes the items, letting their tools forget them (and the items of their drop-downs); a
+		/// control of the form shown by an item is taken out and kept.
+		/// </summary>
 		internal static void ReleaseItems(ToolStripItemCollection items)
 		{
 			foreach (ToolStripItem item in items.Cast<ToolStripItem>().ToArray())
@@ -517,6 +530,15 @@ namespace Infragistics.Win.UltraWinToolbars
 					ReleaseItems(dropDownItem.DropDownItems);
 				}
 				items.Remove(item);
+				HostedControlItem hosted = item as HostedControlItem;
+				if (null != hosted)
+				{
+					hosted.Release();
+				}
+				else
+				{
+					item.Dispose();
+				}
 			}
 		}
 
