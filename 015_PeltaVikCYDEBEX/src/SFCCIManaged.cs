@@ -29,7 +29,6 @@ namespace PeltaVik.CYDEBEX
         private IntPtr providerModule = IntPtr.Zero;
         private IntPtr context = IntPtr.Zero;
         private SccCaps caps = new SccCaps(0);
-        private string providerName = string.Empty;
         private string lastProviderMessage;
         private readonly TextOutProc textOutProc;
         private readonly Dictionary<SCCCOMMAND, IntPtr> commandOptions = new Dictionary<SCCCOMMAND, IntPtr>();
@@ -342,7 +341,6 @@ namespace PeltaVik.CYDEBEX
             {
                 if (string.Compare(descriptor.ProviderName, selected, true) == 0)
                 {
-                    providerName = descriptor.ProviderName;
                     return LoadProviderCCI(descriptor.DLLName);
                 }
             }
@@ -391,11 +389,16 @@ namespace PeltaVik.CYDEBEX
 
             context = newContext;
             caps = new SccCaps(unchecked((uint)sccCaps));
-            if (providerName.Length == 0)
+            // The kind of provider is told by its registered name, its own name and its library.
+            string registeredName = string.Empty;
+            foreach (ProviderDescriptor descriptor in AvailableCCIProviderList)
             {
-                providerName = sccName.ToString();
+                if (string.Compare(descriptor.DLLName, dllPath, true) == 0)
+                {
+                    registeredName = descriptor.ProviderName;
+                }
             }
-            LoadedPlugin = GetPlugin(providerName + " " + sccName + " " + Path.GetFileName(dllPath));
+            LoadedPlugin = GetPlugin(registeredName + " " + sccName + " " + Path.GetFileName(dllPath));
             return true;
         }
 
