@@ -17,7 +17,7 @@ namespace PeltaVik.CYDEBEX
             SCC_COMMAND_DIFF = 6,
             SCC_COMMAND_RENAME = 8,
             SCC_COMMAND_DELETE = 11,
-            SCC_COMMAND_EDIT = 12,
+            Edit = 12,
 
             SCC_GETVERSION = SCC_COMMAND_GET,
             CheckOut = SCC_COMMAND_CHECKOUT,
@@ -28,7 +28,6 @@ namespace PeltaVik.CYDEBEX
             Diff = SCC_COMMAND_DIFF,
             Delete = SCC_COMMAND_DELETE,
             DELETE = SCC_COMMAND_DELETE,
-            Edit = SCC_COMMAND_EDIT,
         }
 
         /// <summary>
