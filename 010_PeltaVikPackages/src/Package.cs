@@ -27,6 +27,7 @@ namespace PeltaVik.Packages
 	[Description("Package")]
 	[Editor(typeof(ObjectBaseEditor), typeof(UITypeEditor))]
 	[TypeConverter(typeof(ObjectBaseConverter))]
+	[XmlSerializerAssembly("PeltaVik.Packages.XmlSerializers")]
 	public class Package : PackableFolder
 	{
 		/// <summary>
