@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using Infragistics.Win.UltraWinTree;
+using PeltaVik.Containers;
+using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
+using Xunit;
+
+namespace PeltaVik.Tests.UI
+{
+	public class ObjectBaseTreeExTests
+	{
+		private readonly Folder root;
+		private readonly Folder europe;
+		private readonly Container sales;
+		private readonly ObjectBaseTreeEx tree = new ObjectBaseTreeEx();
+
+		public ObjectBaseTreeExTests()
+		{
+			TestHost.Ensure();
+			root = new Folder { Name = "Servers" };
+			europe = new Folder { Name = "Europe" };
+			sales = new Container { Name = "Sales" };
+			root.Items.Add(europe);
+			europe.Items.Add(sales);
+			tree.RootItem = root;
+		}
+
+		private static string[] Texts(TreeNodesCollection nodes)
+		{
+			return nodes.Cast<UltraTreeNode>().Select(n => n.Text).ToArray();
+		}
+
+		private ObjectBaseTreeNodeEx Node(ObjectBase item)
+		{
+			return (ObjectBaseTreeNodeEx)tree.GetNodeByKey(item.Key.ToString());
+		}
+
+		[Fact]
+		public void ShowsTheRootItemAndItsDescendantsAsNodesKeyedByTheirItems()
+		{
+			Assert.Equal(new[] { "Servers" }, Texts(tree.Nodes));
+			ObjectBaseTreeNodeEx rootNode = (ObjectBaseTreeNodeEx)tree.Nodes[0];
+			Assert.Same(root, rootNode.ObjectBase);
+			Assert.Equal(new[] { "Europe" }, Texts(rootNode.Nodes));
+			Assert.Same(sales, Node(sales).ObjectBase);
+			Assert.Same(Node(europe), Node(sales).Parent);
+		}
+
+		[Fact]
+		public void RenamingAnItemRenamesItsNode()
+		{
+			europe.Name = "Asia";
+
+			Assert.Equal("Asia", Node(europe).Text);
+		}
+
+		[Fact]
+		public void PartialReloadAddsNodesForNewItemsAndDropsNodesOfRemovedOnes()
+		{
+			Folder america = new Folder { Name = "America" };
+			root.Items.Add(america);
+			europe.Remove();
+
+			tree.Reload(Node(root), false);
+
+			Assert.Equal(new[] { "America" }, Texts(Node(root).Nodes));
+			Assert.Null(tree.GetNodeByKey(sales.Key.ToString()));
+		}
+
+		[Fact]
+		public void DeletingNodesRemovesTheirItemsAndRebuildsTheTree()
+		{
+			tree.DeleteObjectBases(new List<ObjectBaseTreeNodeEx> { Node(sales) });
+
+			Assert.Empty(europe.Items);
+			Assert.Empty(Node(europe).Nodes);
+			Assert.Null(tree.GetNodeByKey(sales.Key.ToString()));
+		}
+	}
+}

@@ -1,0 +1,80 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using PeltaVik.UI.UltraToolbarExs;
+using Xunit;
+
+namespace PeltaVik.Tests.UI
+{
+	public class UltraToolbarsManagerExTests
+	{
+		/// <summary>
+		/// A window with tool handlers, routing ToolClick the way the program's windows do: to the
+		/// public method whose UltraToolHandler key is the tool's key.
+		/// </summary>
+		private class ToolWindow : Form
+		{
+			public readonly UltraToolbarsManagerEx Manager = new UltraToolbarsManagerEx();
+			public string Clicked;
+
+			public ToolWindow()
+			{
+				Manager.DockWithinContainer = this;
+				Manager.Tools.Add(new ButtonTool("editCopy"));
+				Manager.Tools.Add(new ButtonTool("editPaste"));
+				UltraToolbar toolbar = Manager.Toolbars.Add("Standard");
+				toolbar.Tools.AddTool("editCopy");
+				toolbar.Tools.AddTool("editPaste");
+				Manager.ToolClick += (sender, e) =>
+				{
+					MethodInfo handler = GetType().GetMethods().FirstOrDefault(m =>
+						m.GetCustomAttributes(typeof(UltraToolHandlerAttribute), false)
+							.Cast<UltraToolHandlerAttribute>().Any(a => a.Key == e.Tool.Key));
+					handler?.Invoke(this, new object[] { e });
+				};
+			}
+
+			[UltraToolHandler("editCopy")]
+			public void OnEditCopy(ToolClickEventArgs e)
+			{
+				Clicked = "copy:" + e.Tool.Key;
+			}
+
+			[UltraToolHandler("editPaste")]
+			public void OnEditPaste(ToolClickEventArgs e)
+			{
+				Clicked = "paste:" + e.Tool.Key;
+			}
+
+			public ToolStripItem ItemOf(string key)
+			{
+				return Descendants(this).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())
+					.First(i => (i.Tag as ToolBase)?.Key == key);
+			}
+
+			private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+			{
+				foreach (Control child in control.Controls)
+				{
+					yield return child;
+					foreach (Control descendant in Descendants(child))
+						yield return descendant;
+				}
+			}
+		}
+
+		[Fact]
+		public void ClickingAToolbarButtonRunsTheMethodMarkedWithItsToolKey()
+		{
+			using (ToolWindow window = new ToolWindow())
+			{
+				window.ItemOf("editPaste").PerformClick();
+				Assert.Equal("paste:editPaste", window.Clicked);
+
+				window.ItemOf("editCopy").PerformClick();
+				Assert.Equal("copy:editCopy", window.Clicked);
+			}
+		}
+	}
+}
