@@ -76,5 +76,43 @@ namespace PeltaVik.Tests.UI
 				Assert.Equal("copy:editCopy", window.Clicked);
 			}
 		}
+	
+		private class ShortcutManager : UltraToolbarsManagerEx
+		{
+			public bool Offer(ToolBase tool)
+			{
+				BeforeShortcutKeyProcessedEventArgs e = new BeforeShortcutKeyProcessedEventArgs(tool);
+				OnBeforeShortcutKeyProcessed(e);
+				return e.Cancel;
+			}
+		}
+
+		[Fact]
+		public void EditingShortcutsAreLeftToAFocusedTextBoxAndOtherShortcutsAreNot()
+		{
+			using (Form form = new Form())
+			using (ShortcutManager manager = new ShortcutManager())
+			{
+				TextBox textBox = new TextBox();
+				Button button = new Button { Top = 40 };
+				form.Controls.Add(textBox);
+				form.Controls.Add(button);
+				manager.DockWithinContainer = form;
+				ButtonTool copy = new ButtonTool("editCopy");
+				copy.SharedProps.Shortcut = Shortcut.CtrlC;
+				ButtonTool run = new ButtonTool("queryExecute");
+				run.SharedProps.Shortcut = Shortcut.F5;
+				manager.Tools.AddRange(new ToolBase[] { copy, run });
+				form.Show();
+				Application.DoEvents();
+
+				form.ActiveControl = textBox;
+				Assert.True(manager.Offer(copy));
+				Assert.False(manager.Offer(run));
+
+				form.ActiveControl = button;
+				Assert.False(manager.Offer(copy));
+			}
+		}
 	}
 }
