@@ -119,6 +119,30 @@ namespace PeltaVik.Tests.Containers
 		}
 
 		[Fact]
+		public void EmptyValueCountsAsMissingUnlessTheSettingsAllowIt()
+		{
+			Environment environment = BuildEnvironment();
+			environment.Variables.Add("Empty", string.Empty, string.Empty);
+			bool allow = ContainerSettings.Instance.AllowEmptyEnvironmentVariables;
+			try
+			{
+				ContainerSettings.Instance.AllowEmptyEnvironmentVariables = false;
+				VariableReplacementResult refused = environment.ReplaceVariables("x<$Empty$>y");
+				Assert.Equal("x<$Empty$>y", refused.Text);
+				Assert.Equal("Empty", Assert.Single(refused.MissingVariables).Name);
+
+				ContainerSettings.Instance.AllowEmptyEnvironmentVariables = true;
+				VariableReplacementResult allowed = environment.ReplaceVariables("x<$Empty$>y");
+				Assert.Equal("xy", allowed.Text);
+				Assert.Empty(allowed.MissingVariables);
+			}
+			finally
+			{
+				ContainerSettings.Instance.AllowEmptyEnvironmentVariables = allow;
+			}
+		}
+
+		[Fact]
 		public void FindVariablesNormalisesNamesAndIgnoresCase()
 		{
 			var found = EnvironmentVariable.FindVariables("<$a$b$> <$ Name $> <$NAME$> <$x=y$>");
