@@ -1,9 +1,9 @@
 // Stands in for Infragistics.Win.UltraWinToolbars.ComboBoxTool (Infragistics NetAdvantage): a combo on a toolbar or in
-// a menu (a ToolStripComboBox) listing the items of its ValueList. The list, the picked item and the text are shared by
+// a menu (a ComboToolEditor: a text box and a button dropping down the items of its ValueList). The list, the picked item and the text are shared by
 // all instances; a change of the pick or the text, by the user or in code, raises ToolValueChanged. BeforeToolDropdown
 // is raised as the list drops down, AfterToolCloseup as it closes.
 using System;
-using System.Linq;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
@@ -140,77 +140,111 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected override ToolStripItem CreateItemCore(bool inMenu)
 		{
-			ToolStripComboBox combo = new ToolStripComboBox();
-			combo.DropDownStyle = Win.DropDownStyle.DropDownList == this.RootCombo.DropDownStyle ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
-			combo.DropDown += (sender, e) =>
+			ComboToolEditor editor = new ComboToolEditor();
+			ToolStripControlHost host = new ToolStripControlHost(editor);
+			host.AutoSize = false;
+			host.Size = editor.Size;
+			editor.DropButton.Click += (sender, e) => this.DropDownList(editor);
+			editor.TextBox.MouseDown += (sender, e) =>
 			{
-				UltraToolbarsManager manager = this.ToolbarsManager;
-				if (null != manager && manager.RaiseBeforeToolDropdown(this))
+				if (editor.TextBox.ReadOnly)
 				{
-					combo.ComboBox.BeginInvoke(new MethodInvoker(() => combo.DroppedDown = false));
+					this.DropDownList(editor);
 				}
 			};
-			combo.DropDownClosed += (sender, e) => this.ToolbarsManager?.RaiseAfterToolCloseup(this);
-			combo.SelectedIndexChanged += (sender, e) =>
+			editor.TextBox.KeyDown += (sender, e) =>
 			{
-				if (!this.syncing && !this.RootCombo.syncing && combo.SelectedIndex >= 0 && combo.SelectedIndex < this.ValueList.ValueListItems.Count)
+				if (Keys.Down == e.KeyCode && e.Alt || Keys.F4 == e.KeyCode)
 				{
-					this.SelectedIndex = combo.SelectedIndex;
+					this.DropDownList(editor);
+					e.Handled = true;
 				}
 			};
-			combo.TextChanged += (sender, e) =>
+			editor.List.Closed += (sender, e) => this.ToolbarsManager?.RaiseAfterToolCloseup(this);
+			editor.TextBox.TextChanged += (sender, e) =>
 			{
-				if (!this.syncing && !this.RootCombo.syncing && ComboBoxStyle.DropDownList != combo.DropDownStyle && combo.SelectedIndex < 0)
+				if (this.syncing || editor.TextBox.ReadOnly)
 				{
-					if (null != this.SelectedItem && combo.Text != this.SelectedItem.DisplayText)
+					return;
+				}
+				ComboBoxTool root = this.RootCombo;
+				string typed = editor.TextBox.Text;
+				ValueListItem selected = this.SelectedItem;
+				if (null != selected && typed != selected.DisplayText)
+				{
+					// Typed text replaces the picked item (dropping it raises ToolValueChanged).
+					root.text = typed;
+					root.syncing = true;
+					try
 					{
-						this.RootCombo.syncing = true;
-						try
-						{
-							this.SelectedItem = null;
-						}
-						finally
-						{
-							this.RootCombo.syncing = false;
-						}
+						this.SelectedItem = null;
 					}
-					this.Text = combo.Text;
+					finally
+					{
+						root.syncing = false;
+					}
+					return;
 				}
+				this.Text = typed;
 			};
-			combo.Enter += (sender, e) => this.ToolbarsManager?.RaiseToolActivate(this);
-			combo.Leave += (sender, e) => this.ToolbarsManager?.OnToolDeactivated(this);
-			return combo;
+			editor.TextBox.Enter += (sender, e) => this.ToolbarsManager?.RaiseToolActivate(this);
+			editor.TextBox.Leave += (sender, e) => this.ToolbarsManager?.OnToolDeactivated(this);
+			return host;
+		}
+
+		/// <summary>BeforeToolDropdown, then (unless cancelled) the list of the ValueList's items below the editor.</summary>
+		private void DropDownList(ComboToolEditor editor)
+		{
+			UltraToolbarsManager manager = this.ToolbarsManager;
+			if (null == manager || !this.SharedProps.Enabled || manager.RaiseBeforeToolDropdown(this))
+			{
+				return;
+			}
+			editor.List.Items.Clear();
+			ValueListItem selected = this.SelectedItem;
+			int index = 0;
+			foreach (ValueListItem listItem in this.ValueList.ValueListItems)
+			{
+				int itemIndex = index++;
+				ToolStripMenuItem menuItem = new ToolStripMenuItem(listItem.DisplayText ?? string.Empty);
+				menuItem.Checked = listItem == selected;
+				menuItem.Click += (sender, e) =>
+				{
+					this.SelectedIndex = itemIndex;
+					editor.TextBox.Focus();
+					editor.TextBox.SelectAll();
+				};
+				editor.List.Items.Add(menuItem);
+			}
+			if (0 == editor.List.Items.Count)
+			{
+				editor.List.Items.Add(new ToolStripMenuItem(string.Empty) { Enabled = false });
+			}
+			editor.List.MinimumSize = new Size(editor.Width, 0);
+			editor.List.Show(editor, new Point(0, editor.Height));
 		}
 
 		internal override void UpdateItem(ToolStripItem item)
 		{
-			ToolStripComboBox combo = item as ToolStripComboBox;
-			if (null == combo)
+			ToolStripControlHost host = item as ToolStripControlHost;
+			ComboToolEditor editor = host?.Control as ComboToolEditor;
+			if (null == editor)
 			{
 				base.UpdateItem(item);
 				return;
 			}
 			SharedProps props = this.SharedProps;
-			combo.Enabled = props.Enabled;
-			combo.ToolTipText = props.ToolTipText.Length > 0 ? props.ToolTipText : props.Caption.Replace("&", string.Empty);
+			host.Enabled = props.Enabled;
+			host.ToolTipText = props.ToolTipText.Length > 0 ? props.ToolTipText : props.Caption.Replace("&", string.Empty);
 			this.syncing = true;
 			try
 			{
-				ValueListItem[] items = this.ValueList.ValueListItems.Cast<ValueListItem>().ToArray();
-				string[] texts = items.Select(i => i.DisplayText ?? string.Empty).ToArray();
-				if (!combo.Items.Cast<object>().Select(o => o.ToString()).SequenceEqual(texts))
+				editor.TextBox.ReadOnly = Win.DropDownStyle.DropDownList == this.RootCombo.DropDownStyle;
+				ValueListItem selected = this.SelectedItem;
+				string text = null != selected ? selected.DisplayText ?? string.Empty : this.Text;
+				if (editor.TextBox.Text != text)
 				{
-					combo.Items.Clear();
-					combo.Items.AddRange(texts);
-				}
-				int index = this.SelectedIndex;
-				if (combo.SelectedIndex != index)
-				{
-					combo.SelectedIndex = index;
-				}
-				if (index < 0 && combo.Text != this.Text)
-				{
-					combo.Text = this.Text;
+					editor.TextBox.Text = text;
 				}
 			}
 			finally

@@ -11,6 +11,12 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 		}
 
+		/// <summary>The item takes the size the form gave the control.</summary>
+		public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize)
+		{
+			return this.Control.Size + this.Padding.Size;
+		}
+
 		/// <summary>Takes the control out and lets the item go without disposing the control.</summary>
 		internal void Release()
 		{

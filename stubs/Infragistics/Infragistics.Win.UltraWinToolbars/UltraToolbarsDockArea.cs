@@ -169,7 +169,40 @@ namespace Infragistics.Win.UltraWinToolbars
 				strip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
 			}
 			this.toolbarsManager.FillItems(strip.Items, toolbar.Tools, toolbar.IsMainMenuBar);
+			strip.SizeChanged += (sender, e) => SpringItems(strip);
 			return strip;
+		}
+
+		/// <summary>Tools with SharedProps.Spring share the width their toolbar leaves free.</summary>
+		private static void SpringItems(ToolStrip strip)
+		{
+			List<ToolStripItem> springs = new List<ToolStripItem>();
+			int used = strip.Padding.Horizontal + (ToolStripGripStyle.Visible == strip.GripStyle ? strip.GripRectangle.Width + strip.GripMargin.Horizontal : 0);
+			foreach (ToolStripItem item in strip.Items)
+			{
+				ToolBase tool = item.Tag as ToolBase;
+				if (item is ToolStripControlHost && null != tool && tool.SharedProps.Spring)
+				{
+					springs.Add(item);
+					used += item.Margin.Horizontal;
+				}
+				else if (item.Available)
+				{
+					used += item.Width + item.Margin.Horizontal;
+				}
+			}
+			if (0 == springs.Count)
+			{
+				return;
+			}
+			int width = System.Math.Max(40, (strip.ClientSize.Width - used - 4) / springs.Count);
+			foreach (ToolStripItem item in springs)
+			{
+				if (item.Width != width)
+				{
+					item.Width = width;
+				}
+			}
 		}
 
 		protected override void Dispose(bool disposing)
