@@ -7,7 +7,7 @@ namespace PeltaVik
     /// <summary>
     /// Utility functions for working with strings.
     /// </summary>
-    public class StringEx
+    public static class StringEx
     {
         public static readonly char[] WhitespaceChars = new char[] {
             (char)0x0009,		// CHARACTER TABULATION, HORIZONTAL TABULATION
@@ -51,7 +51,7 @@ namespace PeltaVik
         /// <param name="str">The existing string.</param>
         /// <param name="line">The line to append to the existing string.</param>
         /// <returns>The modified string.</returns>
-        public static string AppendLine(string str, string line)
+        public static string AppendLine(this string str, string line)
         {
             // An empty or null str gives line alone, with no leading CRLF. A null line still gets
             // appended after the separator.
@@ -178,7 +178,7 @@ namespace PeltaVik
         /// </summary>
         /// <param name="s">The string to count CRLFs in.</param>
         /// <returns>The numer of CRLFs in the string.</returns>
-        public static int GetCRLFCount(string s)
+        public static int GetCRLFCount(this string s)
         {
             int count = 0;
 
@@ -212,7 +212,7 @@ namespace PeltaVik
         /// </summary>
         /// <param name="s">The string to convert</param>
         /// <returns>The string with the newlines converted</returns>
-        public static string NormalizeCRLF(string s)
+        public static string NormalizeCRLF(this string s)
         {
             if (string.IsNullOrEmpty(s))
             {
@@ -266,7 +266,7 @@ namespace PeltaVik
         /// <param name="str">The existing string.</param>
         /// <param name="line">The line to prepend to the existing string.</param>
         /// <returns>The modified string.</returns>
-        public static string PrependLine(string str, string line)
+        public static string PrependLine(this string str, string line)
         {
             // A null line on a non-empty str gives "\r\n" plus str, because string concatenation
             // treats null as empty.
