@@ -1,16 +1,16 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 using log4net;
 using PeltaVik.Diagnostics;
 
 namespace PeltaVik.UI
 {
 	/// <summary>
-	/// Puts an XML-serializable object on the clipboard under its type's name, together with
-	/// whether it was copied or cut, and reads it back.
+	/// Puts a serializable object on the clipboard under its type's name, together with whether
+	/// it was copied or cut, and reads it back as a copy.
 	/// </summary>
 	public class ClipboardEx
 	{
@@ -54,12 +54,11 @@ namespace PeltaVik.UI
 			}
 			try
 			{
-				Type dataType = this.data.GetType();
-				StringWriter writer = new StringWriter();
-				new XmlSerializer(dataType).Serialize(writer, this.data);
+				MemoryStream stream = new MemoryStream();
+				new BinaryFormatter().Serialize(stream, this.data);
 
 				DataObject dataObject = new DataObject();
-				dataObject.SetData(dataType.FullName, writer.ToString());
+				dataObject.SetData(this.data.GetType().FullName, stream.ToArray());
 				dataObject.SetData(IsCopyFormat, this.isCopy.ToString());
 				Clipboard.SetDataObject(dataObject, true);
 				return true;
@@ -83,13 +82,13 @@ namespace PeltaVik.UI
 				{
 					return null;
 				}
-				string xml = dataObject.GetData(dataType.FullName) as string;
-				if (null == xml)
+				byte[] bytes = dataObject.GetData(dataType.FullName) as byte[];
+				if (null == bytes)
 				{
 					return null;
 				}
 				ClipboardEx clipboard = new ClipboardEx();
-				clipboard.Data = new XmlSerializer(dataType).Deserialize(new StringReader(xml));
+				clipboard.Data = new BinaryFormatter().Deserialize(new MemoryStream(bytes));
 				string isCopy = dataObject.GetData(IsCopyFormat) as string;
 				clipboard.IsCopy = (null == isCopy) || Boolean.Parse(isCopy);
 				return clipboard;

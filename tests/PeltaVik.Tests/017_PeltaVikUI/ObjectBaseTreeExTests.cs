@@ -76,5 +76,21 @@ namespace PeltaVik.Tests.UI
 			Assert.Empty(Node(europe).Nodes);
 			Assert.Null(tree.GetNodeByKey(sales.Key.ToString()));
 		}
+			[Fact]
+		public void CopiedNodesPasteAsCopiesOfTheirItemsUnderTheActiveNode()
+		{
+			tree.SelectedNodes.Clear();
+			Node(sales).Selected = true;
+			tree.CopySelectedObjectBases();
+
+			tree.ActiveNode = Node(root);
+			tree.PasteObjectBases();
+
+			ObjectBase copy = root.Items.Cast<ObjectBase>().Single(i => i.Name == "Sales");
+			Assert.IsType<Container>(copy);
+			Assert.NotEqual(sales.Key, copy.Key);
+			Assert.Same(europe, sales.Parent);
+			Assert.Equal(new[] { "Europe", "Sales" }, Texts(Node(root).Nodes).OrderBy(t => t).ToArray());
+		}
 	}
 }
