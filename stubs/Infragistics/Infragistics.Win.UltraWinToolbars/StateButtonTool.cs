@@ -132,7 +132,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			ToolStripMenuItem menuItem = item as ToolStripMenuItem;
 			if (null != menuItem)
 			{
-				StateButtonMenuDisplayStyle style = ((StateButtonTool)this.Root).MenuDisplayStyle;
+				StateButtonMenuDisplayStyle style = this.MenuDisplayStyle;
 				// DisplayToolImage marks the checked state on the image (a checked image box); otherwise a check mark.
 				menuItem.Checked = isChecked;
 				if (StateButtonMenuDisplayStyle.DisplayCheckmark == style && isChecked)

@@ -13,6 +13,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private object tag;
 		internal ToolsCollection ParentCollection;
 		internal readonly List<ToolStripItem> Items = new List<ToolStripItem>();
+		private UltraToolbarsManager shownBy;
 
 		protected ToolBase(string key)
 		{
@@ -189,7 +190,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>Brings every item of every instance of this key up to date with the shared state.</summary>
 		internal void RefreshItems()
 		{
-			foreach (ToolBase instance in this.Root.GetInstances())
+			UltraToolbarsManager manager = this.ToolbarsManager;
+			IEnumerable<ToolBase> shown = null == manager ? new[] { this } : manager.GetShownInstances(this.Key);
+			foreach (ToolBase instance in shown)
 			{
 				foreach (ToolStripItem item in instance.Items.ToArray())
 				{
@@ -217,6 +220,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			ToolStripItem item = this.CreateItemCore(inMenu);
 			item.Tag = this;
 			this.Items.Add(item);
+			this.shownBy = this.ToolbarsManager;
+			this.shownBy?.OnInstanceShown(this);
 			this.UpdateItem(item);
 			return item;
 		}
@@ -224,6 +229,11 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal void ReleaseItem(ToolStripItem item)
 		{
 			this.Items.Remove(item);
+			if (0 == this.Items.Count)
+			{
+				this.shownBy?.OnInstanceHidden(this);
+				this.shownBy = null;
+			}
 		}
 
 		protected virtual ToolStripItem CreateItemCore(bool inMenu)

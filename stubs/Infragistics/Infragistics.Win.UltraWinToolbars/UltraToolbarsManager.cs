@@ -450,6 +450,37 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		private readonly Dictionary<string, List<ToolBase>> shownInstances = new Dictionary<string, List<ToolBase>>();
+
+		/// <summary>The instances of <paramref name="key"/> that have items on a toolbar or menu now.</summary>
+		internal IEnumerable<ToolBase> GetShownInstances(string key)
+		{
+			List<ToolBase> list;
+			return this.shownInstances.TryGetValue(key, out list) ? list.ToArray() : new ToolBase[0];
+		}
+
+		internal void OnInstanceShown(ToolBase tool)
+		{
+			List<ToolBase> list;
+			if (!this.shownInstances.TryGetValue(tool.Key, out list))
+			{
+				this.shownInstances[tool.Key] = list = new List<ToolBase>();
+			}
+			if (!list.Contains(tool))
+			{
+				list.Add(tool);
+			}
+		}
+
+		internal void OnInstanceHidden(ToolBase tool)
+		{
+			List<ToolBase> list;
+			if (this.shownInstances.TryGetValue(tool.Key, out list))
+			{
+				list.Remove(tool);
+			}
+		}
+
 		/// <summary>Toolbar and menu tools given state before their manager's tool existed hand it on.</summary>
 		internal void MergePendingState()
 		{
