@@ -5,6 +5,7 @@ using Xunit;
 
 namespace PeltaVik.Tests.UI
 {
+	[Collection("Windows Forms")]
 	public class FormSettingsTests
 	{
 		private class SplitForm : Form, IPersistFormState

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace PeltaVik.Tests.UI
 {
+	[Collection("Windows Forms")]
 	public class ObjectBaseTreeExTests
 	{
 		private readonly Folder root;
