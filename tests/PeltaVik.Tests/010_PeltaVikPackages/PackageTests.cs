@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using PeltaVik.Data;
 using PeltaVik.Packages;
 using PeltaVik.Packages.Find;
 using PeltaVik.Text.Find;
@@ -130,6 +131,38 @@ namespace PeltaVik.Tests.Packages
 			Assert.All(items, i => Assert.EndsWith(@"Setup\Data\02 Fill", i.FullPath));
 			Assert.Equal(new[] { 1, 2 }, items.Select(i => i.Line));
 			Assert.False(results.Stopped);
+		}
+	
+
+		[Fact]
+		public void NotificationDependsOnTheSettingTheErrorsAndWhetherScriptsRan()
+		{
+			PackageSettings settings = PackageSettings.Instance;
+			PackageNotificationEnabled enabled = settings.EmailNotificationEnabled;
+			bool sendOnCancel = settings.EmailNotificationSendOnCancel;
+			var clean = new DataGroupEx();
+			var failed = new DataGroupEx { HasErrors = true };
+			try
+			{
+				settings.EmailNotificationSendOnCancel = false;
+				settings.EmailNotificationEnabled = PackageNotificationEnabled.Never;
+				Assert.False(MailHelper.ShouldSendPackageNotification(null, failed, true));
+
+				settings.EmailNotificationEnabled = PackageNotificationEnabled.OnError;
+				Assert.False(MailHelper.ShouldSendPackageNotification(null, clean, true));
+				Assert.True(MailHelper.ShouldSendPackageNotification(null, failed, true));
+				Assert.False(MailHelper.ShouldSendPackageNotification(null, failed, false));
+
+				settings.EmailNotificationEnabled = PackageNotificationEnabled.Always;
+				Assert.True(MailHelper.ShouldSendPackageNotification(null, clean, true));
+				settings.EmailNotificationSendOnCancel = true;
+				Assert.True(MailHelper.ShouldSendPackageNotification(null, clean, false));
+			}
+			finally
+			{
+				settings.EmailNotificationEnabled = enabled;
+				settings.EmailNotificationSendOnCancel = sendOnCancel;
+			}
 		}
 	}
 }
