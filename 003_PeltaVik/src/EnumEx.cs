@@ -7,13 +7,13 @@ namespace PeltaVik
 	/// <summary>
 	/// Summary description for EnumEx.
 	/// </summary>
-	public class EnumEx
+	public static class EnumEx
 	{
 		/// <summary>
 		/// defaultValue is used only when the description is "default", to add its own description
 		/// in brackets.
 		/// </summary>
-		public static string GetDescription(Enum value, Enum defaultValue = null)
+		public static string GetDescription(this Enum value, Enum defaultValue = null)
 		{
 			if (null == value)
 			{
