@@ -2,6 +2,7 @@
 // The tool added to UltraToolbarsManager.Tools is the root; tools of the same key on toolbars and popup menus are its
 // instances and share its SharedProps (and its Checked, Value... state). Each instance shows as ToolStrip items.
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -110,12 +111,21 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The element drawing this instance now: the bounds of its visible item in its form, or null.</summary>
+		/// <summary>
+		/// The element drawing the tool now: the bounds of this instance's visible item in its form (for the manager's
+		/// tool, of the first shown instance), or null.
+		/// </summary>
 		public UIElement UIElement
 		{
 			get
 			{
-				foreach (ToolStripItem item in this.Items)
+				IEnumerable<ToolStripItem> items = this.Items;
+				UltraToolbarsManager manager = this.ToolbarsManager;
+				if (0 == this.Items.Count && this.OwnerIsToolbarsManager && null != manager)
+				{
+					items = manager.GetShownInstances(this.Key).SelectMany(t => t.Items).ToArray();
+				}
+				foreach (ToolStripItem item in items)
 				{
 					ToolStrip strip = item.Owner;
 					if (null != strip && item.Visible && strip.IsHandleCreated)
