@@ -93,5 +93,19 @@ namespace PeltaVik.Tests.UI
 			Assert.Same(europe, sales.Parent);
 			Assert.Equal(new[] { "Europe", "Sales" }, Texts(Node(root).Nodes).OrderBy(t => t).ToArray());
 		}
+			[Fact]
+		public void AFullReloadKeepsWhichNodesWereExpandedAndSelected()
+		{
+			Node(root).Expanded = true;
+			Node(europe).Expanded = true;
+			tree.SelectedNodes.Clear();
+			Node(sales).Selected = true;
+
+			tree.Reload();
+
+			Assert.True(Node(europe).Expanded);
+			Assert.True(Node(sales).Selected);
+			Assert.False(Node(europe).Selected);
+		}
 	}
 }
