@@ -61,7 +61,7 @@ namespace PeltaVik.UI
       {
         switch (msg)
         {
-          case (int)WindowMessages.WM_DESTROY:
+          case (int)WindowMessages.Destroy:
             // Handles are cleared after destroying so that a second WM_DESTROY, or a notification
             // after teardown, does not touch stale windows.
             if (IntPtr.Zero != comboHandle)
@@ -78,7 +78,7 @@ namespace PeltaVik.UI
 
             break;
 
-          case (int)WindowMessages.WM_NOTIFY:
+          case (int)WindowMessages.Notify:
             {
               // No combo means WM_INITDIALOG has not built the selector yet, so there is no
               // selection to read.
@@ -89,7 +89,7 @@ namespace PeltaVik.UI
                 // other notifications fall through untouched.
                 if (CDN_FILEOK == notify.hdr_code)
                 {
-                  IntPtr res2 = Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_GETCURSEL, IntPtr.Zero, IntPtr.Zero);
+                  IntPtr res2 = Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboGetCurSel, IntPtr.Zero, IntPtr.Zero);
 
                   int selected = (int)res2;
 
@@ -112,7 +112,7 @@ namespace PeltaVik.UI
 
             break;
 
-          case (int)WindowMessages.WM_INITDIALOG:
+          case (int)WindowMessages.InitDialog:
             {
               // The hook receives a child dialog, so its parent is the real file dialog that gets
               // resized and receives the new controls.
@@ -129,7 +129,7 @@ namespace PeltaVik.UI
                   new HandleRef(null, dlg), Win32Api.NullHandleRef,
                   dlgbox.left, dlgbox.top,
                   dlgbox.right - dlgbox.left, dlgbox.bottom - dlgbox.top + EncodingSpace,
-                  SetWindowPosFlags.SWP_NOZORDER
+                  SetWindowPosFlags.NoZOrder
                   );
 
               // Find the void space in the dialog where we can align our encoding selector
@@ -149,7 +149,7 @@ namespace PeltaVik.UI
               // same column.
               labelHandle = Win32Api.CreateWindowEx(
                   0, "STATIC", "fileEncodingLabel",
-                  WindowStyles.WS_TABSTOP | WindowStyles.WS_CHILD | WindowStyles.WS_VISIBLE,
+                  WindowStyles.TabStop | WindowStyles.Child | WindowStyles.Visible,
                   labelpos.x, labelpos.y, spacepos.right - spacepos.left, spacepos.bottom - spacepos.top,
                   new HandleRef(null, dlg), Win32Api.NullHandleRef, Win32Api.NullHandleRef, null
                   );
@@ -157,10 +157,10 @@ namespace PeltaVik.UI
               Win32Api.SetWindowText(labelHandle, "&Encoding:");
 
               // find a valid font to use
-              IntPtr fonthandle = Win32Api.SendMessage(new HandleRef(null, space), WindowMessages.WM_GETFONT, IntPtr.Zero, IntPtr.Zero);
+              IntPtr fonthandle = Win32Api.SendMessage(new HandleRef(null, space), WindowMessages.GetFont, IntPtr.Zero, IntPtr.Zero);
               // The new controls would otherwise use the system font; borrowing the file-type
               // label's font matches the rest of the dialog.
-              Win32Api.SendMessage(new HandleRef(null, labelHandle), WindowMessages.WM_SETFONT, fonthandle, IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, labelHandle), WindowMessages.SetFont, fonthandle, IntPtr.Zero);
 
 
               // Find the void space in the dialog where we can align our encoding selector
@@ -178,13 +178,13 @@ namespace PeltaVik.UI
               // Create the combobox
               comboHandle = Win32Api.CreateWindowEx(
                   0, "ComboBox", "fileEncodingCombo",
-                  WindowStyles.WS_TABSTOP | WindowStyles.WS_CHILD | WindowStyles.WS_VISIBLE
-                  | WindowStyles.CBS_HASSTRINGS | WindowStyles.CBS_DROPDOWNLIST,
+                  WindowStyles.TabStop | WindowStyles.Child | WindowStyles.Visible
+                  | WindowStyles.ComboHasStrings | WindowStyles.ComboDropDownList,
                   labelpos2.x, labelpos2.y, spacepos2.right - spacepos2.left, spacepos2.bottom - spacepos2.top,
                   new HandleRef(null, dlg), Win32Api.NullHandleRef, Win32Api.NullHandleRef, null
                   );
 
-              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.WM_SETFONT, fonthandle, IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.SetFont, fonthandle, IntPtr.Zero);
 
               // Selection stays 0 when nothing matches, which is "Default" if it is included and
               // otherwise the first encoding.
@@ -193,7 +193,7 @@ namespace PeltaVik.UI
 
               if (IncludeDefaultEncoding)
               {
-                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_ADDSTRING, IntPtr.Zero, "Default");
+                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboAddString, IntPtr.Zero, "Default");
                 ++count;
               }
 
@@ -205,7 +205,7 @@ namespace PeltaVik.UI
 
               foreach (string name in EncodingEx.EncodingNames)
               {
-                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_ADDSTRING, IntPtr.Zero, name);
+                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboAddString, IntPtr.Zero, name);
                 // A case-insensitive match on display names chooses the preselected row; count
                 // already includes the "Default" row, so the index lines up with the combo.
                 if ((0 != encodingname.Length) && (0 == string.Compare(encodingname, name, true)))
@@ -215,7 +215,7 @@ namespace PeltaVik.UI
                 ++count;
               }
 
-              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_SETCURSEL, new IntPtr(selection), IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboSetCurSel, new IntPtr(selection), IntPtr.Zero);
 
               // The read-only checkbox would overlap the new combo, so it is moved to just below
               // it and keeps its size.
@@ -227,7 +227,7 @@ namespace PeltaVik.UI
                     new HandleRef(null, space3), Win32Api.NullHandleRef,
                     labelpos2.x, labelpos2.y + (spacepos2.bottom - spacepos2.top) + ReadOnlyOffset,
                     0, 0,
-                    SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOACTIVATE
+                    SetWindowPosFlags.NoZOrder | SetWindowPosFlags.NoSize | SetWindowPosFlags.NoActivate
                     );
               }
             }

@@ -55,7 +55,7 @@ namespace PeltaVik.UI
       {
         switch (msg)
         {
-          case (int)WindowMessages.WM_DESTROY:
+          case (int)WindowMessages.Destroy:
             // Handles are cleared after destroying so that a later message does not touch stale
             // windows.
             if (IntPtr.Zero != comboHandle)
@@ -72,7 +72,7 @@ namespace PeltaVik.UI
 
             break;
 
-          case (int)WindowMessages.WM_NOTIFY:
+          case (int)WindowMessages.Notify:
             {
               // No combo means WM_INITDIALOG has not built the selector yet, so there is no
               // selection to read.
@@ -82,7 +82,7 @@ namespace PeltaVik.UI
                 // Every WM_NOTIFY is read as OFNOTIFY, but only the file-ok code is acted on.
                 if (CDN_FILEOK == notify.hdr_code)
                 {
-                  IntPtr res2 = Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_GETCURSEL, IntPtr.Zero, IntPtr.Zero);
+                  IntPtr res2 = Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboGetCurSel, IntPtr.Zero, IntPtr.Zero);
 
                   int selected = (int)res2;
 
@@ -105,7 +105,7 @@ namespace PeltaVik.UI
 
             break;
 
-          case (int)WindowMessages.WM_INITDIALOG:
+          case (int)WindowMessages.InitDialog:
             {
               // The hook receives a child dialog, so its parent is the real file dialog that gets
               // resized and receives the new controls.
@@ -122,7 +122,7 @@ namespace PeltaVik.UI
                   new HandleRef(null, dlg), Win32Api.NullHandleRef,
                   dlgbox.left, dlgbox.top,
                   dlgbox.right - dlgbox.left, dlgbox.bottom - dlgbox.top + EncodingSpace,
-                  SetWindowPosFlags.SWP_NOZORDER
+                  SetWindowPosFlags.NoZOrder
                   );
 
               // Find the void space in the dialog where we can align our encoding selector
@@ -140,7 +140,7 @@ namespace PeltaVik.UI
 
               labelHandle = Win32Api.CreateWindowEx(
                   0, "STATIC", "fileEncodingLabel",
-                  WindowStyles.WS_TABSTOP | WindowStyles.WS_CHILD | WindowStyles.WS_VISIBLE,
+                  WindowStyles.TabStop | WindowStyles.Child | WindowStyles.Visible,
                   labelpos.x, labelpos.y, spacepos.right - spacepos.left, spacepos.bottom - spacepos.top,
                   new HandleRef(null, dlg), Win32Api.NullHandleRef, Win32Api.NullHandleRef, null
                   );
@@ -148,10 +148,10 @@ namespace PeltaVik.UI
               Win32Api.SetWindowText(labelHandle, "&Encoding:");
 
               // find a valid font to use
-              IntPtr fonthandle = Win32Api.SendMessage(new HandleRef(null, space), WindowMessages.WM_GETFONT, IntPtr.Zero, IntPtr.Zero);
+              IntPtr fonthandle = Win32Api.SendMessage(new HandleRef(null, space), WindowMessages.GetFont, IntPtr.Zero, IntPtr.Zero);
               // Borrowing the file-type label's font makes the new controls match the rest of the
               // dialog.
-              Win32Api.SendMessage(new HandleRef(null, labelHandle), WindowMessages.WM_SETFONT, fonthandle, IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, labelHandle), WindowMessages.SetFont, fonthandle, IntPtr.Zero);
 
 
               // Find the void space in the dialog where we can align our encoding selector
@@ -169,13 +169,13 @@ namespace PeltaVik.UI
               // Create the combobox
               comboHandle = Win32Api.CreateWindowEx(
                   0, "ComboBox", "fileEncodingCombo",
-                  WindowStyles.WS_TABSTOP | WindowStyles.WS_CHILD | WindowStyles.WS_VISIBLE
-                  | WindowStyles.CBS_HASSTRINGS | WindowStyles.CBS_DROPDOWNLIST,
+                  WindowStyles.TabStop | WindowStyles.Child | WindowStyles.Visible
+                  | WindowStyles.ComboHasStrings | WindowStyles.ComboDropDownList,
                   labelpos2.x, labelpos2.y, spacepos2.right - spacepos2.left, spacepos2.bottom - spacepos2.top,
                   new HandleRef(null, dlg), Win32Api.NullHandleRef, Win32Api.NullHandleRef, null
                   );
 
-              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.WM_SETFONT, fonthandle, IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.SetFont, fonthandle, IntPtr.Zero);
 
               // Selection stays 0 when nothing matches, which is "Default" if it is included and
               // otherwise the first encoding.
@@ -184,7 +184,7 @@ namespace PeltaVik.UI
 
               if (IncludeDefaultEncoding)
               {
-                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_ADDSTRING, IntPtr.Zero, "Default");
+                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboAddString, IntPtr.Zero, "Default");
                 ++count;
               }
 
@@ -196,7 +196,7 @@ namespace PeltaVik.UI
 
               foreach (string name in EncodingEx.EncodingNames)
               {
-                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_ADDSTRING, IntPtr.Zero, name);
+                Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboAddString, IntPtr.Zero, name);
                 // A case-insensitive match on display names chooses the preselected row; count
                 // already includes the "Default" row.
                 if ((0 != encodingname.Length) && (0 == string.Compare(encodingname, name, true)))
@@ -206,7 +206,7 @@ namespace PeltaVik.UI
                 ++count;
               }
 
-              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.CB_SETCURSEL, new IntPtr(selection), IntPtr.Zero);
+              Win32Api.SendMessage(new HandleRef(null, comboHandle), WindowMessages.ComboSetCurSel, new IntPtr(selection), IntPtr.Zero);
             }
 
             break;
