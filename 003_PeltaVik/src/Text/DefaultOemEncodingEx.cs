@@ -45,7 +45,17 @@ namespace PeltaVik.Text
         /// </summary>
         public static int GetDefaultSystemEncodingCodePage()
         {
-            int lcid = GetSystemDefaultLCID();
+            int lcid;
+            try
+            {
+                lcid = GetSystemDefaultLCID();
+            }
+            catch (Exception e) when (e is EntryPointNotFoundException || e is DllNotFoundException)
+            {
+                // Without kernel32 (Mono on Linux) the culture the system was installed with stands
+                // for the system locale.
+                lcid = CultureInfo.InstalledUICulture.LCID;
+            }
 
             // Throws if the runtime does not know the locale identifier, which makes the
             // constructor fail as well.
