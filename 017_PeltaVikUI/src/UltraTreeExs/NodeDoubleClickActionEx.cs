@@ -3,9 +3,10 @@ using System;
 namespace PeltaVik.UI.UltraTreeExs
 {
 	/// <summary>
-	/// What an UltraTreeEx does when a node is double clicked. Default leaves it to the tree's own
-	/// NodeDoubleClickAction. Every other value raises UltraTreeEx.NodeDoubleClicked in its place;
-	/// the named values say what the window's handler of that event does with the node.
+	/// What an UltraTreeEx does when a node is double clicked. Default and NodeActivated leave it
+	/// to the tree's own NodeDoubleClickAction. FireNodeDoubleClickedEvent raises
+	/// UltraTreeEx.NodeDoubleClicked in its place; OpenItem, ExecuteJobProperties and
+	/// ToggleExpansion do the same and say what the window's handler of that event does.
 	/// </summary>
 	public enum NodeDoubleClickActionEx
 	{
@@ -13,11 +14,11 @@ namespace PeltaVik.UI.UltraTreeExs
 		FireNodeDoubleClickedEvent = 1,
 		/// <summary>The handler opens the item (a snippet, a script).</summary>
 		OpenItem = FireNodeDoubleClickedEvent,
-		/// <summary>The handler shows the properties of the item's job.</summary>
+		/// <summary>The handler runs the item's own action (a package script opens).</summary>
 		ExecuteJobProperties = FireNodeDoubleClickedEvent,
 		/// <summary>The handler toggles the node's expansion.</summary>
 		ToggleExpansion = FireNodeDoubleClickedEvent,
-		/// <summary>The handler acts on the activated node.</summary>
-		NodeActivated = FireNodeDoubleClickedEvent
+		/// <summary>The node is activated and the tree's own double-click action runs.</summary>
+		NodeActivated = 2
 	}
 }
