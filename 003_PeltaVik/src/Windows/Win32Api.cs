@@ -30,11 +30,56 @@ namespace PeltaVik.Windows
 		}
 
 		/// <summary>
-		/// Simplifies a path, removing "." and ".." entries; lpszDst must hold MAX_PATH characters.
+		/// Simplifies a path as shlwapi's PathCanonicalize does, removing "." entries and ".."
+		/// entries with the entry before them (never the root), and writes it to lpszDst. Written
+		/// here in managed code, so it works where there is no shlwapi (Mono on Linux); the path
+		/// keeps its separator ('\\' or, where it has none, '/'). Returns false for no path or a
+		/// result longer than MAX_PATH.
 		/// </summary>
-		[DllImport("shlwapi.dll", CharSet = CharSet.Auto, SetLastError = true)]
-		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool PathCanonicalize([Out] StringBuilder lpszDst, string lpszSrc);
+		public static bool PathCanonicalize(StringBuilder lpszDst, string lpszSrc)
+		{
+			if (null == lpszDst || null == lpszSrc)
+			{
+				return false;
+			}
+
+			char separator = (lpszSrc.IndexOf('\\') >= 0 || lpszSrc.IndexOf('/') < 0) ? '\\' : '/';
+			string[] parts = lpszSrc.Split(separator);
+			var result = new System.Collections.Generic.List<string>();
+			// The first entry is the root ("C:", "" for a leading separator) or a relative name.
+			int rootCount = (parts.Length > 1 && (parts[0].Length == 0 || parts[0].EndsWith(":"))) ? 1 : 0;
+			for (int i = 0; i < parts.Length; i++)
+			{
+				string part = parts[i];
+				if (i >= rootCount && "." == part)
+				{
+					continue;
+				}
+				if (i >= rootCount && ".." == part)
+				{
+					if (result.Count > rootCount)
+					{
+						result.RemoveAt(result.Count - 1);
+					}
+					continue;
+				}
+				result.Add(part);
+			}
+
+			string path = string.Join(separator.ToString(), result.ToArray());
+			if (1 == result.Count && 1 == rootCount)
+			{
+				path += separator;
+			}
+			if (path.Length >= (int) Win32Defines.MaxPath)
+			{
+				return false;
+			}
+
+			lpszDst.Length = 0;
+			lpszDst.Append(path);
+			return true;
+		}
 
 		/// <summary>
 		/// Gets the device context of a window, or of the screen for IntPtr.Zero.
