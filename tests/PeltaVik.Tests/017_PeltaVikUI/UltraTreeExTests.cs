@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTree;
+using PeltaVik.UI.UltraTreeExs;
+using Xunit;
+
+namespace PeltaVik.Tests.UI
+{
+	[Collection("Windows Forms")]
+	public class UltraTreeExTests
+	{
+		private class ClickableTree : UltraTreeEx
+		{
+			public void DoubleClick(UltraTreeNode node)
+			{
+				Rectangle bounds = node.Bounds;
+				OnMouseDown(new MouseEventArgs(MouseButtons.Left, 2, bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2, 0));
+			}
+		}
+
+		[Theory]
+		[InlineData(NodeDoubleClickActionEx.ToggleExpansion, true)]
+		[InlineData(NodeDoubleClickActionEx.NodeActivated, false)]
+		public void ADoubleClickRaisesNodeDoubleClickedOnlyWhenTheOverrideAsksForIt(NodeDoubleClickActionEx action, bool raised)
+		{
+			using (Form form = new Form())
+			using (ClickableTree tree = new ClickableTree { Dock = DockStyle.Fill })
+			{
+				form.Controls.Add(tree);
+				UltraTreeNode folder = tree.Nodes.Add(new UltraTreeNodeEx { Key = "folder", Text = "Folder" });
+				folder.Nodes.Add(new UltraTreeNodeEx { Key = "script", Text = "Script" });
+				tree.OverrideEx.NodeDoubleClickActionEx = action;
+				UltraTreeNode clicked = null;
+				tree.NodeDoubleClicked += (sender, e) => clicked = e.Node;
+				form.Show();
+				Application.DoEvents();
+
+				tree.DoubleClick(folder);
+
+				Assert.Equal(raised ? folder : null, clicked);
+			}
+		}
+	}
+}
