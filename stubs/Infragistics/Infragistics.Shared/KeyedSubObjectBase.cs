@@ -6,9 +6,6 @@ namespace Infragistics.Shared
 	{
 		public virtual string Key { get; set; }
 
-		/// <summary>The collection this object was added to first (null when it belongs to none).</summary>
-		public KeyedSubObjectsCollectionBase PrimaryCollection { get; internal set; }
-
 		/// <summary>Called after the object joined <paramref name="primaryCollection"/>.</summary>
 		protected internal virtual void OnAddedToCollection(KeyedSubObjectsCollectionBase primaryCollection)
 		{

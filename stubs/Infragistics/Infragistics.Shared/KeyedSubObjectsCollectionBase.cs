@@ -16,7 +16,7 @@ namespace Infragistics.Shared
 
 		public bool Exists(string key) => IndexOf(key) >= 0;
 
-		public int IndexOf(string key)
+		internal int IndexOf(string key)
 		{
 			if (key == null)
 				return -1;
@@ -26,9 +26,7 @@ namespace Infragistics.Shared
 			return -1;
 		}
 
-		public int IndexOf(object item) => item is KeyedSubObjectBase k ? items.IndexOf(k) : -1;
-
-		public bool Contains(object item) => IndexOf(item) >= 0;
+		internal int IndexOf(KeyedSubObjectBase item) => items.IndexOf(item);
 
 		protected KeyedSubObjectBase GetItem(int index) => items[index];
 
@@ -46,19 +44,13 @@ namespace Infragistics.Shared
 			if (item.Key != null && item.Key.Length > 0 && Exists(item.Key))
 				throw new ArgumentException("Key already exists: " + item.Key);
 			items.Insert(index, item);
-			if (item.PrimaryCollection == null)
-				item.PrimaryCollection = this;
 			item.OnAddedToCollection(this);
 		}
 
 		protected virtual void InternalRemove(KeyedSubObjectBase item)
 		{
 			if (items.Remove(item))
-			{
-				if (item.PrimaryCollection == this)
-					item.PrimaryCollection = null;
 				item.OnRemovedFromCollection(this);
-			}
 		}
 
 		protected virtual void InternalClear()
@@ -66,11 +58,7 @@ namespace Infragistics.Shared
 			KeyedSubObjectBase[] old = items.ToArray();
 			items.Clear();
 			foreach (KeyedSubObjectBase item in old)
-			{
-				if (item.PrimaryCollection == this)
-					item.PrimaryCollection = null;
 				item.OnRemovedFromCollection(this);
-			}
 		}
 
 		public IEnumerator GetEnumerator() => items.ToArray().GetEnumerator();

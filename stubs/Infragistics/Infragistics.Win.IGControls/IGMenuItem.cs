@@ -7,10 +7,6 @@ namespace Infragistics.Win.IGControls
 {
 	public partial class IGMenuItem : MenuItem
 	{
-		public IGMenuItem()
-		{
-		}
-
 		public IGMenuItem(string text)
 			: base(text)
 		{

@@ -6,7 +6,7 @@ namespace Infragistics.Win.Misc
 {
 	public partial class GroupBoxPadding
 	{
-		int left, right, top, bottom;
+		int left, right;
 
 		internal event EventHandler Changed;
 
@@ -18,7 +18,5 @@ namespace Infragistics.Win.Misc
 
 		public int Left { get => left; set => Set(ref left, value); }
 		public int Right { get => right; set => Set(ref right, value); }
-		public int Top { get => top; set => Set(ref top, value); }
-		public int Bottom { get => bottom; set => Set(ref bottom, value); }
 	}
 }

@@ -30,26 +30,21 @@ namespace Infragistics.Win.Misc
 			}
 		}
 
-		/// <summary>The look: FlatBorderless draws no border, the others a standard or flat button.</summary>
+		/// <summary>The look: FlatBorderless draws no border, the others a standard button.</summary>
 		public UIElementButtonStyle ButtonStyle
 		{
 			get => buttonStyle;
 			set
 			{
 				buttonStyle = value;
-				switch (value)
+				if (value == UIElementButtonStyle.FlatBorderless)
 				{
-					case UIElementButtonStyle.Flat:
-						FlatStyle = FlatStyle.Flat;
-						FlatAppearance.BorderSize = 1;
-						break;
-					case UIElementButtonStyle.FlatBorderless:
-						FlatStyle = FlatStyle.Flat;
-						FlatAppearance.BorderSize = 0;
-						break;
-					default:
-						FlatStyle = FlatStyle.Standard;
-						break;
+					FlatStyle = FlatStyle.Flat;
+					FlatAppearance.BorderSize = 0;
+				}
+				else
+				{
+					FlatStyle = FlatStyle.Standard;
 				}
 			}
 		}

@@ -12,9 +12,6 @@ namespace Infragistics.Win.Misc
 	{
 		const int ArrowWidth = 14;
 
-		/// <summary>Raised before the popup shows; Cancel keeps it closed.</summary>
-		public event CancelEventHandler DroppingDown;
-
 		/// <summary>The key of the popup to show.</summary>
 		public string PopupItemKey { get; set; }
 
@@ -24,11 +21,9 @@ namespace Infragistics.Win.Misc
 		public SplitButtonDisplayStyle Style { get; set; }
 
 		/// <summary>Shows the popup below the button.</summary>
-		public void DropDown()
+		void DropDown()
 		{
-			CancelEventArgs e = new CancelEventArgs();
-			DroppingDown?.Invoke(this, e);
-			if (e.Cancel || string.IsNullOrEmpty(PopupItemKey))
+			if (string.IsNullOrEmpty(PopupItemKey))
 				return;
 			if (PopupItemProvider is IPopupItemProvider provider)
 				provider.ShowPopup(PopupItemKey, this, PointToScreen(new Point(0, Height)));

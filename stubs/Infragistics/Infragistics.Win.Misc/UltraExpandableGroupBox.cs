@@ -86,9 +86,8 @@ namespace Infragistics.Win.Misc
 				if (child is UltraExpandableGroupBoxPanel panel)
 				{
 					Rectangle area = DisplayRectangle;
-					panel.SetBounds(area.Left + contentPadding.Left, area.Top + contentPadding.Top,
-						Math.Max(0, area.Width - contentPadding.Left - contentPadding.Right),
-						Math.Max(0, area.Height - contentPadding.Top - contentPadding.Bottom));
+					panel.SetBounds(area.Left + contentPadding.Left, area.Top,
+						Math.Max(0, area.Width - contentPadding.Left - contentPadding.Right), area.Height);
 					panel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 					panel.Visible = expanded;
 				}

@@ -50,8 +50,7 @@ namespace Infragistics.Win.Misc
 			set
 			{
 				borderStyleOuter = value;
-				BorderStyle = value == UIElementBorderStyle.Solid ? BorderStyle.FixedSingle
-					: value == UIElementBorderStyle.Inset || value == UIElementBorderStyle.InsetSoft ? BorderStyle.Fixed3D : BorderStyle.None;
+				BorderStyle = value == UIElementBorderStyle.InsetSoft ? BorderStyle.Fixed3D : BorderStyle.None;
 				Invalidate();
 			}
 		}
@@ -92,7 +91,7 @@ namespace Infragistics.Win.Misc
 			TextTrimming trimming = appearance?.TextTrimming ?? TextTrimming.Default;
 			if (trimming == TextTrimming.EllipsisPath) flags |= TextFormatFlags.PathEllipsis;
 			else if (trimming == TextTrimming.EllipsisWord) flags |= TextFormatFlags.WordEllipsis;
-			else if (trimming != TextTrimming.None && trimming != TextTrimming.Default) flags |= TextFormatFlags.EndEllipsis;
+			else if (trimming != TextTrimming.Default) flags |= TextFormatFlags.EndEllipsis;
 			TextRenderer.DrawText(e.Graphics, Text, Font, bounds, Enabled ? ForeColor : SystemColors.GrayText, flags);
 		}
 

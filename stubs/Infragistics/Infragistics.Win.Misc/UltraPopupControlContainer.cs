@@ -1,6 +1,5 @@
 // Stands in for Infragistics.Win.Misc.UltraPopupControlContainer: shows a control (PopupControl) as a
 // popup (a System.Windows.Forms.ToolStripDropDown hosting it) at a given place, until it is closed.
-using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -12,22 +11,6 @@ namespace Infragistics.Win.Misc
 		ToolStripDropDown dropDown;
 		ToolStripControlHost host;
 		Control popupControl;
-
-		public UltraPopupControlContainer()
-		{
-		}
-
-		public UltraPopupControlContainer(IContainer container)
-			: this()
-		{
-			container?.Add(this);
-		}
-
-		/// <summary>Raised before the popup opens; Cancel keeps it closed.</summary>
-		public event CancelEventHandler Opening;
-
-		/// <summary>Raised after the popup closed.</summary>
-		public event EventHandler Closed;
 
 		public Control PopupControl
 		{
@@ -42,32 +25,19 @@ namespace Infragistics.Win.Misc
 			}
 		}
 
-		public bool IsDisplayed => dropDown != null && dropDown.Visible;
-
 		/// <summary>Shows the popup for <paramref name="owner"/> with its top left at <paramref name="screenLocation"/>.</summary>
 		public void Show(Control owner, Point screenLocation)
 		{
 			if (popupControl == null)
-				return;
-			CancelEventArgs e = new CancelEventArgs();
-			Opening?.Invoke(this, e);
-			if (e.Cancel)
 				return;
 			if (dropDown == null)
 			{
 				host = new ToolStripControlHost(popupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false };
 				dropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = true };
 				dropDown.Items.Add(host);
-				dropDown.Closed += (s, args) => Closed?.Invoke(this, EventArgs.Empty);
 			}
 			host.Size = popupControl.Size;
 			dropDown.Show(screenLocation);
-		}
-
-		/// <summary>Shows the popup at the mouse.</summary>
-		public void Show()
-		{
-			Show(null, Control.MousePosition);
 		}
 
 		public void Close()

@@ -48,8 +48,5 @@ namespace Infragistics.Win.UltraWinEditors
 		}
 
 		internal bool HasAppearance => appearance != null;
-
-		/// <summary>The editor the button belongs to (null while in none).</summary>
-		public System.Windows.Forms.Control Editor { get; internal set; }
 	}
 }

@@ -6,16 +6,12 @@ namespace Infragistics.Win.UltraWinEditors
 {
 	public partial class EditorButtonEventArgs : EventArgs
 	{
-		public EditorButtonEventArgs(EditorButton button, object context)
+		internal EditorButtonEventArgs(EditorButton button)
 		{
 			Button = button;
-			Context = context;
 		}
 
 		public EditorButton Button { get; }
-
-		/// <summary>The editor the button belongs to.</summary>
-		public object Context { get; }
 	}
 
 	public delegate void EditorButtonEventHandler(object sender, EditorButtonEventArgs e);

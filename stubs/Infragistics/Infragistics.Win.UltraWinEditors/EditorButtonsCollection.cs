@@ -25,14 +25,11 @@ namespace Infragistics.Win.UltraWinEditors
 			editor.Resize += (s, e) => Layout();
 		}
 
-		public EditorButton this[int index] => (EditorButton)GetItem(index);
-
 		public EditorButton this[string key] => (EditorButton)GetItem(key);
 
 		public int Add(EditorButton button)
 		{
 			InternalInsert(Count, button);
-			button.Editor = editor;
 			Button control = new Button
 			{
 				FlatStyle = FlatStyle.Flat,
@@ -47,31 +44,6 @@ namespace Infragistics.Win.UltraWinEditors
 			editor.Controls.Add(control);
 			Update(button);
 			return Count - 1;
-		}
-
-		public EditorButton Add(string key, string text)
-		{
-			EditorButton button = new EditorButton(key) { Text = text };
-			Add(button);
-			return button;
-		}
-
-		public void Remove(EditorButton button)
-		{
-			InternalRemove(button);
-			if (shown.TryGetValue(button, out Button control))
-			{
-				shown.Remove(button);
-				editor.Controls.Remove(control);
-				control.Dispose();
-			}
-			Layout();
-		}
-
-		public void Clear()
-		{
-			foreach (EditorButton button in new List<EditorButton>(shown.Keys))
-				Remove(button);
 		}
 
 		void Update(EditorButton button)
@@ -98,7 +70,7 @@ namespace Infragistics.Win.UltraWinEditors
 			int height = editor.ClientSize.Height;
 			for (int i = Count - 1; i >= 0; i--)
 			{
-				EditorButton button = this[i];
+				EditorButton button = (EditorButton)GetItem(i);
 				if (!shown.TryGetValue(button, out Button control) || !button.Visible)
 					continue;
 				int width = Math.Max(height, TextRenderer.MeasureText(control.Text, control.Font).Width + 6);

@@ -17,12 +17,12 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public UltraDateTimeEditor()
 		{
-			buttonsRight = new EditorButtonsCollection(this, b => OnEditorButtonClick(new EditorButtonEventArgs(b, this)), SystemInformation.VerticalScrollBarWidth);
+			buttonsRight = new EditorButtonsCollection(this, b => OnEditorButtonClick(new EditorButtonEventArgs(b)), SystemInformation.VerticalScrollBarWidth);
 		}
 
 		public event EditorButtonEventHandler EditorButtonClick;
 
-		protected virtual void OnEditorButtonClick(EditorButtonEventArgs e) => EditorButtonClick?.Invoke(this, e);
+		void OnEditorButtonClick(EditorButtonEventArgs e) => EditorButtonClick?.Invoke(this, e);
 
 		public EditorButtonsCollection ButtonsRight => buttonsRight;
 

@@ -35,12 +35,6 @@ namespace Infragistics.Win.UltraWinEditors
 			set => Minimum = Convert.ToDecimal(value);
 		}
 
-		public object MaxValue
-		{
-			get => decimal.ToInt32(Maximum);
-			set => Maximum = Convert.ToDecimal(value);
-		}
-
 		/// <summary>The input mask: one 'n' per digit allowed (so "nnnn" allows up to 9999).</summary>
 		public string MaskInput
 		{

@@ -15,7 +15,7 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public UltraTextEditor()
 		{
-			buttonsRight = new EditorButtonsCollection(this, b => OnEditorButtonClick(new EditorButtonEventArgs(b, this)), 0);
+			buttonsRight = new EditorButtonsCollection(this, b => OnEditorButtonClick(new EditorButtonEventArgs(b)), 0);
 			nullText = new NullTextOverlay(this, () => TextLength == 0, 0);
 		}
 
@@ -24,7 +24,7 @@ namespace Infragistics.Win.UltraWinEditors
 		/// <summary>Raised after the text (the editor's value) changed.</summary>
 		public event EventHandler ValueChanged;
 
-		protected virtual void OnEditorButtonClick(EditorButtonEventArgs e)
+		void OnEditorButtonClick(EditorButtonEventArgs e)
 		{
 			EditorButtonClick?.Invoke(this, e);
 		}
@@ -67,13 +67,6 @@ namespace Infragistics.Win.UltraWinEditors
 		{
 			get => nullText.Appearance;
 			set => nullText.Appearance = value;
-		}
-
-		/// <summary>The text as the editor's value (null for empty text while Nullable).</summary>
-		public object Value
-		{
-			get => Nullable && TextLength == 0 ? null : Text;
-			set => Text = value == null || value == DBNull.Value ? string.Empty : value.ToString();
 		}
 
 		public bool Nullable { get; set; } = true;

@@ -1,17 +1,14 @@
-// Stands in for Infragistics.Win.UltraWinListView.ItemSelectionChangedEventArgs: the items selected
-// after the selection of an UltraListView changed.
+// Stands in for Infragistics.Win.UltraWinListView.ItemSelectionChangedEventArgs: what an UltraListView
+// hands to ItemSelectionChanged after its selection changed (SelectedItems holds the items).
 using System;
 
 namespace Infragistics.Win.UltraWinListView
 {
 	public partial class ItemSelectionChangedEventArgs : EventArgs
 	{
-		public ItemSelectionChangedEventArgs(UltraListViewSelectedItemsCollection selectedItems)
+		internal ItemSelectionChangedEventArgs()
 		{
-			SelectedItems = selectedItems;
 		}
-
-		public UltraListViewSelectedItemsCollection SelectedItems { get; }
 	}
 
 	public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);

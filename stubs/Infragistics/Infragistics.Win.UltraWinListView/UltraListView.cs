@@ -59,22 +59,8 @@ namespace Infragistics.Win.UltraWinListView
 				switch (value)
 				{
 					case UltraListViewStyle.Details: base.View = System.Windows.Forms.View.Details; break;
-					case UltraListViewStyle.List: base.View = System.Windows.Forms.View.List; break;
-					case UltraListViewStyle.Icons: base.View = System.Windows.Forms.View.LargeIcon; break;
-					case UltraListViewStyle.SmallIcons: base.View = System.Windows.Forms.View.SmallIcon; break;
-					default: base.View = System.Windows.Forms.View.Tile; break;
+					default: base.View = System.Windows.Forms.View.List; break;
 				}
-			}
-		}
-
-		/// <summary>The item with the focus.</summary>
-		public UltraListViewItem ActiveItem
-		{
-			get => FocusedItem?.Tag as UltraListViewItem;
-			set
-			{
-				if (value != null)
-					value.listViewItem.Focused = true;
 			}
 		}
 
@@ -102,7 +88,7 @@ namespace Infragistics.Win.UltraWinListView
 		void RaiseItemSelectionChanged()
 		{
 			selectionChangePending = false;
-			ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(selectedItems));
+			ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs());
 		}
 
 		void ISupportInitialize.BeginInit()
@@ -149,7 +135,7 @@ namespace Infragistics.Win.UltraWinListView
 			set
 			{
 				selectionType = value;
-				listView.MultiSelect = value == SelectionType.Extended || value == SelectionType.Default;
+				listView.MultiSelect = value == SelectionType.Default;
 			}
 		}
 

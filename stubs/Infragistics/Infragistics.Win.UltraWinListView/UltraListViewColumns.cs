@@ -48,17 +48,13 @@ namespace Infragistics.Win.UltraWinListView
 			set
 			{
 				sorting = value;
-				listView.Sorting = value == Sorting.Ascending ? SortOrder.Ascending : value == Sorting.Descending ? SortOrder.Descending : SortOrder.None;
+				listView.Sorting = value == Sorting.Ascending ? SortOrder.Ascending : SortOrder.None;
 			}
 		}
 	}
 
 	public partial class UltraListViewSubItemColumn : UltraListViewColumnBase
 	{
-		public UltraListViewSubItemColumn()
-		{
-		}
-
 		public UltraListViewSubItemColumn(string key)
 		{
 			Key = key;

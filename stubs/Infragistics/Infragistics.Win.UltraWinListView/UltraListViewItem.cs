@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinListView.UltraListViewItem and UltraListViewSubItem: an item
-// of an UltraListView, found by Key, with its text (Value) and one sub-item per sub-item column;
+// of an UltraListView, found by Key, with its text and one sub-item (Value) per sub-item column;
 // shown by a System.Windows.Forms.ListViewItem.
 using System.Windows.Forms;
 
@@ -8,22 +8,12 @@ namespace Infragistics.Win.UltraWinListView
 	public partial class UltraListViewItem : Infragistics.Shared.KeyedSubObjectBase
 	{
 		internal readonly ListViewItem listViewItem;
-		readonly UltraListViewSubItem[] subItems;
 
 		public UltraListViewItem(object value, UltraListViewSubItem[] subItems)
 		{
 			listViewItem = new ListViewItem(value == null ? string.Empty : value.ToString()) { Tag = this };
-			this.subItems = subItems ?? new UltraListViewSubItem[0];
-			foreach (UltraListViewSubItem subItem in this.subItems)
-			{
-				subItem.Item = this;
+			foreach (UltraListViewSubItem subItem in subItems ?? new UltraListViewSubItem[0])
 				listViewItem.SubItems.Add(subItem.listViewSubItem);
-			}
-		}
-
-		public UltraListViewItem(object value)
-			: this(value, null)
-		{
 		}
 
 		public override string Key
@@ -38,18 +28,6 @@ namespace Infragistics.Win.UltraWinListView
 
 		/// <summary>The item's text.</summary>
 		public string Text => listViewItem.Text;
-
-		public object Value
-		{
-			get => listViewItem.Text;
-			set => listViewItem.Text = value == null ? string.Empty : value.ToString();
-		}
-
-		public UltraListViewSubItem[] SubItems => subItems;
-
-		public UltraListView Control => listViewItem.ListView as UltraListView;
-
-		public bool IsSelected => listViewItem.Selected;
 
 		/// <summary>Makes the item the one with the focus.</summary>
 		public void Activate()
@@ -69,17 +47,6 @@ namespace Infragistics.Win.UltraWinListView
 	{
 		internal readonly ListViewItem.ListViewSubItem listViewSubItem = new ListViewItem.ListViewSubItem();
 		object value;
-
-		public UltraListViewSubItem()
-		{
-		}
-
-		public UltraListViewSubItem(object value)
-		{
-			Value = value;
-		}
-
-		public UltraListViewItem Item { get; internal set; }
 
 		public object Value
 		{

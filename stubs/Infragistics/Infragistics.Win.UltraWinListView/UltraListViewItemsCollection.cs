@@ -16,34 +16,13 @@ namespace Infragistics.Win.UltraWinListView
 			this.listView = listView;
 		}
 
-		public UltraListViewItem this[int index] => (UltraListViewItem)GetItem(index);
-
 		public UltraListViewItem this[string key] => (UltraListViewItem)GetItem(key);
-
-		public UltraListViewItem Add(string key, object value)
-		{
-			UltraListViewItem item = new UltraListViewItem(value) { Key = key };
-			Add(item);
-			return item;
-		}
 
 		public int Add(UltraListViewItem item)
 		{
 			InternalInsert(Count, item);
 			listView.ShowItem(item);
 			return Count - 1;
-		}
-
-		public void AddRange(UltraListViewItem[] items)
-		{
-			foreach (UltraListViewItem item in items)
-				Add(item);
-		}
-
-		public void Remove(UltraListViewItem item)
-		{
-			InternalRemove(item);
-			item.listViewItem.Remove();
 		}
 
 		public void Clear()
@@ -83,11 +62,6 @@ namespace Infragistics.Win.UltraWinListView
 			if (!listView.MultiSelect)
 				listView.BaseSelectedItems.Clear();
 			item.listViewItem.Selected = true;
-		}
-
-		public void Remove(UltraListViewItem item)
-		{
-			item.listViewItem.Selected = false;
 		}
 
 		public void Clear()

@@ -15,26 +15,13 @@ namespace Infragistics.Win.UltraWinListView
 
 		public UltraListViewSubItemColumn this[int index] => (UltraListViewSubItemColumn)GetItem(index);
 
-		public UltraListViewSubItemColumn this[string key] => (UltraListViewSubItemColumn)GetItem(key);
-
-		public UltraListViewSubItemColumn Add(string key)
-		{
-			UltraListViewSubItemColumn column = new UltraListViewSubItemColumn(key);
-			Add(column);
-			return column;
-		}
-
-		public int Add(UltraListViewSubItemColumn column)
-		{
-			InternalInsert(Count, column);
-			listView.Columns.Add(column.header);
-			return Count - 1;
-		}
-
 		public void AddRange(UltraListViewSubItemColumn[] columns)
 		{
 			foreach (UltraListViewSubItemColumn column in columns)
-				Add(column);
+			{
+				InternalInsert(Count, column);
+				listView.Columns.Add(column.header);
+			}
 		}
 	}
 }

@@ -5,8 +5,6 @@ namespace Infragistics.Win.UltraWinMaskedEdit
 	public enum MaskMode
 	{
 		Raw,
-		IncludePromptChars,
-		IncludeLiterals,
-		IncludeBoth
+		IncludeLiterals
 	}
 }

@@ -1,11 +1,10 @@
-// Stands in for Infragistics.Win.UltraWinProgressBar.ProgressBarStyle: continuous, in segments, or
+// Stands in for Infragistics.Win.UltraWinProgressBar.ProgressBarStyle: in segments, or
 // a moving marquee for work of unknown length.
 namespace Infragistics.Win.UltraWinProgressBar
 {
 	public enum ProgressBarStyle
 	{
 		Default,
-		Continuous,
 		Segmented,
 		Marquee
 	}

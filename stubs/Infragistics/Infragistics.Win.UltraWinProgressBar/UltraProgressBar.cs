@@ -18,7 +18,6 @@ namespace Infragistics.Win.UltraWinProgressBar
 			{
 				style = value;
 				base.Style = value == ProgressBarStyle.Marquee ? System.Windows.Forms.ProgressBarStyle.Marquee
-					: value == ProgressBarStyle.Continuous ? System.Windows.Forms.ProgressBarStyle.Continuous
 					: System.Windows.Forms.ProgressBarStyle.Blocks;
 			}
 		}

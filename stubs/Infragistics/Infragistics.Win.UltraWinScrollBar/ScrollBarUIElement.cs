@@ -4,7 +4,7 @@ namespace Infragistics.Win.UltraWinScrollBar
 {
 	public partial class ScrollBarUIElement : UIElement
 	{
-		public ScrollBarUIElement(UIElement parent)
+		internal ScrollBarUIElement(UIElement parent)
 			: base(parent)
 		{
 		}

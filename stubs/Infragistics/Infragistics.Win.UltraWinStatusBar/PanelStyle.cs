@@ -6,7 +6,6 @@ namespace Infragistics.Win.UltraWinStatusBar
 	public enum PanelStyle
 	{
 		Default,
-		Text,
 		Control,
 		ControlContainer,
 		Date,

@@ -17,36 +17,13 @@ namespace Infragistics.Win.UltraWinStatusBar
 
 		public UltraStatusPanel this[string key] => (UltraStatusPanel)GetItem(key);
 
-		public UltraStatusPanel Add(string key)
-		{
-			UltraStatusPanel panel = new UltraStatusPanel(key);
-			Add(panel);
-			return panel;
-		}
-
-		public int Add(UltraStatusPanel panel)
-		{
-			InternalInsert(Count, panel);
-			statusBar.OnPanelAdded(panel);
-			return Count - 1;
-		}
-
 		public void AddRange(UltraStatusPanel[] panels)
 		{
 			foreach (UltraStatusPanel panel in panels)
-				Add(panel);
-		}
-
-		public void Remove(UltraStatusPanel panel)
-		{
-			InternalRemove(panel);
-			statusBar.OnPanelRemoved(panel);
-		}
-
-		public void Clear()
-		{
-			for (int i = Count - 1; i >= 0; i--)
-				Remove(this[i]);
+			{
+				InternalInsert(Count, panel);
+				statusBar.OnPanelAdded(panel);
+			}
 		}
 	}
 }

@@ -59,21 +59,8 @@ namespace Infragistics.Win.UltraWinStatusBar
 
 		internal void OnPanelAdded(UltraStatusPanel panel)
 		{
-			panel.StatusBar = this;
 			panel.Changed += Panel_Changed;
 			UpdatePanel(panel);
-		}
-
-		internal void OnPanelRemoved(UltraStatusPanel panel)
-		{
-			panel.Changed -= Panel_Changed;
-			panel.StatusBar = null;
-			if (items.TryGetValue(panel, out ToolStripItem item))
-			{
-				items.Remove(panel);
-				Items.Remove(item);
-				item.Dispose();
-			}
 		}
 
 		void Panel_Changed(object sender, EventArgs e)

@@ -18,15 +18,6 @@ namespace Infragistics.Win.UltraWinStatusBar
 		AppearanceBase appearance;
 		DateTime shownAt = DateTime.Now;
 
-		public UltraStatusPanel()
-		{
-		}
-
-		public UltraStatusPanel(string key)
-		{
-			Key = key;
-		}
-
 		/// <summary>Raised when a setting changed, so the status bar shows the panel anew.</summary>
 		internal event EventHandler Changed;
 
@@ -93,8 +84,5 @@ namespace Infragistics.Win.UltraWinStatusBar
 				}
 			}
 		}
-
-		/// <summary>The status bar showing the panel (null while in none).</summary>
-		public UltraStatusBar StatusBar { get; internal set; }
 	}
 }

@@ -4,7 +4,6 @@ namespace Infragistics.Win.UltraWinStatusBar
 	public enum ViewStyle
 	{
 		Default,
-		Standard,
 		Office,
 		Windows,
 		Windows2000

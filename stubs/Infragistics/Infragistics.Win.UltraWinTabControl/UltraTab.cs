@@ -10,16 +10,6 @@ namespace Infragistics.Win.UltraWinTabControl
 		UltraTabPageControl tabPage;
 		AppearanceBase appearance;
 
-		public UltraTab()
-		{
-		}
-
-		public UltraTab(string key, string text)
-		{
-			Key = key;
-			this.text = text ?? string.Empty;
-		}
-
 		internal event EventHandler Changed;
 
 		void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
@@ -60,12 +50,9 @@ namespace Infragistics.Win.UltraWinTabControl
 		internal bool HasAppearance => appearance != null;
 
 		/// <summary>The control showing the tab (null while in none).</summary>
-		public UltraTabControl TabControl { get; internal set; }
+		internal UltraTabControl TabControl { get; set; }
 
 		/// <summary>The tab's position, -1 while in no control.</summary>
-		public int Index => TabControl == null ? -1 : TabControl.Tabs.IndexOf(this);
-
-		/// <summary>Whether this is the tab shown.</summary>
-		public bool Selected => TabControl != null && TabControl.SelectedTab == this;
+		internal int Index => TabControl == null ? -1 : TabControl.Tabs.IndexOf(this);
 	}
 }

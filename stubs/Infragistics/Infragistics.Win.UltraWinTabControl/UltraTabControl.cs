@@ -54,36 +54,11 @@ namespace Infragistics.Win.UltraWinTabControl
 			}
 		}
 
-		/// <summary>The tab shown.</summary>
-		public UltraTab SelectedTab
-		{
-			get => (base.SelectedTab as UltraTabPageControl)?.Tab;
-			set
-			{
-				if (value?.TabPage != null)
-					base.SelectedTab = value.TabPage;
-			}
-		}
-
-		public UltraTab ActiveTab
-		{
-			get => SelectedTab;
-			set => SelectedTab = value;
-		}
-
 		internal void OnTabAdded(UltraTab tab)
 		{
 			tab.TabControl = this;
 			tab.Changed += Tab_Changed;
 			ShowTab(tab);
-		}
-
-		internal void OnTabRemoved(UltraTab tab)
-		{
-			tab.Changed -= Tab_Changed;
-			tab.TabControl = null;
-			if (tab.TabPage != null && TabPages.Contains(tab.TabPage))
-				TabPages.Remove(tab.TabPage);
 		}
 
 		void Tab_Changed(object sender, EventArgs e) => ShowTab((UltraTab)sender);

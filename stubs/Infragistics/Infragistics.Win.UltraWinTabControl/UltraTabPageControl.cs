@@ -7,6 +7,6 @@ namespace Infragistics.Win.UltraWinTabControl
 	public partial class UltraTabPageControl : TabPage
 	{
 		/// <summary>The tab showing this page (null until a tab names it).</summary>
-		public UltraTab Tab { get; internal set; }
+		internal UltraTab Tab { get; set; }
 	}
 }

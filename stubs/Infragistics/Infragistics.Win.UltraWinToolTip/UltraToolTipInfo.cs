@@ -10,10 +10,6 @@ namespace Infragistics.Win.UltraWinToolTip
 		ToolTipImage toolTipImage;
 		DefaultableBoolean enabled;
 
-		public UltraToolTipInfo()
-		{
-		}
-
 		public UltraToolTipInfo(string toolTipText, ToolTipImage toolTipImage, string toolTipTitle, DefaultableBoolean enabled)
 		{
 			this.toolTipText = toolTipText;
@@ -35,6 +31,6 @@ namespace Infragistics.Win.UltraWinToolTip
 		public ToolTipImage ToolTipImage { get => toolTipImage; set => Set(ref toolTipImage, value); }
 
 		/// <summary>False hides the tooltip; Default and True show it.</summary>
-		public DefaultableBoolean Enabled { get => enabled; set => Set(ref enabled, value); }
+		internal DefaultableBoolean Enabled => enabled;
 	}
 }

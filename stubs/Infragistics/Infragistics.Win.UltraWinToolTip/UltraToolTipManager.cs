@@ -12,33 +12,23 @@ namespace Infragistics.Win.UltraWinToolTip
 		readonly ToolTip toolTip = new ToolTip();
 		readonly Dictionary<Control, UltraToolTipInfo> infos = new Dictionary<Control, UltraToolTipInfo>();
 
-		public UltraToolTipManager()
+		public UltraToolTipManager(IContainer container)
 		{
 			toolTip.Popup += ToolTip_Popup;
-		}
-
-		public UltraToolTipManager(IContainer container)
-			: this()
-		{
 			container?.Add(this);
 		}
 
 		/// <summary>The form or control whose controls get tooltips.</summary>
 		public Control ContainingControl { get; set; }
 
-		public ToolTipDisplayStyle DisplayStyle
-		{
-			get => toolTip.IsBalloon ? ToolTipDisplayStyle.BalloonTip : ToolTipDisplayStyle.Standard;
-			set => toolTip.IsBalloon = value == ToolTipDisplayStyle.BalloonTip;
-		}
+		/// <summary>The look of the tooltips (Standard: the system's tooltip).</summary>
+		public ToolTipDisplayStyle DisplayStyle { get; set; }
 
 		public bool CanExtend(object extendee) => extendee is Control;
 
-		/// <summary>The tooltip of <paramref name="control"/> (a new, empty one the first time).</summary>
 		public UltraToolTipInfo GetUltraToolTip(Control control)
 		{
-			if (!infos.TryGetValue(control, out UltraToolTipInfo info))
-				SetUltraToolTip(control, info = new UltraToolTipInfo());
+			infos.TryGetValue(control, out UltraToolTipInfo info);
 			return info;
 		}
 
@@ -74,13 +64,7 @@ namespace Infragistics.Win.UltraWinToolTip
 			if (e.AssociatedControl == null || !infos.TryGetValue(e.AssociatedControl, out UltraToolTipInfo info) || info == null)
 				return;
 			toolTip.ToolTipTitle = info.ToolTipTitle ?? string.Empty;
-			switch (info.ToolTipImage)
-			{
-				case ToolTipImage.Info: toolTip.ToolTipIcon = ToolTipIcon.Info; break;
-				case ToolTipImage.Warning: toolTip.ToolTipIcon = ToolTipIcon.Warning; break;
-				case ToolTipImage.Error: toolTip.ToolTipIcon = ToolTipIcon.Error; break;
-				default: toolTip.ToolTipIcon = ToolTipIcon.None; break;
-			}
+			toolTip.ToolTipIcon = info.ToolTipImage == ToolTipImage.Info ? ToolTipIcon.Info : ToolTipIcon.None;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -5,8 +5,6 @@ namespace Infragistics.Win.UltraWinTree
 	public enum AllowAutoDragExpand
 	{
 		Default,
-		Never,
-		ExpandOnDragHover,
 		ExpandOnDragHoverWhenExpansionIndicatorVisible
 	}
 }

@@ -6,13 +6,11 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class BeforeSelectEventArgs : CancelEventArgs
 	{
-		public BeforeSelectEventArgs(SelectedNodesCollection newSelections)
+		internal BeforeSelectEventArgs(SelectedNodesCollection newSelections)
 		{
 			NewSelections = newSelections;
 		}
 
 		public SelectedNodesCollection NewSelections { get; }
 	}
-
-	public delegate void BeforeNodeSelectEventHandler(object sender, BeforeSelectEventArgs e);
 }

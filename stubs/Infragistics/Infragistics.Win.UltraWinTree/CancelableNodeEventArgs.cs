@@ -6,13 +6,11 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class CancelableNodeEventArgs : CancelEventArgs
 	{
-		public CancelableNodeEventArgs(UltraTreeNode node)
+		internal CancelableNodeEventArgs(UltraTreeNode node)
 		{
 			TreeNode = node;
 		}
 
 		public UltraTreeNode TreeNode { get; }
 	}
-
-	public delegate void BeforeNodeChangedEventHandler(object sender, CancelableNodeEventArgs e);
 }

@@ -19,19 +19,13 @@ namespace Infragistics.Win.UltraWinTree
 
 		public int Count => images.Count;
 
-		public object this[int index] => images[index];
+		internal object this[int index] => images[index];
 
 		public int Add(object image)
 		{
 			images.Add(image);
 			changed();
 			return images.Count - 1;
-		}
-
-		public void Remove(object image)
-		{
-			if (images.Remove(image))
-				changed();
 		}
 
 		public void Clear()

@@ -4,7 +4,6 @@ namespace Infragistics.Win.UltraWinTree
 	public enum NodeDoubleClickAction
 	{
 		Default,
-		None,
 		ToggleExpansion,
 		EnterEditMode
 	}

@@ -6,7 +6,7 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class NodeEventArgs : EventArgs
 	{
-		public NodeEventArgs(UltraTreeNode node)
+		internal NodeEventArgs(UltraTreeNode node)
 		{
 			TreeNode = node;
 		}

@@ -6,18 +6,16 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class UltraTreeNodeUIElement : UIElement
 	{
-		public UltraTreeNodeUIElement(UIElement parent, UltraTreeNode node)
+		internal UltraTreeNodeUIElement(UIElement parent, UltraTreeNode node)
 			: base(parent)
 		{
 			Context = node;
 		}
-
-		public UltraTreeNode Node => (UltraTreeNode)Context;
 	}
 
 	public partial class PreNodeAreaUIElement : UIElement
 	{
-		public PreNodeAreaUIElement(UIElement parent)
+		internal PreNodeAreaUIElement(UIElement parent)
 			: base(parent)
 		{
 		}
@@ -25,7 +23,7 @@ namespace Infragistics.Win.UltraWinTree
 
 	public partial class ExpansionIndicatorUIElement : UIElement
 	{
-		public ExpansionIndicatorUIElement(UIElement parent)
+		internal ExpansionIndicatorUIElement(UIElement parent)
 			: base(parent)
 		{
 		}
@@ -33,7 +31,7 @@ namespace Infragistics.Win.UltraWinTree
 
 	public partial class CheckIndicatorUIElement : UIElement
 	{
-		public CheckIndicatorUIElement(UIElement parent)
+		internal CheckIndicatorUIElement(UIElement parent)
 			: base(parent)
 		{
 		}
@@ -41,7 +39,7 @@ namespace Infragistics.Win.UltraWinTree
 
 	public partial class NodeClientAreaUIElement : UIElement
 	{
-		public NodeClientAreaUIElement(UIElement parent)
+		internal NodeClientAreaUIElement(UIElement parent)
 			: base(parent)
 		{
 		}
@@ -49,7 +47,7 @@ namespace Infragistics.Win.UltraWinTree
 
 	public partial class NodeImageUIElement : UIElement
 	{
-		public NodeImageUIElement(UIElement parent)
+		internal NodeImageUIElement(UIElement parent)
 			: base(parent)
 		{
 		}
@@ -57,7 +55,7 @@ namespace Infragistics.Win.UltraWinTree
 
 	public partial class NodeTextUIElement : UIElement
 	{
-		public NodeTextUIElement(UIElement parent, UltraTreeNode node)
+		internal NodeTextUIElement(UIElement parent, UltraTreeNode node)
 			: base(parent)
 		{
 			Context = node;

@@ -19,7 +19,7 @@ namespace Infragistics.Win.UltraWinTree
 		AppearanceBase nodeAppearance, activeNodeAppearance, expandedNodeAppearance, labelEditAppearance, selectedNodeAppearance;
 
 		/// <summary>Raised after a setting changed.</summary>
-		public event EventHandler Changed;
+		internal event EventHandler Changed;
 
 		/// <summary>Whether the last change was to Sort or SortComparer.</summary>
 		internal bool SortChanged { get; private set; }

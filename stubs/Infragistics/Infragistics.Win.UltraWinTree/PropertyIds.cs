@@ -3,13 +3,8 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public enum PropertyIds
 	{
-		Appearance,
 		Override,
 		Sort,
-		SortComparer,
-		SelectionType,
-		LabelEdit,
-		Nodes,
 		ExecutingMethodIgnoreProps
 	}
 }

@@ -13,10 +13,6 @@ namespace Infragistics.Win.UltraWinTree
 		readonly List<UltraTreeNode> nodes = new List<UltraTreeNode>();
 		[NonSerialized] readonly UltraTree tree;
 
-		public SelectedNodesCollection()
-		{
-		}
-
 		internal SelectedNodesCollection(UltraTree tree)
 		{
 			this.tree = tree;
@@ -34,35 +30,6 @@ namespace Infragistics.Win.UltraWinTree
 		public UltraTreeNode this[int index] => nodes[index];
 
 		public bool Contains(UltraTreeNode node) => nodes.Contains(node);
-
-		public int IndexOf(UltraTreeNode node) => nodes.IndexOf(node);
-
-		/// <summary>Selects <paramref name="node"/> too.</summary>
-		public void Add(UltraTreeNode node)
-		{
-			if (tree != null)
-				tree.SelectNodes(new[] { node }, true);
-			else if (!nodes.Contains(node))
-				nodes.Add(node);
-		}
-
-		public void AddRange(UltraTreeNode[] newNodes)
-		{
-			if (tree != null)
-				tree.SelectNodes(newNodes, true);
-			else
-				foreach (UltraTreeNode node in newNodes)
-					if (!nodes.Contains(node))
-						nodes.Add(node);
-		}
-
-		public void Remove(UltraTreeNode node)
-		{
-			if (tree != null)
-				tree.UnselectNode(node);
-			else
-				nodes.Remove(node);
-		}
 
 		/// <summary>Selects no node.</summary>
 		public void Clear()

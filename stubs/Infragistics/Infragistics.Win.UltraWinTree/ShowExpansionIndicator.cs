@@ -4,9 +4,6 @@ namespace Infragistics.Win.UltraWinTree
 	public enum ShowExpansionIndicator
 	{
 		Default,
-		Always,
-		Never,
-		CheckOnExpand,
-		CheckOnDisplay
+		Always
 	}
 }

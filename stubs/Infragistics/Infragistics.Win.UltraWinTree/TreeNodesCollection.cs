@@ -42,10 +42,10 @@ namespace Infragistics.Win.UltraWinTree
 		internal UltraTree Tree { get; }
 
 		/// <summary>The node whose children these are, null for the root nodes.</summary>
-		public UltraTreeNode ParentNode { get; }
+		internal UltraTreeNode ParentNode { get; }
 
 		/// <summary>The tree the nodes show in (null while the parent node is in none).</summary>
-		public UltraTree Control => Tree ?? ParentNode?.Control;
+		internal UltraTree Control => Tree ?? ParentNode?.Control;
 
 		TreeNodeCollection ShownNodes => Tree != null ? Tree.BaseNodes : ParentNode.treeNode.Nodes;
 
@@ -71,16 +71,6 @@ namespace Infragistics.Win.UltraWinTree
 			return array;
 		}
 
-		public UltraTreeNode Add()
-		{
-			return Add(new UltraTreeNode());
-		}
-
-		public UltraTreeNode Add(string key)
-		{
-			return Add(new UltraTreeNode(key));
-		}
-
 		public UltraTreeNode Add(string key, string text)
 		{
 			return Add(new UltraTreeNode(key, text));
@@ -92,28 +82,8 @@ namespace Infragistics.Win.UltraWinTree
 			return node;
 		}
 
-		public void AddRange(UltraTreeNode[] nodes)
-		{
-			UltraTree tree = Control;
-			tree?.BeginUpdate();
-			try
-			{
-				foreach (UltraTreeNode node in nodes)
-					Add(node);
-			}
-			finally
-			{
-				tree?.EndUpdate();
-			}
-		}
-
-		public UltraTreeNode Insert(int index, string key, string text)
-		{
-			return Insert(index, new UltraTreeNode(key, text));
-		}
-
 		/// <summary>Adds <paramref name="node"/> at <paramref name="index"/> (at its sorted place when the nodes are sorted).</summary>
-		public UltraTreeNode Insert(int index, UltraTreeNode node)
+		UltraTreeNode Insert(int index, UltraTreeNode node)
 		{
 			if (node == null)
 				throw new ArgumentNullException(nameof(node));
@@ -138,7 +108,7 @@ namespace Infragistics.Win.UltraWinTree
 			return node;
 		}
 
-		public void Remove(UltraTreeNode node)
+		internal void Remove(UltraTreeNode node)
 		{
 			if (node == null || node.ParentCollection != this)
 				return;
@@ -148,11 +118,6 @@ namespace Infragistics.Win.UltraWinTree
 				node.treeNode.Remove();
 			InternalRemove(node);
 			node.ParentCollection = null;
-		}
-
-		public void RemoveAt(int index)
-		{
-			Remove(this[index]);
 		}
 
 		public void Clear()

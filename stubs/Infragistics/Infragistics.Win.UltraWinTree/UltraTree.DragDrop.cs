@@ -29,9 +29,8 @@ namespace Infragistics.Win.UltraWinTree
 			AllowAutoDragExpand allow = node.HasOverride ? node.Override.AllowAutoDragExpand : AllowAutoDragExpand.Default;
 			if (allow == AllowAutoDragExpand.Default)
 				allow = treeOverride.AllowAutoDragExpand;
-			bool expand = allow == AllowAutoDragExpand.ExpandOnDragHover
-				|| (allow == AllowAutoDragExpand.ExpandOnDragHoverWhenExpansionIndicatorVisible
-					&& (node.HasNodes || (node.HasOverride && node.Override.ShowExpansionIndicator == ShowExpansionIndicator.Always)));
+			bool expand = allow == AllowAutoDragExpand.ExpandOnDragHoverWhenExpansionIndicatorVisible
+				&& (node.HasNodes || (node.HasOverride && node.Override.ShowExpansionIndicator == ShowExpansionIndicator.Always));
 			if (expand)
 				node.Expanded = true;
 		}

@@ -40,10 +40,6 @@ namespace Infragistics.Win.UltraWinTree
 			if (source.TextTrimming != TextTrimming.Default) target.TextTrimming = source.TextTrimming;
 			FontData f = source.FontData;
 			if (f.Bold != DefaultableBoolean.Default) target.FontData.Bold = f.Bold;
-			if (f.Italic != DefaultableBoolean.Default) target.FontData.Italic = f.Italic;
-			if (f.Underline != DefaultableBoolean.Default) target.FontData.Underline = f.Underline;
-			if (f.Strikeout != DefaultableBoolean.Default) target.FontData.Strikeout = f.Strikeout;
-			if (!string.IsNullOrEmpty(f.Name)) target.FontData.Name = f.Name;
 			if (f.SizeInPoints > 0) target.FontData.SizeInPoints = f.SizeInPoints;
 		}
 
@@ -102,7 +98,7 @@ namespace Infragistics.Win.UltraWinTree
 			AppearanceData data = new AppearanceData
 			{
 				BackColor = resolved.BackColor,
-				ForeColor = resolved.ForeColor.IsEmpty ? (node.Enabled ? ForeColor : SystemColors.GrayText) : resolved.ForeColor,
+				ForeColor = resolved.ForeColor.IsEmpty ? ForeColor : resolved.ForeColor,
 				Font = e.Node.NodeFont ?? Font
 			};
 			if (selected)

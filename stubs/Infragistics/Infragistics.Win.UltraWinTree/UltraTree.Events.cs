@@ -7,23 +7,27 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class UltraTree
 	{
-		public new event BeforeNodeChangedEventHandler BeforeExpand;
-		public new event AfterNodeChangedEventHandler AfterExpand;
-		public new event BeforeNodeChangedEventHandler BeforeCollapse;
-		public new event AfterNodeChangedEventHandler AfterCollapse;
-		public new event BeforeNodeChangedEventHandler BeforeCheck;
 		public new event AfterNodeChangedEventHandler AfterCheck;
-		public new event BeforeNodeChangedEventHandler BeforeLabelEdit;
 		public new event AfterNodeChangedEventHandler AfterLabelEdit;
 		public event ValidateLabelEditEventHandler ValidateLabelEdit;
 
-		protected virtual void OnBeforeExpand(CancelableNodeEventArgs e) => BeforeExpand?.Invoke(this, e);
-		protected virtual void OnAfterExpand(NodeEventArgs e) => AfterExpand?.Invoke(this, e);
-		protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e) => BeforeCollapse?.Invoke(this, e);
-		protected virtual void OnAfterCollapse(NodeEventArgs e) => AfterCollapse?.Invoke(this, e);
-		protected virtual void OnBeforeCheck(CancelableNodeEventArgs e) => BeforeCheck?.Invoke(this, e);
+		/// <summary>Called before a node opens; setting Cancel keeps it closed.</summary>
+		protected virtual void OnBeforeExpand(CancelableNodeEventArgs e)
+		{
+		}
+
+		/// <summary>Called after a node opened.</summary>
+		protected virtual void OnAfterExpand(NodeEventArgs e)
+		{
+		}
+
 		protected virtual void OnAfterCheck(NodeEventArgs e) => AfterCheck?.Invoke(this, e);
-		protected virtual void OnBeforeLabelEdit(CancelableNodeEventArgs e) => BeforeLabelEdit?.Invoke(this, e);
+
+		/// <summary>Called before a node's text is edited; setting Cancel keeps it from being edited.</summary>
+		protected virtual void OnBeforeLabelEdit(CancelableNodeEventArgs e)
+		{
+		}
+
 		protected virtual void OnAfterLabelEdit(NodeEventArgs e) => AfterLabelEdit?.Invoke(this, e);
 		protected virtual void OnValidateLabelEdit(ValidateLabelEditEventArgs e) => ValidateLabelEdit?.Invoke(this, e);
 
@@ -64,13 +68,7 @@ namespace Infragistics.Win.UltraWinTree
 			if (node == null)
 				return;
 			if (suppressToggle)
-			{
 				e.Cancel = true;
-				return;
-			}
-			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
-			OnBeforeCollapse(args);
-			e.Cancel = args.Cancel;
 		}
 
 		protected override void OnAfterCollapse(TreeViewEventArgs e)
@@ -80,18 +78,6 @@ namespace Infragistics.Win.UltraWinTree
 			if (node == null)
 				return;
 			node.treeNode.UpdateFromOwner();
-			OnAfterCollapse(new NodeEventArgs(node));
-		}
-
-		protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
-		{
-			base.OnBeforeCheck(e);
-			UltraTreeNode node = Owner(e.Node);
-			if (node == null)
-				return;
-			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
-			OnBeforeCheck(args);
-			e.Cancel = args.Cancel;
 		}
 
 		protected override void OnAfterCheck(TreeViewEventArgs e)
@@ -175,18 +161,12 @@ namespace Infragistics.Win.UltraWinTree
 			e.CancelEdit = true;
 			if (args.Cancel)
 			{
-				if (args.StayInEditMode)
+				// A rejected text leaves the node in edit mode (Escape ends it).
+				BeginInvoke((Action)(() =>
 				{
-					BeginInvoke((Action)(() =>
-					{
-						if (node.Control == this)
-							node.treeNode.BeginEdit();
-					}));
-				}
-				else
-				{
-					EndLabelEditMode();
-				}
+					if (node.Control == this)
+						node.treeNode.BeginEdit();
+				}));
 				return;
 			}
 			EndLabelEditMode();

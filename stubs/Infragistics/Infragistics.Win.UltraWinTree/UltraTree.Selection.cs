@@ -8,12 +8,7 @@ namespace Infragistics.Win.UltraWinTree
 {
 	public partial class UltraTree
 	{
-		public event BeforeNodeSelectEventHandler BeforeSelect;
-
 		public new event AfterNodeSelectEventHandler AfterSelect;
-
-		/// <summary>Raised after ActiveNode changed.</summary>
-		public event AfterNodeChangedEventHandler AfterActivate;
 
 		/// <summary>The nodes selected now (change it through Clear or a node's Selected).</summary>
 		public SelectedNodesCollection SelectedNodes => selectedNodes;
@@ -37,19 +32,13 @@ namespace Infragistics.Win.UltraWinTree
 				}
 				if (value != null)
 					selectionAnchor = value;
-				OnAfterActivate(new NodeEventArgs(value));
 				Invalidate();
 			}
 		}
 
-		protected virtual void OnAfterActivate(NodeEventArgs e)
-		{
-			AfterActivate?.Invoke(this, e);
-		}
-
+		/// <summary>Called before the selection changes; setting Cancel keeps it as it is.</summary>
 		protected virtual void OnBeforeSelect(BeforeSelectEventArgs e)
 		{
-			BeforeSelect?.Invoke(this, e);
 		}
 
 		protected virtual void OnAfterSelect(SelectEventArgs e)
@@ -161,7 +150,6 @@ namespace Infragistics.Win.UltraWinTree
 			if (internalChange > 0)
 				return;
 			UltraTreeNode node = (e.Node as NodeTreeNode)?.Owner;
-			OnAfterActivate(new NodeEventArgs(node));
 			if (node != null)
 			{
 				mouseDownSelected = true;

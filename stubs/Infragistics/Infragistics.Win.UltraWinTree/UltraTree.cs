@@ -174,7 +174,7 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			if (treeOverride.SortChanged)
 			{
-				OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyIds.Sort, null)));
+				OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(PropertyIds.Sort)));
 				if (IsUpdating)
 					SortPending = true;
 				else
@@ -182,7 +182,7 @@ namespace Infragistics.Win.UltraWinTree
 			}
 			else
 			{
-				OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyIds.Override, null)));
+				OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(PropertyIds.Override)));
 			}
 			if (treeOverride.NodeStyle != NodeStyle.Default && treeOverride.NodeStyle != NodeStyle.Standard)
 				CheckBoxes = true;
@@ -209,8 +209,8 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>Sorts all nodes again by the Override's Sort and SortComparer.</summary>
 		public void RefreshSort()
 		{
-			OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyIds.ExecutingMethodIgnoreProps, null)));
-			OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyIds.Sort, null)));
+			OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(PropertyIds.ExecutingMethodIgnoreProps)));
+			OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(PropertyIds.Sort)));
 			SortPending = false;
 			nodes.Sort(true);
 		}

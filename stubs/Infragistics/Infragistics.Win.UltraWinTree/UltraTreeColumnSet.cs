@@ -1,17 +1,9 @@
 // Stands in for Infragistics.Win.UltraWinTree.UltraTreeColumnSet: the column layout the designer
 // gives a tree (UltraTree.ColumnSettings.RootColumnSet). Trees here show nodes as plain labels, so
-// it only holds its key.
+// it holds nothing more.
 namespace Infragistics.Win.UltraWinTree
 {
-	public partial class UltraTreeColumnSet : Infragistics.Shared.KeyedSubObjectBase
+	public partial class UltraTreeColumnSet
 	{
-		public UltraTreeColumnSet()
-		{
-		}
-
-		public UltraTreeColumnSet(string key)
-		{
-			Key = key;
-		}
 	}
 }

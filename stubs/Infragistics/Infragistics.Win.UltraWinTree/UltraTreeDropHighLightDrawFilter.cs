@@ -14,17 +14,13 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>The node asked about and the drop positions it allows (all of them unless a handler narrows them).</summary>
 		public class QueryStateAllowedForNodeEventArgs : EventArgs
 		{
-			public QueryStateAllowedForNodeEventArgs(UltraTreeNode node, UltraTreeDropLinePosition dropLinePosition, UltraTreeDropLinePosition statesAllowed)
+			internal QueryStateAllowedForNodeEventArgs(UltraTreeNode node, UltraTreeDropLinePosition statesAllowed)
 			{
 				Node = node;
-				DropLinePosition = dropLinePosition;
 				StatesAllowed = statesAllowed;
 			}
 
 			public UltraTreeNode Node { get; }
-
-			/// <summary>Where the mouse is over the node.</summary>
-			public UltraTreeDropLinePosition DropLinePosition { get; }
 
 			public UltraTreeDropLinePosition StatesAllowed { get; set; }
 		}
@@ -45,13 +41,13 @@ namespace Infragistics.Win.UltraWinTree
 		/// </summary>
 		public int EdgeSensitivity { get; set; }
 
-		public Color DropHighLightBackColor { get; set; } = SystemColors.Highlight;
+		static Color DropHighLightBackColor => SystemColors.Highlight;
 
-		public Color DropHighLightForeColor { get; set; } = SystemColors.HighlightText;
+		static Color DropHighLightForeColor => SystemColors.HighlightText;
 
-		public Color DropLineColor { get; set; } = SystemColors.ControlText;
+		static Color DropLineColor => SystemColors.ControlText;
 
-		public int DropLineWidth { get; set; } = 2;
+		const int DropLineWidth = 2;
 
 		/// <summary>Highlights <paramref name="node"/> as the drop target for the mouse at <paramref name="point"/> (tree client coordinates).</summary>
 		public void SetDropHighlightNode(UltraTreeNode node, Point point)
@@ -59,8 +55,7 @@ namespace Infragistics.Win.UltraWinTree
 			UltraTreeDropLinePosition position = UltraTreeDropLinePosition.None;
 			if (node != null)
 			{
-				position = PositionInNode(node, point);
-				QueryStateAllowedForNodeEventArgs e = new QueryStateAllowedForNodeEventArgs(node, position, UltraTreeDropLinePosition.All);
+				QueryStateAllowedForNodeEventArgs e = new QueryStateAllowedForNodeEventArgs(node, UltraTreeDropLinePosition.All);
 				QueryStateAllowedForNode?.Invoke(this, e);
 				// The handler may have changed EdgeSensitivity for this node.
 				position = Allowed(PositionInNode(node, point), e.StatesAllowed, node, point);

@@ -18,7 +18,6 @@ namespace Infragistics.Win.UltraWinTree
 		Override nodeOverride;
 		ImagesCollection leftImages, rightImages;
 		bool visible = true;
-		bool enabled = true;
 
 		public UltraTreeNode()
 		{
@@ -46,7 +45,8 @@ namespace Infragistics.Win.UltraWinTree
 			treeNode.Checked = info.GetBoolean("Checked");
 			UltraTreeNode[] children = (UltraTreeNode[])info.GetValue("Nodes", typeof(UltraTreeNode[]));
 			if (children != null)
-				Nodes.AddRange(children);
+				foreach (UltraTreeNode child in children)
+					Nodes.Add(child);
 		}
 
 		protected virtual void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -78,7 +78,7 @@ namespace Infragistics.Win.UltraWinTree
 		#region Place in the tree
 
 		/// <summary>The collection holding this node (its parent's Nodes or the tree's).</summary>
-		public TreeNodesCollection ParentCollection { get; internal set; }
+		internal TreeNodesCollection ParentCollection { get; set; }
 
 		public UltraTreeNode Parent => ParentCollection?.ParentNode;
 
@@ -96,10 +96,10 @@ namespace Infragistics.Win.UltraWinTree
 
 		public TreeNodesCollection Nodes => nodes ?? (nodes = new TreeNodesCollection(null, this));
 
-		public bool HasNodes => nodes != null && nodes.Count > 0;
+		internal bool HasNodes => nodes != null && nodes.Count > 0;
 
 		/// <summary>The node's position among its siblings, -1 while in no collection.</summary>
-		public int Index => ParentCollection == null ? -1 : ParentCollection.IndexOf(this);
+		internal int Index => ParentCollection == null ? -1 : ParentCollection.IndexOf(this);
 
 		/// <summary>0 for a root node, 1 for its children, and so on.</summary>
 		public int Level
@@ -113,17 +113,6 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
-		public UltraTreeNode RootNode
-		{
-			get
-			{
-				UltraTreeNode node = this;
-				while (node.Parent != null)
-					node = node.Parent;
-				return node;
-			}
-		}
-
 		/// <summary>The texts of the node and its ancestors, joined by the tree's PathSeparator.</summary>
 		public string FullPath
 		{
@@ -134,7 +123,7 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
-		public bool IsAncestorOf(UltraTreeNode node)
+		internal bool IsAncestorOf(UltraTreeNode node)
 		{
 			for (UltraTreeNode p = node?.Parent; p != null; p = p.Parent)
 				if (p == this)
@@ -149,17 +138,6 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		public UltraTreeNode NextVisibleNode => (treeNode.NextVisibleNode as NodeTreeNode)?.Owner;
-
-		public UltraTreeNode PrevVisibleNode => (treeNode.PrevVisibleNode as NodeTreeNode)?.Owner;
-
-		/// <summary>The next sibling, null for the last.</summary>
-		public UltraTreeNode GetSibling(bool next)
-		{
-			if (ParentCollection == null)
-				return null;
-			int index = Index + (next ? 1 : -1);
-			return index >= 0 && index < ParentCollection.Count ? ParentCollection[index] : null;
-		}
 
 		#endregion
 
@@ -220,16 +198,6 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
-		public bool Enabled
-		{
-			get => enabled;
-			set
-			{
-				enabled = value;
-				Control?.Invalidate();
-			}
-		}
-
 		/// <summary>The node's row in the tree's client coordinates (empty while not shown).</summary>
 		public Rectangle Bounds => treeNode.TreeView == null ? Rectangle.Empty : treeNode.Bounds;
 
@@ -280,8 +248,6 @@ namespace Infragistics.Win.UltraWinTree
 					treeNode.Collapse(true);
 			}
 		}
-
-		public void Toggle() => Expanded = !Expanded;
 
 		/// <summary>Opens the node and all below it (only those that have children, for OnlyNodesWithChildren).</summary>
 		public void ExpandAll(ExpandAllType expandType)
@@ -387,7 +353,6 @@ namespace Infragistics.Win.UltraWinTree
 			Text = source.Text;
 			Tag = source.Tag;
 			visible = source.visible;
-			enabled = source.enabled;
 			treeNode.Checked = source.treeNode.Checked;
 			treeNode.Indeterminate = source.treeNode.Indeterminate;
 			if (source.nodeOverride != null)

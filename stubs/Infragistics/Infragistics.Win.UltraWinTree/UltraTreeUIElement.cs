@@ -10,7 +10,7 @@ namespace Infragistics.Win.UltraWinTree
 	{
 		readonly UltraTree tree;
 
-		public UltraTreeUIElement(UltraTree tree)
+		internal UltraTreeUIElement(UltraTree tree)
 			: base(tree)
 		{
 			this.tree = tree;

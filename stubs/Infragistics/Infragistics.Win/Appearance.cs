@@ -7,7 +7,7 @@ namespace Infragistics.Win
 		{
 		}
 
-		public Appearance(string key)
+		internal Appearance(string key)
 		{
 			Key = key;
 		}

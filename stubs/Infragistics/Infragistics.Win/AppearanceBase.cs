@@ -23,7 +23,7 @@ namespace Infragistics.Win
 		/// <summary>Raised whenever one of the settings changes.</summary>
 		public event EventHandler Changed;
 
-		protected void OnChanged()
+		void OnChanged()
 		{
 			Changed?.Invoke(this, EventArgs.Empty);
 		}
@@ -43,15 +43,6 @@ namespace Infragistics.Win
 
 		/// <summary>The hatch of the background (drawn in BackColor2 over BackColor).</summary>
 		public BackHatchStyle BackHatchStyle { get => backHatchStyle; set => Set(ref backHatchStyle, value); }
-
-		/// <summary>A brush for the background: hatched when BackHatchStyle is set, else plain BackColor.</summary>
-		public Brush CreateBackBrush(Color fallback)
-		{
-			Color back = backColor.IsEmpty ? fallback : backColor;
-			if (backHatchStyle > BackHatchStyle.None)
-				return new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)(backHatchStyle - 2), backColor2.IsEmpty ? fallback : backColor2, back);
-			return new SolidBrush(back);
-		}
 
 		public Color ForeColor { get => foreColor; set => Set(ref foreColor, value); }
 		public Color BorderColor { get => borderColor; set => Set(ref borderColor, value); }
@@ -122,7 +113,7 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>Takes over the settings of <paramref name="source"/>.</summary>
-		protected internal void CopyFrom(AppearanceBase source)
+		internal void CopyFrom(AppearanceBase source)
 		{
 			backColor = source.backColor;
 			foreColor = source.foreColor;
@@ -146,7 +137,7 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>The image this appearance names, taken from <paramref name="imageList"/> when it is an index or key.</summary>
-		public Image ResolveImage(ImageList imageList)
+		internal Image ResolveImage(ImageList imageList)
 		{
 			switch (image)
 			{
@@ -162,12 +153,12 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>The alignment of the text as a ContentAlignment (<paramref name="fallback"/> for Default parts).</summary>
-		public ContentAlignment ResolveTextAlign(ContentAlignment fallback)
+		internal ContentAlignment ResolveTextAlign(ContentAlignment fallback)
 		{
 			return Align(textHAlign, textVAlign, fallback);
 		}
 
-		public ContentAlignment ResolveImageAlign(ContentAlignment fallback)
+		internal ContentAlignment ResolveImageAlign(ContentAlignment fallback)
 		{
 			return Align(imageHAlign, imageVAlign, fallback);
 		}
@@ -179,35 +170,20 @@ namespace Infragistics.Win
 			int row = (f & 0x7) != 0 ? 0 : (f & 0x70) != 0 ? 1 : 2;
 			int col = (f & 0x111) != 0 ? 0 : (f & 0x222) != 0 ? 1 : 2;
 			if (h != HAlign.Default)
-				col = h == HAlign.Left ? 0 : h == HAlign.Center ? 1 : 2;
+				col = h == HAlign.Center ? 1 : 2;
 			if (v != VAlign.Default)
-				row = v == VAlign.Top ? 0 : v == VAlign.Middle ? 1 : 2;
+				row = v == VAlign.Middle ? 1 : 2;
 			return (ContentAlignment)((1 << col) << (4 * row));
 		}
 
-		/// <summary>The StringTrimming that TextTrimming names.</summary>
-		public StringTrimming ResolveTrimming(StringTrimming fallback)
-		{
-			switch (textTrimming)
-			{
-				case TextTrimming.None: return StringTrimming.None;
-				case TextTrimming.Character: return StringTrimming.Character;
-				case TextTrimming.Word: return StringTrimming.Word;
-				case TextTrimming.EllipsisCharacter: return StringTrimming.EllipsisCharacter;
-				case TextTrimming.EllipsisWord: return StringTrimming.EllipsisWord;
-				case TextTrimming.EllipsisPath: return StringTrimming.EllipsisPath;
-				default: return fallback;
-			}
-		}
-
 		/// <summary>The font built from <paramref name="baseFont"/> and FontData (the base font itself when nothing is set).</summary>
-		public Font ResolveFont(Font baseFont)
+		internal Font ResolveFont(Font baseFont)
 		{
 			return fontData == null ? baseFont : fontData.ApplyTo(baseFont);
 		}
 
 		/// <summary>Sets a control's colours, font and (for labels and buttons) image and alignment from this appearance.</summary>
-		public void ApplyTo(Control control)
+		internal void ApplyTo(Control control)
 		{
 			if (!backColor.IsEmpty || backColorAlpha == Alpha.Transparent)
 				control.BackColor = backColorAlpha == Alpha.Transparent ? Color.Transparent : backColor;
@@ -232,8 +208,7 @@ namespace Infragistics.Win
 					break;
 				case TextBox textBox:
 					if (textHAlign != HAlign.Default)
-						textBox.TextAlign = textHAlign == HAlign.Left ? HorizontalAlignment.Left
-							: textHAlign == HAlign.Center ? HorizontalAlignment.Center : HorizontalAlignment.Right;
+						textBox.TextAlign = textHAlign == HAlign.Center ? HorizontalAlignment.Center : HorizontalAlignment.Right;
 					break;
 			}
 		}

@@ -10,8 +10,6 @@ namespace Infragistics.Win
 
 		public Color ForeColor { get; set; }
 
-		public Color BorderColor { get; set; }
-
-		public Font Font { get; set; }
+		internal Font Font { get; set; }
 	}
 }

@@ -7,8 +7,6 @@ namespace Infragistics.Win
 {
 	public partial class AppearancesCollection : KeyedSubObjectsCollectionBase
 	{
-		public Appearance this[int index] => (Appearance)GetItem(index);
-
 		/// <summary>The appearance with <paramref name="key"/>, null for none.</summary>
 		public Appearance this[string key]
 		{
@@ -33,8 +31,5 @@ namespace Infragistics.Win
 			return Count - 1;
 		}
 
-		public void Remove(Appearance appearance) => InternalRemove(appearance);
-
-		public void Clear() => InternalClear();
 	}
 }

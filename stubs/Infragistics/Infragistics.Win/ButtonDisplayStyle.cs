@@ -5,7 +5,6 @@ namespace Infragistics.Win
 	{
 		Always,
 		OnMouseEnter,
-		OnRight,
-		Never
+		OnRight
 	}
 }

@@ -4,7 +4,6 @@ namespace Infragistics.Win
 	public enum EmbeddableElementDisplayStyle
 	{
 		Default,
-		Standard,
 		Office2007
 	}
 }

@@ -4,7 +4,6 @@ namespace Infragistics.Win
 	public enum HAlign
 	{
 		Default,
-		Left,
 		Center,
 		Right
 	}

@@ -7,7 +7,7 @@ namespace Infragistics.Win
 {
 	public partial class PropertyChangedEventArgs : EventArgs
 	{
-		public PropertyChangedEventArgs(PropChangeInfo changeInfo)
+		internal PropertyChangedEventArgs(PropChangeInfo changeInfo)
 		{
 			ChangeInfo = changeInfo;
 		}

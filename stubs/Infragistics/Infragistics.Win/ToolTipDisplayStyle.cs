@@ -4,7 +4,6 @@ namespace Infragistics.Win
 	public enum ToolTipDisplayStyle
 	{
 		Default,
-		Standard,
-		BalloonTip
+		Standard
 	}
 }

@@ -4,9 +4,6 @@ namespace Infragistics.Win
 	public enum ToolTipImage
 	{
 		Default,
-		None,
-		Info,
-		Warning,
-		Error
+		Info
 	}
 }

@@ -18,9 +18,9 @@ namespace Infragistics.Win
 			parent?.childElements.Add(this);
 		}
 
-		public UIElement Parent { get; }
+		internal UIElement Parent { get; }
 
-		public List<UIElement> ChildElements => childElements;
+		internal List<UIElement> ChildElements => childElements;
 
 		/// <summary>The element's bounds in its control's client coordinates.</summary>
 		public virtual Rectangle Rect { get; set; }
@@ -68,12 +68,6 @@ namespace Infragistics.Win
 					return hit;
 			}
 			return this;
-		}
-
-		/// <summary>Has the control draw this element's area again.</summary>
-		public virtual void Invalidate()
-		{
-			Control?.Invalidate(Rect);
 		}
 	}
 }

@@ -5,8 +5,6 @@ namespace Infragistics.Win
 	{
 		Default,
 		None,
-		Solid,
-		Inset,
 		InsetSoft,
 		Etched
 	}

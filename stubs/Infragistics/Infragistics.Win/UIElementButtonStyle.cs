@@ -4,8 +4,6 @@ namespace Infragistics.Win
 	public enum UIElementButtonStyle
 	{
 		Default,
-		Button,
-		Flat,
 		FlatBorderless,
 		VistaButton
 	}

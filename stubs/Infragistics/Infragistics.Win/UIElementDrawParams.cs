@@ -6,7 +6,7 @@ namespace Infragistics.Win
 {
 	public partial struct UIElementDrawParams
 	{
-		public UIElementDrawParams(UIElement element, Graphics graphics, AppearanceData appearanceData)
+		internal UIElementDrawParams(UIElement element, Graphics graphics, AppearanceData appearanceData)
 		{
 			Element = element;
 			Graphics = graphics;
@@ -15,11 +15,11 @@ namespace Infragistics.Win
 
 		public UIElement Element { get; }
 
-		public Graphics Graphics { get; }
+		internal Graphics Graphics { get; }
 
 		public AppearanceData AppearanceData { get; }
 
 		/// <summary>The rectangle the element is drawn in.</summary>
-		public Rectangle ElementDrawingRect => Element == null ? Rectangle.Empty : Element.Rect;
+		internal Rectangle ElementDrawingRect => Element == null ? Rectangle.Empty : Element.Rect;
 	}
 }

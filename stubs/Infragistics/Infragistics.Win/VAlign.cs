@@ -4,7 +4,6 @@ namespace Infragistics.Win
 	public enum VAlign
 	{
 		Default,
-		Top,
 		Middle,
 		Bottom
 	}

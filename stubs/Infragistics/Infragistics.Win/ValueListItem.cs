@@ -14,12 +14,12 @@ namespace Infragistics.Win
 		{
 		}
 
-		public ValueListItem(object dataValue)
+		internal ValueListItem(object dataValue)
 		{
 			this.dataValue = dataValue;
 		}
 
-		public ValueListItem(object dataValue, string displayText)
+		internal ValueListItem(object dataValue, string displayText)
 		{
 			this.dataValue = dataValue;
 			this.displayText = displayText;
@@ -48,10 +48,7 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>The list the item belongs to (null while in none).</summary>
-		public ValueList ValueList { get; internal set; }
-
-		/// <summary>The item's position in its list, -1 while in none.</summary>
-		public int ListIndex => ValueList == null ? -1 : ValueList.ValueListItems.IndexOf(this);
+		internal ValueList ValueList { get; set; }
 
 		public override string ToString() => DisplayText;
 	}

@@ -43,7 +43,7 @@ namespace Infragistics.Win
 				Insert(SortedIndex(item, items.Count), item);
 		}
 
-		public void Insert(int index, ValueListItem item)
+		void Insert(int index, ValueListItem item)
 		{
 			if (item.ValueList != null && item.ValueList != ValueList)
 				item.ValueList.ValueListItems.Remove(item);
@@ -67,7 +67,7 @@ namespace Infragistics.Win
 				RemoveAt(index);
 		}
 
-		public void RemoveAt(int index)
+		void RemoveAt(int index)
 		{
 			ValueListItem item = items[index];
 			items.RemoveAt(index);
@@ -90,9 +90,7 @@ namespace Infragistics.Win
 			ValueList.OnItemsChanged();
 		}
 
-		public int IndexOf(ValueListItem item) => items.IndexOf(item);
-
-		public bool Contains(ValueListItem item) => items.Contains(item);
+		internal int IndexOf(ValueListItem item) => items.IndexOf(item);
 
 		/// <summary>Whether an item holds <paramref name="dataValue"/> (or is it).</summary>
 		public bool Contains(object dataValue) => Find(dataValue) != null;
@@ -126,9 +124,8 @@ namespace Infragistics.Win
 		{
 			if (ValueList.SortStyle == ValueListSortStyle.None)
 				return unsorted;
-			int sign = ValueList.SortStyle == ValueListSortStyle.Descending ? -1 : 1;
 			int index = 0;
-			while (index < items.Count && sign * string.Compare(items[index].DisplayText, item.DisplayText, StringComparison.CurrentCultureIgnoreCase) <= 0)
+			while (index < items.Count && string.Compare(items[index].DisplayText, item.DisplayText, StringComparison.CurrentCultureIgnoreCase) <= 0)
 				index++;
 			return index;
 		}
@@ -138,7 +135,6 @@ namespace Infragistics.Win
 		{
 			if (ValueList.SortStyle == ValueListSortStyle.None)
 				return;
-			int sign = ValueList.SortStyle == ValueListSortStyle.Descending ? -1 : 1;
 			ValueListItem[] sorted = items.ToArray();
 			// A stable sort, so equal texts keep their order.
 			int[] order = new int[sorted.Length];
@@ -146,7 +142,7 @@ namespace Infragistics.Win
 				order[i] = i;
 			Array.Sort(order, (a, b) =>
 			{
-				int c = sign * string.Compare(sorted[a].DisplayText, sorted[b].DisplayText, StringComparison.CurrentCultureIgnoreCase);
+				int c = string.Compare(sorted[a].DisplayText, sorted[b].DisplayText, StringComparison.CurrentCultureIgnoreCase);
 				return c != 0 ? c : a.CompareTo(b);
 			});
 			items.Clear();

@@ -4,7 +4,6 @@ namespace Infragistics.Win
 	public enum ValueListSortStyle
 	{
 		None,
-		Ascending,
-		Descending
+		Ascending
 	}
 }
