@@ -119,7 +119,7 @@ namespace PeltaVik.Harvest.Engine
 
                             // Skipped scripts still raise NextScript, but they are never started
                             // and get no handlers attached.
-                            if (dbe.PackableScript.ExecutionSkipType == ExecutionSkipType.SkipAll)
+                            if (dbe.PackableScript.ExecutionSkipType != ExecutionSkipType.DoNotSkip)
                             {
                                 this.m_executedScriptIndex++;
                                 continue; // don't start dbe.BeginExecute on this.m_scriptsToExecute[m_executedScriptIndex]                         
@@ -183,7 +183,7 @@ namespace PeltaVik.Harvest.Engine
 				{
 					try
 					{
-						RepositoryManager.SaveDataGroupExPhaseInsert(dbExecutioner.DeploymentID, dbExecutioner.DataSet, dbExecutioner.ScriptDataGroup, out detailID);
+						RepositoryManager.SaveDataGroupExPhaseInsert(dbExecutioner.DeploymentID, dbExecutioner.DataSet, dbExecutioner.ScriptDataGroup, ref detailID);
 					}
 					catch (Exception ex)
 					{
@@ -297,11 +297,13 @@ namespace PeltaVik.Harvest.Engine
                         }
 					    return;
 					}
-					// With Continue, control falls through to advance to the next script.
+					// With Continue or ContinueAll, control falls through to advance to the next script.
 					switch (ExecutionEngineSettings.Instance.CancelExecution)
 					{
 						case ErrorRecoveryType.Prompt:
 						case ErrorRecoveryType.Cancel:
+						case ErrorRecoveryType.ContinueNonErroredOnly:
+						case ErrorRecoveryType.StopAll:
 							this.Cancel(true, false);
 							break;
 					}

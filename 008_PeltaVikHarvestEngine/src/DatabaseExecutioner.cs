@@ -5,8 +5,6 @@ using PeltaVik.Containers;
 using PeltaVik.Data;
 using PeltaVik.Data.SqlClient;
 using PeltaVik.Diagnostics;
-using PeltaVik.Enumerators;
-using PeltaVik.Exceptions;
 using PeltaVik.Licensing;
 using PeltaVik.Packages;
 
@@ -314,7 +312,7 @@ namespace PeltaVik.Harvest.Engine
 				ServerName = DatabaseInfo.ConnectionProperties.DataSource,
 				DatabaseName = DatabaseInfo.ConnectionProperties.InitialCatalog,
 				AuthenticationType = (DatabaseInfo.ConnectionProperties.IntegratedSecurity) ? "Windows" : "SQL",
-				UserOrLoginName = DatabaseInfo.ConnectionProperties.IntegratedSecurity ? string.Format("{0}\\{1}", Environment.UserDomainName, Environment.UserName)
+				UserOrLoginName = DatabaseInfo.ConnectionProperties.IntegratedSecurity ? string.Format("{0}\\{1}", System.Environment.UserDomainName, System.Environment.UserName)
 						: DatabaseInfo.ConnectionProperties.UserID,
 				UseEncryption = DatabaseInfo.ConnectionProperties.ConnectionStringBuilder.Encrypt,
 				ExecutionInfo = new ExecutionInfo { StartTime = DateTime.Now }
@@ -360,9 +358,9 @@ namespace PeltaVik.Harvest.Engine
 
 				actualStartLine = StartLine;
 
-				// With NoBatch set, no batch is run and server messages are not recorded. Only the
+				// With TestConnect set, no batch is run and server messages are not recorded. Only the
 				// InfoMessage handler checks the same flag.
-				if ((DatabaseExecutionOptions.NoBatch & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
+				if ((DatabaseExecutionOptions.TestConnect & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
 				{
 					var e = new PrepareScriptEventArgs(ScriptText);
 					OnPrepareScript(e);
@@ -388,7 +386,7 @@ namespace PeltaVik.Harvest.Engine
 						{
 							string showplanCommand = string.Empty;
 							bool hasExecutionConfig = false;
-							if ((DatabaseExecutionOptions.ShowPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined)		// ShowPlan 
+							if ((DatabaseExecutionOptions.ExecutionPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined)		// ShowPlan 
 							{
 								showplanCommand = "SET STATISTICS PROFILE ON";
 								executionCommand = "SET STATISTICS PROFILE OFF";
@@ -451,7 +449,7 @@ namespace PeltaVik.Harvest.Engine
 								command.ExecuteNonQuery();
 							}
 						}
-						else if ((DatabaseExecutionOptions.ShowPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined)		// ShowPlan
+						else if ((DatabaseExecutionOptions.ExecutionPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined)		// ShowPlan
 						{
 							// SHOWPLAN_TEXT and SHOWPLAN_ALL cannot both be ON in SQL Server, so
 							// the text form is cleared before the ALL form is turned on.
@@ -554,7 +552,7 @@ namespace PeltaVik.Harvest.Engine
 													dataTable.UpdatePropertyDescriptorCache();
 												}
 
-												hasExecutionPlan = (DatabaseExecutionOptions.ShowPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined
+												hasExecutionPlan = (DatabaseExecutionOptions.ExecutionPlan & ExecutionOptions) != DatabaseExecutionOptions.Undefined
 													&& dataTable.HasEstimatedExecutionPlanColumns;
 
 												dataTable.Rows.BeginAdd();
@@ -769,7 +767,7 @@ namespace PeltaVik.Harvest.Engine
 			// If the run produced no output, one message is added so the user still sees whether
 			// it completed or was cancelled.
 			if (DataSet.Tables.Count == 0 && DataSet.Messages.Count == 0 && DataSet.ExecutionPlan.Tables.Count == 0
-				 && (DatabaseExecutionOptions.NoBatch & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
+				 && (DatabaseExecutionOptions.TestConnect & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
 			{
 				var message = new DataMessageEx();
 				if (Canceling)
@@ -907,13 +905,13 @@ namespace PeltaVik.Harvest.Engine
 				ServerLimitValidation result = LicenseManager.ValidateServerLimit();
 				// A licence violation closes the connection again, so callers must check
 				// connection for null after Connect. A warning only raises the event.
-				if (ServerLimitValidation.LicenseViolation == result)
+				if (ServerLimitValidation.Error == result)
 				{
 					OnServerLimitViolation(true);
 					Disconnect();
 					return;
 				}
-				if (ServerLimitValidation.LicenseWarning == result)
+				if (ServerLimitValidation.Warning == result)
 				{
 					OnServerLimitViolation(false);
 				}
@@ -966,7 +964,7 @@ namespace PeltaVik.Harvest.Engine
 		/// </summary>
 		private void connection_InfoMessage(object sender, SqlInfoMessageEventArgs e)
 		{
-			if (DataSet != null && (DatabaseExecutionOptions.NoBatch & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
+			if (DataSet != null && (DatabaseExecutionOptions.TestConnect & ExecutionOptions) == DatabaseExecutionOptions.Undefined)
 			{
 				foreach (SqlError error in e.Errors)
 					DataSet.Messages.Add(new DataMessageEx(error, actualStartLine));

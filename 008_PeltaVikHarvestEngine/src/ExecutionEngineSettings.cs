@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Xml.Serialization;
-using PeltaVik.Compatibility.ComponentModel;
 using PeltaVik.Configuration;
-using PeltaVik.Containers.Wizard;
 using PeltaVik.Packages;
 
 namespace PeltaVik.Harvest.Engine
