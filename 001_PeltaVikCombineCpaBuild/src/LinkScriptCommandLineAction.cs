@@ -111,7 +111,7 @@ namespace PeltaVik.Combine.CpaBuild
 						try
 						{
 							if (!Path.IsPathRooted(packageFile))
-								packageFile = Path.Combine(Environment.CurrentDirectory, packageFile);
+								packageFile = Path.Combine(System.Environment.CurrentDirectory, packageFile);
 							packageFile = PathEx.CanonicalizePath(packageFile);
 						}
 						catch (Exception)
@@ -124,7 +124,7 @@ namespace PeltaVik.Combine.CpaBuild
 						try
 						{
 							if (!Path.IsPathRooted(linkPath))
-								linkPath = Path.Combine(Environment.CurrentDirectory, linkPath);
+								linkPath = Path.Combine(System.Environment.CurrentDirectory, linkPath);
 							linkPath = PathEx.CanonicalizePath(linkPath);
 						}
 						catch (Exception)
