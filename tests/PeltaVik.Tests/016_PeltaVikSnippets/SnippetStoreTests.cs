@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Infragistics.Win.UltraWinTree;
 using PeltaVik.Snippets;
+using PeltaVik.Snippets.UI;
 using Xunit;
 
 namespace PeltaVik.Tests.Snippets
@@ -72,6 +74,26 @@ namespace PeltaVik.Tests.Snippets
 			snippet = new Snippet(file, true);
 			Assert.Equal("Top", snippet.Name);
 			Assert.Equal("sql", snippet.Language);
+		}
+
+		[Fact]
+		public void TreeListsFoldersBeforeSnippetsEachInOrdinalOrder()
+		{
+			Directory.CreateDirectory(Path.Combine(root, "b"));
+			File.WriteAllText(Path.Combine(root, "b", "in.snippet"), "<CodeSnippet/>");
+			File.WriteAllText(Path.Combine(root, "alpha.snippet"), "<CodeSnippet/>");
+			var store = new TempSnippetStore(root);
+			store.StoredObjectBase.Items.Add(new SnippetRootFolder(root));
+			var manager = new SnippetStoreManager();
+			manager.Stores.Add(store);
+
+			using (var tree = new SnippetTreeEx())
+			{
+				tree.StoreManager = manager;
+
+				UltraTreeNode folder = tree.Nodes[0].Nodes[0];
+				Assert.Equal(new[] { "Queries", "b", "Select", "alpha" }, folder.Nodes.Cast<UltraTreeNode>().Select(n => n.Text));
+			}
 		}
 	}
 
