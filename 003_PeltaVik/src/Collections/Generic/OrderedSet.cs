@@ -26,6 +26,14 @@ namespace PeltaVik.Collections.Generic
 		}
 
 		/// <summary>
+		/// Gets the item at the index, in the order the items were first added.
+		/// </summary>
+		public T this[int index]
+		{
+			get { return items[index]; }
+		}
+
+		/// <summary>
 		/// Adds the item unless an equal one is held already; returns whether it was added.
 		/// </summary>
 		public bool Add(T item)
