@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace PeltaVik.Collections.Generic
 {
@@ -15,6 +16,11 @@ namespace PeltaVik.Collections.Generic
 
 		public Set(IEqualityComparer<T> equalityComparer)
 			: base(equalityComparer)
+		{
+		}
+
+		protected Set(SerializationInfo info, StreamingContext context)
+			: base(info, context)
 		{
 		}
 
