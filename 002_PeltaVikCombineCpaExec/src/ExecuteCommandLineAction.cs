@@ -16,6 +16,7 @@ using PeltaVik.Packages.Repository;
 using PeltaVik.Stores;
 
 using Environment = PeltaVik.Containers.Environment;
+using ErrorRecoveryType = PeltaVik.Harvest.Engine.ErrorRecoveryType;
 
 namespace PeltaVik.Combine.CpaExec
 {
@@ -421,24 +422,24 @@ namespace PeltaVik.Combine.CpaExec
 			pkg = pkg.CloneForExecution();
 
 			// create execution options
-			DatabaseExecutionOptions execOptions = DatabaseExecutionOptions.UseTransaction;
+			DatabaseExecutionOptions execOptions = DatabaseExecutionOptions.Execute;
 			if (actualExePlan)
-				execOptions |= DatabaseExecutionOptions.ActualExecutionPlan;
+				execOptions |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 
 			// create connectivity options
-			PackageTestConnectivityType testConnType = PackageTestConnectivityType.Alive;
+			PackageTestConnectivityType testConnType = PackageTestConnectivityType.ForceTest;
 			if (!testConnectivity)
-				testConnType = PackageTestConnectivityType.None;
+				testConnType = PackageTestConnectivityType.SuppressTest;
 
 			// create executioner, set up execution handlers
 			ExecutionEngineSettings.Instance.AutoSaveEnabled = false;
-			ExecutionEngineSettings.Instance.EmptyScriptRecoveryType = ignoreEmptyScripts ? BadScriptRecoveryType.ContinueAll : BadScriptRecoveryType.CancelAll;
-			ExecutionEngineSettings.Instance.MissingFileRecoveryType = ignoreMissingFiles ? BadScriptRecoveryType.ContinueAll : BadScriptRecoveryType.CancelAll;
+			ExecutionEngineSettings.Instance.EmptyScriptRecoveryType = ignoreEmptyScripts ? BadScriptRecoveryType.Ignore : BadScriptRecoveryType.Prompt;
+			ExecutionEngineSettings.Instance.MissingFileRecoveryType = ignoreMissingFiles ? BadScriptRecoveryType.Ignore : BadScriptRecoveryType.Prompt;
 			// Prompting is requested on purpose so the engine raises the prompt events, which the
 			// handlers below answer without user interaction.
-			ExecutionEngineSettings.Instance.EnvironmentVariablePromptType = EnvironmentVariablePromptType.Always;
+			ExecutionEngineSettings.Instance.EnvironmentVariablePromptType = EnvironmentVariablePromptType.AlwaysPrompt;
 			ExecutionEngineSettings.Instance.PromptForInvalidContainers = true;
-			ExecutionEngineSettings.Instance.SystemVariablePromptType = ignoreInvalidSystemVars ? SystemVariablePromptType.Never : SystemVariablePromptType.Always;
+			ExecutionEngineSettings.Instance.SystemVariablePromptType = ignoreInvalidSystemVars ? SystemVariablePromptType.ContinueOnError : SystemVariablePromptType.PromptOnError;
 			ExecutionEngineSettings.Instance.PromptForMissingContainers = true;
 			ExecutionEngineSettings.Instance.PromptOnErrors = false;
 			ExecutionEngineSettings.Instance.CancelExecution = recovery;
@@ -465,7 +466,7 @@ namespace PeltaVik.Combine.CpaExec
 			}
 
 			// execute
-			PackageExecutioner exec = new PackageExecutioner(pkg, ExecutionType.Actual, execOptions, testConnType);
+			PackageExecutioner exec = new PackageExecutioner(pkg, ExecutionType.Package, execOptions, testConnType);
 			exec.BeforeExecute += new ExecutionerBase.BeforeExecuteHandler(executioner_BeforeExecute);
 			exec.AfterExecute	+= new ExecutionerBase.AfterExecuteHandler(executioner_AfterExecute);
 			exec.Progress		+= new ExecutionerBase.ProgressHandler(executioner_Progress);
@@ -619,9 +620,9 @@ namespace PeltaVik.Combine.CpaExec
 			int emptyScripts = 0;
 			foreach (PackableSqlScript script in e.Scripts)
 			{
-				if (ExecutionSkipType.MissingScript == script.ExecutionSkipType)
+				if (ExecutionSkipType.SkipFileMissing == script.ExecutionSkipType)
 					missingScripts++;
-				else if (ExecutionSkipType.EmptyScript == script.ExecutionSkipType)
+				else if (ExecutionSkipType.SkipNoCode == script.ExecutionSkipType)
 					emptyScripts++;
 			}
 
