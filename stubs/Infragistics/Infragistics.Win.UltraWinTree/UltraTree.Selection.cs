@@ -150,10 +150,28 @@ namespace Infragistics.Win.UltraWinTree
 			if (internalChange > 0)
 				return;
 			UltraTreeNode node = (e.Node as NodeTreeNode)?.Owner;
-			if (node != null)
+			// Only a click or a key moves the selection; the TreeView picking a node by itself (on
+			// focus, or when the one it had went away) only changes the active node.
+			bool byUser = e.Action == TreeViewAction.ByMouse || e.Action == TreeViewAction.ByKeyboard || keyNavigation || mouseDownNode != null;
+			if (node != null && byUser)
 			{
 				mouseDownSelected = true;
 				SelectByUser(node, ModifierKeys);
+			}
+		}
+
+		bool keyNavigation;
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			keyNavigation = true;
+			try
+			{
+				base.OnKeyDown(e);
+			}
+			finally
+			{
+				keyNavigation = false;
 			}
 		}
 

@@ -318,11 +318,12 @@ namespace Infragistics.Win.UltraWinTree
 
 		void UltraControlBase.EndUpdate() => EndUpdate(true);
 
-		void ISupportInitialize.BeginInit() => BeginUpdate();
+		void ISupportInitialize.BeginInit()
+		{
+		}
 
 		void ISupportInitialize.EndInit()
 		{
-			EndUpdate(true);
 			OnEndInit();
 		}
 
