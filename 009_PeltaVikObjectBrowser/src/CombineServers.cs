@@ -145,7 +145,7 @@ namespace PeltaVik.ObjectBrowser
     {
       CombineServerInfo combineServers = null;
 
-      string xmlFile = Path.Combine(SettingsDirectory.SettingsPath, "CombineServers.xml");
+      string xmlFile = System.IO.Path.Combine(SettingsDirectory.SettingsPath, "CombineServers.xml");
       if (File.Exists(xmlFile))
       {
         try
@@ -257,9 +257,9 @@ namespace PeltaVik.ObjectBrowser
         return;
       }
 
-      string xmlFile = Path.Combine(SettingsDirectory.SettingsPath, "CombineServers.xml");
+      string xmlFile = System.IO.Path.Combine(SettingsDirectory.SettingsPath, "CombineServers.xml");
       // Creates the settings folder on first save.
-      Directory.CreateDirectory(Path.GetDirectoryName(xmlFile));
+      Directory.CreateDirectory(System.IO.Path.GetDirectoryName(xmlFile));
 
       CombineServerInfo csi = new CombineServerInfo();
       foreach (ObjectBase obj in this.Items)
@@ -277,7 +277,7 @@ namespace PeltaVik.ObjectBrowser
 
       // Encrypts the whole tree before writing, so connection details are not stored as plain
       // text.
-      csi.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.Fast, "");
+      csi.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.DataProtection, "");
 
       try
       {

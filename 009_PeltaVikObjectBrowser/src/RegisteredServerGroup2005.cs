@@ -1,14 +1,12 @@
 using System;
-using Microsoft.SqlServer.Management.Smo.RegisteredServers;
+using Microsoft.SqlServer.Management.RegisteredServers;
 using PeltaVik.ConnectionProperties;
-using PeltaVik.Extensions;
 using System.Xml.Serialization;
 using PeltaVik.Design;
 using PeltaVik.ComponentModel;
 using System.ComponentModel;
 
-namespace
-									PeltaVik.ObjectBrowser.MsSql
+namespace PeltaVik.ObjectBrowser.MsSql
 {
     [Serializable]
     [XmlSerializerAssembly("PeltaVik.ObjectBrowser.XmlSerializers")]
@@ -113,10 +111,9 @@ namespace
         public override Server AddServer(SqlConnectionProperties connectionProperties)
         {
             RegisteredServer smoServer = new RegisteredServer(SmoServerGroup, connectionProperties.DataSource);
-            smoServer.ServerInstance = connectionProperties.DataSource;
-            smoServer.Login = connectionProperties.UserID;
-            smoServer.SecurePassword = connectionProperties.SecurePassword;
-            smoServer.LoginSecure = connectionProperties.IntegratedSecurity;
+            smoServer.ServerName = connectionProperties.DataSource;
+            smoServer.ConnectionString = connectionProperties.ConnectionString;
+            smoServer.CredentialPersistenceType = CredentialPersistenceType.PersistLoginNameAndPassword;
 
             smoServer.Create();
 

@@ -1,9 +1,8 @@
 using System;
 using System.Linq;
 using Microsoft.SqlServer.Management.Smo;
-using Microsoft.SqlServer.Management.Smo.RegisteredServers;
+using Microsoft.SqlServer.Management.RegisteredServers;
 using PeltaVik.ConnectionProperties;
-using PeltaVik.Extensions;
 
 namespace
 									PeltaVik.ObjectBrowser.MsSql
@@ -28,13 +27,12 @@ namespace
     {
         public override Server AddServer(SqlConnectionProperties connectionProperties)
         {
-            // Registers the server directly under the root registrations rather than inside a
-            // folder.
-            RegisteredServer smoServer = new RegisteredServer(SqlServerRegistrations.RegisteredServers, connectionProperties.DataSource);
-            smoServer.ServerInstance = connectionProperties.DataSource;
-            smoServer.Login = connectionProperties.UserID;
-            smoServer.SecurePassword = connectionProperties.SecurePassword;
-            smoServer.LoginSecure = connectionProperties.IntegratedSecurity;
+            // Registers the server directly under the root Database Engine group rather than inside
+            // a folder.
+            RegisteredServer smoServer = new RegisteredServer(RegisteredServersStore.LocalFileStore.DatabaseEngineServerGroup, connectionProperties.DataSource);
+            smoServer.ServerName = connectionProperties.DataSource;
+            smoServer.ConnectionString = connectionProperties.ConnectionString;
+            smoServer.CredentialPersistenceType = CredentialPersistenceType.PersistLoginNameAndPassword;
 
             smoServer.Create();
 
@@ -45,22 +43,7 @@ namespace
 
         public override RegisteredServersBase AddGroup(String name, String description)
         {
-            ServerGroup group = null;
-            // The constructor is looked up by reflection, including non-public ones, because the
-            // wanted overload takes a RegSvrCollectionBase and a name.
-            var constructors = typeof(ServerGroup).GetConstructors(System.Reflection.BindingFlags.Instance |
-                    System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-
-            // Picks the first constructor whose parameters are exactly (RegSvrCollectionBase,
-            // String); if none exists, no group is made.
-            var constructorInfo = constructors.Select(lci => new { lci, pis = lci.GetParameters() }).
-                    Where(t => t.pis.Length == 2 && typeof(RegSvrCollectionBase) == t.pis[0].ParameterType && typeof(String) == t.pis[1].ParameterType).
-                    Select(t => t.lci).FirstOrDefault();
-
-            if (null != constructorInfo)
-            {
-                group = constructorInfo.Invoke(new Object[] { SqlServerRegistrations.ServerGroups, name }) as ServerGroup;
-            }
+            ServerGroup group = new ServerGroup(RegisteredServersStore.LocalFileStore.DatabaseEngineServerGroup, name);
 
             if (group != null)
             {
@@ -80,15 +63,15 @@ namespace
 
         protected override void InternalLoadDynamicItems()
         {
-            // Refresh before listing so groups and servers added elsewhere show up.
-            SqlServerRegistrations.Refresh();
+            // Reload before listing so groups and servers added elsewhere show up.
+            RegisteredServersStore.ReloadLocalFileStore();
 
-            foreach (ServerGroup serverGroup in SqlServerRegistrations.ServerGroups)
+            foreach (ServerGroup serverGroup in RegisteredServersStore.LocalFileStore.DatabaseEngineServerGroup.ServerGroups)
             {
                 Items.Add(new RegisteredServerGroup2005(serverGroup));
             }
 
-            foreach (RegisteredServer server in SqlServerRegistrations.RegisteredServers)
+            foreach (RegisteredServer server in RegisteredServersStore.LocalFileStore.DatabaseEngineServerGroup.RegisteredServers)
             {
                 // Servers that fail to wrap are left out rather than aborting the whole list.
                 try

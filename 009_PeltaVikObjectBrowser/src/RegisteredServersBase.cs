@@ -1,10 +1,8 @@
 using System;
 using Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Sdk.Sfc;
-using Microsoft.SqlServer.Management.Smo.RegisteredServers;
 using Microsoft.SqlServer.Management.RegisteredServers;
 using System.ComponentModel;
-using Microsoft.ExceptionMessageBox;
 using PeltaVik.ConnectionProperties;
 using System.ServiceProcess;
 using PeltaVik.ServiceProcess;
@@ -12,8 +10,7 @@ using System.Xml.Serialization;
 using PeltaVik.Design;
 using PeltaVik.ComponentModel;
 
-namespace
-									PeltaVik.ObjectBrowser.MsSql
+namespace PeltaVik.ObjectBrowser.MsSql
 {
     /// <summary>
     /// Base for registered-server containers. Its add methods return null unless a subclass

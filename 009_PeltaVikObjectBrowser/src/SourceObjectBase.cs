@@ -8,9 +8,7 @@ using System.Xml.Serialization;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik.Containers;
 using PeltaVik.Design;
-using PeltaVik.Extensions;
 using PeltaVik.ServiceProcess;
-using PeltaVik.Font;
 using PeltaVik.ComponentModel;
 
 namespace PeltaVik.ObjectBrowser

@@ -4,13 +4,10 @@ using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik;
 using PeltaVik.ComponentModel;
-using PeltaVik.Container;
 using PeltaVik.IO;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
-using PeltaVik.UI.Container;
-using PeltaVik.UI.ServiceProcess;
 using System.Drawing.Design;
 using PeltaVik.Data;
 using System.Xml;
@@ -19,7 +16,6 @@ using Infragistics.Win.UltraWinTree;
 using System.Runtime.Remoting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
-using ResourceLib;
 
 
 namespace PeltaVik.ObjectBrowser.MsSql

@@ -54,7 +54,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                 {
                     // Listeners may cancel or replace the new name, so the rename uses e.NewName
                     // rather than s.
-                    BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOApplicationRole.Name, s, ValidateResult.NotValidated);
+                    BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOApplicationRole.Name, s, ValidateResult.Valid);
                     this.OnBeforeNameChanged(e);
                     if (!e.Cancel)
                     {

@@ -4,13 +4,10 @@ using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik;
 using PeltaVik.ComponentModel;
-using PeltaVik.Container;
 using PeltaVik.IO;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
-using PeltaVik.UI.Container;
-using PeltaVik.UI.ServiceProcess;
 using System.Drawing.Design;
 using PeltaVik.Data;
 using System.Data;
@@ -20,7 +17,6 @@ using Infragistics.Win.UltraWinTree;
 using System.Runtime.Remoting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
-using ResourceLib;
 
 
 
@@ -101,7 +97,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     {
                         // A handler can cancel the rename or replace the new name; the rename uses
                         // e.NewName.
-                        BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOCheckConstraint.Name, theName, ValidateResult.Success);
+                        BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOCheckConstraint.Name, theName, ValidateResult.Valid);
                         OnBeforeNameChanged(e);
                         if (e.Cancel == false)
                         {

@@ -258,7 +258,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 				if (SMOColumn != null && name != SMOColumn.Name)
 				{
 					// Validate the new name
-					var e = new BeforeNameChangedEventArgs(SMOColumn.Name, name, ValidateResult.Success);
+					var e = new BeforeNameChangedEventArgs(SMOColumn.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(e);
 
 					// Handlers may cancel the rename or change the name, so e.NewName is used

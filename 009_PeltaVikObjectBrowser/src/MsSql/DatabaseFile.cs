@@ -60,7 +60,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 				// No rename is issued when the trimmed value equals the current SMO name.
 				if ( SMODatabaseFile != null && name != SMODatabaseFile.Name )
 				{
-					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMODatabaseFile.Name, name, ValidateResult.Success );
+					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMODatabaseFile.Name, name, ValidateResult.Valid );
 					OnBeforeNameChanged( beforeRename );
 
 					if ( !beforeRename.Cancel )

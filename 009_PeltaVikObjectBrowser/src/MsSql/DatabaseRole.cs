@@ -75,7 +75,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 				// spaces issues no rename.
 				if ( SMODatabaseRole != null && name != SMODatabaseRole.Name )
 				{
-					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMODatabaseRole.Name, name, ValidateResult.Success );
+					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMODatabaseRole.Name, name, ValidateResult.Valid );
 					OnBeforeNameChanged( beforeRename );
 
 					if ( !beforeRename.Cancel )

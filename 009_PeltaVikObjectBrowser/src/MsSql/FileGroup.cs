@@ -73,7 +73,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 				// whitespace-only edit from issuing a rename.
 				if ( SMOFileGroup != null && name != SMOFileGroup.Name )
 				{
-					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMOFileGroup.Name, name, ValidateResult.Success );
+					BeforeNameChangedEventArgs beforeRename = new BeforeNameChangedEventArgs( SMOFileGroup.Name, name, ValidateResult.Valid );
 					OnBeforeNameChanged( beforeRename );
 
 					if ( !beforeRename.Cancel )

@@ -68,16 +68,16 @@ namespace PeltaVik.ObjectBrowser.MsSql
 						return "normal_notinstalled";
 
 					case ServiceStatus.Stopped:
-					case ServiceStatus.PendingStop:
+					case ServiceStatus.StopPending:
 						return "normal_stopped";
 
 					case ServiceStatus.Running:
-					case ServiceStatus.PendingStart:
-					case ServiceStatus.PendingContinue:
+					case ServiceStatus.StartPending:
+					case ServiceStatus.ContinuePending:
 						return "normal_running";
 
 					case ServiceStatus.Paused:
-					case ServiceStatus.PendingPause:
+					case ServiceStatus.PausePending:
 						return "normal_paused";
 
 					// Any status not listed, including ones added to ServiceStatus later, falls
@@ -231,19 +231,19 @@ namespace PeltaVik.ObjectBrowser.MsSql
 
 			switch ( this.ServiceInfo.Status )
 			{
-				case ServiceStatus.PendingContinue:
+				case ServiceStatus.ContinuePending:
 					displayName += " (continuing...)";
 					break;
 
-				case ServiceStatus.PendingStart:
+				case ServiceStatus.StartPending:
 					displayName += " (starting...)";
 					break;
 
-				case ServiceStatus.PendingStop:
+				case ServiceStatus.StopPending:
 					displayName += " (stopping...)";
 					break;
 
-				case ServiceStatus.PendingPause:
+				case ServiceStatus.PausePending:
 					displayName += " (pausing...)";
 					break;
 			} //switch

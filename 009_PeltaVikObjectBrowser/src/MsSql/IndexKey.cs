@@ -58,7 +58,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                 {
                     // Handlers may cancel the rename or replace the new name, so the index is
                     // renamed to e.NewName rather than NewName.
-                    BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(SMOIndex.Name, NewName);
+                    BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(SMOIndex.Name, NewName, ValidateResult.Valid);
                     OnBeforeNameChanged(e);
 
                     //Rename allowed?

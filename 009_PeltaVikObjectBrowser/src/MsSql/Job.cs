@@ -51,7 +51,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 				// made.
 				if ( ( null != this.SMOJob ) && ( name != this.SMOJob.Name ) )
 				{
-					BeforeNameChangedEventArgs eventArgs = new BeforeNameChangedEventArgs( this.SMOJob.Name, name, ValidateResult.NotValidated );
+					BeforeNameChangedEventArgs eventArgs = new BeforeNameChangedEventArgs( this.SMOJob.Name, name, ValidateResult.Valid );
 
 					this.OnBeforeNameChanged( eventArgs );
 

@@ -4,13 +4,10 @@ using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik;
 using PeltaVik.ComponentModel;
-using PeltaVik.Container;
 using PeltaVik.IO;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
-using PeltaVik.UI.Container;
-using PeltaVik.UI.ServiceProcess;
 using System.Drawing.Design;
 using System.Drawing;
 using PeltaVik.Data;
@@ -20,8 +17,6 @@ using Infragistics.Win.UltraWinTree;
 using System.Runtime.Remoting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
-using ResourceLib;
-using ObjectBase = PeltaVik.ObjectBrowser.ObjectBase;
 
 
 namespace PeltaVik.ObjectBrowser.MsSql

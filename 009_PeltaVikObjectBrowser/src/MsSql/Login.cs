@@ -4,13 +4,10 @@ using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik;
 using PeltaVik.ComponentModel;
-using PeltaVik.Container;
 using PeltaVik.IO;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
-using PeltaVik.UI.Container;
-using PeltaVik.UI.ServiceProcess;
 using System.Drawing.Design;
 using PeltaVik.Data;
 using System.Xml;
@@ -19,7 +16,6 @@ using Infragistics.Win.UltraWinTree;
 using System.Runtime.Remoting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
-using ResourceLib;
 using System.Text.RegularExpressions;
 
 
@@ -130,7 +126,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     {
                         // Listeners can cancel the rename or supply a different name; the name in
                         // e.NewName is the one that is applied.
-                        BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOLogin.Name, theName, ValidateResult.Success);
+                        BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(this.SMOLogin.Name, theName, ValidateResult.Valid);
                         OnBeforeNameChanged(e);
                         if (e.Cancel == false)
                         {

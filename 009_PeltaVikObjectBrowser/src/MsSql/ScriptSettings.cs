@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using Microsoft.SqlServer.Management.Smo;
 using PeltaVik.Configuration;
+using Settings = PeltaVik.Configuration.Settings;
 using System.ComponentModel.Design;
 
 namespace PeltaVik.ObjectBrowser.MsSql
@@ -1550,7 +1551,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
         /// <summary>
         /// Assigns the Scripter Option settings to SMO Scripter.
         /// </summary>
-        public void SetScripterOptions(Scripter scripter)
+        public void SetScripterOptions(Microsoft.SqlServer.Management.Smo.Scripter scripter)
         {
             // Only properties with a matching SMO option are copied. The comment, single-script,
             // drop/create grouping, dependency, IF EXISTS, scripting type and transaction settings

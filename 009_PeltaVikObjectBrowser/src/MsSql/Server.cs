@@ -12,7 +12,6 @@ using SM = Microsoft.SqlServer.Management;
 using SMA = Microsoft.SqlServer.Management.Smo.Agent;
 using SMC = Microsoft.SqlServer.Management.Common;
 using SMRS = Microsoft.SqlServer.Management.RegisteredServers;
-using SMRSSM = Microsoft.SqlServer.Management.Smo.RegisteredServers;
 using SMSFC = Microsoft.SqlServer.Management.Sdk.Sfc;
 using SMSM = Microsoft.SqlServer.Management.Smo;
 
@@ -24,13 +23,9 @@ using PeltaVik.ConnectionProperties;
 using PeltaVik.Design;
 using PeltaVik.Diagnostics;
 using PeltaVik.ObjectBrowser.MsSql;
-using PeltaVik.ObjectBrowser.Properties;
 using PeltaVik.Security.Cryptography;
 using PeltaVik.ServiceProcess;
 using PeltaVik.Text;
-using PeltaVik.Tokens;
-using PeltaVik.UI.Tools;
-using PeltaVik.UI.Win.Controls;
 
 namespace PeltaVik.ObjectBrowser.MsSql
 {
@@ -72,7 +67,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
         private ConnectionState connectionState = ConnectionState.NotConnected;
         [NonSerialized]
         private IList<LinkedServer> linkedServers;
-        private SMRSSM.RegisteredServer registeredServer2005;
+        private SMRS.RegisteredServer registeredServer2005;
         private SMRS.RegisteredServer registeredServer;
         private SqlConnectionProperties connectionProperties = null;
         #endregion Embedded Items
@@ -618,26 +613,15 @@ namespace PeltaVik.ObjectBrowser.MsSql
         /// becomes the node's connection name.
         /// </summary>
         public Server(SMRS.RegisteredServer registeredServer) : this(new SqlConnectionProperties(registeredServer.ConnectionString)) { this.registeredServer = registeredServer; connectionName = registeredServer.Name; }
-        public Server(SMRSSM.RegisteredServer registeredServer, bool securePasswordSet = false) : this(new SqlConnectionProperties())
+        /// <summary>
+        /// A registration of the Database Engine group: the current SMO keeps the login and the
+        /// (decrypted) password in its connection string, so securePasswordSet no longer chooses
+        /// where the password comes from.
+        /// </summary>
+        public Server(SMRS.RegisteredServer registeredServer, bool securePasswordSet = false) : this(new SqlConnectionProperties(registeredServer.ConnectionString))
         {
             registeredServer2005 = registeredServer;
-            connectionProperties.DataSource = registeredServer.ServerInstance;
-            connectionProperties.IntegratedSecurity = registeredServer.LoginSecure;
-            connectionProperties.UserID = registeredServer.Login;
-
-            // With securePasswordSet the secure password is copied as given; otherwise a stored
-            // EncryptedPassword property is decrypted as Unicode text.
-            if (securePasswordSet)
-            {
-                connectionProperties.SecurePassword = registeredServer.SecurePassword;
-            }
-            else
-            {
-                var xsEncryptedPassword = registeredServer.Properties.Cast<SMSM.Property>().Where(p => string.Compare(p.Name, "EncryptedPassword", StringComparison.OrdinalIgnoreCase) == 0).Select(p => p.Value.ToString()).FirstOrDefault();
-                // An empty or absent encrypted password leaves Password null, so connecting will
-                // raise PasswordNeeded unless other credentials exist.
-                connectionProperties.Password = !string.IsNullOrEmpty(xsEncryptedPassword) ? DataProtection.Decrypt(xsEncryptedPassword, Encoding.Unicode) : null;
-            }
+            connectionProperties.DataSource = registeredServer.ServerName;
 
             connectionName = registeredServer.Name;
         }
@@ -1052,12 +1036,12 @@ namespace PeltaVik.ObjectBrowser.MsSql
                             // Clearing the SMO private cache field makes the next access reload
                             // it; if the field can't be set, the collection's Refresh is used
                             // instead.
-                            if (!TypeEx.SetFieldValue(SmoServer, "credentials", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "credentials", null))
                                 SmoServer.Credentials.Refresh();
                         }
                         else if (folder.ChildSourceType == typeof(UserDatabase) || folder.ChildSourceType == typeof(SystemDatabase) || folder.ChildSourceType == typeof(Database))
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Databases", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Databases", null))
                                 SmoServer.Databases.Refresh();
                             // The cached node lists are cleared too, so the next Databases or
                             // DatabasesLight read loads them again.
@@ -1068,13 +1052,13 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         {
                             if (!IsExpressEdition())
                             {
-                                if (!TypeEx.SetFieldValue(SmoServer.JobServer, "jobs", null))
+                                if (!TypeEx.SetFieldValue<SMA.JobServer>(SmoServer.JobServer, "jobs", null))
                                     SmoServer.JobServer.Jobs.Refresh();
                             }
                         }
                         else if (folder.ChildSourceType == typeof(LinkedServer))
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_LinkedServers", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_LinkedServers", null))
                                 SmoServer.LinkedServers.Refresh();
                             // Through the setter this only takes effect when a list is already
                             // cached; otherwise the null is ignored.
@@ -1082,17 +1066,17 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         else if (folder.ChildSourceType == typeof(Login))
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Logins", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Logins", null))
                                 SmoServer.Logins.Refresh();
                         }
                         else if (folder.ChildSourceType == typeof(ServerRole))
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Roles", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Roles", null))
                                 SmoServer.Roles.Refresh();
                         }
                         else if (folder.ChildSourceType == typeof(ServerDdlTrigger) || folder.ChildSourceType == typeof(DdlTrigger))
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "serverDdlTriggerCollection", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "serverDdlTriggerCollection", null))
                                 SmoServer.Triggers.Refresh();
                         }
                     }
@@ -1121,7 +1105,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         // the others; only the database and job failures are logged.
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "credentials", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "credentials", null))
                                 SmoServer.Credentials.Refresh();
                         }
                         catch (Exception)
@@ -1129,7 +1113,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Databases", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Databases", null))
                                 SmoServer.Databases.Refresh();
                             Databases = null;
                             DatabasesLight = null;
@@ -1142,7 +1126,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         {
                             if (!IsExpressEdition())
                             {
-                                if (!TypeEx.SetFieldValue(SmoServer.JobServer, "jobs", null))
+                                if (!TypeEx.SetFieldValue<SMA.JobServer>(SmoServer.JobServer, "jobs", null))
                                     SmoServer.JobServer.Jobs.Refresh();
                             }
                         }
@@ -1152,7 +1136,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_LinkedServers", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_LinkedServers", null))
                                 SmoServer.LinkedServers.Refresh();
                             LinkedServers = null;
                         }
@@ -1161,7 +1145,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Logins", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Logins", null))
                                 SmoServer.Logins.Refresh();
                         }
                         catch (Exception)
@@ -1169,7 +1153,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "m_Roles", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "m_Roles", null))
                                 SmoServer.Roles.Refresh();
                         }
                         catch (Exception)
@@ -1177,7 +1161,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         }
                         try
                         {
-                            if (!TypeEx.SetFieldValue(SmoServer, "serverDdlTriggerCollection", null))
+                            if (!TypeEx.SetFieldValue<SMSM.Server>(SmoServer, "serverDdlTriggerCollection", null))
                                 SmoServer.Triggers.Refresh();
                         }
                         catch (Exception)

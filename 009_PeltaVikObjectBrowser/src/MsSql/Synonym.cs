@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 
 using PeltaVik.ComponentModel;
 using PeltaVik.Design;
-using PeltaVik.ObjectBrowser.Containers;
 
 namespace PeltaVik.ObjectBrowser.MsSql
 {

@@ -7,8 +7,6 @@ using PeltaVik.ComponentModel;
 using PeltaVik.Design;
 using PeltaVik.IO;
 
-using PeltaVik.ObjectBrowser.Containers;
-using PeltaVik.ObjectBrowser.MsSql.Scripting;
 
 namespace PeltaVik.ObjectBrowser.MsSql
 {

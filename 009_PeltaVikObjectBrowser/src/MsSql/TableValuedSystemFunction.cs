@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using PeltaVik.Design;
-using PeltaVik.ObjectBrowser.Containers;
 
 namespace PeltaVik.ObjectBrowser.MsSql
 {

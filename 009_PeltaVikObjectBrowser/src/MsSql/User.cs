@@ -65,7 +65,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(
                         SMOUser.Name,
                         newName,
-                        ValidateResult.Okay
+                        ValidateResult.Valid
                     );
                     // Handlers may cancel or replace the name; the rename uses e.NewName, not
                     // newName.

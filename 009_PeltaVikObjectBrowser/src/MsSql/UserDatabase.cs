@@ -50,7 +50,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     BeforeNameChangedEventArgs e = new BeforeNameChangedEventArgs(
                         SMODatabase.Name,
                         newName,
-                        ValidateResult.Okay
+                        ValidateResult.Valid
                     );
                     OnBeforeNameChanged(e);
 

@@ -56,7 +56,7 @@ namespace PeltaVik.ObjectBrowser.MsSql {
 					&& name != SMOUserDefinedDataType.Name) {
 					// Handlers may cancel the rename or replace NewName, so the server is renamed
 					// with eventArgs.NewName rather than the local value.
-					var eventArgs = new BeforeNameChangedEventArgs(SMOUserDefinedDataType.Name, name, ValidateResult.Ok);
+					var eventArgs = new BeforeNameChangedEventArgs(SMOUserDefinedDataType.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(eventArgs);
 					if (!eventArgs.Cancel) {
 						this.SMOUserDefinedDataType.Rename(eventArgs.NewName);

@@ -42,7 +42,7 @@ namespace PeltaVik.ObjectBrowser.MsSql {
 				
 				if (SMOFunction != null
 					&& name != SMOFunction.Name) {
-					var eventArgs = new BeforeNameChangedEventArgs(SMOFunction.Name, name, ValidateResult.Ok);
+					var eventArgs = new BeforeNameChangedEventArgs(SMOFunction.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(eventArgs);
 					if (!eventArgs.Cancel) {
 						this.SMOFunction.Rename(eventArgs.NewName);

@@ -43,7 +43,7 @@ namespace PeltaVik.ObjectBrowser.MsSql {
 					&& name != SMOStoredProcedure.Name) {
 					// The server is renamed only if no BeforeNameChanged handler cancels, and it
 					// uses the handler's possibly changed NewName.
-					var eventArgs = new BeforeNameChangedEventArgs(SMOStoredProcedure.Name, name, ValidateResult.Ok);
+					var eventArgs = new BeforeNameChangedEventArgs(SMOStoredProcedure.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(eventArgs);
 					if (!eventArgs.Cancel) {
 						this.SMOStoredProcedure.Rename(eventArgs.NewName);

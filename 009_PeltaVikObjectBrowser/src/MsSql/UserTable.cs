@@ -44,7 +44,7 @@ namespace PeltaVik.ObjectBrowser.MsSql {
 					&& name != SMOTable.Name) {
 					// An unchanged name after trimming skips the events entirely; otherwise
 					// handlers may veto or change the name.
-					var eventArgs = new BeforeNameChangedEventArgs(SMOTable.Name, name, ValidateResult.Ok);
+					var eventArgs = new BeforeNameChangedEventArgs(SMOTable.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(eventArgs);
 					if (!eventArgs.Cancel) {
 						this.SMOTable.Rename(eventArgs.NewName);

@@ -43,7 +43,7 @@ namespace PeltaVik.ObjectBrowser.MsSql {
 					&& name != SMOView.Name) {
 					// Renames with eventArgs.NewName, then refreshes so the cached name follows
 					// the server.
-					var eventArgs = new BeforeNameChangedEventArgs(SMOView.Name, name, ValidateResult.Ok);
+					var eventArgs = new BeforeNameChangedEventArgs(SMOView.Name, name, ValidateResult.Valid);
 					OnBeforeNameChanged(eventArgs);
 					if (!eventArgs.Cancel) {
 						this.SMOView.Rename(eventArgs.NewName);

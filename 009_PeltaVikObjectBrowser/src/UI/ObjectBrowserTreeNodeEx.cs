@@ -55,7 +55,7 @@ namespace PeltaVik.ObjectBrowser.UI
                 PeltaVik.UI.UltraTreeExs.OverrideEx ox = base.OverrideEx;
                 if (ox != null)
                 {
-                    ox.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.False;
+                    ox.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.False;
                 }
                 return ox;
             }
@@ -63,7 +63,7 @@ namespace PeltaVik.ObjectBrowser.UI
             {
                 if (value != null)
                 {
-                    value.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.False;
+                    value.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.False;
                 }
                 base.OverrideEx = value;
             }
