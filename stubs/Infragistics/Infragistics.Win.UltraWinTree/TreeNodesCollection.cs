@@ -100,10 +100,13 @@ namespace Infragistics.Win.UltraWinTree
 			IComparer comparer = GetComparer();
 			if (comparer != null)
 				index = SortedIndex(node, comparer);
-			node.ParentCollection = this;
 			InternalInsert(index, node);
+			node.ParentCollection = this;
 			if (node.Visible)
+			{
+				ParentNode?.treeNode.RemovePlaceholder();
 				ShownNodes.Insert(ShownIndex(index), node.treeNode);
+			}
 			Control?.OnNodeAdded(node);
 			return node;
 		}
@@ -118,6 +121,7 @@ namespace Infragistics.Win.UltraWinTree
 				node.treeNode.Remove();
 			InternalRemove(node);
 			node.ParentCollection = null;
+			ParentNode?.treeNode.UpdateFromOwner();
 		}
 
 		public void Clear()
@@ -135,17 +139,15 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
-		/// <summary>The position among the shown TreeNodes that position <paramref name="index"/> here takes.</summary>
+		/// <summary>The position among the shown TreeNodes (the visible nodes, in order) that position <paramref name="index"/> here takes.</summary>
 		int ShownIndex(int index)
 		{
-			TreeNodeCollection shownNodes = ShownNodes;
+			if (index >= Count - 1)
+				return ShownNodes.Count;
 			int shown = 0;
-			for (int i = 0; i < index && i < Count; i++)
-			{
-				UltraTreeNode other = (UltraTreeNode)GetItem(i);
-				if (other.Visible && shownNodes.Contains(other.treeNode))
+			for (int i = 0; i < index; i++)
+				if (((UltraTreeNode)GetItem(i)).Visible)
 					shown++;
-			}
 			return shown;
 		}
 
@@ -245,6 +247,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>Makes the TreeNode list match the visible nodes of this collection, in order.</summary>
 		internal void RebuildShown()
 		{
+			ParentNode?.treeNode.RemovePlaceholder();
 			TreeNodeCollection shown = ShownNodes;
 			List<TreeNode> wanted = new List<TreeNode>();
 			foreach (UltraTreeNode node in ToArray())
@@ -254,7 +257,10 @@ namespace Infragistics.Win.UltraWinTree
 			for (int i = 0; same && i < wanted.Count; i++)
 				same = shown[i] == wanted[i];
 			if (same)
+			{
+				ParentNode?.treeNode.UpdateFromOwner();
 				return;
+			}
 			UltraTree tree = Control;
 			tree?.BeginInternalChange();
 			try
@@ -279,6 +285,7 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				tree?.EndInternalChange();
 			}
+			ParentNode?.treeNode.UpdateFromOwner();
 		}
 
 		internal void OnNodeTextChanged(UltraTreeNode node)

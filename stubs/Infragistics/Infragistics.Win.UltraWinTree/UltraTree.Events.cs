@@ -39,7 +39,8 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			base.OnBeforeExpand(e);
 			UltraTreeNode node = Owner(e.Node);
-			if (node == null)
+			// A node the stub takes out and puts back (to reorder) is opened again without events.
+			if (node == null || internalChange > 0)
 				return;
 			if (suppressToggle)
 			{
@@ -48,7 +49,8 @@ namespace Infragistics.Win.UltraWinTree
 			}
 			CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
 			OnBeforeExpand(args);
-			e.Cancel = args.Cancel;
+			// A node that still has nothing below it (only the indicator's placeholder) stays closed.
+			e.Cancel = args.Cancel || node.treeNode.HoldsOnlyPlaceholder;
 		}
 
 		protected override void OnAfterExpand(TreeViewEventArgs e)
@@ -58,7 +60,8 @@ namespace Infragistics.Win.UltraWinTree
 			if (node == null)
 				return;
 			node.treeNode.UpdateFromOwner();
-			OnAfterExpand(new NodeEventArgs(node));
+			if (internalChange == 0)
+				OnAfterExpand(new NodeEventArgs(node));
 		}
 
 		protected override void OnBeforeCollapse(TreeViewCancelEventArgs e)
