@@ -90,6 +90,27 @@ namespace PeltaVik.Tests.Containers
 		}
 
 		[Fact]
+		public void FileStoreListedInTheContainerSettingsIsFoundAfterTheSettingsAreReadBack()
+		{
+			string fileName = Path.Combine(dir, "Team.xml");
+			var store = new ContainerFileStore { FileName = fileName };
+			new ContainerStoreManager().Stores.Add(store);
+			store.StoredObjectBase = new StoredEnvironments { Name = "Environments" };
+			store.StoredObjectBase.Items.Add(BuildEnvironment());
+			store.Save();
+
+			// cpaexec looks the environment up in the stores of the saved container settings.
+			var settings = new ContainerSettings();
+			settings.StoreManager.Stores.Add(new ContainerFileStore { FileName = fileName });
+			string settingsFile = Guid.NewGuid().ToString("N") + ".xml";
+			Assert.True(PeltaVik.Configuration.Settings.Save(settingsFile, settings, null));
+			var loaded = (ContainerSettings)PeltaVik.Configuration.Settings.Load(settingsFile, typeof(ContainerSettings));
+
+			Assert.Contains(loaded.StoreManager.Stores.Cast<PeltaVik.Stores.StoreBase>(), s => s is ContainerFileStore && ((ContainerFileStore)s).FileName == fileName);
+			Assert.Equal("SalesDb", loaded.StoreManager.GetEnvironment(@"{Team.xml}\Prod").FindItem<MsSqlDatabaseInfo>(true, true).DatabaseName);
+		}
+
+		[Fact]
 		public void ReplaceVariablesSubstitutesEveryMarkerAndRecordsLocations()
 		{
 			Environment environment = BuildEnvironment();
