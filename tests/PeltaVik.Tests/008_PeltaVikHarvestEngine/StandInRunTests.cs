@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Threading;
+using PeltaVik.Containers;
+using PeltaVik.Data;
+using PeltaVik.Harvest.Engine;
+using PeltaVik.Packages;
+using Xunit;
+
+namespace PeltaVik.Tests.HarvestEngine
+{
+	/// <summary>
+	/// The engine against the SQL Server stand-in: two databases, each with its own rows.
+	/// </summary>
+	[Collection("SqlServer")]
+	public class StandInRunTests
+	{
+		readonly SqlServerFixture server;
+		readonly string[] databases = { "EngineA" + Suffix(), "EngineB" + Suffix() };
+
+		static string Suffix() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public StandInRunTests(SqlServerFixture server)
+		{
+			TestHost.Ensure();
+			this.server = server;
+			using (var connection = new SqlConnection(server.ConnectionString("master")))
+			{
+				connection.Open();
+				foreach (string database in databases)
+				{
+					new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
+					connection.ChangeDatabase(database);
+					new SqlCommand("CREATE TABLE dbo.Item (Id INT IDENTITY(1,1), Name NVARCHAR(50))\r\n" +
+						"INSERT INTO dbo.Item (Name) VALUES (N'" + database + "')", connection).ExecuteNonQuery();
+					connection.ChangeDatabase("master");
+				}
+			}
+		}
+
+		/// <summary>
+		/// Two scripts on two databases, the way the engine runs a package: one DBSetExecutioner a
+		/// database running the scripts in order, one ScriptListItem a script gathering the sets.
+		/// The connections are made without the server-limit check, which needs a licence.
+		/// </summary>
+		[Fact]
+		public void TwoScriptsOnTwoDatabasesGatherBothResultSets()
+		{
+			var environment = EngineTestPackage.Environment(server.DataSource, databases);
+			PackableSqlScript names = EngineTestPackage.Script("names", "SELECT Name FROM dbo.Item\r\nGO\r\nPRINT 'listed'");
+			PackableSqlScript count = EngineTestPackage.Script("count", "SELECT COUNT(*) AS Items FROM dbo.Item");
+			EngineTestPackage.Package(environment, names, count);
+			var container = environment.FindItem<Container>(true, true);
+
+			var dbSet = new DBSet(false);
+			var items = new List<ScriptListItem>();
+			foreach (PackableSqlScript script in new[] { names, count })
+			{
+				var item = new ScriptListItem(new ScriptDataGroupEx { ScriptName = script.Name }, script);
+				items.Add(item);
+				foreach (MsSqlDatabaseInfo info in container.Items.OfType<MsSqlDatabaseInfo>())
+				{
+					var executioner = new DatabaseExecutioner(ServerLimitCheck.None, null)
+					{
+						DatabaseInfo = new MsSqlDatabaseInfo { ConnectionProperties = info.ResolvedConnectionProperties.Clone() },
+						ScriptText = script.Text,
+						PackableScript = script,
+						AddFakeColumns = true,
+						AutoClose = true
+					};
+					dbSet.AddScript(info, executioner);
+					item.AddDatabase(executioner);
+				}
+			}
+			Assert.Equal(2, dbSet.DatabasesToExecute.Count);
+
+			using (var done = new CountdownEvent(dbSet.DatabasesToExecute.Count))
+			{
+				foreach (ExecutionerBase set in dbSet.DatabasesToExecute)
+				{
+					set.AfterExecute += (sender, e) => done.Signal();
+					set.BeginExecute();
+				}
+				Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
+			}
+			foreach (ScriptListItem item in items)
+				item.Aggregate();
+
+			ScriptDataGroupEx nameGroup = items[0].ScriptDataGroup;
+			Assert.Equal(2, nameGroup.Sets.Count);
+			var rows = nameGroup.Sets.Cast<DataSetEx>().Select(set => Assert.Single(set.Tables.Cast<DataTableEx>()))
+				.Select(table => $"{table.Rows[0][0]}@{((FakeDataColumnEx)table.Columns[2]).Data}").ToArray();
+			Assert.Equal(databases.Select(d => d + "@" + d), rows);
+			Assert.All(nameGroup.Sets.Cast<DataSetEx>(), set => Assert.Contains(set.Messages.Cast<DataMessageEx>(), m => m.Message == "listed"));
+			Assert.All(nameGroup.Sets.Cast<DataSetEx>(), set => Assert.False(set.HasErrors));
+
+			ScriptDataGroupEx countGroup = items[1].ScriptDataGroup;
+			Assert.Equal(new[] { 1, 1 }, countGroup.Sets.Cast<DataSetEx>().Select(set => Convert.ToInt32(set.Tables[0].Rows[0][0])));
+			Assert.Equal(databases, countGroup.Sets.Cast<DataSetEx>().Select(set => set.DatabaseName));
+		}
+
+		/// <summary>
+		/// A package run checks the server limit on each connection; with no licence checked that
+		/// is an error, which is reported and cancels the run.
+		/// </summary>
+		[Fact]
+		public void PackageRunStopsAtTheServerLimitWithoutALicence()
+		{
+			ExecutionEngineSettings.Instance.AutoSaveEnabled = false;
+			var environment = EngineTestPackage.Environment(server.DataSource, databases);
+			var executioner = new PackageExecutioner(
+				EngineTestPackage.Package(environment, EngineTestPackage.Script("names", "SELECT Name FROM dbo.Item")),
+				ExecutionType.Package, DatabaseExecutionOptions.Execute, PackageTestConnectivityType.ForceTest);
+			var violations = new List<ServerLimitViolationEventArgs>();
+			var tested = new List<ConnectivityTestResult>();
+			executioner.ServerLimitViolation += (sender, e) => { lock (violations) violations.Add(e); };
+			executioner.PromptForDatabases += (sender, e) => tested.AddRange(e.ContainerKeyToDatabasesHash.Values.SelectMany(l => l).Select(i => (ConnectivityTestResult)i.Tag));
+
+			AfterExecuteEventArgs after = EngineTestPackage.Run(executioner);
+
+			Assert.Equal(2, tested.Count);
+			Assert.All(tested, result => Assert.True(result.Succeeded, result.ErrorMessage));
+			Assert.NotEmpty(violations);
+			Assert.True(violations[0].IsError);
+			Assert.True(after.Cancelled);
+			Assert.True(executioner.DataGroup.WasCancelled);
+			Assert.Equal(0, executioner.DataGroup.GetTotalRowCount());
+		}
+	}
+}
