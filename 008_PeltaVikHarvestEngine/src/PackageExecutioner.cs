@@ -607,6 +607,9 @@ namespace PeltaVik.Harvest.Engine
 				item.Aggregate();
 			dataGroup.Aggregate();
 			dataGroup.UpdateHasErrors();
+			// A run that an error stopped (the server limit, StopAll, a cancel on the errors
+			// prompt) counts as having errors even where no database reported one.
+			dataGroup.HasErrors = dataGroup.HasErrors || this.IsFailed;
 			dataGroup.WasCancelled = this.Canceling;
 			this.ExecutionInfo.EndTime = DateTime.Now;
 			this.DataGroup = dataGroup;
@@ -748,7 +751,10 @@ namespace PeltaVik.Harvest.Engine
 		{
 			this.OnServerLimitViolation(e);
 			if (e.IsError)
+			{
+				this.OnProgressSafe("Execution cancelled: " + PeltaVik.Licensing.LicenseManager.ErrorMessage);
 				this.Cancel(true, false);
+			}
 		}
 		#endregion
 

@@ -12,7 +12,7 @@ namespace PeltaVik.Tests.HarvestEngine
 	/// handler's answer (or the setting) does to the run. The databases name a port nothing
 	/// listens on, so a run that got as far as connecting would fail.
 	/// </summary>
-	[Collection("ExecutionEngineSettings")]
+	[Collection("SqlServer")]
 	public class PackageExecutionerPromptTests
 	{
 		public PackageExecutionerPromptTests()

@@ -126,6 +126,7 @@ namespace PeltaVik.Tests.HarvestEngine
 			Assert.True(violations[0].IsError);
 			Assert.True(after.Cancelled);
 			Assert.True(executioner.DataGroup.WasCancelled);
+			Assert.True(executioner.DataGroup.HasErrors);
 			Assert.Equal(0, executioner.DataGroup.GetTotalRowCount());
 		}
 	}
