@@ -83,5 +83,22 @@ namespace PeltaVik.Tests.ObjectBrowser
 			Assert.ThrowsAny<Exception>(() => manager.LoadGroupFromStream(new MemoryStream(Encoding.UTF8.GetBytes(xml))));
 			Assert.Empty(manager.Groups);
 		}
+
+		[Fact]
+		public void BuiltInLayoutsLoadFromTheAssembly()
+		{
+			LayoutManager script = SourceObjectBase.LayoutManagerScript;
+			LayoutManager select = SourceObjectBase.LayoutManagerDatabaseSelect;
+
+			// The browser's own layout shows a database's objects below their folders, a table's columns among them.
+			var database = LayoutManager.Instance.FindItem("MsSql", typeof(UserDatabase));
+			Assert.Contains("Tables", database.Folders.Select(f => f.Name));
+			Assert.Equal(typeof(Column), LayoutManager.Instance.FindItem("MsSql", typeof(UserTable)).Folders.First().Type);
+			// The script dialog's layout lists scriptable objects only, the database selection no objects at all.
+			Assert.Null(script.FindItem("MsSql", typeof(UserTable)));
+			Assert.Equal(typeof(UserTable), script.FindItem("MsSql", typeof(SystemDatabase)).Folders.First().Type);
+			Assert.Equal(new[] { "Databases" }, select.FindItem("MsSql", typeof(Server)).Folders.Select(f => f.Name));
+			Assert.Null(select.FindItem("MsSql", typeof(Database)));
+		}
 	}
 }
