@@ -83,6 +83,23 @@ namespace Infragistics.Win.UltraWinTree
 			node.treeNode.UpdateFromOwner();
 		}
 
+		/// <summary>
+		/// The TreeView shows check boxes on all nodes once any node has one: a click on the box of a
+		/// node whose NodeStyle (its own, else the tree's) has none changes nothing.
+		/// </summary>
+		protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+		{
+			base.OnBeforeCheck(e);
+			UltraTreeNode node = Owner(e.Node);
+			if (node == null || e.Action == TreeViewAction.Unknown)
+				return;
+			NodeStyle style = node.HasOverride ? node.Override.NodeStyle : NodeStyle.Default;
+			if (style == NodeStyle.Default)
+				style = treeOverride.NodeStyle;
+			if (style == NodeStyle.Default || style == NodeStyle.Standard)
+				e.Cancel = true;
+		}
+
 		protected override void OnAfterCheck(TreeViewEventArgs e)
 		{
 			base.OnAfterCheck(e);
