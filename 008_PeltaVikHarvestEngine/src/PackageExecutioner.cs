@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using PeltaVik.Collections;
@@ -11,7 +12,6 @@ using PeltaVik.Data;
 using PeltaVik.Data.SqlClient;
 using PeltaVik.Diagnostics;
 using PeltaVik.Packages;
-using PeltaVik.Threading.SimpleThreadPool;
 
 using Environment = PeltaVik.Containers.Environment;
 
@@ -62,6 +62,7 @@ namespace PeltaVik.Harvest.Engine
 		private readonly object setLock = new object();
 		private readonly List<DBSetExecutioner> runningSets = new List<DBSetExecutioner>();
 		private DBSet dbSet;
+		private volatile Dictionary<Guid, PackableSqlScript> plannedScripts;
 		#endregion
 
 		#region Properties
@@ -177,6 +178,30 @@ namespace PeltaVik.Harvest.Engine
 				return;
 
 			this.Run(runnable, databases);
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Takes scripts (by key) out of the running plan or puts them back: a script put back
+		/// runs on the databases that have not passed it yet, one taken out is skipped there. Only
+		/// the scripts this run started with can be changed, and only while it runs.
+		/// </summary>
+		public void ChangeExecutionPlan(ICollection<Guid> checkedScripts, ICollection<Guid> uncheckedScripts)
+		{
+			Dictionary<Guid, PackableSqlScript> planned = this.plannedScripts;
+			if (null == planned || !this.IsExecuting)
+				throw new ApplicationException("The execution plan can only be changed while its scripts are running.");
+
+			foreach (Guid key in checkedScripts.Concat(uncheckedScripts))
+			{
+				if (!planned.ContainsKey(key))
+					throw new ApplicationException("Only the scripts this execution started with can be added to or removed from its plan.");
+			}
+			foreach (Guid key in checkedScripts)
+				planned[key].ExecutionSkipType = ExecutionSkipType.DoNotSkip;
+			foreach (Guid key in uncheckedScripts)
+				planned[key].ExecutionSkipType = ExecutionSkipType.SkipNotSelected;
 		}
 		#endregion
 
@@ -545,8 +570,10 @@ namespace PeltaVik.Harvest.Engine
 
 			this.dbSet = new DBSet(this.RepositoryAutoSaveResultEnabled);
 			List<ScriptListItem> items = new List<ScriptListItem>();
+			Dictionary<Guid, PackableSqlScript> planned = new Dictionary<Guid, PackableSqlScript>();
 			foreach (PackableSqlScript script in scripts)
 			{
+				planned[script.Key] = script;
 				ScriptDataGroupEx scriptGroup = new ScriptDataGroupEx
 				{
 					Name = script.RelativePath,
@@ -595,11 +622,11 @@ namespace PeltaVik.Harvest.Engine
 			foreach (ExecutionerBase set in this.dbSet.DatabasesToExecute)
 				sets.Add((DBSetExecutioner)set);
 
-			SimpleThreadPool pool = new SimpleThreadPool(ExecutionEngineSettings.Instance.MaximumThreads);
+			this.plannedScripts = planned;
 			List<DBSetExecutioner> toRun = sets;
 			while (0 != toRun.Count && !this.Canceling)
 			{
-				this.RunSets(toRun, pool);
+				this.RunSets(toRun);
 				toRun = this.ResolveFailedSets(sets);
 			}
 
@@ -614,6 +641,7 @@ namespace PeltaVik.Harvest.Engine
 			this.ExecutionInfo.EndTime = DateTime.Now;
 			this.DataGroup = dataGroup;
 
+			this.plannedScripts = null;
 			lock (this.setLock)
 			{
 				this.runningSets.Clear();
@@ -621,17 +649,53 @@ namespace PeltaVik.Harvest.Engine
 		}
 
 		/// <summary>
-		/// Starts the sets on the pool and waits until every one has raised AfterExecute.
+		/// Starts the sets and waits until every started one has raised AfterExecute. At most
+		/// MaximumThreads sets (each holds one connection) run at once, and at most
+		/// MaximumThreadsPerServer of them on one server; a set starts as another ends. Once the
+		/// run is cancelled, the sets not started yet are left out.
 		/// </summary>
-		private void RunSets(List<DBSetExecutioner> sets, SimpleThreadPool pool)
+		private void RunSets(List<DBSetExecutioner> sets)
 		{
-			int pending = sets.Count;
+			int maximum = Math.Max(1, ExecutionEngineSettings.Instance.MaximumThreads);
+			int maximumPerServer = Math.Max(1, ExecutionEngineSettings.Instance.MaximumThreadsPerServer);
+			List<DBSetExecutioner> waiting = new List<DBSetExecutioner>(sets);
+			Dictionary<string, int> perServer = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+			int running = 0;
+			object gate = new object();
 			using (ManualResetEvent done = new ManualResetEvent(false))
 			{
-				ExecutionerBase.AfterExecuteHandler handler = delegate
+				Action startWaiting = delegate
 				{
-					if (0 == Interlocked.Decrement(ref pending))
+					if (this.Canceling)
+						waiting.Clear();
+					for (int i = 0; i < waiting.Count && running < maximum;)
+					{
+						DBSetExecutioner set = waiting[i];
+						string server = set.DBInfo.DataSource ?? string.Empty;
+						int count;
+						perServer.TryGetValue(server, out count);
+						if (count >= maximumPerServer)
+						{
+							i++;
+							continue;
+						}
+						waiting.RemoveAt(i);
+						perServer[server] = count + 1;
+						running++;
+						this.ScriptsDeployed = true;
+						set.BeginExecute();
+					}
+					if (0 == running && 0 == waiting.Count)
 						done.Set();
+				};
+				ExecutionerBase.AfterExecuteHandler handler = delegate(ExecutionerBase sender, AfterExecuteEventArgs e)
+				{
+					lock (gate)
+					{
+						perServer[((DBSetExecutioner)sender).DBInfo.DataSource ?? string.Empty]--;
+						running--;
+						startWaiting();
+					}
 				};
 				lock (this.setLock)
 				{
@@ -639,10 +703,10 @@ namespace PeltaVik.Harvest.Engine
 					this.runningSets.AddRange(sets);
 				}
 				foreach (DBSetExecutioner set in sets)
-				{
 					set.AfterExecute += handler;
-					this.ScriptsDeployed = true;
-					set.BeginExecute(pool);
+				lock (gate)
+				{
+					startWaiting();
 				}
 				done.WaitOne();
 				foreach (DBSetExecutioner set in sets)
