@@ -63,6 +63,7 @@ namespace PeltaVik.Harvest.Engine
 		private readonly List<DBSetExecutioner> runningSets = new List<DBSetExecutioner>();
 		private DBSet dbSet;
 		private volatile Dictionary<Guid, PackableSqlScript> plannedScripts;
+		private EnvironmentVariableCollection variables;
 		#endregion
 
 		#region Properties
@@ -330,6 +331,9 @@ namespace PeltaVik.Harvest.Engine
 
 			Environment environment = this.PackBase.EnvironmentResolved;
 			EnvironmentVariableCollection variables = null != environment ? environment.Variables : null;
+			// The run replaces variables from its own copy, so values a handler supplies apply to
+			// this run only.
+			this.variables = null != variables ? variables.Clone() : new EnvironmentVariableCollection();
 
 			EnvironmentVariableCollection good = new EnvironmentVariableCollection();
 			EnvironmentVariableCollection empty = new EnvironmentVariableCollection();
@@ -384,6 +388,17 @@ namespace PeltaVik.Harvest.Engine
 				{
 					this.Cancel(false, false);
 					return false;
+				}
+				if (null != e.GoodVariables && !ReferenceEquals(good, e.GoodVariables))
+				{
+					foreach (EnvironmentVariable variable in e.GoodVariables)
+					{
+						EnvironmentVariable existing = this.variables.GetItem(variable.Name);
+						if (null != existing)
+							existing.Value = variable.Value;
+						else
+							this.variables.Add(variable.Clone(), true);
+					}
 				}
 			}
 			return true;
@@ -554,7 +569,6 @@ namespace PeltaVik.Harvest.Engine
 		/// </summary>
 		private void Run(List<PackableSqlScript> scripts, Dictionary<Guid, List<MsSqlDatabaseInfo>> databases)
 		{
-			Environment environment = this.PackBase.EnvironmentResolved;
 			DataGroupEx dataGroup = new DataGroupEx
 			{
 				Name = this.PackBase.Name,
@@ -565,8 +579,7 @@ namespace PeltaVik.Harvest.Engine
 				IsPackageResults = this.PackBase is Package,
 				IsExecutionResults = true
 			};
-			if (null != environment && null != environment.Variables)
-				dataGroup.EnvironmentVariables = environment.Variables.ToDataTableEx();
+			dataGroup.EnvironmentVariables = this.variables.ToDataTableEx();
 
 			this.dbSet = new DBSet(this.RepositoryAutoSaveResultEnabled);
 			List<ScriptListItem> items = new List<ScriptListItem>();
@@ -780,21 +793,17 @@ namespace PeltaVik.Harvest.Engine
 		private void executioner_PrepareScript(object sender, PrepareScriptEventArgs e)
 		{
 			DatabaseExecutioner executioner = (DatabaseExecutioner)sender;
-			Environment environment = this.PackBase.EnvironmentResolved;
-			if (null != environment && null != environment.Variables)
+			VariableReplacementResult result = this.variables.ReplaceVariables(e.Script);
+			if (null != result)
 			{
-				VariableReplacementResult result = environment.ReplaceVariables(e.Script);
-				if (null != result)
-				{
-					if (null != executioner.PackableScript)
-						executioner.PackableScript.EnvironmentVariableReplacementResult = result;
-					e.Script = result.Text;
-				}
+				if (null != executioner.PackableScript)
+					executioner.PackableScript.EnvironmentVariableReplacementResult = result;
+				e.Script = result.Text;
 			}
 
 			if (ExecutionEngineSettings.Instance.EnableSystemVariables && null != executioner.ConnectionInfo)
 			{
-				VariableReplacementResult result = SystemVariable.ReplaceVariables(e.Script, executioner.DatabaseInfo, executioner.ConnectionInfo);
+				result = SystemVariable.ReplaceVariables(e.Script, executioner.DatabaseInfo, executioner.ConnectionInfo);
 				if (null != result)
 				{
 					e.VariableReplacementResult = result;
