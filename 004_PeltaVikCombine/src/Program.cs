@@ -7,28 +7,18 @@ using System.Windows.Forms;
 using log4net;
 using log4net.Config;
 
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik.ComponentModel;
 using PeltaVik.Configuration;
 using PeltaVik.Data;
-using PeltaVik.Data.Entities;
 using PeltaVik.Data.SqlClient;
-using PeltaVik.Editor;
-using PeltaVik.Editor.OS;
 using PeltaVik.IO;
 using PeltaVik.Licensing;
-using PeltaVik.Parsing;
-using PeltaVik.ObjectReferences;
 using PeltaVik.CYDEBEX;
-using PeltaVik.ReportBuilder;
-using PeltaVik.ReportBuilder.Formatting;
 using PeltaVik.Scheduling;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
 using PeltaVik.UI.MessageBoxExs;
-using PeltaVik.UI.PasswordDialogs;
-using PeltaVik.Versioning;
 
 namespace PeltaVik.Combine
 {
