@@ -38,7 +38,7 @@ namespace PeltaVik.Containers.UI
             // cleared.
             this.Override.SortComparer = new ContainerTreeExSortComparer();
             this.Override.Sort = Infragistics.Win.UltraWinTree.SortType.Ascending;
-            this.OverrideEx.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.True;
+            this.OverrideEx.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.True;
         }
 
         /// <summary>

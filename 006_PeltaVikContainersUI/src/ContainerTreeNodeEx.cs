@@ -142,24 +142,24 @@ namespace PeltaVik.Containers.UI
         /// <returns>true if it is a valid container</returns>
         private bool ValidateDatabase(MsSqlDatabaseInfo info, ObjectBase parent)
         {
-            ValidateResult result = ValidateResult.Success;
+            ValidateResult result = ValidateResult.Valid;
             // Both the data source and the database name must be non-empty; otherwise
-            // ValidateAsChild is not called and the result is NameError.
+            // ValidateAsChild is not called and the result is NoName.
             if (string.IsNullOrEmpty(info.DataSource) || 
                 string.IsNullOrEmpty(info.DatabaseName))
             {
-                result = ValidateResult.NameError;
+                result = ValidateResult.NoName;
             }
-            if (result == ValidateResult.Success)
+            if (result == ValidateResult.Valid)
             {
                 result = info.ValidateAsChild(parent);
             }
 
-            if (result != ValidateResult.Success)
+            if (result != ValidateResult.Valid)
             {
                 // AlreadyExists gets a message with both values; every other failure shows the
                 // enum's description text.
-                string message = result == ValidateResult.AlreadyExists ?
+                string message = result == ValidateResult.DuplicateItem ?
                     string.Format("The database '{0} [{1}]' already exists in this container.", 
                         info.DataSource, info.DatabaseName) :
                     EnumEx.GetDescription(result);

@@ -29,7 +29,7 @@ namespace PeltaVik.Containers.UI
         /// <summary>
         /// Field defaults are the values used when no settings file is loaded.
         /// </summary>
-        private AuthenticationType lastAuthenticationType = AuthenticationType.WindowsAuthentication;
+        private AuthenticationType lastAuthenticationType = AuthenticationType.NTAuthentication;
         private string lastUserName = string.Empty;
         private bool showAddDynamicContainerWelcomePage = true;
         private bool showAddEnvironmentWelcomePage = true;

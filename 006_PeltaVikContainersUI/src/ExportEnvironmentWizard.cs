@@ -460,7 +460,7 @@ namespace PeltaVik.Containers.UI
                 if (passwordCheck.Checked)
                 {
                     fileStore.StoredObjectBase.ShouldEncryptItems = true;
-                    fileStore.StoredObjectBase.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.AES, passwordTextBox.Text);
+                    fileStore.StoredObjectBase.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.SymmetricAlgorithm, passwordTextBox.Text);
                 }
 
                 fileStore.Save();

@@ -186,7 +186,7 @@ namespace PeltaVik.Containers.UI
 
         private void InitializeComponent()
         {
-            this.components = new Container();
+            this.components = new System.ComponentModel.Container();
             var wizardRenderer = new WindowsClassicWizardRenderer();
             var resources = new ComponentResourceManager(typeof (ImportEnvironmentWizard));
             var browseButton = new EditorButton("fileBrowse");

@@ -521,7 +521,7 @@ namespace PeltaVik.Containers.UI
                 int serverSkipped = 0;
                 int duplicatedDatabaseCount = 0;
 
-                ConnectionInfoComparer connectionInfoComparer = new ConnectionInfoComparer(ConnectionInfoCompareOption.DeepPropertyComparison);
+                ConnectionInfoComparer connectionInfoComparer = new ConnectionInfoComparer(ConnectionInfoCompareOption.Database);
 
                 ultraTree1.Nodes.Clear();
 
