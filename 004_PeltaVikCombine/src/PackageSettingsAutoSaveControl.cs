@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using log4net;
-using Microsoft.ExceptionMessageBox;
 
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -12,11 +11,9 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinStatusBar;
 
 using PeltaVik;
-using PeltaVik.ApplicationBlocks;
 using PeltaVik.Configuration;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.Packages;
-using PeltaVik.Packages.Helpers;
 using PeltaVik.UI;
 
 namespace PeltaVik.Combine
