@@ -58,7 +58,15 @@ namespace PeltaVik.UI.FormExs
         /// </summary>
         public void RestoreState(Form form, bool restoreLocation)
         {
-            FormState state = Find(form);
+            this.RestoreState(KeyOf(form), form, restoreLocation);
+        }
+
+        /// <summary>
+        /// Applies the state saved under the name, if any; forms saved under one name share it.
+        /// </summary>
+        public void RestoreState(string name, Form form, bool restoreLocation)
+        {
+            FormState state = this.formStates.Find(s => s.Name == name);
             if (state != null)
             {
                 state.RestoreState(form, restoreLocation);
@@ -70,21 +78,23 @@ namespace PeltaVik.UI.FormExs
         /// </summary>
         public void SaveState(Form form, bool saveLocation)
         {
-            FormState state = Find(form);
+            this.SaveState(KeyOf(form), form, saveLocation);
+        }
+
+        /// <summary>
+        /// Records the form's state under the name and saves the settings.
+        /// </summary>
+        public void SaveState(string name, Form form, bool saveLocation)
+        {
+            FormState state = this.formStates.Find(s => s.Name == name);
             if (state == null)
             {
                 state = new FormState();
-                state.Name = KeyOf(form);
+                state.Name = name;
                 this.formStates.Add(state);
             }
             state.SaveState(form, saveLocation);
             OnSettingsChanged();
-        }
-
-        private FormState Find(Form form)
-        {
-            string key = KeyOf(form);
-            return this.formStates.Find(s => s.Name == key);
         }
 
         private static string KeyOf(Form form)
