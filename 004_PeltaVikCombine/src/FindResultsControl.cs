@@ -17,7 +17,6 @@ using PeltaVik.Text.Find;
 using PeltaVik.UI;
 using PeltaVik.UI.Editor;
 using PeltaVik.UI.UltraToolbarExs;
-using PeltaVik.UI.UltraToolbarExs.Primitives;
 
 namespace PeltaVik.Combine
 {

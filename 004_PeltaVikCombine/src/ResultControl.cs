@@ -13,7 +13,6 @@ using Infragistics.Win.UltraWinToolbars;
 using PeltaVik;
 using PeltaVik.Packages;
 using PeltaVik.UI;
-using PeltaVik.UI.DirectoryExs;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.UltraTreeExs;
 using PeltaVik.IO;

@@ -17,27 +17,17 @@ using Infragistics.Win.UltraWinStatusBar;
 
 using log4net;
 
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik.ComponentModel;
 using PeltaVik.Configuration;
 using PeltaVik.Data;
-using PeltaVik.Data.DataSets;
-using PeltaVik.Drawing;
-using PeltaVik.Editor;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.CYDEBEX;
 using PeltaVik.Threading;
 using PeltaVik.UI;
-using PeltaVik.UI.OutlookBar;
-using PeltaVik.UI.UltraDockExs;
 using PeltaVik.UI.UltraGridExs;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.UltraTreeExs;
-using PeltaVik.UI.TabControlExs;
-using PeltaVik.UI.Utilities;
-using PeltaVik.Utilities;
-using PeltaVik.Versioning;
 
 using System.IO;
 using PeltaVik.Combine.Documents;

@@ -12,10 +12,8 @@ using PeltaVik.Packages;
 using PeltaVik.Combine.Properties;
 
 using PeltaVik.UI;
-using PeltaVik.UI.EditorCommandExecutor;
 using PeltaVik.UI.Editor;
 using PeltaVik.UI.FormExs;
-using PeltaVik.UI.Resources;
 using PeltaVik.UI.UltraTreeExs;
 
 namespace PeltaVik.Combine

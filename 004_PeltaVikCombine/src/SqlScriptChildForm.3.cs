@@ -17,16 +17,13 @@ using PeltaVik.UI;
 using PeltaVik.ExecutionPlan.UI;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.Editor;
-using PeltaVik.UI.Editor.IntelliPrompt.MemberList;
 using PeltaVik.Containers;
 using PeltaVik.Packages;
-using PeltaVik.ServiceManagement.AdministrativeQuery;
 using PeltaVik.ServiceProcess;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.CYDEBEX;
 using PeltaVik.Scheduling;
 using PeltaVik.Combine.Documents;
-using PeltaVik.Configuration.TaskMetadata;
 
 namespace PeltaVik.Combine
 {

@@ -15,9 +15,7 @@ using Infragistics.Win;
 using log4net;
 using Microsoft.SqlServer.MessageBox;
 using PeltaVik.Combine.Documents;
-using PeltaVik.Combine.Tools.Delegates;
 using PeltaVik.Containers;
-using PeltaVik.Containers.Queries;
 using PeltaVik.Containers.Variables;
 using PeltaVik.Containers.UI.Properties;
 using PeltaVik.Data;
@@ -31,7 +29,6 @@ using PeltaVik.Packages;
 using PeltaVik.Snippets;
 using PeltaVik.UI;
 using PeltaVik.UI.Editor;
-using PeltaVik.UI.Editor.Lexers;
 using PeltaVik.IO;
 using Infragistics.Win.UltraWinToolbars;
 
@@ -854,15 +851,5 @@ namespace PeltaVik.Combine
         }
 
         #endregion connect
-
-        /// <summary>
-        /// The second argument is passed as the asynchronous flag of Connect.
-        /// </summary>
-        public delegate void ConnectDelegate(PeltaVik.Containers.MsSqlDatabaseInfo dbInfo, bool connect);
-        /// <summary>
-        /// Returns false to refuse the change. Replace and CanEdit pass false for forceSaveAs and
-        /// selectAllText.
-        /// </summary>
-        public delegate bool SaveDocumentDelegate(string sFullPath, bool bShowPackageWarning, bool forceSaveAs, bool selectAllText);
     }
 }
