@@ -394,7 +394,7 @@ namespace PeltaVik.UI.Editor
 				return string.Empty;
 			
 			// Get text
-			if ((!allowConvertToCRLF) || (EditorSettings.Instance.LineTerminatorType != LineTerminatorType.CRLF))
+			if ((!allowConvertToCRLF) || (EditorSettings.Instance.LineTerminatorType != LineTerminatorType.CarriageReturnLineFeed))
 				return this.syntaxEditor.Document.GetText(LineTerminator.Newline);
 			else
 				return this.syntaxEditor.Document.GetText(LineTerminator.CarriageReturnNewline);

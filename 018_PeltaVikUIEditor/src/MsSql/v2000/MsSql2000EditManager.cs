@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using antlr;
-using ActiproSoftware.Shared;
-using ActiproSoftware.ComponentModel;
 using ActiproSoftware.SyntaxEditor;
 using ActiproSoftware.SyntaxEditor.Addons.Dynamic;
 
@@ -18,7 +16,6 @@ using PeltaVik;
 using PeltaVik.Data;
 using PeltaVik.Diagnostics;
 using PeltaVik.Parsing;
-using PeltaVik.Components;
 using PeltaVik.ObjectBrowser;
 
 using PeltaVik.UI;
