@@ -143,7 +143,7 @@ namespace PeltaVik.Data {
 			if (sqlError != null) {
 				ActualLineNumber= sqlError.LineNumber + startLine;
 				Class= sqlError.Class;
-				IsError= true;
+				IsError= sqlError.Class > 10;
 				LineNumber= sqlError.LineNumber;
 				Message= sqlError.Message;
 				Number= sqlError.Number;
