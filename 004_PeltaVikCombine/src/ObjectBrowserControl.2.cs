@@ -9,13 +9,11 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinDock;
 using PeltaVik.UI;
-using PeltaVik.UI.WindowsEx;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.Containers;
 using PeltaVik.Packages;
 using PeltaVik.Packages.UI;
-using PeltaVik.UI.PaintLib;
 using PeltaVik.ServiceProcess;
 using PeltaVik.ObjectBrowser;
 
@@ -24,7 +22,6 @@ namespace PeltaVik.Combine
 {
 	public partial class ObjectBrowserControl : BaseUserControl
 	{
-		private PeltaVik.ObjectBrowser.UI.ObjectBrowserTreeEx ultraTree1;
 
         /// <summary>
         /// Each handler is bound to a toolbar tool through the key in its UltraToolHandler

@@ -11,27 +11,22 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.Misc;
 using log4net;
-using Microsoft.ExceptionMessageBox;
 using PeltaVik.Containers;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ObjectBrowser.MsSql;
 using PeltaVik.ObjectBrowser.UI;
 using PeltaVik.ServiceProcess.UI;
-using PeltaVik.CYDEBEX.SourceControl;
 using PeltaVik.UI;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.UltraTreeExs;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
-using Settings=PeltaVik.Properties.Settings;
 #endregion
 
 namespace PeltaVik.Combine
 {
 	public partial class ObjectBrowserControl : BaseUserControl
 	{
-		private UltraToolbarsManagerEx toolbarsManager;
-		private ObjectBrowserTreeEx ultraTree1;
 
 		private void UpdatePropertyWindow(bool asynchronous)
 		{

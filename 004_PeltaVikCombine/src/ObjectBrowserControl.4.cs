@@ -70,7 +70,6 @@ namespace PeltaVik.Combine
 		private delegate void UpdateServerControlsDelegate(UltraToolbarsManagerEx toolbarManager, bool showServiceControls);
 		private delegate bool CheckMachineDelegate(IList<string> machines, int version);
 
-		private ObjectBrowserTreeEx ultraTree1;
 		private int miniToolbarSynchronizer = 0;
 
 		

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using ObjectBase = PeltaVik.Containers.ObjectBase;
+using ObjectBase = PeltaVik.ObjectBase;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win;
 using PeltaVik.UI;
@@ -153,7 +153,7 @@ namespace PeltaVik.Combine {
 
       Set<string> nodevars = node.Tag as Set<string>;
       if (null != nodevars && 0 != nodevars.Count) {
-        variables.AddMany(nodevars, false);
+        variables.AddMany(nodevars);
       }
 
       foreach (UltraTreeNode child in node.Nodes) {
@@ -370,7 +370,7 @@ namespace PeltaVik.Combine {
         this.objectTree.Nodes.Clear();
 
         // Only container trees are sorted. Package and script trees keep the map's order.
-        if (VariableType.Container == this.variableType) {
+        if (VariableType.DynamicContainer == this.variableType) {
           this.objectTree.Override.Sort = SortType.Ascending;
           this.objectTree.Override.SortComparer = new TreeExSortComparer();
         }
