@@ -11,12 +11,13 @@ namespace PeltaVik.Tests.ContainersUI
 	[Collection("Windows Forms")]
 	public class EditEnvironmentVariableCollectionControlTests
 	{
-		private readonly EnvironmentVariableCollection original = new EnvironmentVariableCollection();
+		private readonly EnvironmentVariableCollection original;
 		private readonly EditEnvironmentVariableCollectionControl control;
 
 		public EditEnvironmentVariableCollectionControlTests()
 		{
 			TestHost.Ensure();
+			original = new EnvironmentVariableCollection();
 			original.Add("Schema", "dbo", "default schema");
 			control = new EditEnvironmentVariableCollectionControl(original);
 		}
