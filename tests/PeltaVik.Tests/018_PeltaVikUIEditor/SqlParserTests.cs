@@ -68,12 +68,14 @@ namespace PeltaVik.Tests.UIEditor
 				"DECLARE @t TABLE (id int, name varchar(20))\n" +
 				"GO\n" +
 				"DECLARE @c datetime\n" +
-				"SELECT @c";
+				"SELECT @c\n" +
+				"DECLARE @";
 			SqlParser parser = Parse(script);
 
 			Assert.Equal(new[] { "@a", "@b" }, Texts(parser.GetMemberListVariableData(At(2, 8), true, false)));
 			Assert.Equal(new[] { "@a", "@b", "@t" }, Texts(parser.GetMemberListVariableData(At(3, 44), true, false)));
 			Assert.Equal(new[] { "@c" }, Texts(parser.GetMemberListVariableData(At(6, 8), true, false)));
+			Assert.Equal(new[] { "@c" }, Texts(parser.GetMemberListVariableData(At(7, 10), true, false)));
 		}
 
 		[Fact]
@@ -103,11 +105,13 @@ namespace PeltaVik.Tests.UIEditor
 				"GO\n" +
 				"SELECT * INTO ##two FROM #one\n" +
 				"SELECT * FROM #\n" +
-				"CREATE TABLE #three (id int)";
+				"CREATE TABLE #three (id int)\n" +
+				"CREATE TABLE #";
 			SqlParser parser = Parse(script);
 
 			Assert.Equal(new[] { "#one" }, Texts(parser.GetMemberListTempTableData(At(3, 1))));
 			Assert.Equal(new[] { "#one", "##two" }, Texts(parser.GetMemberListTempTableData(At(4, 16))));
+			Assert.Equal(new[] { "#one", "##two", "#three" }, Texts(parser.GetMemberListTempTableData(At(6, 15))));
 		}
 
 		[Fact]

@@ -287,7 +287,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 					break;
 				case "CREATE":
 				case "ALTER":
-					this.createStatement();
+					this.createStatement(keyword);
 					break;
 				case "EXEC":
 				case "EXECUTE":
@@ -397,8 +397,8 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		}
 
 		/// <summary>
-		/// After FROM, JOIN, INTO, UPDATE, TABLE: the marker for a table source, then its name; a
-		/// temp table after INTO is created.
+		/// After FROM, JOIN, INTO, UPDATE, TABLE: the marker for a table source, then its name (a
+		/// keyword is not taken for one); a temp table after INTO is created.
 		/// </summary>
 		private void tableSource()
 		{
@@ -411,7 +411,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 				this.consume();
 				this.InsertMemberListMarker(this.EndOf(this.LastToken), BaseMemberLists.None);
 			}
-			else if (this.IsNamePart(1) && !this.IsCallStart())
+			else if (this.IsNamePart(1) && !this.IsCallStart() && !nonFunctionKeywords.Contains(this.KeywordText(1)) && !statementKeywords.Contains(this.KeywordText(1)))
 			{
 				this.objectName();
 				this.InsertMemberListMarker(this.EndOf(this.LastToken), BaseMemberLists.None);
@@ -461,8 +461,9 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 
 			variable.Name = nameToken.getText();
 			variable.Position = this.StartOf(nameToken);
+			// A lone @ being typed is no name yet.
 			BatchContext batch = this.CurrentScope as BatchContext;
-			if (null != batch)
+			if (null != batch && 1 < variable.Name.Length)
 				batch.Variables.Add(variable);
 
 			if (SqlLexer.EqualsSign == this.LA(1))
@@ -526,16 +527,16 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		}
 
 		/// <summary>
-		/// CREATE/ALTER TABLE #t (columns) creates a temp table; CREATE/ALTER PROC[EDURE] and
-		/// FUNCTION declare their parameters (and a returned table variable) in the batch.
+		/// CREATE TABLE #t (columns) creates a temp table; CREATE/ALTER PROC[EDURE] and FUNCTION
+		/// declare their parameters (and a returned table variable) in the batch.
 		/// </summary>
-		private void createStatement()
+		private void createStatement(string keyword)
 		{
 			string objectType = this.KeywordText(1);
 			if ("TABLE" == objectType)
 			{
 				this.consume();
-				if (SqlLexer.TempTable == this.LA(1))
+				if (SqlLexer.TempTable == this.LA(1) && "CREATE" == keyword)
 				{
 					TableVariable tempTable = this.AddTempTable(this.LT(1));
 					this.consume();
@@ -753,7 +754,9 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 			TableVariable tempTable = new TableVariable();
 			tempTable.Name = token.getText();
 			tempTable.Position = this.StartOf(token);
-			this.tempTables.Add(tempTable);
+			// A lone # or ## being typed is no name yet.
+			if (0 < tempTable.Name.TrimStart('#').Length)
+				this.tempTables.Add(tempTable);
 			return tempTable;
 		}
 
