@@ -42,7 +42,7 @@ namespace PeltaVik.Combine
 			InitializeComponent();
 			if (! DesignMode)
 			{
-				FormExs.FormSettings.Instance.RestoreState(this, false);
+				UI.FormExs.FormSettings.Instance.RestoreState(this, false);
 				LoadOptions();
 				// The change events fire only when a value really changes, so the editor buttons
 				// are set here for the loaded search type.
@@ -69,7 +69,7 @@ namespace PeltaVik.Combine
 					}
 					else
 					{
-						options.TextType = FindTextType.Wildcards;
+						options.TextType = FindTextType.Wildcard;
 					}
 				}
 				return options;
@@ -141,7 +141,7 @@ namespace PeltaVik.Combine
 			FindReplaceManager.Instance.MatchWholeWord.Value = matchWholeWordCheckBox.Checked;
 			if (searchTypeCheckBox.Checked == true)
 			{
-				FindReplaceManager.Instance.SearchType.Value = (searchTypeDropDownList.SelectedIndex == 0) ? SearchTypes.RegEx : SearchTypes.Wildcards;
+				FindReplaceManager.Instance.SearchType.Value = (searchTypeDropDownList.SelectedIndex == 0) ? SearchTypes.RegEx : SearchTypes.Wildcard;
 			}
 			else
 			{

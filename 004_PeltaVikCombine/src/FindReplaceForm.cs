@@ -762,7 +762,7 @@ namespace PeltaVik.Combine
                     FindReplaceManager.Instance.SearchHiddenText.Value = searchHiddenTextCheckBox.Checked;
                     FindReplaceManager.Instance.SearchInSelection.Value = searchInSelectionCheckBox.Checked;
                     if (searchTypeCheckBox.Checked)
-                        FindReplaceManager.Instance.SearchType.Value = searchTypeDropDownList.SelectedIndex == 0 ? SearchTypes.RegEx : SearchTypes.WildCard;
+                        FindReplaceManager.Instance.SearchType.Value = searchTypeDropDownList.SelectedIndex == 0 ? SearchTypes.RegEx : SearchTypes.Wildcard;
                     else
                         FindReplaceManager.Instance.SearchType.Value = SearchTypes.Normal;
                 }
