@@ -1,5 +1,5 @@
 // Stand-in for the ANTLR 2 runtime (antlr.runtime.dll): the token interface, the token base with the
-// reserved token types, and the token class the lexer makes by default.
+// reserved token types, the token class the lexer makes by default and the token creator.
 namespace antlr
 {
 	/// <summary>
@@ -23,15 +23,12 @@ namespace antlr
 	}
 
 	/// <summary>
-	/// Token types the runtime reserves; the first user type of a grammar comes after them.
+	/// Token types the runtime reserves; a grammar's own types come after them.
 	/// </summary>
 	public abstract class Token : IToken
 	{
 		public const int INVALID_TYPE = 0;
 		public const int EOF_TYPE = 1;
-		public const int NULL_TREE_LOOKAHEAD = 3;
-		public const int MIN_USER_TYPE = 4;
-		public const int SKIP = -1;
 
 		protected int type = INVALID_TYPE;
 
@@ -63,16 +60,6 @@ namespace antlr
 		protected int col;
 		protected string text;
 
-		public CommonToken()
-		{
-		}
-
-		public CommonToken(int t, string txt)
-		{
-			this.type = t;
-			this.text = txt;
-		}
-
 		public override int getLine()
 		{
 			return this.line;
@@ -101,11 +88,6 @@ namespace antlr
 		public override void setText(string t)
 		{
 			this.text = t;
-		}
-
-		public override string ToString()
-		{
-			return string.Format("[\"{0}\",<{1}>,line={2},col={3}]", this.text, this.type, this.line, this.col);
 		}
 	}
 

@@ -13,8 +13,7 @@ namespace antlr
 	}
 
 	/// <summary>
-	/// Reads tokens from a stream as far ahead as the parser looks. LT(1) is the next token. While
-	/// marks are open, consumed tokens are kept so that rewind can go back to a mark.
+	/// Reads tokens from a stream as far ahead as the parser looks. LT(1) is the next token.
 	/// </summary>
 	public class TokenBuffer
 	{
@@ -22,7 +21,6 @@ namespace antlr
 
 		private List<IToken> queue = new List<IToken>();
 		private int offset;
-		private int markers;
 
 		public TokenBuffer(TokenStream input)
 		{
@@ -44,26 +42,11 @@ namespace antlr
 		{
 			this.fill(1);
 			this.offset++;
-			// Without open marks nothing before the next token is read again, so it is dropped.
-			if ((this.markers == 0) && (this.offset >= 64))
+			// Consumed tokens are not read again, so they are dropped now and then.
+			if (this.offset >= 64)
 			{
 				this.queue.RemoveRange(0, this.offset);
 				this.offset = 0;
-			}
-		}
-
-		public virtual int mark()
-		{
-			this.markers++;
-			return this.offset;
-		}
-
-		public virtual void rewind(int mark)
-		{
-			this.offset = mark;
-			if (this.markers > 0)
-			{
-				this.markers--;
 			}
 		}
 
