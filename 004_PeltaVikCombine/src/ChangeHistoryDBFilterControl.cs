@@ -11,7 +11,6 @@ using Infragistics.Win.UltraWinEditors;
 
 
 using PeltaVik.ComponentModel;
-using PeltaVik.NativeWin32;
 using PeltaVik.UI.FormExs;
 
 
@@ -187,7 +186,7 @@ namespace PeltaVik.Combine
                 // Separators are bolded so they read as group headings.
                 if (whereType.ToString().StartsWith("Separator"))
                 {
-                    itemFirst.Appearance.FontData.Bold = DefaultableBoolean.True;
+                    itemFirst.Appearance.FontData.Bold = Infragistics.Win.DefaultableBoolean.True;
                 }
                 ValueListItem itemSecond = this.whereSecondCombo.Items.Add(whereType, whereTypeDesc);
                 itemSecond.Appearance = itemFirst.Appearance;
