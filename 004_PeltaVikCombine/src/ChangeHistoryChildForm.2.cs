@@ -3,22 +3,17 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
-using Microsoft.ExceptionMessageBox;
 using PeltaVik;
 using PeltaVik.Data;
-using PeltaVik.Deployment;
 using PeltaVik.Diagnostics;
-using PeltaVik.Export;
 using PeltaVik.IO;
 using PeltaVik.Security;
 using PeltaVik.Threading;
 using PeltaVik.UI;
-using PeltaVik.UI.Dialog;
 using PeltaVik.UI.Editor;
 using PeltaVik.UI.FormExs;
 using PeltaVik.UI.UltraGridExs;
 using PeltaVik.UI.UltraToolbarExs;
-using PeltaVik.UI.UltraWinGridExs;
 using PeltaVik.Xml;
 using System;
 using System.Data;
@@ -52,11 +47,11 @@ namespace PeltaVik.Combine
 							filterRowTool.Checked = false;
 						}
 
-						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 						this.deploymentGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
 						this.deploymentGrid.Refresh();
 
-						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 						this.detailsGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
 						this.detailsGrid.Refresh();
 					}
@@ -73,7 +68,7 @@ namespace PeltaVik.Combine
 						// FilterUIType is set back to LabelIcons so that the mode read back in
 						// UpdateTools matches the unchecked state.
 						this.deploymentGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
-						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 						this.deploymentGrid.Refresh();
 
 						if (this.detailsGrid.DisplayLayout.Bands.Count != 0)
@@ -82,7 +77,7 @@ namespace PeltaVik.Combine
 						}
 
 						this.detailsGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
-						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 						this.detailsGrid.Refresh();
 					}
 				}
@@ -166,11 +161,11 @@ namespace PeltaVik.Combine
 							filterInColumnsTool.Checked = false;
 						}
 
-						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 						this.deploymentGrid.DisplayLayout.Override.FilterUIType = FilterUIType.FilterRow;
 						this.deploymentGrid.Refresh();
 
-						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 						this.detailsGrid.DisplayLayout.Override.FilterUIType = FilterUIType.FilterRow;
 						this.detailsGrid.Refresh();
 					}
@@ -180,12 +175,12 @@ namespace PeltaVik.Combine
 						// checking Bands.Count. It relies on the grid having been bound.
 						this.deploymentGrid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
 						this.deploymentGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
-						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+						this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 						this.deploymentGrid.Refresh();
 
 						this.detailsGrid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
 						this.detailsGrid.DisplayLayout.Override.FilterUIType = FilterUIType.LabelIcons;
-						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+						this.detailsGrid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 						this.detailsGrid.Refresh();
 					}
 				}
@@ -483,7 +478,7 @@ namespace PeltaVik.Combine
 					bool viewFilterInColumns = false;
 					// Both filter checks stay false unless filtering is allowed, even though
 					// FilterUIType is left at LabelIcons when filtering is off.
-					if (DefaultableBoolean.True == this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering)
+					if (Infragistics.Win.DefaultableBoolean.True == this.deploymentGrid.DisplayLayout.Override.AllowRowFiltering)
 					{
 						viewFilterRow = FilterUIType.FilterRow == this.deploymentGrid.DisplayLayout.Override.FilterUIType;
 						viewFilterInColumns = FilterUIType.LabelIcons == this.deploymentGrid.DisplayLayout.Override.FilterUIType;

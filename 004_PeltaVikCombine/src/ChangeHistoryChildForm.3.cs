@@ -12,8 +12,6 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
-using Microsoft.ExceptionMessageBox;
-using PeltaVik.CodeDom;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Data.SqlClient;
 using PeltaVik.Diagnostics;

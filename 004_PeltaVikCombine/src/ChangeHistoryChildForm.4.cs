@@ -121,7 +121,7 @@ namespace PeltaVik.Combine {
 
                 if (options.OpenAfterSave) {
                     UpdateStatusPanel(true, "Opening results");
-                    MainForm.Instance.OpenFile(options.FileName);
+                    MainForm.Instance.OpenFile(options.FileName, null);
                 }
             } finally {
                 // This is done under the write lock so that readers such as UpdateExecuteProgress

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using PeltaVik.PackageData;
 using String = System.String;
 using System;
 using System.Reflection;
@@ -11,7 +10,6 @@ using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinToolbars;
 using log4net;
 using PeltaVik.ConnectionProperties;
-using PeltaVik.UI.FormData;
 using PeltaVik.UI.FormExs;
 
 

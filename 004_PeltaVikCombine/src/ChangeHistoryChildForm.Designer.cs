@@ -851,7 +851,7 @@ namespace PeltaVik.Combine
             // 
             this.filterToolbarsManager.DesignerFlags = 1;
             this.filterToolbarsManager.DockWithinContainer = this;
-            this.filterToolbarsManager.DockWithinContainerBaseType = typeof(PeltaVik.UI.BaseForm);
+            this.filterToolbarsManager.DockWithinContainerBaseType = typeof(PeltaVik.Combine.BaseForm);
             this.filterToolbarsManager.LockToolbars = true;
             this.filterToolbarsManager.MdiMergeable = false;
             this.filterToolbarsManager.ShowFullMenusDelay = 500;

@@ -6,7 +6,6 @@ using System.Threading;
 using Infragistics.Win.UltraWinGrid;
 using PeltaVik.UI.UltraGridExs;
 using PeltaVik.UI.UltraToolbarExs;
-using PeltaVik.Combine.ChangeHistory;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using System.Data;
 using PeltaVik.Threading;

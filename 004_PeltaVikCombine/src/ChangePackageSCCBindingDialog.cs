@@ -6,8 +6,6 @@ using log4net;
 using PeltaVik.Configuration;
 using PeltaVik.Diagnostics;
 using PeltaVik.ObjectBrowser;
-using PeltaVik.Objects;
-using PeltaVik.ServerConfiguration;
 using PeltaVik.CYDEBEX;
 using PeltaVik.UI.FormExs;
 
@@ -132,7 +130,7 @@ namespace PeltaVik.Combine
 					if (packageExplorer.Package != null
 						&& packageExplorer.PackageFile != null
 						&& packageExplorer.PackageFile.Length > 0
-						&& packageExplorer.ReadPackageSCCFile(packageExplorer.PackageFile, out server, out project, out labelVersion, out login))
+						&& packageExplorer.ReadPackageSCCFile(packageExplorer.PackageFile, ref server, ref project, ref labelVersion, ref login))
 					{
 						this.sccServerText.Text = server;
 						this.sccProjectText.Text = project;

@@ -46,7 +46,7 @@ namespace PeltaVik.Combine {
             InitializeComponent();
 
             if (!DesignMode) {
-                FormExs.FormSettings.Instance.RestoreState(this, false);
+                PeltaVik.UI.FormExs.FormSettings.Instance.RestoreState(this, false);
                 this.sccManaged = sccManaged;
                 this.UpdateControls();
             }
@@ -249,7 +249,7 @@ namespace PeltaVik.Combine {
 
                 // Window state is saved here even when the overwrite prompt has just cancelled the
                 // close.
-                FormExs.FormSettings.Instance.SaveState(this, false);
+                PeltaVik.UI.FormExs.FormSettings.Instance.SaveState(this, false);
             }
             base.OnClosing(e);
         }

@@ -10,7 +10,6 @@ using PeltaVik.CYDEBEX;
 using Infragistics.Win;
 using PeltaVik.Combine.Documents;
 using PeltaVik.Packages.UI;
-using Exceptions=PeltaVik.Diagnostics.ExceptionBox;
 using PeltaVik.Diagnostics;
 using PeltaVik.UI;
 using PeltaVik.UI.UltraTreeExs;
@@ -521,7 +520,7 @@ namespace PeltaVik.Combine
 
 				// On a name rejected by the object itself, the old name is put back on the node
 				// and the edit is not cancelled, so the tree keeps the old label.
-				if (validation != ValidateResult.None)
+				if (validation != ValidateResult.Valid)
 				{
 					currentNode.Text = currentNode.ObjectBase.Name;
 					return;

@@ -7,26 +7,16 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.Security.Permissions;
 using log4net;
-using ExceptionMessageBox;
 using PeltaVik.Diagnostics;
 
 using PeltaVik.ObjectBrowser;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
-using UCI = PeltaVik.UI.Common;
 using ICU = PeltaVik.CYDEBEX;
-using Common = PeltaVik.Common;
-using PeltaVik.UI.CustomMessageBox;
-using PeltaVik.UI.Dialogs;
 using PeltaVik.UI.UltraTreeExs;
-using PeltaVik.Containers.UI.PropertyObjects;
 using PeltaVik.Packages.UI;
 using PeltaVik.Containers;
 using PeltaVik.Packages;
-using PeltaVik.Packages.UI.Editor;
-using PeltaVik.Combine.Editor;
-using PeltaVik.Harvest.Engine.ScriptExecution;
 using PeltaVik.Combine.Documents;
-using PeltaVik.UI.CustomDockableWindows;
 using PeltaVik.UI;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.IO;
@@ -130,7 +120,7 @@ namespace PeltaVik.Combine
                 if (Directory.Exists(fullPathToNewFileName))
                 {
                     string message = String.Format("A folder with the same name already exists in the file system. Please choose a different name.{0}{0}{1}",
-                    Environment.NewLine, fullPathToNewFileName);
+                    System.Environment.NewLine, fullPathToNewFileName);
 
                     MessageBox.Show(message, "Error Renaming File", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
@@ -195,7 +185,7 @@ namespace PeltaVik.Combine
                         // before any file is touched.
                         if (!isNewScript && (cf != null) && cf.IsControlled && cf.IsCheckedOutByOther)
                         {
-                            MessageBox.Show(this, String.Format("This item cannot be renamed in source control because it is checked out by another user.{0}{0}{1}", Environment.NewLine, fullPathToOldFileName),
+                            MessageBox.Show(this, String.Format("This item cannot be renamed in source control because it is checked out by another user.{0}{0}{1}", System.Environment.NewLine, fullPathToOldFileName),
                                 "Cannot rename item", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             GetMenuIconStatusForSCCItem();
                             return false;
@@ -207,7 +197,7 @@ namespace PeltaVik.Combine
                         if (!SourceControlHandler.SccQueryInfoManagedUpdateControlledFiles(new string[] { fullPathToNewFileName }, false, MainForm.Instance.Handle))
                         {
                             string msg = String.Format("Failed to retrieve source control information for the new item.{0}Error: {2}{0}{0}{1}",
-                                Environment.NewLine, fullPathToNewFileName, SourceControlHandler.LastError);
+                                System.Environment.NewLine, fullPathToNewFileName, SourceControlHandler.LastError);
                             MessageBox.Show(msg, "Error Renaming File", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             return false;
                         }
@@ -229,14 +219,14 @@ namespace PeltaVik.Combine
                             if (!isNewScript)
                             {
                                 string msg = String.Format("Cannot {2} the item. New item exists in source control and is checked out by another user.{0}{0}{1}",
-                                    Environment.NewLine, fullPathToNewFileName, scxMoveActionName);
+                                    System.Environment.NewLine, fullPathToNewFileName, scxMoveActionName);
                                 MessageBox.Show(msg, "Error Renaming File", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 return false;
                             }
                             else
                             {
                                 string msg = String.Format("An item with the same name already exists in source control and is checked out by another user. If you continue, this item will automatically assume the identity of the item under source control. Do you wish to proceed anyway?{0}{0}{1}",
-                                    Environment.NewLine, fullPathToNewFileName, scxMoveActionName);
+                                    System.Environment.NewLine, fullPathToNewFileName, scxMoveActionName);
                                 if (MessageBox.Show(msg, "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                                 {
                                     // The tag goes back to "new_keepedit" so that the next attempt
@@ -259,7 +249,7 @@ namespace PeltaVik.Combine
                             if (!itemAlreadyExistsInSCCAndIsCheckedOutByAnother)
                             {
                                 string msg = String.Format("There already exists an item with the same name under source control. If you continue, this item will automatically assume the identity of the item under source control. Do you wish to proceed anyway?{0}{0}{1}",
-                                    Environment.NewLine, fullPathToNewFileName);
+                                    System.Environment.NewLine, fullPathToNewFileName);
                                 if (MessageBox.Show(msg, "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
                                 {
                                     if (isNewScript)
@@ -347,7 +337,7 @@ namespace PeltaVik.Combine
                                     if (!SourceControlHandler.SccGetSingleFile(fullPathToNewFileName, MainForm.Instance.Handle))
                                     {
                                         string msg = String.Format("Failed to get the latest version of the item from source control.{0}Error: {2}{0}{0}{1}",
-                                            Environment.NewLine, fullPathToNewFileName, SourceControlHandler.LastError);
+                                            System.Environment.NewLine, fullPathToNewFileName, SourceControlHandler.LastError);
                                         MessageBox.Show(msg, "Error Renaming File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                         return false;
                                     }
@@ -380,7 +370,7 @@ namespace PeltaVik.Combine
                         }
 
                         // User is blind-renaming a controlled script. Prompt them to see if they want SCC to be updated to reflect the change. Strongly recommended...
-                        if (newFileIsCheckedOut && MessageBox.Show(this, String.Format("The item will be renamed on the local file system. Would you like to rename it in source control as well? (This is strongly recommended). If you choose Yes, check in the package as soon as possible so that other users will be informed of the name change. If you choose No, the local file will no longer be associated with the source control copy.", Environment.NewLine), "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                        if (newFileIsCheckedOut && MessageBox.Show(this, String.Format("The item will be renamed on the local file system. Would you like to rename it in source control as well? (This is strongly recommended). If you choose Yes, check in the package as soon as possible so that other users will be informed of the name change. If you choose No, the local file will no longer be associated with the source control copy.", System.Environment.NewLine), "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             // Rename through source control explicitly, and force that location to be the version we want:
                             MainForm.Instance.UpdateMainStatusPanel(false, "Renaming Item in Source Control");
@@ -390,7 +380,7 @@ namespace PeltaVik.Combine
                             // fails, the user can still go on.
                             if ((newSccFile != null) && newSccFile.IsControlled)
                             {
-                                string msg = String.Format("New item exists in source control. In order to rename this item, existing item must be deleted from source control. Would you like to delete the item from source control?{0}{0}{1}", Environment.NewLine, fullPathToNewFileName);
+                                string msg = String.Format("New item exists in source control. In order to rename this item, existing item must be deleted from source control. Would you like to delete the item from source control?{0}{0}{1}", System.Environment.NewLine, fullPathToNewFileName);
                                 if(MessageBox.Show(msg, "Confirm", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.Cancel)
                                 {
                                     return false;
@@ -398,7 +388,7 @@ namespace PeltaVik.Combine
 
                                 if (!SourceControlHandler.SccRemoveManaged(new string[] { fullPathToNewFileName }, MainForm.Instance.Handle))
                                 {
-                                    if (MessageBox.Show(this, String.Format("Failed to delete existing item from source control.{0}Error: {1}{0}Would you like to cancel the rename of package item?{0}{0}{2}", Environment.NewLine, SourceControlHandler.LastError, fullPathToNewFileName),
+                                    if (MessageBox.Show(this, String.Format("Failed to delete existing item from source control.{0}Error: {1}{0}Would you like to cancel the rename of package item?{0}{0}{2}", System.Environment.NewLine, SourceControlHandler.LastError, fullPathToNewFileName),
                                         "Failed to Rename Item", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                                     {
                                         return false;
@@ -420,7 +410,7 @@ namespace PeltaVik.Combine
                                 {
                                     newScriptRenameRequiresSCCScriptRenameOnly = true;
                                 }
-                                else if (MessageBox.Show(this, String.Format("Failed to rename package item in source control.{0}Error: {1}{0}Would you like to cancel renaming of package item?{0}{0}{2}", Environment.NewLine, SourceControlHandler.LastError, fullPathToOldFileName),
+                                else if (MessageBox.Show(this, String.Format("Failed to rename package item in source control.{0}Error: {1}{0}Would you like to cancel renaming of package item?{0}{0}{2}", System.Environment.NewLine, SourceControlHandler.LastError, fullPathToOldFileName),
                                     "Failed to Rename Item", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                                 {
                                     return false;
@@ -577,11 +567,11 @@ namespace PeltaVik.Combine
             string message;
             if (isReadOnly)
             {
-                message = String.Format("Another file with the same name already exists on the file system and is write-protected.{1}Would you like to remove the write-protection and overwrite the existing file?{1}{1}{0}", fullNewPath, Environment.NewLine);
+                message = String.Format("Another file with the same name already exists on the file system and is write-protected.{1}Would you like to remove the write-protection and overwrite the existing file?{1}{1}{0}", fullNewPath, System.Environment.NewLine);
             }
             else
             {
-                message = String.Format("Another file with the same name already exists on the file system.{1}Would you like to overwrite the existing file?{1}{1}{0}", fullNewPath, Environment.NewLine);
+                message = String.Format("Another file with the same name already exists on the file system.{1}Would you like to overwrite the existing file?{1}{1}{0}", fullNewPath, System.Environment.NewLine);
             }
 
             if (MessageBox.Show(this, message, "File Already Exists", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)

@@ -11,15 +11,10 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik.UI;
 using PeltaVik.Packages;
 using PeltaVik.Packages.UI;
-using PeltaVik.Templates;
-using PeltaVik.UI.Dialogs;
-using PeltaVik.UI.Forms;
-using PeltaVik.UI.Splash;
 using PeltaVik.Combine;
 using PeltaVik.Diagnostics;
 using PeltaVik.UI.Editor;

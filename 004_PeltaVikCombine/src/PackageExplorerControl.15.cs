@@ -16,10 +16,7 @@ namespace PeltaVik.Combine
     
     using log4net;
     
-    using ActiproSoftware.SyntaxEditor.Addons.DotNet;
     
-	using PeltaVik.Combine.Forms;
-	using PeltaVik.Combine.Dialogs;
 	using PeltaVik.Diagnostics;
 	using PeltaVik.IO;
 	using PeltaVik.Packages;

@@ -13,11 +13,9 @@ using Infragistics.Win.UltraWinTree;
 
 using log4net;
 
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik;
 using PeltaVik.Combine.Documents;
-using PeltaVik.Containers.Targets;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.Packages;
 using PeltaVik.Packages.UI;

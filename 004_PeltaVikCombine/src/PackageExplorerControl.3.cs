@@ -25,7 +25,6 @@ using PeltaVik.Scheduling;
 using PeltaVik.CYDEBEX;
 using PeltaVik.UI;
 using PeltaVik.UI.Editor;
-using PeltaVik.UI.Drawing;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
 
 namespace PeltaVik.Combine
@@ -223,7 +222,7 @@ namespace PeltaVik.Combine
 							{
 								eInternalOnDragDrop.OK = false;
 								Cursor.Current = appCursor;
-								string sccErrMessage = string.Format("Failed to retrieve source control information for items.{0}Error: {1}", Environment.NewLine, SourceControlHandler.LastError);
+								string sccErrMessage = string.Format("Failed to retrieve source control information for items.{0}Error: {1}", System.Environment.NewLine, SourceControlHandler.LastError);
 								MessageBox.Show(sccErrMessage, "Combine", MessageBoxButtons.OK, MessageBoxIcon.Information);
 								return;
 							}
@@ -331,7 +330,7 @@ namespace PeltaVik.Combine
 				{
 					// Collision choices are cleared on all selected roots, even after a failure,
 					// so the next drag starts from none.
-					SetCollisionSolution(rootNode, CollisionSolution.none);
+					SetCollisionSolution(rootNode, CollisionSolution.None);
 				}
 
 				//All done, lets delete the nodes that need to be cut.
@@ -423,7 +422,7 @@ namespace PeltaVik.Combine
 			{
 				if (!opTypeCreateNewItems)
 				{
-					rootNode.ObjectBase.ItemCollisionSolution = CollisionSolution.none;
+					rootNode.ObjectBase.ItemCollisionSolution = CollisionSolution.None;
 				}
 
 				// Process scripts
@@ -469,7 +468,7 @@ namespace PeltaVik.Combine
 					if (!opTypeCreateNewItems)
 					{
 						//executed only when moving the item
-						currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.none;
+						currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.None;
 					}
 					continue;
 				}
@@ -481,9 +480,9 @@ namespace PeltaVik.Combine
 					if (null != sqlFolder)
 					{
 						String folderName = Path.Combine(dropFolderName, rootNode.ObjectBase.Name);
-						// With replace_folder, the target name comes from the node's Tag rather
+						// With Rename, the target name comes from the node's Tag rather
 						// than its Name, but only when the Tag is non-empty.
-						if (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.replace_folder &&
+						if (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.Rename &&
 							rootNode.ObjectBase.Tag != null && rootNode.ObjectBase.Tag.ToString().Length > 0)
 						{
 							folderName = Path.Combine(dropFolderName, rootNode.ObjectBase.Tag.ToString());
@@ -507,7 +506,7 @@ namespace PeltaVik.Combine
 					{
 						if (!opTypeCreateNewItems)
 						{
-							currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.none;
+							currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.None;
 						}
 					}
 					continue;
@@ -520,19 +519,19 @@ namespace PeltaVik.Combine
 					String scriptFolderName;
 
 					// Was there a folder replacement commit?
-					bool replaceFolderFlag = (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.replace_folder &&
+					bool replaceFolderFlag = (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.Rename &&
 						rootNode.ObjectBase.Tag != null && rootNode.ObjectBase.Tag.ToString().Length > 0);
 
-					// Check whole path (all ancestors) try to locate an ancestor whose collision solutio was replace_folder
+					// Check whole path (all ancestors) try to locate an ancestor whose collision solutio was Rename
 					String folderNameOverride = string.Empty;
 					if (replaceFolderFlag)
 					{
 						folderNameOverride = rootNode.ObjectBase.Tag.ToString();
 					}
 					// When this root has no choice of its own, the ancestors are searched for a
-					// replace_folder with a non-empty Tag. The first match wins, and the root's
+					// Rename with a non-empty Tag. The first match wins, and the root's
 					// own name becomes the override.
-					if (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.none)
+					if (rootNode.ObjectBase.ItemCollisionSolution == CollisionSolution.None)
 					{
 						ObjectBase parentItem = rootNode.ObjectBase.Parent;
 						String childName = rootNode.ObjectBase.Name;
@@ -546,7 +545,7 @@ namespace PeltaVik.Combine
 								parentName = parentItem.Tag.ToString();
 								parentReplaceFlag = true;
 							}
-							if (parentItem.ItemCollisionSolution == CollisionSolution.replace_folder && parentReplaceFlag)
+							if (parentItem.ItemCollisionSolution == CollisionSolution.Rename && parentReplaceFlag)
 							{
 								replaceFolderFlag = true;
 								folderNameOverride = childName;
@@ -575,7 +574,7 @@ namespace PeltaVik.Combine
 					{
 						if (!opTypeCreateNewItems)
 						{
-							currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.none;
+							currentNode.ObjectBase.ItemCollisionSolution = CollisionSolution.None;
 						}
 						String fileName = Path.Combine(scriptFolderName, string.Format("{0}.sql", currentNode.ObjectBase.Name));
 						if (fileName.Length > 0 && !itemsCreatedByDragDropOperation.ContainsKey(fileName.ToUpper()))

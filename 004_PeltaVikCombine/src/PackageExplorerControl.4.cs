@@ -6,27 +6,22 @@ using PeltaVik.Configuration;
 using System.IO;
 using PeltaVik.Packages;
 using System.Windows.Forms;
-using PeltaVik.Utilities;
 using System.Xml.XPath;
 using PeltaVik.Packages.UI;
 using Infragistics.Win.UltraWinDock;
 using PeltaVik.Combine.Documents;
 using PeltaVik.ExecutionPlan;
 using PeltaVik.ExecutionPlan.UI;
-using PeltaVik.Combine.Dialogs;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using System.Xml.Xsl;
 using PeltaVik.UI;
-using PeltaVik.RemoteLogging;
 using System.Globalization;
 using Infragistics.Win.UltraWinTabControl;
 using PeltaVik.CYDEBEX;
 using Infragistics.Win.UltraWinTabbedMdi;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
 using PeltaVik.UI.UltraTreeExs;
-using PeltaVik.Combine.Documents.PackageDiagram;
-using PeltaVik.DataSource;
 namespace PeltaVik.Combine
 {
     public partial class PackageExplorerControl : BaseUserControl
@@ -46,7 +41,7 @@ namespace PeltaVik.Combine
             ObjectBase droppedParent = eDrop.DropItem;
 
             //Calculate current script file name
-            bool hasTag = (ObjectBase.CollisionSolution.Wrap == script.ItemCollisionSolution && null != script.Tag && script.Tag.ToString().Length > 0);
+            bool hasTag = (CollisionSolution.Rename == script.ItemCollisionSolution && null != script.Tag && script.Tag.ToString().Length > 0);
 
             string scriptFileName;
             if (hasTag)
@@ -282,12 +277,12 @@ namespace PeltaVik.Combine
         }
 
         /// <summary>
-        /// Items resolved as UseReference or Replace are never moved or validated; the drop keeps
+        /// Items resolved as Skip or Overwrite are never moved or validated; the drop keeps
         /// the existing item.
         /// </summary>
         private bool SkipDragDrop(ObjectBaseTreeNodeEx node)
         {
-            return (ObjectBase.CollisionSolution.UseReference == node.ObjectBase.ItemCollisionSolution || ObjectBase.CollisionSolution.Replace == node.ObjectBase.ItemCollisionSolution);
+            return (CollisionSolution.Skip == node.ObjectBase.ItemCollisionSolution || CollisionSolution.Overwrite == node.ObjectBase.ItemCollisionSolution);
         }
 
         /// <summary>
@@ -342,7 +337,7 @@ namespace PeltaVik.Combine
         /// Applies one collision resolution to the whole subtree, depth first, and then to the
         /// root. Both the root and every child must carry an ObjectBase.
         /// </summary>
-        private void SetCollisionSolution(ObjectBaseTreeNodeEx rootNode, ObjectBase.CollisionSolution collisionSolution)
+        private void SetCollisionSolution(ObjectBaseTreeNodeEx rootNode, CollisionSolution collisionSolution)
         {
             if (null == rootNode)
                 return;
@@ -406,7 +401,7 @@ namespace PeltaVik.Combine
         /// </summary>
         private bool ValidateScriptBeforeDragDrop(PackableSqlScript script, string dropFolderName, UltraTreeNode rootNode, bool compareSourceTarget, bool validateThatTargetNotCheckedOutByOther, DragDropEffects dragDropEffect, ObjectBaseTreeNodeEx node, bool collectFileNamesOnly)
         {
-            bool hasTag = (ObjectBase.CollisionSolution.Wrap == script.ItemCollisionSolution && null != script.Tag && script.Tag.ToString().Length > 0);
+            bool hasTag = (CollisionSolution.Rename == script.ItemCollisionSolution && null != script.Tag && script.Tag.ToString().Length > 0);
 
             string scriptFileName;
             if (hasTag)

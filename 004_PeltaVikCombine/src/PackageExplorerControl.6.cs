@@ -13,19 +13,14 @@ namespace PeltaVik.Combine
 	using Infragistics.Win.UltraWinTree;
 	using Infragistics.Win.UltraWinToolbars;
 
-    using PeltaVik.Controls;
     using PeltaVik.Packages;
     using PeltaVik.Stores;
     using PeltaVik.Diagnostics;
     using PeltaVik.UI.UltraTreeExs;
-    using PeltaVik.UI.SplashForms;
     using PeltaVik.UI.UltraToolbarExs;
     using PeltaVik.UI.MessageBoxExs;
-    using PeltaVik.UI.Settings.GeneralSettingsDialog;
-    using PeltaVik.Packages.PackageSCCForms;
     using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
     using PeltaVik.CYDEBEX;
-    using PeltaVik.Combine.MagicMigrate;
     using PeltaVik.Security;
     using PeltaVik.Combine.Documents;
 
@@ -723,7 +718,7 @@ namespace PeltaVik.Combine
             }
             else
             {
-                this.ultraTree.Appearance = origAppearance.Clone() as Appearance;
+                this.ultraTree.Appearance = origAppearance.Clone() as Infragistics.Win.Appearance;
                 this.ultraTree.AlphaBlendMode = Infragistics.Win.AlphaBlendMode.Standard;
 
                 this.toolbarsManager.Style = Infragistics.Win.UltraWinToolbars.ToolbarStyle.Office2003;

@@ -6,7 +6,6 @@ namespace PeltaVik.Combine
     using Infragistics.Win.UltraWinToolbars;
     using Infragistics.Win.UltraWinTree;
     using Microsoft.SqlServer.MessageBox;
-    using PeltaVik.Common;
     using PeltaVik.Diagnostics;
     using PeltaVik.ObjectBrowser;
     using PeltaVik.Packages;
@@ -16,10 +15,7 @@ namespace PeltaVik.Combine
     using PeltaVik.ExecutionPlan.UI;
     using PeltaVik.Snippets;
     using PeltaVik.UI;
-    using PeltaVik.UI.DockableWindowExs;
     using PeltaVik.UI.MessageBoxExs;
-    using PeltaVik.UI.PropertyWindows;
-    using PeltaVik.UI.UltraStatusBarExs;
     using PeltaVik.UI.UltraToolbarExs;
     using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
     using System;
@@ -156,7 +152,7 @@ namespace PeltaVik.Combine
                     if (false == IsItemChecked(item))
                     {
                         PackableSqlScript script = item as PackableSqlScript;
-                        script.ExecutionSkipType = PeltaVik.Packages.ExecutionSkipType.Unselected;
+                        script.ExecutionSkipType = PeltaVik.Packages.ExecutionSkipType.SkipNotSelected;
                     }
                 }
                 else if (item is PackableFolder)
@@ -595,7 +591,7 @@ namespace PeltaVik.Combine
                                 {
                                     string msg = string.Format(
                                         "Failed to update source control status of the item.{0}Error: {1}",
-                                        Environment.NewLine, SourceControlHandler.LastError);
+                                        System.Environment.NewLine, SourceControlHandler.LastError);
                                     MessageBox.Show(this, msg, "Cannot Rename Item", MessageBoxButtons.OK, MessageBoxIcon.Information);
                                     return;
                                 }

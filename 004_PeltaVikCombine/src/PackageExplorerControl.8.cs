@@ -212,7 +212,7 @@ namespace PeltaVik.Combine
                                     if (!SourceControlHandler.SccQueryInfoManagedUpdateControlledFiles(new string[] { scriptFullPath }, false, MainForm.Instance.Handle))
                                     {
                                         getFileFromSCC = false;
-                                        MessageBox.Show(this, string.Format("Failed to update Source Control status of the item.{0}{1}{0}{0}{2}", Environment.NewLine, SourceControlHandler.LastError, scriptFullPath), "Unable to Get Status", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(this, string.Format("Failed to update Source Control status of the item.{0}{1}{0}{0}{2}", System.Environment.NewLine, SourceControlHandler.LastError, scriptFullPath), "Unable to Get Status", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
                                     else
                                     {
@@ -245,7 +245,7 @@ namespace PeltaVik.Combine
                                         ctl.IsCheckedOutByMe &&
                                         !File.Exists(scriptFullPath))
                                     {
-                                        MessageBox.Show(this, string.Format("The package item is not found on the local file system and is checked out to you. Please undo checkout and get the latest version.{0}{0}{1}", Environment.NewLine, scriptFullPath), "Combine", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(this, string.Format("The package item is not found on the local file system and is checked out to you. Please undo checkout and get the latest version.{0}{0}{1}", System.Environment.NewLine, scriptFullPath), "Combine", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                     // Yes fetches the latest version, No recreates the file
@@ -263,7 +263,7 @@ namespace PeltaVik.Combine
                                 }
                                 else
                                 {
-                                    message = string.Format("File corresponding to selected package item does not exist.{0}Would you like to create new file?{0}{0}{1}", Environment.NewLine, scriptFullPath);
+                                    message = string.Format("File corresponding to selected package item does not exist.{0}Would you like to create new file?{0}{0}{1}", System.Environment.NewLine, scriptFullPath);
                                     if (MessageBox.Show(this, message, "File not Found", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                     {
                                         recreate = true;
@@ -288,7 +288,7 @@ namespace PeltaVik.Combine
                                     if (!SourceControlHandler.SccGetSingleFile(scriptFullPath, MainForm.Instance.Handle))
                                     {
                                         getFileFromSCC = false;
-                                        MessageBox.Show(this, string.Format("Failed to get latest version of the item from Source Control.{0}{1}{0}{0}{2}", Environment.NewLine, SourceControlHandler.LastError, scriptFullPath), "Unable to Get Latest", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(this, string.Format("Failed to get latest version of the item from Source Control.{0}{1}{0}{0}{2}", System.Environment.NewLine, SourceControlHandler.LastError, scriptFullPath), "Unable to Get Latest", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                         return;
                                     }
 
@@ -297,7 +297,7 @@ namespace PeltaVik.Combine
                                     missing = !File.Exists(scriptFullPath);
                                     if (missing)
                                     {
-                                        MessageBox.Show(this, string.Format("The latest version of the file could not be retrieved from source control. Please verify your credentials and connection to the source control server.{0}{0}{1}", Environment.NewLine, scriptFullPath), "Unable to Get Latest", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show(this, string.Format("The latest version of the file could not be retrieved from source control. Please verify your credentials and connection to the source control server.{0}{0}{1}", System.Environment.NewLine, scriptFullPath), "Unable to Get Latest", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                         return;
                                     }
                                     MainForm.Instance.UpdateMainStatusPanel(false, "Ready");

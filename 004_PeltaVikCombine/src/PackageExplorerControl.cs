@@ -5,14 +5,12 @@ using System.Windows.Forms;
 using System.Security;
 using System.Security.Permissions;
 using System.Security.Principal;
-using ActiproSoftware.Products.SyntaxEditor;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinToolbars;
 using log4net;
 using PeltaVik.Configuration;
 using PeltaVik.Containers;
-using PeltaVik.Engines.Configuration;
 using PeltaVik.Packages.UI;
 using PeltaVik.Packages;
 using PeltaVik.Stores;
@@ -20,12 +18,8 @@ using PeltaVik.Containers.UI;
 using PeltaVik.UI;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
-using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs.NodeExtenders;
-using PeltaVik.Consts;
-using PeltaVik.Extensions;
 using PeltaVik.Combine.Documents;
 using PeltaVik.CYDEBEX;
-using PeltaVik.Combine.Forms;
 
 namespace PeltaVik.Combine
 {

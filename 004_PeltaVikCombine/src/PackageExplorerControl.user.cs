@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using log4net;
 
 using Infragistics.Win.UltraWinTree;
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik;
 using PeltaVik.Diagnostics;
@@ -757,7 +756,7 @@ namespace PeltaVik.Combine
 			{
 				// step shows how far the rename got before the exception, so the log can tell
 				// which file or stage failed.
-				Lawg.Error(log, String.Format( "Folder delete produced runtime error during step {0}", step ) );
+				log.Error(String.Format( "Folder delete produced runtime error during step {0}", step ), ex );
 
 				string extraMessageString = String.Empty;
 				if ( !nodeIsNew && newFolderWasCreated )

@@ -12,7 +12,6 @@ using log4net;
 using Infragistics.Win.UltraWinTree;
 
 using PeltaVik.Combine.Documents;
-using PeltaVik.Combine.EditorTemplates;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.Packages;
 using PeltaVik.Packages.UI;
@@ -346,17 +345,6 @@ namespace PeltaVik.Combine
         {
             SourceControlRefreshType sourceControlRefreshType = SourceControlRefreshType.Both;
             RefreshSCCStatusOfCurrentPackage(bSilent, singleFileName, sourceControlRefreshType);
-        }
-
-        /// <summary>
-        /// The values are compared one at a time, not as bit flags, so Both must be passed
-        /// explicitly to get both sides.
-        /// </summary>
-        public enum SourceControlRefreshType
-        {
-            FolderMapped = 1,
-            Package = 2,
-            Both = 3
         }
 
         /// <summary>
