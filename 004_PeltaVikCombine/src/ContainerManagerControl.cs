@@ -368,7 +368,7 @@ namespace PeltaVik.Combine
             ultraTreeOverride1.SortComparer = containerTreeExSortComparer1;
             this.ultraTree1.Override = ultraTreeOverride1;
             overrideEx1.NodeDoubleClickActionEx = PeltaVik.UI.UltraTreeExs.NodeDoubleClickActionEx.ToggleExpansion;
-            overrideEx1.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.True;
+            overrideEx1.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.True;
             this.ultraTree1.OverrideEx = overrideEx1;
             this.ultraTree1.Size = new System.Drawing.Size(256, 364);
             this.ultraTree1.SkipReload = false;
@@ -1383,7 +1383,7 @@ namespace PeltaVik.Combine
                                     // stay decrypted for display and editing. Encrypting sb
                                     // directly would leave the tree showing encrypted values.
                                     StoreBase clone = sb.Clone(true) as StoreBase;
-                                    clone.StoredObjectBase.Encrypt(EncryptionType.Default, "");
+                                    clone.StoredObjectBase.Encrypt(EncryptionType.DataProtection, "");
                                     clone.Save();
                                 }
                                 // The modified flag is cleared even when CanSave is false. A store
@@ -1542,24 +1542,13 @@ namespace PeltaVik.Combine
                 return;
             }
 
-            // Add and Delete are flag bits that can be combined with Modify in a single event.
-            // Each test is independent, so one event can both refresh the environment combo and
-            // repaint the tree.
-            if (0 != ((ItemAffectedType.Delete | ItemAffectedType.Add) & e.AffectedType))
-            {
-                if (e.Item is Environment)
-                {
-                    ContainerSettings.Instance.UpdateActiveEnvironment();
-                    MainForm.Instance.PopulateActiveEnvironmentCombo();
-                }
-            }
+            // AffectedType only says where the change happened (the item itself, a child or a
+            // deeper descendant), so every ItemModified event is a modification: the tree is
+            // repainted. Adds and removes come through ItemAdded and ItemRemoved, which refresh
+            // the environment combo.
+            this.ultraTree1.Refresh();
 
-            if ((0 != (ItemAffectedType.Modify & e.AffectedType)))
-            {
-                this.ultraTree1.Refresh();
-
-                this.UpdatePropertyWindow(true);
-            }
+            this.UpdatePropertyWindow(true);
 
             // Dynamic container names appear in MDI child titles, so any change to one retitles
             // the open windows.
@@ -2170,7 +2159,7 @@ namespace PeltaVik.Combine
                 }
                 catch (Exception ex)
                 {
-                    Lawg.Debug(log, ex);
+                    Lawg.Debug(log, "{0}", ex);
                 }
             }
 

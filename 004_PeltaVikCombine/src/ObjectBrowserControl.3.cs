@@ -317,7 +317,7 @@ namespace PeltaVik.Combine
 							{
 								verCreateRole = true;
 							}
-							else if ( typeof( Rule ) == sourceType.ChildSourceType )
+							else if ( typeof( PeltaVik.ObjectBrowser.MsSql.Rule ) == sourceType.ChildSourceType )
 							{
 								verCreateRule = true;
 							}

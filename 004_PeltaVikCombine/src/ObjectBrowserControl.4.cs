@@ -268,6 +268,46 @@ namespace PeltaVik.Combine
 		}
 		
 		
+		/// <summary>
+		/// The services a service command on objectBase controls: the server's own service, its
+		/// agent or its full-text service; the agent of a JobServer node; the full-text service of
+		/// a FullTextSearch node; and those of every server inside a group.
+		/// </summary>
+		private static List<IServiceClientInfo> GetServiceClients(ObjectBase objectBase, WindowsServiceType serviceType)
+		{
+			List<IServiceClientInfo> serviceClients = new List<IServiceClientInfo>();
+			Server server = objectBase as Server;
+			if (null != server)
+			{
+				IServiceClientInfo serviceClient = server;
+				if (WindowsServiceType.SqlServerAgent == serviceType)
+				{
+					serviceClient = server.JobServerServiceClient;
+				}
+				else if (WindowsServiceType.SqlServerFullTextSearch == serviceType)
+				{
+					serviceClient = server.FullTextSearchServiceClient;
+				}
+				if (null != serviceClient)
+				{
+					serviceClients.Add(serviceClient);
+				}
+			}
+			else if ((objectBase is JobServer && WindowsServiceType.SqlServerAgent == serviceType)
+				|| (objectBase is FullTextSearch && WindowsServiceType.SqlServerFullTextSearch == serviceType))
+			{
+				serviceClients.Add((IServiceClientInfo)objectBase);
+			}
+			else if (objectBase is CombineGroup)
+			{
+				foreach (ObjectBase item in objectBase.Items)
+				{
+					serviceClients.AddRange(GetServiceClients(item, serviceType));
+				}
+			}
+			return serviceClients;
+		}
+
 		private void ServiceControl(WindowsServiceType serviceType, WindowsServiceOperation operation)
 		{
 			// Commits any label edit in progress before the selection is read.
@@ -308,7 +348,7 @@ namespace PeltaVik.Combine
 
 			// Windows Service requires elevation.  Advapi doesn't throw exception if not Elevated.
 			// Don't bother using Advapi32 on WinXP.  Vista or higher will get back as Admin.
-			if (Environment.OSVersion.Version.Major >= 6) 
+			if (System.Environment.OSVersion.Version.Major >= 6) 
 			{
 				// The "runas" verb asks for elevation through the shell. A refused prompt makes
 				// Start throw, and that is caught below.

@@ -409,7 +409,7 @@ namespace PeltaVik.Combine
                         // only into its own local list.
                         sourceObject.ItemAdded += delegate (ObjectBase sender, ItemAffectedEventArgs de)
                             {
-                                if (ItemAffectedType.Add == de.AffectedType && null != de.Item)
+                                if (ItemAffectedType.Item == de.AffectedType && null != de.Item)
                                 {
                                     newKeys.Add(de.Item.Key.ToString());
                                 }
@@ -437,7 +437,7 @@ namespace PeltaVik.Combine
                                         // children. A cut folder with a clashing name is added as
                                         // it is, and the add may then throw. That error is caught
                                         // below and shown for that item only.
-                                        if (ce.IsCopy && ValidateResult.NameInUse == fc.ValidateName(fc.Name, sourceObject))
+                                        if (ce.IsCopy && ValidateResult.DuplicateName == fc.ValidateName(fc.Name, sourceObject))
                                         {
                                             fc.Name = fc.GetUniqueCopyOfName(sourceObject);
                                         }
@@ -577,7 +577,7 @@ namespace PeltaVik.Combine
                     // A service-side RegisteredServersBase takes priority in the branch below. Any
                     // selection other than exactly one node of a suitable type makes this do
                     // nothing.
-                    sourceObject = treeNode.ObjectBase as CombineServers ?? (treeNode.ObjectBase as CombineGroup);
+                    sourceObject = treeNode.ObjectBase as CombineServers ?? (SourceObjectBase)(treeNode.ObjectBase as CombineGroup);
                 }
             }
 
@@ -611,7 +611,7 @@ namespace PeltaVik.Combine
                         // is shown to the user instead of being inserted.
                         ValidateResult vr = newGroup.ValidateAsChild(sourceObject);
 
-                        if (ValidateResult.OK == vr)
+                        if (ValidateResult.Valid == vr)
                         {
                             sourceObject.Items.Add(newGroup);
 
@@ -773,7 +773,7 @@ namespace PeltaVik.Combine
                 if (null != treeNode)
                 {
                     serversBase = treeNode.ObjectBase as RegisteredServersBase;
-                    sourceObject = treeNode.ObjectBase as CombineServers ?? (treeNode.ObjectBase as CombineGroup);
+                    sourceObject = treeNode.ObjectBase as CombineServers ?? (SourceObjectBase)(treeNode.ObjectBase as CombineGroup);
                 }
             }
 

@@ -992,7 +992,7 @@ namespace PeltaVik.Combine {
             ultraTree1_Override.SortComparer = ultraTree1_Override_SortComparer;
             this.ultraTree1.Override = ultraTree1_Override;
             ultraTree1_OverrideEx.NodeDoubleClickActionEx = global::PeltaVik.UI.UltraTreeExs.NodeDoubleClickActionEx.NodeActivated;
-            ultraTree1_OverrideEx.RefreshNodesOnRefresh = global::Infragistics.Win.DefaultableBoolean.False;
+            ultraTree1_OverrideEx.RefreshNodesOnRefresh = global::PeltaVik.DefaultableBoolean.False;
             this.ultraTree1.OverrideEx = ultraTree1_OverrideEx;
             this.ultraTree1.Size = new System.Drawing.Size(256, 390);
             this.ultraTree1.SkipReload = false;
@@ -1062,5 +1062,10 @@ namespace PeltaVik.Combine {
 
         #endregion Designer
 
+        private global::System.ComponentModel.IContainer components;
+        private global::Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea _ObjectBrowserControl_Toolbars_Dock_Area_Left;
+        private global::Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea _ObjectBrowserControl_Toolbars_Dock_Area_Right;
+        private global::Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea _ObjectBrowserControl_Toolbars_Dock_Area_Top;
+        private global::Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea _ObjectBrowserControl_Toolbars_Dock_Area_Bottom;
     }
 }

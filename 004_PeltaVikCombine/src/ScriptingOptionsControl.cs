@@ -208,13 +208,13 @@ namespace PeltaVik.Combine
 
 			try
 			{
-				// Any ScriptingType other than DropAndCreate or CreateOnly is shown as drop only.
-				if( ScriptingType.DropAndCreate == scriptSettings.ScriptingType )
+				// Any ScriptingType other than CreateAndDrop or Create is shown as drop only.
+				if( ScriptingType.CreateAndDrop == scriptSettings.ScriptingType )
 				{
 					createCheck.Checked = true;
 					dropCheck.Checked = true;
 				}
-				else if( scriptSettings.ScriptingType == ScriptingType.CreateOnly )
+				else if( scriptSettings.ScriptingType == ScriptingType.Create )
 				{
 					createCheck.Checked = true;
 					dropCheck.Checked = false;
@@ -231,15 +231,15 @@ namespace PeltaVik.Combine
 
 				// The index order must match the item order in InitializeComponent: 0 Source, 1
 				// 2008, 2 2005, 3 2000. Any other enum value is shown as index 3.
-				if( scriptSettings.TargetServerVersion == TargetServerVersion.Source )
+				if( scriptSettings.TargetServerVersion == TargetServerVersion.UseSourceServerVersion )
 				{
 					targetServerVersionCombo.SelectedIndex = 0;
 				}
-				else if( TargetServerVersion.SqlServer2008 == scriptSettings.TargetServerVersion )
+				else if( TargetServerVersion.Sql2008 == scriptSettings.TargetServerVersion )
 				{
 					targetServerVersionCombo.SelectedIndex = 1;
 				}
-				else if( TargetServerVersion.SqlServer2005 == scriptSettings.TargetServerVersion )
+				else if( TargetServerVersion.Sql2005 == scriptSettings.TargetServerVersion )
 				{
 					targetServerVersionCombo.SelectedIndex = 2;
 				}
@@ -310,40 +310,40 @@ namespace PeltaVik.Combine
 			try
 			{
 				// Drop only is stored only when drop alone is checked. Neither box checked is
-				// stored as CreateOnly.
+				// stored as Create.
 				if( createCheck.Checked && dropCheck.Checked )
 				{
-					scriptSettings.ScriptingType = ScriptingType.DropAndCreate;
+					scriptSettings.ScriptingType = ScriptingType.CreateAndDrop;
 				}
 				else if( dropCheck.Checked )
 				{
-					scriptSettings.ScriptingType = ScriptingType.DropOnly;
+					scriptSettings.ScriptingType = ScriptingType.Drop;
 				}
 				else
 				{
-					scriptSettings.ScriptingType = ScriptingType.CreateOnly;
+					scriptSettings.ScriptingType = ScriptingType.Create;
 				}
 
 
 				scriptSettings.IncludeDependencies = dependsCheck.Checked;
 
 
-				// Index 3, and also no selection (-1), is stored as SqlServer2000.
+				// Index 3, and also no selection (-1), is stored as Sql2000.
 				if( targetServerVersionCombo.SelectedIndex == 0 )
 				{
-					scriptSettings.TargetServerVersion = TargetServerVersion.Source;
+					scriptSettings.TargetServerVersion = TargetServerVersion.UseSourceServerVersion;
 				}
 				else if( 1 == targetServerVersionCombo.SelectedIndex )
 				{
-					scriptSettings.TargetServerVersion = TargetServerVersion.SqlServer2008;
+					scriptSettings.TargetServerVersion = TargetServerVersion.Sql2008;
 				}
 				else if( 2 == targetServerVersionCombo.SelectedIndex )
 				{
-					scriptSettings.TargetServerVersion = TargetServerVersion.SqlServer2005;
+					scriptSettings.TargetServerVersion = TargetServerVersion.Sql2005;
 				}
 				else
 				{
-					scriptSettings.TargetServerVersion = TargetServerVersion.SqlServer2000;
+					scriptSettings.TargetServerVersion = TargetServerVersion.Sql2000;
 				}
 
 
