@@ -45,7 +45,6 @@ namespace PeltaVik.Tests.ContainersUI
 			Assert.Equal("login", owner.Description);
 			Assert.Equal("dbo", control.Variables.GetItem("Schema").Value);
 			Assert.False(original.Contains("Owner"));
-			ListView list = Field<ListView>("listView");
 			Assert.Equal(new[] { "Owner", "Schema" }, Names());
 		}
 
