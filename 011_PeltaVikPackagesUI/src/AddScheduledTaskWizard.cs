@@ -289,7 +289,7 @@ namespace PeltaVik.Packages.UI
 			// cases leaves the previous selection in place.
 			switch (scheduledPackage.OutputAppendFormat)
 			{
-				case AutoSaveResultAppendFormat.Nothing: outputAppendCombo.SelectedIndex = 0; break;
+				case AutoSaveResultAppendFormat.None: outputAppendCombo.SelectedIndex = 0; break;
 				case AutoSaveResultAppendFormat.DateTime: outputAppendCombo.SelectedIndex = 1; break;
 				case AutoSaveResultAppendFormat.Date: outputAppendCombo.SelectedIndex = 2; break;
 				case AutoSaveResultAppendFormat.Time: outputAppendCombo.SelectedIndex = 3; break;
@@ -303,17 +303,17 @@ namespace PeltaVik.Packages.UI
 			ignoreMissingFilesCheck.Checked = scheduledPackage.IgnoreMissingFiles;
             changeHistoryCheck.Checked = scheduledPackage.SaveToChangeHistory;
 			testConnectivityCheck.Checked = scheduledPackage.TestConnectivity;
-			// Checked means DeployType.Cancel. On save, unchecked becomes Continue, so any other
-			// DeployType loads as unchecked and is saved as Continue.
-			deployCheck.Checked = (DeployType.Cancel == scheduledPackage.DeployType);
+			// Checked means DeployType.CancelIfAnyFailed. On save, unchecked becomes Alive, so any other
+			// DeployType loads as unchecked and is saved as Alive.
+			deployCheck.Checked = (DeployType.CancelIfAnyFailed == scheduledPackage.DeployType);
 
 			// Indexes follow the designer order of recoveryCombo items. This must stay in step
 			// with the reverse mapping in SaveCurrentScheduledPackage.
 			switch (scheduledPackage.ErrorRecoveryType)
 			{
-				case ErrorRecoveryType.Batch: recoveryCombo.SelectedIndex = 0; break;
-				case ErrorRecoveryType.Retry: recoveryCombo.SelectedIndex = 1; break;
-				case ErrorRecoveryType.None: recoveryCombo.SelectedIndex = 2; break;
+				case ErrorRecoveryType.ContinueNonErroredOnly: recoveryCombo.SelectedIndex = 0; break;
+				case ErrorRecoveryType.StopAll: recoveryCombo.SelectedIndex = 1; break;
+				case ErrorRecoveryType.ContinueAll: recoveryCombo.SelectedIndex = 2; break;
 			}
 
             terminateBatchCheck.Checked = scheduledPackage.CancelBatchFileIfPackageErrors;
@@ -990,7 +990,7 @@ namespace PeltaVik.Packages.UI
 			// 0..3 leaves the package's existing format.
 			switch (outputAppendCombo.SelectedIndex)
 			{
-				case 0: scheduledPackage.OutputAppendFormat = AutoSaveResultAppendFormat.Nothing; break;
+				case 0: scheduledPackage.OutputAppendFormat = AutoSaveResultAppendFormat.None; break;
 				case 1: scheduledPackage.OutputAppendFormat = AutoSaveResultAppendFormat.DateTime; break;
 				case 2: scheduledPackage.OutputAppendFormat = AutoSaveResultAppendFormat.Date; break;
 				case 3: scheduledPackage.OutputAppendFormat = AutoSaveResultAppendFormat.Time; break;
@@ -1004,15 +1004,15 @@ namespace PeltaVik.Packages.UI
 			scheduledPackage.IgnoreMissingFiles = ignoreMissingFilesCheck.Checked;
             scheduledPackage.SaveToChangeHistory = changeHistoryCheck.Checked;
             scheduledPackage.TestConnectivity = testConnectivityCheck.Checked;
-			scheduledPackage.DeployType = deployCheck.Checked ? DeployType.Cancel : DeployType.Continue;
+			scheduledPackage.DeployType = deployCheck.Checked ? DeployType.CancelIfAnyFailed : DeployType.Alive;
 
 			// This is the reverse of the recovery mapping in LoadCurrentScheduledPackage. An index
 			// outside 0..2 leaves the existing type.
 			switch (recoveryCombo.SelectedIndex)
 			{
-				case 0: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.Batch; break;
-				case 1: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.Retry; break;
-				case 2: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.None; break;
+				case 0: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.ContinueNonErroredOnly; break;
+				case 1: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.StopAll; break;
+				case 2: scheduledPackage.ErrorRecoveryType = ErrorRecoveryType.ContinueAll; break;
 			}
 
 			scheduledPackage.CancelBatchFileIfPackageErrors = terminateBatchCheck.Checked;

@@ -325,7 +325,7 @@ namespace PeltaVik.Packages.UI
             Set<string> envVars = node.Tag as Set<string>;
             if (envVars != null && envVars.Count > 0)
             {
-                variables.AddMany(envVars, false);
+                variables.AddMany(envVars);
             }
 
             // Children are walked too, so selecting a parent node lists the variables of
