@@ -18,6 +18,9 @@ namespace PeltaVik.Combine
 		//any bits in FindReplaceResult are set, this means
 		//that the Find or Replace operation succeeded
 
+		None				= 0x00,
+		//nothing was found (no bits set)
+
 		Found				= 0x01,
 		//^indicates that something which matched the Find request was
 		//found and scrolled to/selected (shown on screen)

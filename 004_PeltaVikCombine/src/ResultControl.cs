@@ -73,7 +73,7 @@ namespace PeltaVik.Combine
                 ultraTree1.Override.SortComparer = new UltraTreeSortAlphabeticallyComparer();
                 // Needed so refreshing the tree doesn't rebuild the nodes built from the data
                 // source.
-                ultraTree1.OverrideEx.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.False;
+                ultraTree1.OverrideEx.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.False;
 
                 containerDynamicContainerAppearance = ultraTree1.Appearances.Add("containerDynamicContainer");
                 containerDynamicContainerAppearance.Image = Properties.Resources.containerDynamicContainer;

@@ -1845,7 +1845,7 @@ namespace PeltaVik.Combine
 							{
 								tool2.Checked = false;
 							}
-							grid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+							grid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 							grid.DisplayLayout.Override.FilterUIType = FilterUIType.HeaderIcons;
 							grid.Refresh();
 						}
@@ -1856,7 +1856,7 @@ namespace PeltaVik.Combine
 								grid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
 							}
 							grid.DisplayLayout.Override.FilterUIType = FilterUIType.HeaderIcons;
-							grid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+							grid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 							grid.Refresh();
 						}
 					}
@@ -1886,7 +1886,7 @@ namespace PeltaVik.Combine
 							{
 								tool2.Checked = false;
 							}
-							grid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.True;
+							grid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.True;
 							grid.DisplayLayout.Override.FilterUIType = FilterUIType.FilterRow;
 							grid.Refresh();
 						}
@@ -1894,7 +1894,7 @@ namespace PeltaVik.Combine
 						{
 							grid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
 							grid.DisplayLayout.Override.FilterUIType = FilterUIType.HeaderIcons;
-							grid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+							grid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 							grid.Refresh();
 						}
 					}
@@ -2072,7 +2072,7 @@ namespace PeltaVik.Combine
 			{
 				grid.DisplayLayout.ViewStyleBand = ViewStyleBand.Vertical;
 				grid.DisplayLayout.Override.FilterUIType = FilterUIType.HeaderIcons;
-				grid.DisplayLayout.Override.AllowRowFiltering = DefaultableBoolean.False;
+				grid.DisplayLayout.Override.AllowRowFiltering = Infragistics.Win.DefaultableBoolean.False;
 				grid.DisplayLayout.Override.FixedRowIndicator = FixedRowIndicator.None;
 				grid.DisplayLayout.UseFixedHeaders = false;
 			}
@@ -2333,7 +2333,7 @@ namespace PeltaVik.Combine
 
 				viewFilterRow = false;
 				viewFilterInColumns = false;
-				if (DefaultableBoolean.True == grid.DisplayLayout.Override.AllowRowFiltering)
+				if (Infragistics.Win.DefaultableBoolean.True == grid.DisplayLayout.Override.AllowRowFiltering)
 				{
 					viewFilterRow =
 						(FilterUIType.FilterRow == grid.DisplayLayout.Override.FilterUIType);

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.Packages;
+using ErrorRecoveryType = PeltaVik.Harvest.Engine.ErrorRecoveryType;
 
 using PeltaVik.Combine.Properties;
 
@@ -296,19 +297,19 @@ namespace PeltaVik.Combine
 			ResolutionAction action = result.isSet ? result.value : FailedScript.GetDefaultResolutionAction();
 			switch (action)
 			{
-				case ResolutionAction.ReRunStatement:
+				case ResolutionAction.ReRunRetryScript:
 					this.radioButtonReRun.Checked = true;
 					this.rerunFromTheFailedScripToolStripMenuItem.Checked = true;
 					break;
-				case ResolutionAction.SkipStatement:
+				case ResolutionAction.ReRunSkipScript:
 					this.radioButtonSkip.Checked = true;
 					this.skipTheFailedScriptToolStripMenuItem.Checked = true;
 					break;
-				case ResolutionAction.SkipBatch:
+				case ResolutionAction.Continue:
 					this.radioButtonContinue.Checked = true;
 					this.skipAllScriptsUpToTheNextSyncPointToolStripMenuItem.Checked = true;
 					break;
-				case ResolutionAction.Stop:
+				case ResolutionAction.CancelDatabase:
 					this.radioButtonCancel.Checked = true;
 					this.cancelExecutionToolStripMenuItem.Checked = true;
 					break;
@@ -318,7 +319,7 @@ namespace PeltaVik.Combine
 		/// <summary>
 		/// Merges one node's aggregate into the running result. Once any part is undefined, the
 		/// result stays undefined. Two different set values also become undefined, so
-		/// ReRunStatement plus SkipStatement gives undefined.
+		/// ReRunRetryScript plus ReRunSkipScript gives undefined.
 		/// </summary>
 		ResolutionActionHolder CheckSetResolutionAction(ResolutionActionHolder result, ResolutionActionHolder another)
 		{
@@ -366,7 +367,7 @@ namespace PeltaVik.Combine
 		{
 			if (this.radioButtonReRun.Checked)
 			{
-				SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunStatement);
+				SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunRetryScript);
 			}
 		}
 
@@ -374,7 +375,7 @@ namespace PeltaVik.Combine
 		{
 			if (this.radioButtonSkip.Checked)
 			{
-				SetResolutionActionForNode(this.selectedNode, ResolutionAction.SkipStatement);
+				SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunSkipScript);
 			}
 		}
 
@@ -382,7 +383,7 @@ namespace PeltaVik.Combine
 		{
 			if (this.radioButtonContinue.Checked)
 			{
-				SetResolutionActionForNode(this.selectedNode, ResolutionAction.SkipBatch);
+				SetResolutionActionForNode(this.selectedNode, ResolutionAction.Continue);
 			}
 		}
 
@@ -390,28 +391,28 @@ namespace PeltaVik.Combine
 		{
 			if (this.radioButtonCancel.Checked)
 			{
-				SetResolutionActionForNode(this.selectedNode, ResolutionAction.Stop);
+				SetResolutionActionForNode(this.selectedNode, ResolutionAction.CancelDatabase);
 			}
 		}
 
 		private void rerunFromTheFailedScripToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunStatement);
+			SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunRetryScript);
 		}
 
 		private void skipTheFailedScriptToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			SetResolutionActionForNode(this.selectedNode, ResolutionAction.SkipStatement);
+			SetResolutionActionForNode(this.selectedNode, ResolutionAction.ReRunSkipScript);
 		}
 
 		private void skipAllScriptsUpToTheNextSyncPointToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			SetResolutionActionForNode(this.selectedNode, ResolutionAction.SkipBatch);
+			SetResolutionActionForNode(this.selectedNode, ResolutionAction.Continue);
 		}
 
 		private void cancelExecutionToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			SetResolutionActionForNode(this.selectedNode, ResolutionAction.Stop);
+			SetResolutionActionForNode(this.selectedNode, ResolutionAction.CancelDatabase);
 		}
 
 		/// <summary>

@@ -183,7 +183,7 @@ namespace PeltaVik.Combine
             override3.SortComparer = SnippetTreeExSortComparer;
             this.ultraTree1.Override = override3;
             overrideEx1.NodeDoubleClickActionEx = PeltaVik.UI.UltraTreeExs.NodeDoubleClickActionEx.OpenItem;
-            overrideEx1.RefreshNodesOnRefresh = Infragistics.Win.DefaultableBoolean.False;
+            overrideEx1.RefreshNodesOnRefresh = PeltaVik.DefaultableBoolean.False;
             this.ultraTree1.OverrideEx = overrideEx1;
             this.ultraTree1.Size = new System.Drawing.Size(256, 364);
             this.ultraTree1.SkipReload = false;

@@ -618,7 +618,7 @@ namespace PeltaVik.Combine
                         // live store keeps its plain form for display and editing.
                         PeltaVik.Stores.StoreBase sbClone = sb.Clone(true) as PeltaVik.Stores.StoreBase;
 
-                        sbClone.StoredObjectBase.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.Scrambler, string.Empty);
+                        sbClone.StoredObjectBase.Encrypt(PeltaVik.Security.Cryptography.EncryptionType.DataProtection, string.Empty);
 
                         sbClone.Save();
                     }

@@ -381,7 +381,7 @@ namespace PeltaVik.Combine
 												EnvironmentSettings, Handle, subFilePath))
 								{
 									MessageBox.Show(
-										$"Failed to open source control project. Verify source control settings.{Environment.NewLine}{packageExplorer.SourceControlHandlerNonPackage.LastError}",
+										$"Failed to open source control project. Verify source control settings.{System.Environment.NewLine}{packageExplorer.SourceControlHandlerNonPackage.LastError}",
 										"Could Not Open Source Control Project",
 										MessageBoxButtons.OK, MessageBoxIcon.Error);
 								}

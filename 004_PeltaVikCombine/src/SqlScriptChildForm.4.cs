@@ -248,8 +248,8 @@ namespace PeltaVik.Combine
         script.StartLine = line;
 
         // Create and execute the executioner
-        executioner = new PackageExecutioner(script, ExecutionType.Execute, options,
-          PackageTestConnectivityType.None);
+        executioner = new PackageExecutioner(script, ExecutionType.Script, options,
+          PackageTestConnectivityType.SuppressTest);
 
         // Handlers are attached before BeginExecute so no early event is missed.
         executioner.AfterExecute += executioner_AfterExecute;
@@ -275,8 +275,6 @@ namespace PeltaVik.Combine
       UpdateTimeElapsedPanel(true);
     }
 
-    private delegate void executioner_AfterExecuteDelegate(
-      Harvest.Engine.ExecutionerBase sender, Harvest.Engine.AfterExecuteEventArgs e);
 
     private void executioner_AfterExecute(Harvest.Engine.ExecutionerBase sender, Harvest.Engine.AfterExecuteEventArgs e)
     {
@@ -330,8 +328,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_BeforeExecuteDelegate(
-      Harvest.Engine.ExecutionerBase sender, Harvest.Engine.BeforeExecuteEventArgs e);
 
     private void executioner_BeforeExecute(Harvest.Engine.ExecutionerBase sender, Harvest.Engine.BeforeExecuteEventArgs e)
     {
@@ -352,8 +348,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_ProgressDelegate(
-      Harvest.Engine.ExecutionerBase sender, Harvest.Engine.ProgressEventArgs e);
 
     private void executioner_Progress(Harvest.Engine.ExecutionerBase sender, Harvest.Engine.ProgressEventArgs e)
     {
@@ -372,8 +366,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_PromptForCredentialsDelegate(object sender,
-      PromptForCredentialsEventArgs e);
 
     private void executioner_PromptForCredentials(object sender, PromptForCredentialsEventArgs e)
     {
@@ -399,7 +391,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_PromptForDatabasesDelegate(object sender, PromptForDatabasesEventArgs e);
 
     private void executioner_PromptForDatabases(object sender, PromptForDatabasesEventArgs e)
     {
@@ -425,8 +416,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_PromptForEnvironmentVariablesDelegate(
-      object sender, PromptForEnvironmentVariablesEventArgs e);
 
     private void executioner_PromptForEnvironmentVariables(object sender, PromptForEnvironmentVariablesEventArgs e)
     {
@@ -453,8 +442,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_PromptForInvalidContainersDelegate(
-      object sender, PromptForInvalidContainersEventArgs e);
 
     private void executioner_PromptForInvalidContainers(object sender, PromptForInvalidContainersEventArgs e)
     {
@@ -469,8 +456,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_PromptForInvalidSystemVariablesDelegate(
-      object sender, PromptForInvalidSystemVariablesEventArgs e);
 
     private void executioner_PromptForInvalidSystemVariables(object sender, PromptForInvalidSystemVariablesEventArgs e)
     {
@@ -490,7 +475,6 @@ namespace PeltaVik.Combine
       }
     }
 
-    private delegate void executioner_ServerLimitViolationDelegate(object sender, ServerLimitViolationEventArgs e);
     private void executioner_ServerLimitViolation(object sender, ServerLimitViolationEventArgs e)
     {
       if (this.IsDisposed)
@@ -830,7 +814,6 @@ namespace PeltaVik.Combine
       document.DisplayNameChanged -= document_DisplayNameChanged;
       document.ModifiedChanged -= document_ModifiedChanged;
     }
-    private delegate void UpdateCharacterPositionPanelDelegate(bool asynchronous);
     private void UpdateCharacterPositionPanel(bool asynchronous)
     {
       if (this.IsDisposed)

@@ -63,7 +63,7 @@ namespace PeltaVik.Combine
 		public void OnQueryDisplayEstimatedExecutionPlan(ToolClickEventArgs e)
 		{
 			useExecuteOptions = false;
-			ExecuteScript(DatabaseExecutionOptions.IncludeActualExecutionPlan);
+			ExecuteScript(DatabaseExecutionOptions.ExecutionPlan);
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace PeltaVik.Combine
 			var options = DatabaseExecutionOptions.Execute;
 			if (includeActualExecutionPlan)
 			{
-				options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+				options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 			}
 
 			// useExecuteOptions is cleared so this run does not repeat on the stored schedule.
@@ -152,7 +152,7 @@ namespace PeltaVik.Combine
 				var options = DatabaseExecutionOptions.Execute;
 				if (includeActualExecutionPlan)
 				{
-					options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+					options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 				}
 
 				// Repeat mode and the new options are committed only after OK, before the delayed
@@ -172,7 +172,7 @@ namespace PeltaVik.Combine
 			var options = DatabaseExecutionOptions.Execute;
 			if (includeActualExecutionPlan)
 			{
-				options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+				options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 			}
 
 			// The preset replaces any custom options stored earlier, so a later custom dialog
@@ -191,7 +191,7 @@ namespace PeltaVik.Combine
 			var options = DatabaseExecutionOptions.Execute;
 			if (includeActualExecutionPlan)
 			{
-				options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+				options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 			}
 
 			useExecuteOptions = true;
@@ -208,7 +208,7 @@ namespace PeltaVik.Combine
 			var options = DatabaseExecutionOptions.Execute;
 			if (includeActualExecutionPlan)
 			{
-				options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+				options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 			}
 
 			useExecuteOptions = true;
@@ -225,7 +225,7 @@ namespace PeltaVik.Combine
 			var options = DatabaseExecutionOptions.Execute;
 			if (includeActualExecutionPlan)
 			{
-				options |= DatabaseExecutionOptions.IncludeActualExecutionPlan;
+				options |= DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan;
 			}
 
 			useExecuteOptions = true;

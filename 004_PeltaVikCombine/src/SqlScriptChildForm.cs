@@ -59,7 +59,7 @@ namespace PeltaVik.Combine
         private bool                               delayLoading;
         private bool                               delayLoadModified;
         private DocumentPosition                   delayLoadCaretPosition = DocumentPosition.Empty;
-        private PeltaVik.Harvest.Engine.DatabaseExecutionOptions delayOptions = DatabaseExecutionOptions.UseExecutionTool;
+        private PeltaVik.Harvest.Engine.DatabaseExecutionOptions delayOptions = DatabaseExecutionOptions.Execute;
         private bool                               delayTimerEnabled;
         private PeltaVik.Combine.Documents.OpenDocument document;
         private SyntaxEditorFindReplaceHandler     editorFindReplaceHandler;
@@ -181,7 +181,7 @@ namespace PeltaVik.Combine
                     {
                         if (useMarkersWhenPreviewing)
                         {
-                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_EV", Color.Olive, HighlightingStyleLineStyle.Dotted);
+                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_EV", Color.Olive, HighlightingStyleLineStyle.Dot);
                             layer.Add(indicator, loc.ValueOffset, valueLength);
                             form.hasPreviewMarkers = true;
                         }
@@ -199,7 +199,7 @@ namespace PeltaVik.Combine
                     {
                         if (useMarkersWhenPreviewing)
                         {
-                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_EV", Color.DarkRed, HighlightingStyleLineStyle.Dotted);
+                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_EV", Color.DarkRed, HighlightingStyleLineStyle.Dot);
                             layer.Add(indicator, loc.Offset, loc.Length);
                             form.hasPreviewMarkers = true;
                         }
@@ -218,7 +218,7 @@ namespace PeltaVik.Combine
                     {
                         if (useMarkersWhenPreviewing)
                         {
-                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_SV", Color.Olive, HighlightingStyleLineStyle.Dotted);
+                            OutlineSpanIndicator indicator = new OutlineSpanIndicator("PreviewMarker_SV", Color.Olive, HighlightingStyleLineStyle.Dot);
                             layer.Add(indicator, loc.ValueOffset, valueLength);
                             form.hasPreviewMarkers = true;
                         }
@@ -240,7 +240,7 @@ namespace PeltaVik.Combine
                             OutlineSpanIndicator indicator = new OutlineSpanIndicator(
                                 "PreviewMarker_SV",
                                 isValidSystemVariable ? Color.DarkGreen : Color.DarkRed,
-                                isValidSystemVariable ? HighlightingStyleLineStyle.Dotted : HighlightingStyleLineStyle.Dashed);
+                                isValidSystemVariable ? HighlightingStyleLineStyle.Dot : HighlightingStyleLineStyle.Dash);
                             layer.Add(indicator, loc.Offset, loc.Length);
                             form.hasPreviewMarkers = true;
                         }
@@ -792,7 +792,7 @@ namespace PeltaVik.Combine
                 try
                 {
                     UpdateStatusPanel(false, "Connecting");
-                    databaseExecutioner = new PeltaVik.Harvest.Engine.DatabaseExecutioner(ServerLimitCheck.Query, null) { DatabaseInfo = dbInfo };
+                    databaseExecutioner = new PeltaVik.Harvest.Engine.DatabaseExecutioner(ServerLimitCheck.TrackAndValidate, null) { DatabaseInfo = dbInfo };
                     // Handlers are attached before Connect, so they are in place before any
                     // execution on this executioner.
                     databaseExecutioner.AfterExecute += databaseExecutioner_AfterExecute;

@@ -652,13 +652,13 @@ namespace PeltaVik.Combine {
         /// <summary>Schema Identical.</summary>  
         [UltraToolHandler("queryAggregationTypeIdenticalSchema")]
         public void OnQueryAggregationTypeIdenticalSchema(ToolClickEventArgs e) {
-            this.aggregationType = AggregationType.SchemaIdentical;
+            this.aggregationType = AggregationType.IdenticalSchema;
         }
 
         /// <summary>Table Position.</summary>
         [UltraToolHandler("queryAggregationTypeByTablePosition")]
         public void OnQueryAggregationTypeByTablePosition(ToolClickEventArgs e) {
-            this.aggregationType = AggregationType.TablePosition;
+            this.aggregationType = AggregationType.ByTablePosition;
         }
 
         /// <summary>Cancel Executing Query (Ctrl-C).</summary>  
