@@ -21,9 +21,8 @@ using PeltaVik.Diagnostics;
 using PeltaVik.IO;
 using PeltaVik.Packages;
 using System.Text;
-using PeltaVik.Packages.Exceptions;
 using PeltaVik.CYDEBEX;
-using PeltaVik.CYDEBEX.SFCCIManaged;
+using static PeltaVik.CYDEBEX.SFCCIManaged;
 using PeltaVik.UI.UltraTreeExs;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
 using PeltaVik.UI.UltraToolbarExs;
@@ -453,7 +452,7 @@ namespace PeltaVik.Combine
                             {
                                 // if this is File->Open file then it's certainly non package file so just prompt to save it to file
                                 if (MessageBox.Show(this, string.Format("The document has been modified. Would you like to save it?{0}{1}",
-                                    Environment.NewLine, Environment.NewLine),
+                                    System.Environment.NewLine, System.Environment.NewLine),
                                     "Confirm",
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question) == DialogResult.Yes)
@@ -562,7 +561,7 @@ namespace PeltaVik.Combine
                         SCCCOMMAND.SCC_COMMAND_GET,
                         fileName,
                         scrForm,
-                        out localFileChanged
+                        ref localFileChanged
                         ))
                     {
                         ReopenItemAfterSCCOperation(scrForm, localFileChanged, fileName);
@@ -601,8 +600,8 @@ namespace PeltaVik.Combine
                                     true,
                                     null,
                                     null,
-                                    out localFileChanged,
-                                    out filesModifiedInLocalFolder,
+                                    ref localFileChanged,
+                                    ref filesModifiedInLocalFolder,
                                     fileName
                                     ))
                     {
@@ -769,7 +768,7 @@ namespace PeltaVik.Combine
                         bool itemClosed = false;
                         // The node path is upper-cased to match keys in resultsBeforeOpenings;
                         // itemClosed from the node excludes items that are closed in the tree.
-                        string fullNodePath = selectedNode.GetFullPathOfCurrentNode(out itemClosed).ToUpper();
+                        string fullNodePath = selectedNode.GetFullPathOfCurrentNode(ref itemClosed).ToUpper();
                         if (!itemClosed
                             &&
                             resultsBeforeOpenings.ContainsKey(fullNodePath)
@@ -798,7 +797,7 @@ namespace PeltaVik.Combine
             {
                 UpdateMainStatusPanel(false, "Package is Reloaded by Source Control");
                 MessageBox.Show(this,
-                    string.Format("The package has been reloaded from source control.{0}{0}{1}", Environment.NewLine, packageFile),
+                    string.Format("The package has been reloaded from source control.{0}{0}{1}", System.Environment.NewLine, packageFile),
                     "Package Reloaded",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information
@@ -842,7 +841,7 @@ namespace PeltaVik.Combine
                         SCCCOMMAND.SCC_COMMAND_CHECKOUT,
                         fileName,
                         scrForm,
-                        out localFileChanged
+                        ref localFileChanged
                         ))
                     {
                         ReopenItemAfterSCCOperation(scrForm, localFileChanged, fileName);
@@ -863,8 +862,8 @@ namespace PeltaVik.Combine
                                 true,
                                 null,
                                 null,
-                                out localFileChanged,
-                                out filesModifiedInLocalFolder,
+                                ref localFileChanged,
+                                ref filesModifiedInLocalFolder,
                                 fileName
                                 ))
                 {

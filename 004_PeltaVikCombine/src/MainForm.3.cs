@@ -31,8 +31,9 @@ namespace PeltaVik.Combine
                 // The trailing flags ask for the focused non-package document. hasPackageFocus
                 // decides which branch runs below: an empty path with no package focus returns
                 // without doing anything.
+                bool hasPackageFocus = false;
                 string sccfullPath = FindActiveFocusedOpenNonPackageDocument(ref tsqlFilePath, ref isUnderLocalProjectFolder, ref formActive,
-                    false, out bool hasPackageFocus, true, false);
+                    false, ref hasPackageFocus, true, false);
 
                 SqlScriptChildForm activeTSqlDocumentForm = null;
                 bool applyToAllHasBeenClicked = false;
@@ -362,7 +363,7 @@ namespace PeltaVik.Combine
                     {
                         // applyToAllHasBeenClicked is set from the dialog here. It is forced to
                         // true afterwards when a copy was made.
-                        if (PackageExplorer.ExecuteActionOnSelectedAnyFile(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_CHECKIN, sccfullPath, activeTSqlDocumentForm, out applyToAllHasBeenClicked))
+                        if (PackageExplorer.ExecuteActionOnSelectedAnyFile(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_CHECKIN, sccfullPath, activeTSqlDocumentForm, ref applyToAllHasBeenClicked))
                         {
                             if (checkInCompleted)
                             {
@@ -411,7 +412,7 @@ namespace PeltaVik.Combine
                 // selectedNodeStrings records that selection so it can be restored once the
                 // package is reopened.
                 if (this.PackageExplorer.ExecuteActionOnSelectedObjectBases(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_CHECKIN,
-                    false, false, true, null, null, out applyToAllHasBeenClicked, out selectedNodeStrings, sccfullPath))
+                    false, false, true, null, null, ref applyToAllHasBeenClicked, ref selectedNodeStrings, sccfullPath))
                 {
                     this.ReopenPackageAfterSCCOperation(applyToAllHasBeenClicked, selectedNodeStrings);
                     success = true;
@@ -454,14 +455,15 @@ namespace PeltaVik.Combine
                 BaseForm formActive = null;
                 bool isUnderLocalProjectFolder = false;
                 bool applyToAllHasBeenClicked = false;
+                bool hasPackageFocus = false;
                 string sccfulPath = this.FindActiveFocusedOpenNonPackageDocument(ref tsqlFilePath, ref isUnderLocalProjectFolder, ref formActive, false,
-                    out bool hasPackageFocus, false, false);
+                    ref hasPackageFocus, false, false);
 
                 SqlScriptChildForm activeTSqlDocumentForm = formActive as SqlScriptChildForm;
 
                 if (!hasPackageFocus && sccfulPath.Length > 0)
                 {
-                    if (this.PackageExplorer.ExecuteActionOnSelectedAnyFile(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_UNDOCHECKOUT, sccfulPath, activeTSqlDocumentForm, out applyToAllHasBeenClicked))
+                    if (this.PackageExplorer.ExecuteActionOnSelectedAnyFile(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_UNDOCHECKOUT, sccfulPath, activeTSqlDocumentForm, ref applyToAllHasBeenClicked))
                     {
                         //At this point we expect the student to have a new focus which is not an TSQL window.
                         //Therefore we need to reopen that document.
@@ -490,7 +492,7 @@ namespace PeltaVik.Combine
                 Hashtable selectedNodeStrings = null;
 
                 if (this.PackageExplorer.ExecuteActionOnSelectedObjectBases(PeltaVik.CYDEBEX.SFCCIManaged.SCCCOMMAND.SCC_UNDOCHECKOUT, false, false, true,
-                    null, null, out applyToAllHasBeenClicked, out selectedNodeStrings, sccfulPath))
+                    null, null, ref applyToAllHasBeenClicked, ref selectedNodeStrings, sccfulPath))
                 {
                     // Reopen the package and select items previously selected in the packablescript-package tree, but the script
                     this.ReopenPackageAfterSCCOperation(applyToAllHasBeenClicked, selectedNodeStrings);
@@ -860,7 +862,7 @@ namespace PeltaVik.Combine
                 BaseForm formActive = null;
                 bool hasPackageFocus = false;
                 string scchfullPath = this.FindActiveFocusedOpenNonPackageDocument(ref tsqlFilePath, ref isUnderLocalProjectFolder, ref formActive,
-                    false, out hasPackageFocus, false, false);
+                    false, ref hasPackageFocus, false, false);
 
                 CYDEBEX.SFCCIManaged sceHandler = null;
 
@@ -879,7 +881,7 @@ namespace PeltaVik.Combine
                             {
                                 bool isFolder = false;
                                 PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs.ObjectBaseTreeNodeEx utn = (PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs.ObjectBaseTreeNodeEx)this.PackageExplorer.GetSelectedPackageNodes()[0];
-                                string fullPathNode = utn.GetFullPathOfCurrentNode(out isFolder);
+                                string fullPathNode = utn.GetFullPathOfCurrentNode(ref isFolder);
                                 // The package root reports itself as a folder, but it maps to the
                                 // package file. It is treated as a file so its history can be
                                 // shown.

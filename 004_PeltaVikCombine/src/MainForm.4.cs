@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 
 using log4net;
 
-using Microsoft.ExceptionMessageBox;
 
 using Infragistics.Shared;
 using Infragistics.Win;
@@ -35,7 +34,6 @@ using PeltaVik.UI.MessageBoxExs;
 using PeltaVik.UI.UltraToolbarExs;
 using PeltaVik.UI.Editor;
 
-using Index = PeltaVik.UI.UltraToolbarExs.IndexAttribute;
 using Debug = System.Diagnostics.Debug;
 using Package = PeltaVik.Packages.Package;
 
@@ -371,7 +369,7 @@ namespace PeltaVik.Combine
 			if (!File.Exists(fileName))
 			{
 				Cursor.Current = original;
-				MessageBox.Show(this, string.Format("File not found.{0}{0}{1}", Environment.NewLine, fileName), "Combine", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(this, string.Format("File not found.{0}{0}{1}", System.Environment.NewLine, fileName), "Combine", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 
@@ -387,7 +385,7 @@ namespace PeltaVik.Combine
 			{
 				Cursor.Current = original;
 				MessageBox.Show(this, string.Format("Failed to update the file source control status.{0}Error: {1}{0}{0}{2}",
-					Environment.NewLine,
+					System.Environment.NewLine,
 					PackageExplorer.SourceControlHandlerNonPackage.LastError,
 					fileName),
 					"Combine",

@@ -12,7 +12,6 @@ namespace PeltaVik.Combine
     using PeltaVik.Net;
     using PeltaVik.Security;
     using PeltaVik.Containers;
-    using PeltaVik.Databases;
     using PeltaVik.Snippets;
     using PeltaVik.CYDEBEX;
     using PeltaVik.Stores;
@@ -25,8 +24,6 @@ namespace PeltaVik.Combine
     using Infragistics.Win.UltraWinDock;
     using Infragistics.Win.UltraWinTree;
 
-    using EmbeddableExplorer = PeltaVik.ObjectBrowser.EmbeddableDatabaseObjectExplorer;
-    using Microsoft.ExceptionMessageBox;
 
     using PeltaVik.Packages;
     using PeltaVik.Packages.UI;
@@ -695,7 +692,7 @@ namespace PeltaVik.Combine
                                             ObjectBaseTreeNodeEx d = (n as ObjectBaseTreeNodeEx);
                                             if (null != n)
                                             {
-                                                d.ObjectBase.State = (PeltaVik.UI.Design.ObjectBaseUI.StateEnum)sccInfoData.IconState;
+                                                d.ObjectBase.State = sccInfoData.IconState;
                                                 d.Refresh();
                                             }
                                         }

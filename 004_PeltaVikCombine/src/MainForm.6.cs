@@ -14,7 +14,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Configuration;
 
 using Lawg = PeltaVik.Diagnostics.Lawg;
-using MathEx = PeltaVik.Math.MathEx;
+using MathEx = PeltaVik.MathEx;
 
 using PeltaVik;
 using PeltaVik.Configuration;
@@ -23,11 +23,7 @@ using PeltaVik.UI;
 using PeltaVik.Combine.Documents;
 using PeltaVik.Containers;
 using PeltaVik.Containers.UI;
-using PeltaVik.Editor;
-using PeltaVik.Editor.UI;
 
-using PeltaVik.Harvest.Engine.Options;
-using PeltaVik.Harvest.Engine.UI;
 
 using PeltaVik.ObjectBrowser;
 using PeltaVik.ObjectBrowser.UI;
@@ -37,7 +33,6 @@ using PeltaVik.Packages.UI;
 
 using PeltaVik.ExecutionPlan.UI;
 using PeltaVik.Scheduling;
-using PeltaVik.Scheduling.UI.AlertScheduling;
 
 using PeltaVik.ServiceProcess;
 using PeltaVik.ServiceProcess.UI;
@@ -55,7 +50,6 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinToolbars;
 
-using Microsoft.ExceptionMessageBox;
 
 #endregion // Using Directives
 

@@ -22,7 +22,6 @@ using Infragistics.Win.UltraWinTree;
 
 using log4net;
 
-using Microsoft.ExceptionMessageBox;
 
 using ActiproSoftware.SyntaxEditor;
 
@@ -32,26 +31,13 @@ using PeltaVik.Combine.Documents;
 using PeltaVik.Diagnostics;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.IO;
-using PeltaVik.Logging;
-using PeltaVik.ModelSql;
-using PeltaVik.ModelSql.ScriptDom;
-using PeltaVik.Model.ScriptDom;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.Packages;
 using PeltaVik.Packages.Find;
 using PeltaVik.Packages.UI;
-using PeltaVik.Packages.UI.Documents;
-using PeltaVik.Prompt;
 using PeltaVik.Snippets;
 using PeltaVik.UI;
-using PeltaVik.UI.Configuration;
 using PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs;
-using PeltaVik.UI.Util;
-using PeltaVik.Util;
-using PeltaVik.SourceControl;
-using SfTokenService = PeltaVik.Model.ScriptDom.TokenService;
-using WorkItem = PeltaVik.AppTfs.Work.WorkItem;
-using PeltaVik.Packages.UI.Dialogs;
 
 namespace PeltaVik.Combine
 {
@@ -361,7 +347,7 @@ namespace PeltaVik.Combine
             }
         }
 
-        void PackageExplorer_ChangeCheckingItems(PeltaVik.Packages.UI.PackageExplorerControl.ChangeCheckingEventArgs e)
+        void PackageExplorer_ChangeCheckingItems(PackageExplorerControl.ChangeCheckingEventArgs e)
         {
             // A prompt is shown only while an executioner exists; otherwise the check changes are
             // left as they are.
@@ -570,7 +556,7 @@ namespace PeltaVik.Combine
                         PackableSqlScript psqlscript = (PackableSqlScript)allNodesNestedTable[key];
                         if (!File.Exists(psqlscript.FullPath))
                         {
-                            string msg = string.Format("Some items in the package were deleted from the local file system and cannot be found. Do you wish to continue and wrap the package without the content of those files? (This is not recommended).{0}{0}{1}", Environment.NewLine, psqlscript.FullPath);
+                            string msg = string.Format("Some items in the package were deleted from the local file system and cannot be found. Do you wish to continue and wrap the package without the content of those files? (This is not recommended).{0}{0}{1}", System.Environment.NewLine, psqlscript.FullPath);
                             string result = this.PackageExplorer.YesAllCancelMessageBox("Confirm", msg, true);
                             if (string.Compare(result, "cancel", StringComparison.OrdinalIgnoreCase) == 0)
                             {
@@ -625,7 +611,7 @@ namespace PeltaVik.Combine
                         // check to see if the package already exists
                         if (File.Exists(newWrappedPkgFile))
                         {
-                            DialogResult overwriteResult = MessageBox.Show(this, String.Format("Selected package file already exists. Would you like to overwrite the selected package?{0}{1}{0}{0}Please select Yes to overwrite the package, No to enter another package file name, or Cancel to stop package conversion.", Environment.NewLine, newWrappedPkgFile), "File Exists", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+                            DialogResult overwriteResult = MessageBox.Show(this, String.Format("Selected package file already exists. Would you like to overwrite the selected package?{0}{1}{0}{0}Please select Yes to overwrite the package, No to enter another package file name, or Cancel to stop package conversion.", System.Environment.NewLine, newWrappedPkgFile), "File Exists", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
                             if (overwriteResult == DialogResult.Cancel)
                             {
                                 return; // We are in a loop and don't want to fall through.
@@ -673,7 +659,7 @@ namespace PeltaVik.Combine
                         // see if the user is trying to save the file with the same name as the current package file
                         if (string.Compare(pkgFile, sfd.FileName, StringComparison.OrdinalIgnoreCase) == 0)
                         {
-                            dr = MessageBox.Show(this, String.Format("Selected package file is identical to the file containing current package. Would you like to select another file{0}{0}{1}", Environment.NewLine, sfd.FileName), "Incorrect File",
+                            dr = MessageBox.Show(this, String.Format("Selected package file is identical to the file containing current package. Would you like to select another file{0}{0}{1}", System.Environment.NewLine, sfd.FileName), "Incorrect File",
                                                      MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                             if (dr == DialogResult.No)
                             {
@@ -728,7 +714,7 @@ namespace PeltaVik.Combine
                                     string msgText = string.Format(readOnly
                                         ? "Another package item with the same name already exists on the file system and is write-protected.{1}Would you like to remove the write-protection and overwrite the existing file?{1}{1}{0}"
                                         : "Another file with the same name already exists on the file system.{1}Would you like to overwrite the existing file?{1}{1}{0}"
-                                        , wrappedFile, Environment.NewLine
+                                        , wrappedFile, System.Environment.NewLine
                                         );
                                     Cursor.Current = Cursors.Default;
                                     msgChoice = this.PackageExplorer.YesNoAllCancelMessageBox("Confirm File Replace", msgText, true);
@@ -817,7 +803,7 @@ namespace PeltaVik.Combine
                         UIManager.Instance.Update();
 
                         Cursor.Current = Cursors.Default;
-                        MessageBox.Show(this, string.Format("A new {0} package was created successfully at the following location:{1}{2}", toProperty, Environment.NewLine, newWrappedPkgFile), "Package Wrap / Unwrap", MessageBoxButtons.OK,
+                        MessageBox.Show(this, string.Format("A new {0} package was created successfully at the following location:{1}{2}", toProperty, System.Environment.NewLine, newWrappedPkgFile), "Package Wrap / Unwrap", MessageBoxButtons.OK,
                                                      MessageBoxIcon.Information);
                     }
                     else
@@ -901,7 +887,7 @@ namespace PeltaVik.Combine
                     if (!PackageExplorer.SourceControlHandlerNonPackage.SccQueryInfoManagedUpdateControlledFiles(new[] { fileName }, true, this.Handle))
                     {
                         MessageBox.Show(this,
-                            string.Format("Failed to refresh source control status for the file.{0}Error: {1}{0}{0}{2}", Environment.NewLine,
+                            string.Format("Failed to refresh source control status for the file.{0}Error: {1}{0}{0}{2}", System.Environment.NewLine,
                                 PackageExplorer.SourceControlHandlerNonPackage.LastError, fileName),
                             "Combine",
                             MessageBoxButtons.OK,

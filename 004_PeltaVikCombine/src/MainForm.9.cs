@@ -13,17 +13,13 @@ using Infragistics.Win.UltraWinTree;
 using Microsoft.SqlServer.MessageBox;
 using PeltaVik;
 using PeltaVik.UI.Editor;
-using PeltaVik.Application;
-using PeltaVik.Database;
 using PeltaVik.Diagnostics;
-using PeltaVik.ExecutionOutput.UI;
 using PeltaVik.Data;
 using PeltaVik.DataResult;
 using PeltaVik.Containers;
 using PeltaVik.Containers.UI;
 using PeltaVik.ExecutionPlan;
 using PeltaVik.ExecutionPlan.UI;
-using PeltaVik.ExecutionPlan.UI.Util;
 using PeltaVik.ObjectBrowser;
 using PeltaVik.Packages;
 using PeltaVik.Scheduling;
@@ -31,21 +27,17 @@ using PeltaVik.Security;
 using PeltaVik.ServiceProcess;
 using PeltaVik.UI;
 using PeltaVik.CYDEBEX;
-using PeltaVik.Scripting;
 using PeltaVik.Collections;
 using PeltaVik.Snippets;
 using PeltaVik.Snippets.UI;
-using PeltaVik.Snippets.UI.XmlHandler;
 using PeltaVik.ServiceProcess.UI;
 using PeltaVik.IO;
-using PeltaVik.Logging;
 using PeltaVik.Harvest.Engine;
-using PeltaVik.Mail;
 using PeltaVik.Packages.Repository;
 using PeltaVik.Stores;
-using PeltaVik.Versioning;
 using PeltaVik.Combine.Autosave;
 using log4net;
+using ErrorRecoveryType = PeltaVik.Harvest.Engine.ErrorRecoveryType;
 
 namespace PeltaVik.Combine {
     public partial class MainForm: BaseForm {
@@ -58,11 +50,11 @@ namespace PeltaVik.Combine {
                 ShowPackageExplorer(true);
             }
 
-            // Nothing is saved when the setting is DoNotSave. Otherwise the argument says whether
+            // Nothing is saved when the setting is No. Otherwise the argument says whether
             // the package itself is saved along with the documents. A failed or declined save
             // stops the execution.
-            if (SavePackageBeforeExecutionType.DoNotSave != PackageSettings.Instance.SavePackageBeforeExecutionType &&
-                !SavePackageAndDocuments(SavePackageBeforeExecutionType.SavePackage == PackageSettings.Instance.SavePackageBeforeExecutionType)) {
+            if (SavePackageBeforeExecutionType.No != PackageSettings.Instance.SavePackageBeforeExecutionType &&
+                !SavePackageAndDocuments(SavePackageBeforeExecutionType.Yes == PackageSettings.Instance.SavePackageBeforeExecutionType)) {
                 return;
             }
 
@@ -177,7 +169,7 @@ namespace PeltaVik.Combine {
             // optional "_yyyyMMdd", "_HHmmss" or "_yyyyMMdd_HHmmss" stamp and then ".cre". Without
             // a stamp, each run targets the same file.
             switch (PackageSettings.Instance.AutoSaveResultAppendFormat) {
-                case AutoSaveResultAppendFormat.DateAndTime:
+                case AutoSaveResultAppendFormat.DateTime:
                     file = file + DateTime.Now.ToString("_yyyyMMdd_HHmmss") + ".cre";
                     break;
                 case AutoSaveResultAppendFormat.Date:
@@ -195,7 +187,7 @@ namespace PeltaVik.Combine {
             bool isRepositoryAvailable = false;
             // The repository counts as available only if it is configured and the caller asked to
             // save to it.
-            if (PackageSettings.Instance.IsRepositoryDefined && (options & DatabaseExecutionOptions.SaveToRepository) != 0) {
+            if (PackageSettings.Instance.IsRepositoryDefined && (options & DatabaseExecutionOptions.Execute) != 0) {
                 isRepositoryAvailable = true;
             }
 
@@ -217,11 +209,11 @@ namespace PeltaVik.Combine {
                 }
             } else {
                 // The user does not need be prompted to save the results to a CRE
-                if (AutoSaveResultEnabled.Yes == PackageSettings.Instance.AutoSaveResultEnabled) {
+                if (AutoSaveResultEnabled.True == PackageSettings.Instance.AutoSaveResultEnabled) {
                     saveToCRE = true;
                 }
                 // The user does not need be prompted to save the results to the repository
-                if (isRepositoryAvailable && (AutoSaveResultEnabled.Yes == PackageSettings.Instance.RepositoryAutoSaveResultEnabled)) {
+                if (isRepositoryAvailable && (AutoSaveResultEnabled.True == PackageSettings.Instance.RepositoryAutoSaveResultEnabled)) {
                     saveToChangeHistory = true;
                 }
             }
@@ -263,7 +255,7 @@ namespace PeltaVik.Combine {
             UpdateMainStatusPanel(false, "Executing package");
 
             // Create the executioner
-            executioner = new PackageExecutioner(package, ExecutionType.DeployContainersInPackage, options, PackageTestConnectivityType.DoNotTest);
+            executioner = new PackageExecutioner(package, ExecutionType.Package, options, PackageTestConnectivityType.SuppressTest);
             // All handlers are attached before BeginExecute so that no early event or prompt is
             // missed.
             executioner.BeforeExecute += new ExecutionerBase.BeforeExecuteHandler(executioner_BeforeExecute);

@@ -230,7 +230,7 @@ namespace PeltaVik.Combine
         [UltraToolHandler("packageDisplayEstimatedExecutionPlan")]
         public void OnPackageDisplayEstimatedExecutionPlan(ToolClickEventArgs e)
         {
-            ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.DisplayEstimatedExecutionPlanNoExecute);
+            ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.ExecutionPlan);
         }
 
 
@@ -241,7 +241,7 @@ namespace PeltaVik.Combine
             // also returns the actual plan.
             if (includeActualExecutionPlan)
             {
-                ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.ExecuteAndDisplayActualExecutionPlan);
+                ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.TestExecution | Harvest.Engine.DatabaseExecutionOptions.ExecutionPlan);
                 return;
             }
 
@@ -264,7 +264,7 @@ namespace PeltaVik.Combine
         [UltraToolHandler("packageParse")]
         public void OnPackageParse(ToolClickEventArgs e)
         {
-            ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.ParseAndParseToModel);
+            ExecutePackage(Harvest.Engine.DatabaseExecutionOptions.ParseOnly);
         }
 
         [UltraToolHandler("toolsAdvancedScripting")]
@@ -616,7 +616,7 @@ namespace PeltaVik.Combine
                         UpdateMainStatusPanel(false, "Updating item status");
                         if (!refresh)
                         {
-                            PackageExplorerControl.SourceControlRefreshType refreshType = documentIsPackableSqlScriptOpenDocument ? PackageExplorerControl.SourceControlRefreshType.Package : PackageExplorerControl.SourceControlRefreshType.Item;
+                            PackageExplorerControl.SourceControlRefreshType refreshType = documentIsPackableSqlScriptOpenDocument ? PackageExplorerControl.SourceControlRefreshType.Package : PackageExplorerControl.SourceControlRefreshType.FolderMapped;
                             PackageExplorer.RefreshSCCStatusOfCurrentPackage(false,
                                 fileName, refreshType);
                         }

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using log4net;
-using Microsoft.ExceptionMessageBox;
 
 using Infragistics.Win;
 using Infragistics.Win.IGControls;
@@ -21,18 +20,12 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Infragistics.Win.UltraWinToolbars;
 
-using FileActions = PeltaVik.CYDEBEX.FileActions;
 using PeltaVik.Combine.Documents;
 using PeltaVik.Configuration;
 using PeltaVik.Containers;
 using PeltaVik.Containers.UI;
 using PeltaVik.DataResult;
 using PeltaVik.Diagnostics;
-using PeltaVik.Diagnostics.UI;
-using PeltaVik.Documents;
-using PeltaVik.Documents.UI;
-using PeltaVik.Events;
-using PeltaVik.Globalization;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.Imaging;
 using PeltaVik.ObjectBrowser;
@@ -41,20 +34,11 @@ using PeltaVik.Packages.UI;
 using PeltaVik.Scheduling;
 using PeltaVik.Security;
 using PeltaVik.CYDEBEX;
-using PeltaVik.Sql;
-using PeltaVik.Sql.UI;
 using PeltaVik.Snippets;
-using PeltaVik.Templates;
-using PeltaVik.Templates.UI;
 using PeltaVik.Threading;
-using PeltaVik.Tracing.UI;
 using PeltaVik.UI;
-using PeltaVik.UI.Badges;
-using PeltaVik.UI.Controls;
-using PeltaVik.UI.Export;
 using PeltaVik.UI.FormExs;
 using PeltaVik.UI.UltraToolbarExs;
-using PeltaVik.Utilities;
 using PeltaVik.Windows.Shell;
 using PeltaVik.Combine.Autosave;
 using PeltaVik.ExecutionPlan.UI;
@@ -499,7 +483,7 @@ namespace PeltaVik.Combine
 				this.LoadDockSettings();
 				this.UpdateTabbedMdiAndDockManagers();
 
-				if ( BaseForm.Is256Color )
+				if ( this.Is256Color )
 				{
 					this.toolbarsManager.Style = ToolbarStyle.VisualStudio2005;
 					this.toolbarsManager.AlphaBlendMode = AlphaBlendMode.Disabled;
@@ -945,7 +929,7 @@ namespace PeltaVik.Combine
 						throw new ApplicationException("Filename was invalid");
 
 					this.ShowPackageExplorer(true);
-					this.PackageExplorer.NewPackage(filename, (DefaultPackageType.TSql == PackageSettings.Instance.DefaultPackageType), this.OnSaveChildScriptFormDoc);
+					this.PackageExplorer.NewPackage(filename, (DefaultPackageType.Wrapped == PackageSettings.Instance.DefaultPackageType), this.OnSaveChildScriptFormDoc);
 
 					// The source control status is refreshed only when a provider is initialised
 					// and a project is open.

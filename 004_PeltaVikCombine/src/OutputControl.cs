@@ -10,7 +10,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using ActiproSoftware.SyntaxEditor;
 using PeltaVik.UI;
-using PeltaVik.UI.Common;
 using PeltaVik.UI.UltraToolbarExs;
 using System.Collections;
 using System.Drawing;

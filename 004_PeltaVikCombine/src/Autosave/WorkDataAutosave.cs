@@ -73,7 +73,7 @@ namespace PeltaVik.Combine.Autosave
 				}
 			}
 			// This is reached only when all ten candidate names either existed or were locked.
-			Lawg.Error(Log, "An error occurred while autoexporting the data. Unable to create file after " + AUTOSAVE_RETRY_COUNT + " tries.", new object[0]);
+			Log.Error("An error occurred while autoexporting the data. Unable to create file after " + AUTOSAVE_RETRY_COUNT + " tries.");
 		}
 		
 		public static void Save(string filename)
@@ -162,7 +162,7 @@ namespace PeltaVik.Combine.Autosave
 			// The items are encrypted with the password before writing, so the file cannot be
 			// restored without it.
 			store.StoredObjectBase.ShouldEncryptItems = true;
-			store.StoredObjectBase.Encrypt(EncryptionType.Password, password);
+			store.StoredObjectBase.Encrypt(EncryptionType.SymmetricAlgorithm, password);
 			
 			store.Save();
 		}
