@@ -611,7 +611,7 @@ namespace PeltaVik.Combine
 		public void ShowConnectDialog()
 		{
 			var databaseInfo = GetDatabaseInfo();
-			var databaseConnectDialog = new DatabaseConnectDialog(databaseInfo?.ConnectionProperties);
+			var databaseConnectDialog = new ConnectDialog(databaseInfo?.ConnectionProperties);
 
 			if (DialogResult.OK == databaseConnectDialog.ShowDialog(this))
 			{
