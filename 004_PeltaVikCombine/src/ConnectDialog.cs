@@ -35,7 +35,8 @@ namespace PeltaVik.Combine
 		public ConnectDialog(SqlConnectionProperties connectionProperties)
 		{
 			InitializeComponent();
-			this.connectionProperties = connectionProperties.Clone();
+			// A script window not yet connected has no properties: a new connection is asked for.
+			this.connectionProperties = (null != connectionProperties) ? connectionProperties.Clone() : new SqlConnectionProperties { IntegratedSecurity = true };
 			this.serverText.Text = this.connectionProperties.DataSource;
 			this.authenticationCombo.SelectedIndex = this.connectionProperties.IntegratedSecurity ? 0 : 1;
 			this.loginText.Text = this.connectionProperties.UserID;

@@ -42,7 +42,7 @@ namespace PeltaVik.Tests.CombineContainers
 		public void ConnectNeedsAServerAndForSqlServerAuthenticationALogin()
 		{
 			TestHost.Ensure();
-			using (var dialog = new ConnectDialog())
+			using (var dialog = new ConnectDialog(null)) // a script window not yet connected
 			{
 				dialog.Show();
 				Button ok = Field<Button>(dialog, "okButton");
