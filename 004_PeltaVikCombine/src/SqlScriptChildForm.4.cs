@@ -181,7 +181,7 @@ namespace PeltaVik.Combine
 
               // retrieve new container object
               container = this.SelectedContainer;
-              if (null == environment)
+              if (null == container)
               {
                 MessageBox.Show(this,
                   "The Script cannot be executed because the container cannot be found after reloading the repository.",
