@@ -24,14 +24,14 @@ namespace PeltaVik.Combine
         /// </summary>
         public static readonly string[] CreateMenuKeys = new string[]{	"createPopup", 
                                                                            "createPopupStoredProcedure" , 
-                                                                           "createcreateStoredProcedure", 
+                                                                           "createCreateStoredProcedure", 
                                                                            "createPopupFunction", 
                                                                            "createInlineTableFunction", 
                                                                            "createMultistatementTableFunction", 
                                                                            "createScalarFunction", 
                                                                            "createCLRFunction", 
                                                                            "createPopupTable", 
-                                                                           "createcreateTable", 
+                                                                           "createCreateTable", 
                                                                            "createTableAddprimaryKey", 
                                                                            "createTableAddForeignKey", 
                                                                            "createTableAddColumns", 
@@ -2787,8 +2787,7 @@ namespace PeltaVik.Combine
 		/// </summary>
 		public string GetSettingValueForMenuKey(string menuKey)
 		{
-			// Matching is ordinal and ignores case. That is why the entry
-			// "createcreateStoredProcedure" in CreateMenuKeys still selects this branch.
+			// Matching is ordinal and ignores case.
 			if(string.Compare(menuKey,"createCreateStoredProcedure",StringComparison.OrdinalIgnoreCase)==0)
 			{
 				return CreateStoredProcedureResolved;
@@ -2811,7 +2810,6 @@ namespace PeltaVik.Combine
 			{
 				return CreateCLRFunctionResolved;
 			}
-			// Ignoring case lets the "createcreateTable" entry in CreateMenuKeys match here.
 			if(string.Compare(menuKey,"createCreateTable",StringComparison.OrdinalIgnoreCase)==0)
 			{
 				return CreateTableResolved;
