@@ -721,13 +721,11 @@ namespace PeltaVik.Combine
                 return;
             }
 
-            // The tree and property window are refreshed only when properties changed. The store
-            // is saved for every change.
-            if (0 != (AffectedType.Properties & e.AffectedType))
-            {
-                this.ultraTree1.Refresh();
-                UpdatePropertyWindow();
-            }
+            // ItemModified is raised when an item's properties change (its ItemAffectedType says
+            // where the item is, not what changed), so the tree and property window are refreshed
+            // and the store is saved for every change.
+            this.ultraTree1.Refresh();
+            UpdatePropertyWindow();
 
             SaveSettings();
         }
