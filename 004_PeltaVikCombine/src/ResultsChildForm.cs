@@ -612,7 +612,7 @@ namespace PeltaVik.Combine
 				ultraStatusPanel2});
 			this.statusBar.Size = new System.Drawing.Size(623, 23);
 			this.statusBar.TabIndex = 1;
-			this.statusBar.ViewStyle = Infragistics.Win.UltraWinStatusBar.ViewStyle.Office;
+			this.statusBar.ViewStyle = Infragistics.Win.UltraWinStatusBar.ViewStyle.Office2007;
 			// 
 			// imageList1
 			// 

@@ -363,7 +363,7 @@ namespace PeltaVik.Combine
             ultraStatusPanel9});
             this.statusBar.Size = new System.Drawing.Size(603, 23);
             this.statusBar.TabIndex = 7;
-            this.statusBar.ViewStyle = Infragistics.Win.UltraWinStatusBar.ViewStyle.Office;
+            this.statusBar.ViewStyle = Infragistics.Win.UltraWinStatusBar.ViewStyle.Office2007;
             //
             // imageListIntelli
             //

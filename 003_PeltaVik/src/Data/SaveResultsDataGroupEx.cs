@@ -12,6 +12,7 @@ namespace PeltaVik.Data
     public class SaveResultsDataGroupEx : DataGroupEx
     {
         private DataTableEx rowsInserted;
+        private string text;
 
         #region Properties Methods
 
@@ -19,6 +20,15 @@ namespace PeltaVik.Data
         {
             get { return this.rowsInserted; }
             set { this.rowsInserted = value; }
+        }
+
+        /// <summary>
+        /// Returns the T-SQL text that saves the results.
+        /// </summary>
+        public string Text
+        {
+            get { return this.text; }
+            set { this.text = value; }
         }
 
         #endregion

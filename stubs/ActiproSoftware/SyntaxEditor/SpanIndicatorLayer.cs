@@ -30,6 +30,12 @@ namespace ActiproSoftware.SyntaxEditor
 			get { return indicators[index]; }
 		}
 
+		/// <summary>Returns the index of the first indicator with the name, or -1.</summary>
+		public int IndexOf(string name)
+		{
+			return indicators.FindIndex(indicator => indicator.Name == name);
+		}
+
 		internal Document Document { get; set; }
 
 		/// <summary>Adds an indicator over <paramref name="length"/> characters at <paramref name="offset"/>.</summary>

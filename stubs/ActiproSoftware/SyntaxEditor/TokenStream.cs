@@ -1,5 +1,5 @@
 // Stands in for ActiproSoftware.SyntaxEditor.TokenStream: reads a document's tokens forward from
-// a starting token.
+// a starting token, and backward from it.
 namespace ActiproSoftware.SyntaxEditor
 {
 	public class TokenStream
@@ -19,6 +19,14 @@ namespace ActiproSoftware.SyntaxEditor
 			if (position >= tokens.Count)
 				return null;
 			return tokens[position++];
+		}
+
+		/// <summary>Moves back one token and returns it, or null at the start.</summary>
+		public IToken ReadReverse()
+		{
+			if (position <= 0)
+				return null;
+			return tokens[--position];
 		}
 
 		/// <summary>Returns the next token without moving, or null at the end.</summary>

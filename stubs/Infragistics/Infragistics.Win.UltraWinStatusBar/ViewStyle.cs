@@ -5,6 +5,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 	{
 		Default,
 		Office,
+		Office2007,
 		Windows,
 		Windows2000
 	}
