@@ -639,9 +639,12 @@ namespace PeltaVik
                 EnsureCapacity(mCount + x.Count);
             }
 
-            // This reads x.mArray directly. If x was never allocated, its array is null and
-            // Array.Copy throws.
-            Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
+            // This reads x.mArray directly; an empty x, whose array may never have been
+            // allocated, adds nothing.
+            if (0 != x.Count)
+            {
+                Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
+            }
             mCount += x.Count;
             // The return value is the new count, not the index of the first added item as Add
             // returns.
