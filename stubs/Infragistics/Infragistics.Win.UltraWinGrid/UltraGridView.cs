@@ -179,7 +179,7 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				suppress = old;
 			}
-			Invalidate();
+			UpdateHeaders();
 		}
 
 		/// <summary>Shows the captions, sort glyphs and fixed-header colours anew.</summary>
@@ -191,7 +191,8 @@ namespace Infragistics.Win.UltraWinGrid
 				UltraGridColumn column = ColumnOf(viewColumn);
 				if (column == null)
 					continue;
-				viewColumn.HeaderText = column.Header.Caption;
+				// The pin is drawn at the left of the caption.
+				viewColumn.HeaderText = GridLayout.UseFixedHeaders ? "    " + column.Header.Caption : column.Header.Caption;
 				viewColumn.HeaderCell.SortGlyphDirection = column.SortIndicator == SortIndicator.Ascending ? SortOrder.Ascending
 					: column.SortIndicator == SortIndicator.Descending ? SortOrder.Descending : SortOrder.None;
 				viewColumn.HeaderCell.Style.BackColor = viewColumn.Frozen && fixedHeader != null ? fixedHeader.BackColor : Color.Empty;
@@ -469,12 +470,38 @@ namespace Infragistics.Win.UltraWinGrid
 				}
 				e.Handled = true;
 			}
+			else if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && HatchOf(RowAt(e.RowIndex), ColumnOf(Columns[e.ColumnIndex])) is Appearance hatched)
+			{
+				// A hatched background (such as that of an empty result cell) under the cell's text.
+				bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
+				if (selected)
+					e.PaintBackground(e.ClipBounds, true);
+				else
+				{
+					Color hatchColor = hatched.BackColor2.IsEmpty ? SystemColors.ControlLight : hatched.BackColor2;
+					using (System.Drawing.Drawing2D.HatchBrush brush = new System.Drawing.Drawing2D.HatchBrush(
+						System.Drawing.Drawing2D.HatchStyle.DiagonalCross, hatchColor, e.CellStyle.BackColor))
+						e.Graphics.FillRectangle(brush, e.CellBounds);
+					e.Paint(e.ClipBounds, DataGridViewPaintParts.Border);
+				}
+				e.Paint(e.ClipBounds, DataGridViewPaintParts.ContentForeground | DataGridViewPaintParts.Focus);
+				e.Handled = true;
+			}
 			else if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && RowAt(e.RowIndex) is UltraGridGroupByRow)
 			{
 				// The group's description is drawn over the whole row afterwards.
 				e.PaintBackground(e.ClipBounds, false);
 				e.Handled = true;
 			}
+		}
+
+		/// <summary>The cell's appearance when it asks for a hatched background, else null.</summary>
+		static Appearance HatchOf(UltraGridRow row, UltraGridColumn column)
+		{
+			if (row == null || column == null || !row.IsDataRow || !row.Cells.HasCell(column) || !row.Cells[column].HasAppearance)
+				return null;
+			Appearance appearance = row.Cells[column].Appearance;
+			return appearance.BackHatchStyle != BackHatchStyle.Default ? appearance : null;
 		}
 
 		protected override void OnRowPostPaint(DataGridViewRowPostPaintEventArgs e)
