@@ -55,15 +55,18 @@ namespace Infragistics.Win.UltraWinTree
 
 		/// <summary>
 		/// Makes <paramref name="newNodes"/> the selection (added to it when <paramref name="add"/>), as far
-		/// as the SelectionType allows, raising BeforeSelect (which may cancel) and AfterSelect.
+		/// as the SelectionType allows, raising BeforeSelect (which may cancel) and AfterSelect. SelectionType
+		/// None bars only the user: code may still select one node.
 		/// </summary>
-		internal bool SelectNodes(IEnumerable<UltraTreeNode> newNodes, bool add)
+		internal bool SelectNodes(IEnumerable<UltraTreeNode> newNodes, bool add, bool fromCode = false)
 		{
 			List<UltraTreeNode> wanted = add ? new List<UltraTreeNode>(selectedNodes.List) : new List<UltraTreeNode>();
 			foreach (UltraTreeNode node in newNodes)
 				if (node != null && node.Control == this && !wanted.Contains(node))
 					wanted.Add(node);
 			SelectType type = ResolvedSelectionType;
+			if (type == SelectType.None && fromCode)
+				type = SelectType.Single;
 			if (type == SelectType.None)
 				wanted.Clear();
 			else if (type == SelectType.Single && wanted.Count > 1)

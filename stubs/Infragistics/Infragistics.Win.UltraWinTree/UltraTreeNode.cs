@@ -296,7 +296,7 @@ namespace Infragistics.Win.UltraWinTree
 				if (tree == null || value == Selected)
 					return;
 				if (value)
-					tree.SelectNodes(new[] { this }, true);
+					tree.SelectNodes(new[] { this }, true, true);
 				else
 					tree.UnselectNode(this);
 			}
