@@ -96,5 +96,36 @@ namespace PeltaVik.Tests.CombinePackages
 				Assert.False(Find<Control>(page, "aldonGroupBox").Visible);
 			}
 		}
+
+		[Fact]
+		public void RepositoryPage_SwitchesBetweenWindowsAndSqlLogins_AndANewServerDropsTheDatabase()
+		{
+			TestHost.Ensure();
+			var settings = new PackageSettings();
+			settings.RepositoryConnectionProperties.DataSource = "127.0.0.1";
+			settings.RepositoryConnectionProperties.InitialCatalog = "CombineRepository";
+			using (var page = new PackageSettingsChangeHistoryControl { Settings = settings })
+			{
+				Assert.True(settings.RepositoryConnectionProperties.IntegratedSecurity);
+				Assert.False(Find<TextBox>(page, "loginNameTextBox").Enabled);
+				Assert.Equal("CombineRepository", Find<ComboBox>(page, "databaseCombo").Text);
+
+				Find<ComboBox>(page, "authTypeComboBox").SelectedIndex = 1;
+				Find<TextBox>(page, "loginNameTextBox").Text = "deployer";
+				Find<TextBox>(page, "passwordTextBox").Text = "secret";
+				Assert.False(settings.RepositoryConnectionProperties.IntegratedSecurity);
+				Assert.True(Find<TextBox>(page, "loginNameTextBox").Enabled);
+				Assert.Equal("deployer", settings.RepositoryConnectionProperties.UserID);
+				Assert.Equal("secret", settings.RepositoryConnectionProperties.Password);
+
+				Find<UltraComboEditor>(page, "serverCombo").Text = "127.0.0.1,1434";
+				Assert.Equal("127.0.0.1,1434", settings.RepositoryConnectionProperties.DataSource);
+				Assert.Equal(string.Empty, settings.RepositoryConnectionProperties.InitialCatalog);
+
+				Find<ComboBox>(page, "authTypeComboBox").SelectedIndex = 0;
+				Assert.True(settings.RepositoryConnectionProperties.IntegratedSecurity);
+				Assert.Equal(string.Empty, settings.RepositoryConnectionProperties.UserID);
+			}
+		}
 	}
 }
