@@ -1,5 +1,8 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
+using log4net;
+using PeltaVik.Diagnostics;
 using PeltaVik.ObjectBrowser.MsSql;
 using PeltaVik.UI.FormExs;
 
@@ -12,6 +15,7 @@ namespace PeltaVik.ObjectBrowser.UI
     /// </summary>
     public class SelectServerDialog : Form
     {
+        private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private System.ComponentModel.IContainer components;
         private Button cancelButton;
         private Button okButton;
@@ -32,7 +36,23 @@ namespace PeltaVik.ObjectBrowser.UI
             this.tree.CheckableSingleSelect = true;
             this.tree.CheckableAllowCheckableItemsToHaveDescendents = false;
             this.tree.InvisibleTypes.Add(typeof(RootObjectBase));
-            this.tree.RootItem = new RootObjectBase();
+
+            // The tree lists only branches that hold servers, so the saved, registered and (when
+            // shown) network servers are loaded before it is filled. A list that cannot be read
+            // is left empty.
+            RootObjectBase root = new RootObjectBase();
+            foreach (ObjectBase item in root.Items)
+            {
+                try
+                {
+                    item.LoadDynamicItems();
+                }
+                catch (Exception exception)
+                {
+                    Lawg.Error(Log, exception);
+                }
+            }
+            this.tree.RootItem = root;
             this.tree.SkipReload = false;
             this.tree.Reload();
         }
