@@ -476,7 +476,7 @@ namespace Infragistics.Win.UltraWinGrid
 				return;
 			if (structure)
 			{
-				view.BuildColumns();
+				view.SyncColumns();
 				Render();
 			}
 			else

@@ -19,6 +19,7 @@ namespace Infragistics.Win.UltraWinGrid
 		readonly Dictionary<UltraGridColumn, DataGridViewColumn> viewColumns = new Dictionary<UltraGridColumn, DataGridViewColumn>();
 		bool suppress;
 		bool orderPosted;
+		int frozenRows;
 		UltraGridColumn pressedHeader;
 
 		public UltraGridView(UltraGrid grid)
@@ -68,29 +69,20 @@ namespace Infragistics.Win.UltraWinGrid
 
 		#region Building
 
-		/// <summary>Makes the view's columns from the first band's shown columns (fixed ones first).</summary>
+		/// <summary>Makes a view column for each column of the first band (when the grid is bound anew).</summary>
 		public void BuildColumns()
 		{
 			bool old = suppress;
 			suppress = true;
 			try
 			{
-				RowCount = 0;
+				ClearRows();
 				Columns.Clear();
 				viewColumns.Clear();
 				UltraGridBand band = grid.FirstBand;
 				if (band == null)
 					return;
-				List<UltraGridColumn> shown = new List<UltraGridColumn>();
-				if (GridLayout.UseFixedHeaders)
-					foreach (UltraGridColumn column in band.OrderedColumns)
-						if (!column.Hidden && column.Header.Fixed)
-							shown.Add(column);
 				foreach (UltraGridColumn column in band.OrderedColumns)
-					if (!column.Hidden && !shown.Contains(column))
-						shown.Add(column);
-
-				foreach (UltraGridColumn column in shown)
 				{
 					if (column.Width <= 0)
 						column.SetWidth(MeasureWidth(column));
@@ -104,16 +96,72 @@ namespace Infragistics.Win.UltraWinGrid
 					Columns.Add(viewColumn);
 					viewColumns[column] = viewColumn;
 				}
-				foreach (UltraGridColumn column in shown)
-					if (GridLayout.UseFixedHeaders && column.Header.Fixed)
-						viewColumns[column].Frozen = true;
+				SyncColumns();
 				ApplySettings();
-				UpdateHeaders();
 			}
 			finally
 			{
 				suppress = old;
 			}
+		}
+
+		/// <summary>
+		/// Shows the first band's columns as they are set now: in their order (fixed ones first and
+		/// frozen when fixed headers are used), hidden or shown, at their widths.
+		/// </summary>
+		public void SyncColumns()
+		{
+			UltraGridBand band = grid.FirstBand;
+			if (band == null)
+				return;
+			bool old = suppress;
+			suppress = true;
+			try
+			{
+				List<UltraGridColumn> order = new List<UltraGridColumn>();
+				if (GridLayout.UseFixedHeaders)
+					foreach (UltraGridColumn column in band.OrderedColumns)
+						if (column.Header.Fixed)
+							order.Add(column);
+				int fixedCount = order.Count;
+				foreach (UltraGridColumn column in band.OrderedColumns)
+					if (!order.Contains(column))
+						order.Add(column);
+
+				foreach (DataGridViewColumn viewColumn in Columns)
+					viewColumn.Frozen = false;
+				for (int index = 0; index < order.Count; index++)
+				{
+					if (!viewColumns.TryGetValue(order[index], out DataGridViewColumn viewColumn))
+						continue;
+					if (viewColumn.DisplayIndex != index)
+						viewColumn.DisplayIndex = index;
+					if (order[index].Width <= 0)
+						order[index].SetWidth(MeasureWidth(order[index]));
+					if (viewColumn.Width != order[index].Width)
+						viewColumn.Width = order[index].Width;
+					viewColumn.Visible = !order[index].Hidden;
+				}
+				for (int index = 0; index < fixedCount; index++)
+					if (viewColumns.TryGetValue(order[index], out DataGridViewColumn viewColumn))
+						viewColumn.Frozen = true;
+			}
+			finally
+			{
+				suppress = old;
+			}
+			UpdateHeaders();
+		}
+
+		/// <summary>Removes all rows (the view removes many rows much faster at once than one by one).</summary>
+		void ClearRows()
+		{
+			if (RowCount != 0)
+			{
+				CurrentCell = null;
+				Rows.Clear();
+			}
+			frozenRows = 0;
 		}
 
 		/// <summary>The width that shows the caption and the texts of the first rows of <paramref name="column"/>.</summary>
@@ -144,9 +192,10 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				HeaderClickAction headerClick = Setting(o => o.HeaderClickAction);
 				CellClickAction cellClick = Setting(o => o.CellClickAction);
-				DataGridViewSelectionMode mode = headerClick == HeaderClickAction.Select || headerClick == HeaderClickAction.Default
-					? DataGridViewSelectionMode.ColumnHeaderSelect
-					: cellClick == CellClickAction.RowSelect ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect;
+				// A DataGridView selects either rows or columns from its headers: row selection wins.
+				DataGridViewSelectionMode mode = cellClick == CellClickAction.RowSelect ? DataGridViewSelectionMode.FullRowSelect
+					: headerClick == HeaderClickAction.Select || headerClick == HeaderClickAction.Default
+						? DataGridViewSelectionMode.ColumnHeaderSelect : DataGridViewSelectionMode.RowHeaderSelect;
 				if (SelectionMode != mode)
 				{
 					try
@@ -209,17 +258,18 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				if (ColumnCount == 0)
 					count = 0;
-				if (RowCount != count)
-				{
-					CurrentCell = null;
+				if (count < RowCount)
+					ClearRows();
+				if (count != RowCount)
 					RowCount = count;
-				}
 				List<UltraGridRow> rows = grid.DisplayRows;
 				int frozen = 0;
 				while (frozen < count && (rows[frozen] is UltraGridFilterRow || rows[frozen].ParentCollection?.FixedRows.Contains(rows[frozen]) == true))
 					frozen++;
-				for (int index = 0; index < count && index <= frozen; index++)
-					Rows[index].Frozen = index < frozen;
+				for (int index = Math.Max(frozen, frozenRows) - 1; index >= 0; index--)
+					if (index < count)
+						Rows[index].Frozen = index < frozen;
+				frozenRows = frozen;
 
 				int width = TextRenderer.MeasureText(Math.Max(count, 9).ToString(), Font).Width + 24;
 				if (Setting(o => o.FixedRowIndicator) == FixedRowIndicator.Button)
@@ -275,17 +325,18 @@ namespace Infragistics.Win.UltraWinGrid
 						Rows[index].Selected = true;
 					else
 						foreach (DataGridViewColumn column in Columns)
-							this[column.Index, index].Selected = true;
+							if (column.Visible)
+								this[column.Index, index].Selected = true;
 				}
 				foreach (UltraGridCell cell in grid.Selected.Cells)
 				{
 					int index = cell.Row.DisplayIndex;
-					if (index >= 0 && index < RowCount && viewColumns.TryGetValue(cell.Column, out DataGridViewColumn column))
+					if (index >= 0 && index < RowCount && viewColumns.TryGetValue(cell.Column, out DataGridViewColumn column) && column.Visible)
 						this[column.Index, index].Selected = true;
 				}
 				if (SelectionMode == DataGridViewSelectionMode.ColumnHeaderSelect || SelectionMode == DataGridViewSelectionMode.FullColumnSelect)
 					foreach (ColumnHeader header in grid.Selected.Columns)
-						if (viewColumns.TryGetValue(header.Column, out DataGridViewColumn column))
+						if (viewColumns.TryGetValue(header.Column, out DataGridViewColumn column) && column.Visible)
 							column.Selected = true;
 			}
 			finally
@@ -740,19 +791,15 @@ namespace Infragistics.Win.UltraWinGrid
 			foreach (DataGridViewColumn viewColumn in Columns)
 				shown.Add(viewColumn);
 			shown.Sort((x, y) => x.DisplayIndex.CompareTo(y.DisplayIndex));
-			Queue<UltraGridColumn> visible = new Queue<UltraGridColumn>();
-			foreach (DataGridViewColumn viewColumn in shown)
-				visible.Enqueue(ColumnOf(viewColumn));
-			// Hidden columns keep their places among the shown ones.
 			List<UltraGridColumn> order = new List<UltraGridColumn>();
-			foreach (UltraGridColumn column in band.OrderedColumns)
-				order.Add(column.Hidden || visible.Count == 0 ? column : visible.Dequeue());
-			while (visible.Count != 0)
-				order.Add(visible.Dequeue());
-			band.SetOrder(order);
 			List<ColumnHeader> headers = new List<ColumnHeader>();
 			foreach (DataGridViewColumn viewColumn in shown)
-				headers.Add(ColumnOf(viewColumn).Header);
+			{
+				order.Add(ColumnOf(viewColumn));
+				if (viewColumn.Visible)
+					headers.Add(ColumnOf(viewColumn).Header);
+			}
+			band.SetOrder(order);
 			grid.RaiseAfterColPosChanged(headers.ToArray());
 		}
 
