@@ -637,7 +637,8 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			base.OnColumnHeaderMouseClick(e);
 			UltraGridColumn column = e.ColumnIndex >= 0 ? ColumnOf(Columns[e.ColumnIndex]) : null;
-			if (column == null || e.Button != MouseButtons.Left)
+			// A header dropped on the group-by box groups (in OnMouseUp) and does not sort.
+			if (column == null || e.Button != MouseButtons.Left || grid.GroupByBoxBounds.Contains(MousePosition))
 				return;
 			Rectangle bounds = GetCellDisplayRectangle(e.ColumnIndex, -1, false);
 			if (grid.ShowsFilterIcons && e.X >= bounds.Width - IconWidth - 2)
