@@ -316,6 +316,8 @@ namespace Infragistics.Win.UltraWinGrid
 		void ReloadRows()
 		{
 			reloadPosted = false;
+			if (IsDisposed)
+				return;
 			if (layout.Bands.Count == 0 || list == null)
 			{
 				Bind();
@@ -464,6 +466,8 @@ namespace Infragistics.Win.UltraWinGrid
 				BeginInvoke(new MethodInvoker(() =>
 				{
 					renderPosted = false;
+					if (IsDisposed)
+						return;
 					view.ApplySettings();
 					Render();
 				}));
