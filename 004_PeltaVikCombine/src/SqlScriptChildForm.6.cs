@@ -13,19 +13,15 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinTabbedMdi;
 
-using Microsoft.ExceptionMessageBox;
 
 using PeltaVik;
 using PeltaVik.Combine.Documents;
-using PeltaVik.Combine.Lexers;
-using PeltaVik.Combine.Settings;
 using PeltaVik.Containers;
 using PeltaVik.Harvest.Engine;
 using PeltaVik.Packages;
 using PeltaVik.CYDEBEX;
 using PeltaVik.UI;
 using PeltaVik.UI.Editor;
-using PeltaVik.UI.Editor.Items;
 
 namespace PeltaVik.Combine
 {
