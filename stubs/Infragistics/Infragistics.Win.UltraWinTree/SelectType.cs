@@ -6,6 +6,8 @@ namespace Infragistics.Win.UltraWinTree
 		Default,
 		None,
 		Single,
-		Extended
+		Extended,
+		/// <summary>Like Extended, but pressing on a selected node and moving the mouse drags the selected nodes at once.</summary>
+		ExtendedAutoDrag
 	}
 }

@@ -51,7 +51,9 @@ namespace Infragistics.Win.UltraWinTree
 		{
 		}
 
-		SelectType ResolvedSelectionType => treeOverride.SelectionType == SelectType.Default ? SelectType.Single : treeOverride.SelectionType;
+		// ExtendedAutoDrag selects as Extended does; a drag from a selected node drags the whole selection (OnItemDrag).
+		SelectType ResolvedSelectionType => treeOverride.SelectionType == SelectType.Default ? SelectType.Single
+			: treeOverride.SelectionType == SelectType.ExtendedAutoDrag ? SelectType.Extended : treeOverride.SelectionType;
 
 		/// <summary>
 		/// Makes <paramref name="newNodes"/> the selection (added to it when <paramref name="add"/>), as far
