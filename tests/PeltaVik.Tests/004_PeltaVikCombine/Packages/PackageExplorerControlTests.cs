@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTree;
+using PeltaVik.Combine;
+using PeltaVik.Packages;
+using Xunit;
+
+namespace PeltaVik.Tests.CombinePackages
+{
+	/// <summary>
+	/// The main window's package explorer: a package file opened into the tree, a folder and a new script added
+	/// through their tools' handlers, and the package saved back to its file.
+	/// </summary>
+	[Collection("Windows Forms")]
+	public class PackageExplorerControlTests : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "pv004p-" + Guid.NewGuid().ToString("N"));
+
+		public PackageExplorerControlTests()
+		{
+			TestHost.Ensure();
+			Directory.CreateDirectory(dir);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void OpeningAPackageFile_ThenAddingAFolderAndAScriptIntoIt_SavesBothIntoThePackage()
+		{
+			string fileName = Path.Combine(dir, "Build.cpa");
+			var store = new PackageFileStore { FileName = fileName };
+			store.StoredObjectBase.Items.Add(new Package { Name = "Build", Wrapped = true });
+			Assert.True(store.Save());
+
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			// A first start opens Tools > Options; the timer closes it.
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if (open is OptionsDialog options && options.IsHandleCreated)
+					{
+						options.BeginInvoke(new MethodInvoker(options.Close));
+						break;
+					}
+				}
+			};
+			timer.Start();
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				PackageExplorerControl explorer = form.PackageExplorer;
+				explorer.OpenPackage(fileName, null, false, false);
+				Assert.Equal("Build", explorer.Package.Name);
+
+				var tree = (UltraTree)typeof(PackageExplorerControl).GetField("ultraTree", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(explorer);
+				tree.ActiveNode = tree.Nodes[0];
+				explorer.OnGeneralNewFolder(null);
+				tree.ActiveNode.EndEdit(false);
+				PackableFolder folder = Assert.IsType<PackableFolder>(Assert.Single(explorer.Package.Items));
+				explorer.OnPackageAddSQLScriptNew(null);
+				tree.ActiveNode.EndEdit(false);
+				Assert.IsType<PackableSqlScript>(Assert.Single(folder.Items));
+				Assert.True(explorer.SavePackage());
+			}
+			finally
+			{
+				timer.Dispose();
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+			}
+
+			Package reopened = Package.LoadPackage(fileName);
+			PackableFolder saved = Assert.IsType<PackableFolder>(Assert.Single(reopened.Items));
+			Assert.IsType<PackableSqlScript>(Assert.Single(saved.Items));
+		}
+	}
+}
