@@ -1431,7 +1431,9 @@ namespace PeltaVik.Combine
 		private delegate void LoadDataToVisibleControlDelegate(bool asynchronous);
 		private void LoadDataToVisibleControl(bool asynchronous)
 		{
-			if (asynchronous || InvokeRequired)
+			// A control whose window was never made (or is gone, as its window closes) has no
+			// message loop to post to, so it loads at once.
+			if ((asynchronous && IsHandleCreated) || InvokeRequired)
 			{
 				BeginInvoke(
 					new LoadDataToVisibleControlDelegate(LoadDataToVisibleControl),
@@ -2196,7 +2198,7 @@ namespace PeltaVik.Combine
 		private delegate void UpdateToolsDelegate(bool asynchronous);
 		public void UpdateTools(bool asynchronous)
 		{
-			if (asynchronous || InvokeRequired)
+			if ((asynchronous && IsHandleCreated) || InvokeRequired)
 			{
 				BeginInvoke(
 					new UpdateToolsDelegate(UpdateTools),
@@ -2225,7 +2227,7 @@ namespace PeltaVik.Combine
 		private delegate void UpdateViewToolsDelegate(bool asynchronous);
 		public void UpdateViewTools(bool asynchronous)
 		{
-			if (asynchronous || InvokeRequired)
+			if ((asynchronous && IsHandleCreated) || InvokeRequired)
 			{
 				BeginInvoke(
 					new UpdateViewToolsDelegate(UpdateViewTools),
