@@ -448,7 +448,7 @@ namespace PeltaVik.Combine
 					//
 					tools.SetToolEnabled("fileOpenDeploymentPackage", deploymentActiveRow && !execute, this.toolbarsManager);
 					tools.SetToolEnabled("fileOpenDeploymentResults", deploymentActiveRow && !execute, this.toolbarsManager);
-					tools.SetToolEnabled("fileSaveASDeploymentPackage", deploymentActiveRow && !execute, this.toolbarsManager);
+					tools.SetToolEnabled("fileSaveAsDeploymentPackage", deploymentActiveRow && !execute, this.toolbarsManager);
 					tools.SetToolEnabled("fileSaveAsDeploymentResults", deploymentActiveRow && !execute, this.toolbarsManager);
 					// The script tools depend on an active row in the details grid. The deployment
 					// file tools depend on an active row in the deployment grid.
