@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Threading.Tasks;
 using PeltaVik.Threading;
 using Xunit;
 
@@ -13,19 +12,22 @@ namespace PeltaVik.Tests.Core
 	{
 		private static bool OtherThreadCanRead(ReaderWriterLock rwLock)
 		{
-			return Task.Run(() =>
+			bool canRead = false;
+			var thread = new Thread(() =>
 			{
 				try
 				{
 					rwLock.AcquireReaderLock(0);
 					rwLock.ReleaseReaderLock();
-					return true;
+					canRead = true;
 				}
 				catch (ApplicationException)
 				{
-					return false;
 				}
-			}).Result;
+			});
+			thread.Start();
+			thread.Join();
+			return canRead;
 		}
 
 		[Fact]
