@@ -227,9 +227,18 @@ namespace PeltaVik.Text
             {
                 return EncodingTypeEx.DefaultOemEncoding;
             }
+            else if (encoding != null && encoding.CodePage == Encoding.Unicode.CodePage)
+            {
+                return EncodingTypeEx.UnicodeLittleEndian;
+            }
+            else if (encoding != null && encoding.CodePage == Encoding.UTF8.CodePage)
+            {
+                // The framework's own UTF-8 (as a reader detects it) is told apart by its preamble.
+                return (encoding.GetPreamble().Length > 0) ? EncodingTypeEx.UTF8WithPreamble : EncodingTypeEx.UTF8NoPreamble;
+            }
 
-            // Any encoding not matched above, including null or the framework's own UTF-8 and
-            // UTF-16 types, is reported as big-endian Unicode.
+            // Any encoding not matched above, including null or the framework's big-endian UTF-16,
+            // is reported as big-endian Unicode.
             return EncodingTypeEx.UnicodeBigEndian;
         }
     }

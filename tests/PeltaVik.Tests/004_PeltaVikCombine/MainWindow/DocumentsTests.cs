@@ -45,6 +45,26 @@ namespace PeltaVik.Tests.CombineMainWindow
 		}
 
 		[Fact]
+		public void AUtf16LittleEndianFileSavesBackInItsOwnEncoding()
+		{
+			TestHost.Ensure();
+			string path = Path.Combine(Path.GetTempPath(), "peltavik-doc-" + Guid.NewGuid().ToString("N") + ".sql");
+			File.WriteAllText(path, "select 3", new System.Text.UnicodeEncoding(false, true));
+			try
+			{
+				var document = new FileOpenDocument(path);
+				Assert.True(document.Save(document.Load() + " -- saved"));
+
+				byte[] bytes = File.ReadAllBytes(path);
+				Assert.Equal(new byte[] { 0xFF, 0xFE, (byte)'s', 0 }, new[] { bytes[0], bytes[1], bytes[2], bytes[3] });
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
 		public void BeginLoadFinishesWithTheTextOrTheLoadsError()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "peltavik-doc-" + Guid.NewGuid().ToString("N") + ".sql");
