@@ -61,7 +61,8 @@ namespace PeltaVik.Containers
         }
 
         [System.ComponentModel.Category("Connection properties")]
-        [System.ComponentModel.DisplayName("Connection properties")]
+        // The trailing space keeps the label apart from its category's name, which Mono's PropertyGrid would drop.
+        [System.ComponentModel.DisplayName("Connection properties ")]
         [System.ComponentModel.Description("Connection properties which associated with this item.")]
         public SqlConnectionProperties ConnectionProperties
         {

@@ -1033,7 +1033,8 @@ namespace PeltaVik.Packages
 
         [Category("Container")]
         [Description("Indicates the Container that will be used by this item.")]
-        [DisplayName("Container")]
+        // The trailing space keeps the label apart from its category's name, which Mono's PropertyGrid would drop.
+        [DisplayName("Container ")]
         [TypeConverter(typeof(PeltaVik.Packages.ComponentModel.PackBaseContainerConverter))]
         [XmlIgnore()]
         public PeltaVik.Containers.Container Container
