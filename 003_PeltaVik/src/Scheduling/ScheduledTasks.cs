@@ -31,6 +31,14 @@ namespace PeltaVik.Scheduling
 				return false;
 			}
 
+			if (!string.IsNullOrEmpty(TaskSchedulerInterop.StandInTypeName))
+			{
+				// The stand-in runs its tasks as the running user, the one account it accepts.
+				int slash = userName.IndexOf('\\');
+				return string.Equals(userName.Substring(slash + 1), Environment.UserName, StringComparison.OrdinalIgnoreCase)
+					&& (slash < 0 || string.Equals(userName.Substring(0, slash), Environment.UserDomainName, StringComparison.OrdinalIgnoreCase));
+			}
+
 			if (runOnlyIfLoggedOn)
 			{
 				int sidSize = 0;
@@ -119,7 +127,7 @@ namespace PeltaVik.Scheduling
 			}
 			finally
 			{
-				Marshal.ReleaseComObject(enumWorkItems);
+				TaskSchedulerInterop.Release(enumWorkItems);
 			}
 			return names.ToArray();
 		}
@@ -145,7 +153,7 @@ namespace PeltaVik.Scheduling
 		{
 			if (its != null)
 			{
-				Marshal.ReleaseComObject(its);
+				TaskSchedulerInterop.Release(its);
 				its = null;
 			}
 		}

@@ -178,7 +178,7 @@ namespace PeltaVik.Scheduling
 		{
 			if (iTask != null)
 			{
-				Marshal.ReleaseComObject(iTask);
+				TaskSchedulerInterop.Release(iTask);
 				iTask = null;
 			}
 		}

@@ -1,5 +1,9 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+
+// The task scheduler's stand-in (stubs/TaskScheduler) implements these interfaces.
+[assembly: InternalsVisibleTo("TaskScheduler")]
 
 namespace PeltaVik.Scheduling
 {
@@ -19,12 +23,36 @@ namespace PeltaVik.Scheduling
 		public const int COR_E_FILENOTFOUND = unchecked((int)0x80070002);
 
 		/// <summary>
-		/// Creates the scheduler of this machine.
+		/// The setting naming the type (with its assembly) of a managed stand-in for the scheduler;
+		/// unset, the scheduler's COM class is used.
+		/// </summary>
+		public const string StandInVariable = "PELTAVIK_TASKSCHEDULER";
+
+		public static string StandInTypeName
+		{
+			get { return Environment.GetEnvironmentVariable(StandInVariable); }
+		}
+
+		/// <summary>
+		/// Creates the scheduler of this machine, or the stand-in that the setting names.
 		/// </summary>
 		public static ITaskScheduler CreateTaskScheduler()
 		{
-			Type type = Type.GetTypeFromCLSID(CLSID_CTaskScheduler, true);
+			Type type = string.IsNullOrEmpty(StandInTypeName)
+				? Type.GetTypeFromCLSID(CLSID_CTaskScheduler, true)
+				: Type.GetType(StandInTypeName, true);
 			return (ITaskScheduler)Activator.CreateInstance(type);
+		}
+
+		/// <summary>
+		/// Releases a COM object; the stand-in's objects are managed and need no release.
+		/// </summary>
+		public static void Release(object o)
+		{
+			if (Marshal.IsComObject(o))
+			{
+				Marshal.ReleaseComObject(o);
+			}
 		}
 
 		public static DateTime ToDateTime(SystemTime st)

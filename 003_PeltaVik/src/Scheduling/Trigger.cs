@@ -192,9 +192,83 @@ namespace PeltaVik.Scheduling
 			throw new NotSupportedException("Unknown trigger type " + data.TriggerType);
 		}
 
+		/// <summary>
+		/// The scheduler's text for a trigger read from a task; a new trigger is described from
+		/// its own fields in the same words.
+		/// </summary>
 		public override string ToString()
 		{
-			return description ?? base.ToString();
+			return description ?? Describe();
+		}
+
+		private string Describe()
+		{
+			string at = "At " + StartTime.ToShortTimeString();
+			string text;
+			switch (data.TriggerType)
+			{
+				case TaskTriggerType.RunOnce:
+					return at + " on " + BeginDate.ToShortDateString();
+				case TaskTriggerType.Daily:
+					text = at + (data.Data0 == 1 ? " every day" : " every " + data.Data0 + " days");
+					break;
+				case TaskTriggerType.Weekly:
+					text = at + " every " + DayNames((DaysOfTheWeek)data.Data1) + " of " + (data.Data0 == 1 ? "every week" : "every " + data.Data0 + " weeks");
+					break;
+				case TaskTriggerType.MonthlyDate:
+					text = at + " on day " + string.Join(", ", ((MonthlyTrigger)this).Days) + " of " + MonthNames((MonthsOfTheYear)data.Data2);
+					break;
+				case TaskTriggerType.MonthlyDOW:
+					string[] weeks = { "first", "second", "third", "fourth", "last" };
+					text = at + " on the " + weeks[Math.Max(1, Math.Min(5, (int)data.Data0)) - 1] + " " + DayNames((DaysOfTheWeek)data.Data1) + " of " + MonthNames((MonthsOfTheYear)data.Data2);
+					break;
+				case TaskTriggerType.OnIdle:
+					return "Run when idle";
+				case TaskTriggerType.OnSystemStart:
+					return "Run at system startup";
+				default:
+					return "Run at user logon";
+			}
+			text += ", starting " + BeginDate.ToShortDateString();
+			if ((data.Flags & TaskTriggerFlags.HasEndDate) != 0)
+			{
+				text += ", ending " + EndDate.ToShortDateString();
+			}
+			if (data.MinutesInterval != 0)
+			{
+				text += ", every " + data.MinutesInterval + " minute(s) for " + data.MinutesDuration + " minute(s)";
+			}
+			return text;
+		}
+
+		private static string DayNames(DaysOfTheWeek days)
+		{
+			List<string> names = new List<string>();
+			for (int day = 0; day < 7; day++)
+			{
+				if (((int)days & (1 << day)) != 0)
+				{
+					names.Add(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedDayNames[day]);
+				}
+			}
+			return string.Join(", ", names);
+		}
+
+		private static string MonthNames(MonthsOfTheYear months)
+		{
+			if ((int)months == 0xFFF)
+			{
+				return "every month";
+			}
+			List<string> names = new List<string>();
+			for (int month = 0; month < 12; month++)
+			{
+				if (((int)months & (1 << month)) != 0)
+				{
+					names.Add(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedMonthNames[month]);
+				}
+			}
+			return string.Join(", ", names);
 		}
 	}
 
@@ -424,7 +498,7 @@ namespace PeltaVik.Scheduling
 				}
 				finally
 				{
-					Marshal.ReleaseComObject(iTrigger);
+					TaskSchedulerInterop.Release(iTrigger);
 				}
 			}
 		}
@@ -443,7 +517,7 @@ namespace PeltaVik.Scheduling
 			}
 			finally
 			{
-				Marshal.ReleaseComObject(iTrigger);
+				TaskSchedulerInterop.Release(iTrigger);
 			}
 		}
 
