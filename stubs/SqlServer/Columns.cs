@@ -44,6 +44,14 @@ namespace SqlServerStandIn
 			return column;
 		}
 
+		/// <summary>The column of a declared T-SQL type, as a parameter, variable or function result is typed.</summary>
+		public static Column OfType(string name, string declType)
+		{
+			var column = new Column { Name = name };
+			Declared(column, declType.ToUpperInvariant());
+			return column;
+		}
+
 		static void Declared(Column c, string decl)
 		{
 			Match args = Regex.Match(decl, @"\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\)");
@@ -60,6 +68,7 @@ namespace SqlServerStandIn
 				c.Scale = (byte)(args.Success && args.Groups[2].Success ? int.Parse(args.Groups[2].Value) : decl.Contains("MONEY") ? 4 : 0);
 			}
 			else if (decl.Contains("FLOAT") || decl.Contains("REAL") || decl.Contains("DOUBLE")) { c.Kind = ColumnKind.Float; }
+			else if (decl.Contains("ROWVERSION") || decl.StartsWith("TIMESTAMP")) { c.Kind = ColumnKind.Int; c.Size = 8; }
 			else if (decl.Contains("DATE") || decl.Contains("TIME")) { c.Kind = ColumnKind.DateTime; }
 			else if (decl.Contains("UNIQUEIDENTIFIER")) { c.Kind = ColumnKind.Guid; }
 			else if (decl.Contains("BINARY") || decl.Contains("IMAGE") || decl.Contains("BLOB")) { c.Kind = ColumnKind.VarBinary; c.Max = !decl.Contains("BINARY") || length > 8000; }
@@ -101,7 +110,7 @@ namespace SqlServerStandIn
 			}
 		}
 
-		object Convert(object value)
+		public object Convert(object value)
 		{
 			IFormatProvider inv = CultureInfo.InvariantCulture;
 			switch (Kind)
@@ -121,6 +130,14 @@ namespace SqlServerStandIn
 
 		public void WriteMetadata(BinaryWriter w)
 		{
+			WriteTypeInfo(w);
+			w.Write((byte)Name.Length);
+			w.Write(Encoding.Unicode.GetBytes(Name));
+		}
+
+		/// <summary>The user type, flags and TYPE_INFO of a column or of a returned parameter.</summary>
+		public void WriteTypeInfo(BinaryWriter w)
+		{
 			w.Write(0);
 			w.Write((ushort)0x0009);
 			switch (Kind)
@@ -134,8 +151,6 @@ namespace SqlServerStandIn
 			case ColumnKind.VarBinary: w.Write((byte)0xA5); w.Write(Max ? (ushort)0xFFFF : (ushort)8000); break;
 			default: w.Write((byte)0xE7); w.Write(Max ? (ushort)0xFFFF : (ushort)8000); w.Write(Collation); break;
 			}
-			w.Write((byte)Name.Length);
-			w.Write(Encoding.Unicode.GetBytes(Name));
 		}
 
 		public void WriteValue(BinaryWriter w, object raw)

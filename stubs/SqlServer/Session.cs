@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace SqlServerStandIn
 {
-	internal class Session
+	internal partial class Session
 	{
 		const string Version = "15.0.2000.5";
 		readonly TcpClient client;
@@ -22,8 +22,10 @@ namespace SqlServerStandIn
 		string database = "master", login = "", host = "", app = "";
 		bool noCount, inTransaction;
 		long lastRowCount;
-		int lastError;
-		Dictionary<string, object> variables;
+		int lastError, errors;
+		byte done = 0xFD;
+		Dictionary<string, object> variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+		Dictionary<string, string> types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 		public Session(TcpClient client, string dataFolder, int spid)
 		{
@@ -137,6 +139,7 @@ namespace SqlServerStandIn
 			string file = Directory.GetFiles(dataFolder, "*.db").FirstOrDefault(f => Path.GetFileNameWithoutExtension(f).Equals(name, StringComparison.OrdinalIgnoreCase));
 			database = file != null ? Path.GetFileNameWithoutExtension(file) : name;
 			db = Sqlite.Open(file ?? FileOf(name));
+			EnsureRoutineTables();
 		}
 
 		static int SkipHeaders(byte[] m) => m.Length >= 4 ? BitConverter.ToInt32(m, 0) : 0;
@@ -158,11 +161,13 @@ namespace SqlServerStandIn
 			string proc = nameLength == 0xFFFF ? (r.ReadUInt16() == 10 ? "sp_executesql" : "") : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
 			r.ReadUInt16();
 			var parameters = new List<KeyValuePair<string, object>>();
+			var args = new List<Argument>();
 			while (r.BaseStream.Position < m.Length)
 			{
 				string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2));
-				r.ReadByte();
+				byte status = r.ReadByte();
 				parameters.Add(new KeyValuePair<string, object>(name, RpcValue(r)));
+				args.Add(new Argument { Name = name.Length > 0 ? name : null, Value = parameters[parameters.Count - 1].Value, Output = (status & 1) != 0, Default = (status & 2) != 0 });
 			}
 			var reply = new TokenWriter();
 			string bare = proc.Split('.').Last().Trim('[', ']');
@@ -175,8 +180,7 @@ namespace SqlServerStandIn
 			}
 			else
 			{
-				reply.Message(2812, 62, 16, $"Could not find stored procedure '{proc}'.", ServerName, 1);
-				reply.Done(0xFE, TokenWriter.DoneError, 0);
+				CallByRpc(reply, proc, args);
 			}
 			tds.WriteMessage(PacketType.Reply, reply.ToArray());
 		}
@@ -300,32 +304,19 @@ namespace SqlServerStandIn
 		/// <summary>Runs the statements of a batch; returns whether one failed.</summary>
 		bool Execute(TokenWriter reply, string sql, Dictionary<string, object> values, bool inProc)
 		{
-			variables = new Dictionary<string, object>(values, StringComparer.OrdinalIgnoreCase);
-			byte done = inProc ? (byte)0xFF : (byte)0xFD;
-			bool failed = false;
-			foreach (Statement s in TSql.Split(sql))
+			variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+			foreach (var v in values) variables[v.Key] = Normalize(v.Value);
+			types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			done = inProc ? (byte)0xFF : (byte)0xFD;
+			int before = errors;
+			try
 			{
-				try
-				{
-					Statement(reply, s, done);
-				}
-				catch (StatementException e)
-				{
-					failed = true;
-					lastError = e.Number;
-					reply.Message(e.Number, e.State, e.Severity, e.Message, ServerName, s.Line);
-					reply.Done(done, (ushort)(TokenWriter.DoneMore | TokenWriter.DoneError), 0);
-				}
-				catch (SqliteException e)
-				{
-					failed = true;
-					StatementException mapped = Map(e.Message);
-					lastError = mapped.Number;
-					reply.Message(mapped.Number, 1, 16, mapped.Message, ServerName, s.Line);
-					reply.Done(done, (ushort)(TokenWriter.DoneMore | TokenWriter.DoneError), 0);
-				}
+				RunBatch(reply, sql);
 			}
-			return failed;
+			catch (ReturnException)
+			{
+			}
+			return errors > before;
 		}
 
 		static StatementException Map(string message)
@@ -399,13 +390,21 @@ namespace SqlServerStandIn
 			if (first.Is("SET") && second.Kind == TokenKind.Variable)
 			{
 				int eq = s.Tokens.FindIndex(t => t.Text == "=");
-				variables[second.Text] = Scalar(string.Concat(s.Tokens.Skip(eq + 1).Select(t => t.Text)));
+				Assign(second.Text, Scalar(string.Concat(s.Tokens.Skip(eq + 1).Select(t => t.Text))));
 				return;
 			}
 			if (first.Is("SELECT") && second.Kind == TokenKind.Variable && words.Count > 2 && words[2].Text == "=")
 			{
-				int eq = s.Tokens.FindIndex(t => t.Text == "=");
-				variables[second.Text] = Scalar("SELECT " + string.Concat(s.Tokens.Skip(eq + 1).Select(t => t.Text)), true);
+				SelectInto(s);
+				return;
+			}
+			if (first.Is("RETURN"))
+			{
+				throw new ReturnException(words.Count > 1 ? Scalar(Rest(1)) : null);
+			}
+			if (first.Is("DROP") && (second.Is("PROCEDURE") || second.Is("PROC") || second.Is("FUNCTION")))
+			{
+				Drop(words);
 				return;
 			}
 			if (first.Is("BEGIN") && (second.Is("TRAN") || second.Is("TRANSACTION")))
@@ -425,9 +424,11 @@ namespace SqlServerStandIn
 			}
 			if (first.Is("EXEC") || first.Is("EXECUTE"))
 			{
-				throw new StatementException(2812, $"Could not find stored procedure '{second.Name}'.", 62);
+				Exec(reply, s, words);
+				return;
 			}
 			Query(reply, TSql.Translate(s, ServerValue), done, first.Is("INSERT") || first.Is("UPDATE") || first.Is("DELETE"));
+			if (first.Is("CREATE") && second.Is("TABLE")) RowVersions(words);
 		}
 
 		void Raise(TokenWriter reply, Statement s, List<Token> words, bool isThrow)
@@ -473,6 +474,7 @@ namespace SqlServerStandIn
 			int depth = 0;
 			string name = null;
 			var expr = new StringBuilder();
+			var type = new StringBuilder();
 			bool inExpr = false;
 			foreach (Token t in s.Tokens.Skip(s.Tokens.IndexOf(words[1])).Concat(new[] { new Token { Kind = TokenKind.Symbol, Text = "," } }))
 			{
@@ -480,13 +482,19 @@ namespace SqlServerStandIn
 				if (t.Text == ")") depth--;
 				if (depth == 0 && t.Text == ",")
 				{
-					if (name != null) variables[name] = inExpr ? Scalar(expr.ToString()) : null;
-					name = null; inExpr = false; expr.Clear();
+					if (name != null)
+					{
+						types[name] = type.ToString().Trim();
+						variables[name] = null;
+						if (inExpr) Assign(name, Scalar(expr.ToString()));
+					}
+					name = null; inExpr = false; expr.Clear(); type.Clear();
 					continue;
 				}
 				if (name == null && t.Kind == TokenKind.Variable) { name = t.Text; continue; }
 				if (depth == 0 && t.Text == "=" && !inExpr) { inExpr = true; continue; }
 				if (inExpr) expr.Append(t.Text);
+				else if (name != null && !t.Is("AS")) type.Append(t.Text);
 			}
 		}
 
@@ -498,21 +506,60 @@ namespace SqlServerStandIn
 			return result;
 		}
 
-		void Rows(string sql, Action<IntPtr, int> row)
+		/// <summary>Runs a query, handing each row to row (which may be null); internal queries give their own values.</summary>
+		void Rows(string sql, Action<IntPtr, int> row, params (string Name, object Value)[] values)
 		{
-			IntPtr stmt = Sqlite.Prepare(db, sql);
+			IntPtr stmt = Sqlite.Prepare(db, values.Length > 0 ? sql : Catalog(sql));
 			try
 			{
-				foreach (var v in variables) Sqlite.Bind(stmt, v.Key, v.Value);
+				if (values.Length == 0) foreach (var v in variables) Sqlite.Bind(stmt, v.Key, v.Value);
+				foreach (var v in values) Sqlite.Bind(stmt, v.Name, v.Value);
 				int count = Sqlite.sqlite3_column_count(stmt);
 				int rc;
-				while ((rc = Sqlite.sqlite3_step(stmt)) == Sqlite.ROW) row(stmt, count);
+				while ((rc = Sqlite.sqlite3_step(stmt)) == Sqlite.ROW) row?.Invoke(stmt, count);
 				if (rc != Sqlite.DONE) throw new SqliteException(Sqlite.ErrorMessage(db));
 			}
 			finally
 			{
 				Sqlite.sqlite3_finalize(stmt);
 			}
+		}
+
+		/// <summary>SELECT @a = x, @b = y FROM ...: each variable takes its value from the last row; no row leaves them.</summary>
+		void SelectInto(Statement s)
+		{
+			var targets = new List<string>();
+			var sql = new StringBuilder("SELECT ");
+			int depth = 0;
+			bool listEnded = false;
+			List<Token> tokens = s.Tokens.Skip(1).ToList();
+			for (int i = 0; i < tokens.Count; i++)
+			{
+				Token t = tokens[i];
+				if (t.Text == "(") depth++;
+				if (t.Text == ")") depth--;
+				if (depth == 0 && (t.Is("FROM") || t.Is("WHERE") || t.Is("GROUP") || t.Is("ORDER") || t.Is("HAVING"))) listEnded = true;
+				if (!listEnded && depth == 0 && t.Kind == TokenKind.Variable)
+				{
+					int eq = tokens.FindIndex(i + 1, x => x.Kind != TokenKind.Space);
+					if (eq >= 0 && tokens[eq].Text == "=")
+					{
+						targets.Add(t.Text);
+						i = eq;
+						continue;
+					}
+				}
+				sql.Append(t.Text);
+			}
+			var last = new object[targets.Count];
+			long rows = 0;
+			Rows(TSql.Translate(new Statement { Tokens = TSql.Lex(sql.ToString()) }, ServerValue), (stmt, count) =>
+			{
+				rows++;
+				for (int i = 0; i < targets.Count && i < count; i++) last[i] = Sqlite.ColumnValue(stmt, i);
+			});
+			if (rows > 0) for (int i = 0; i < targets.Count; i++) Assign(targets[i], last[i]);
+			lastRowCount = rows;
 		}
 
 		void Query(TokenWriter reply, string sql, byte done, bool dml)
@@ -593,10 +640,14 @@ namespace SqlServerStandIn
 				}
 				sql = Regex.Replace(sql, databases, "temp.sys_databases");
 			}
+			const string own = "type IN ('table','view') AND name NOT LIKE 'sqlite_%' AND name NOT LIKE 'standin_%'";
+			const string tables = "SELECT name, rowid AS object_id, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS type, 1 AS schema_id FROM sqlite_master WHERE " + own;
+			const string routines = "SELECT name, 1000000 + rowid AS object_id, type, 1 AS schema_id FROM standin_routines";
 			sql = Regex.Replace(sql, @"(?i)\bINFORMATION_SCHEMA\s*\.\s*TABLES\b",
-				"(SELECT '" + database.Replace("'", "''") + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite_%')");
-			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*(tables|objects)\b",
-				"(SELECT name, rowid AS object_id, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS type FROM sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite_%')");
+				"(SELECT '" + database.Replace("'", "''") + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM sqlite_master WHERE " + own + ")");
+			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*tables\b", "(" + tables + ")");
+			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*objects\b", "(" + tables + " UNION ALL " + routines + ")");
+			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*procedures\b", "(" + routines + " WHERE type = 'P')");
 			return sql;
 		}
 
@@ -612,6 +663,7 @@ namespace SqlServerStandIn
 			case "@@ROWCOUNT": return Literal(lastRowCount);
 			case "@@ERROR": return Literal(lastError);
 			case "@@IDENTITY": return "last_insert_rowid()";
+			case "@@DBTS": return "(SELECT value FROM standin_dbts)";
 			case "@@TRANCOUNT": return inTransaction ? "1" : "0";
 			case "@@LANGUAGE": return Literal("us_english");
 			case "DB_NAME()": return Literal(database);

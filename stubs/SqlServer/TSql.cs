@@ -13,7 +13,7 @@ namespace SqlServerStandIn
 	{
 		public TokenKind Kind;
 		public string Text;
-		public int Line;
+		public int Line, Offset;
 		public bool Is(string word) => Kind == TokenKind.Word && string.Equals(Text, word, StringComparison.OrdinalIgnoreCase);
 		public string Name => Kind == TokenKind.Bracket || Kind == TokenKind.Quoted ? Text.Substring(1, Text.Length - 2) : Text;
 		public override string ToString() => Text;
@@ -30,7 +30,7 @@ namespace SqlServerStandIn
 	internal static class TSql
 	{
 		static readonly string[] Starters = { "SELECT", "INSERT", "UPDATE", "DELETE", "CREATE", "DROP", "ALTER", "PRINT", "RAISERROR", "THROW",
-			"SET", "USE", "DECLARE", "EXEC", "EXECUTE", "TRUNCATE", "BEGIN", "COMMIT", "ROLLBACK", "GO", "WITH" };
+			"SET", "USE", "DECLARE", "EXEC", "EXECUTE", "TRUNCATE", "BEGIN", "COMMIT", "ROLLBACK", "GO", "WITH", "IF", "ELSE", "END", "RETURN" };
 
 		public static List<Token> Lex(string sql)
 		{
@@ -61,7 +61,7 @@ namespace SqlServerStandIn
 				else if (char.IsDigit(c) || (c == '.' && char.IsDigit(At(sql, i + 1)))) { while (i < sql.Length && (char.IsLetterOrDigit(sql[i]) || sql[i] == '.')) i++; kind = TokenKind.Number; }
 				else { i++; kind = TokenKind.Symbol; }
 				string text = sql.Substring(start, i - start);
-				tokens.Add(new Token { Kind = kind, Text = text, Line = line });
+				tokens.Add(new Token { Kind = kind, Text = text, Line = line, Offset = start });
 				line += text.Count(ch => ch == '\n');
 			}
 			return tokens;
@@ -69,12 +69,13 @@ namespace SqlServerStandIn
 
 		static char At(string s, int i) => i < s.Length ? s[i] : '\0';
 
-		/// <summary>Splits a batch at semicolons and where a statement keyword starts a new statement.</summary>
+		/// <summary>Splits a batch at semicolons and where a statement keyword starts a new statement (IF, ELSE, BEGIN
+		/// and END of blocks each stand alone; ELSE and END of a CASE stay in their statement).</summary>
 		public static List<Statement> Split(string sql)
 		{
 			var statements = new List<Statement>();
 			var current = new Statement();
-			int depth = 0;
+			int depth = 0, cases = 0;
 			Token previous = null;
 			foreach (Token t in Lex(sql))
 			{
@@ -89,11 +90,16 @@ namespace SqlServerStandIn
 				{
 					Close(statements, ref current);
 					previous = null;
+					cases = 0;
 					continue;
 				}
-				if (depth == 0 && current.Tokens.Count > 0 && t.Kind == TokenKind.Word && Starters.Any(t.Is) && !Continues(current, previous, t))
+				if (t.Is("CASE")) cases++;
+				bool inCase = cases > 0 && (t.Is("ELSE") || t.Is("END"));
+				if (inCase && t.Is("END")) cases--;
+				if (depth == 0 && current.Tokens.Count > 0 && t.Kind == TokenKind.Word && Starters.Any(t.Is) && !inCase && !Continues(current, previous, t))
 				{
 					Close(statements, ref current);
+					cases = 0;
 				}
 				current.Tokens.Add(t);
 				previous = t;
@@ -116,8 +122,10 @@ namespace SqlServerStandIn
 		{
 			Token first = s.Tokens[0];
 			bool Seen(string w) => s.Tokens.Skip(1).Any(x => x.Is(w));
-			if (previous != null && (previous.Is("UNION") || previous.Is("ALL") || previous.Is("EXCEPT") || previous.Is("INTERSECT") || previous.Is("ON") || previous.Is("AS") || previous.Is("FOR")))
+			if (previous != null && (previous.Is("UNION") || previous.Is("ALL") || previous.Is("EXCEPT") || previous.Is("INTERSECT") || previous.Is("AS") || previous.Is("FOR")))
 				return true;
+			if (previous != null && previous.Is("ON") && (t.Is("DELETE") || t.Is("UPDATE"))) return true;
+			if (t.Is("IF") && first.Is("DROP") && previous != first) return true;
 			if (t.Is("SELECT") && first.Is("INSERT") && !Seen("VALUES") && !Seen("SELECT")) return true;
 			if (t.Is("SELECT") && first.Is("DECLARE") && previous != null && previous.Text == "=") return true;
 			if (t.Is("SET") && first.Is("UPDATE") && !Seen("SET")) return true;
@@ -162,6 +170,11 @@ namespace SqlServerStandIn
 						i = close;
 						continue;
 					case "SCOPE_IDENTITY": case "IDENT_CURRENT": sb.Append("last_insert_rowid()"); i = close; continue;
+					case "OBJECT_ID":
+						string bare = arg.Split(',')[0].Split('.').Last().Trim().Trim('[', ']', '"');
+						sb.Append("(SELECT object_id FROM sys.objects WHERE name = '").Append(bare.Replace("'", "''")).Append("' COLLATE NOCASE)");
+						i = close;
+						continue;
 					case "GETDATE": case "SYSDATETIME": case "CURRENT_TIMESTAMP": sb.Append("strftime('%Y-%m-%d %H:%M:%f','now','localtime')"); i = close; continue;
 					case "GETUTCDATE": sb.Append("strftime('%Y-%m-%d %H:%M:%f','now')"); i = close; continue;
 					case "LEN": sb.Append("length"); continue;
@@ -201,6 +214,7 @@ namespace SqlServerStandIn
 				if (k.Is("CLUSTERED") || k.Is("NONCLUSTERED")) continue;
 				if (createTable && k.Is("ON") && depth == 0 && nk != null && (nk.Is("PRIMARY") || nk.Text.Equals("[PRIMARY]", StringComparison.OrdinalIgnoreCase))) { i = next; continue; }
 				if (k.Is("sysname")) { sb.Append("NVARCHAR(128)"); continue; }
+				if (createTable && (k.Is("ROWVERSION") || k.Is("TIMESTAMP"))) { sb.Append("BIGINT"); continue; }
 				if (k.Is("MAX") && i > 0 && t[i - 1].Text == "(") { sb.Append("2147483647"); continue; }
 				if (k.Text == "+" && (IsString(t, PrevIndex(t, i)) || IsString(t, next))) { sb.Append("||"); continue; }
 				sb.Append(k.Text);

@@ -183,6 +183,17 @@ namespace SqlServerStandIn
 			w.Write(value);
 		}
 
+		/// <summary>A RETURNVALUE token: an OUTPUT parameter (status 1) or a function's result (status 2, no name).</summary>
+		public void ReturnValue(int ordinal, string name, byte status, Column type, object value)
+		{
+			w.Write((byte)0xAC);
+			w.Write((ushort)ordinal);
+			BVarChar(name);
+			w.Write(status);
+			type.WriteTypeInfo(w);
+			type.WriteValue(w, value);
+		}
+
 		public byte[] ToArray() => Body.ToArray();
 	}
 }
