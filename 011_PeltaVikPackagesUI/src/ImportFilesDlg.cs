@@ -235,7 +235,9 @@ namespace PeltaVik.Packages.UI {
         /// before ImportDone is raised, and Done is set only after the handlers return.
         /// </summary>
         protected void AddComplete(List<PackableSqlScript> addedScriptsList) {
-            if (InvokeRequired) { // if we were called from the non-UI thread, 
+            // A closed dialog has no handle to post to (Mono still answers InvokeRequired true);
+            // it completes on this thread, as Windows does.
+            if (InvokeRequired && IsHandleCreated) { // if we were called from the non-UI thread, 
                 
                 AddCompleteDelegate  del = new AddCompleteDelegate(AddComplete);
                 this.BeginInvoke(del, addedScriptsList);

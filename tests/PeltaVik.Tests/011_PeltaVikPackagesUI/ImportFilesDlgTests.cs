@@ -50,6 +50,7 @@ namespace PeltaVik.Tests.PackagesUI
 			Assert.True(dlg.Done);
 		}
 
+		// As the package explorer opens it: modal, files dropped, OK; the import runs after the dialog has closed.
 		[Fact]
 		public void DroppedFilesAreAddedToThePackageWithTheirTextOnceEach()
 		{
@@ -57,8 +58,9 @@ namespace PeltaVik.Tests.PackagesUI
 			string a = Path.Combine(source, "01 Create.sql"), b = Path.Combine(source, "02 Fill.sql");
 			using (var dlg = new ImportFilesDlg(package, Path.Combine(dir, "Build.cpa"), true, null))
 			{
-				dlg.Show();
-				Drop(dlg, a, b, a);
+				var ok = (Button)typeof(ImportFilesDlg).GetField("_OkButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg);
+				dlg.Shown += (s, e) => { Drop(dlg, a, b, a); ok.PerformClick(); };
+				Assert.Equal(DialogResult.OK, dlg.ShowDialog());
 				Import(dlg);
 
 				Assert.Equal(new[] { "01 Create", "02 Fill" }, dlg.AddedScripts.Select(s => s.Name).ToArray());
