@@ -19,7 +19,7 @@ namespace PeltaVik.CYDEBEX
             SCC_COMMAND_DELETE = 11,
             Edit = 12,
 
-            SCC_GETVERSION = SCC_COMMAND_GET,
+            SCC_GETVERSION = SCC_COMMAND_DELETE,
             CheckOut = SCC_COMMAND_CHECKOUT,
             CheckIn = SCC_COMMAND_CHECKIN,
             CHECKIN = SCC_COMMAND_CHECKIN,
