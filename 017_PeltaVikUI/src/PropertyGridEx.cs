@@ -70,7 +70,15 @@ namespace PeltaVik.UI
                 Type type = this.GetType().BaseType;
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 FieldInfo fieldInfo = type.GetField("gridView", flags);
-                object gridView = fieldInfo.GetValue(this);
+                object gridView;
+                if (fieldInfo == null)
+                {
+                    // Mono's PropertyGrid keeps its view in property_grid_view, which holds the name column's share
+                    // of the width (splitter_percent), the inverse of labelRatio.
+                    gridView = type.GetField("property_grid_view", flags).GetValue(this);
+                    return 1 / (double)gridView.GetType().GetField("splitter_percent", flags).GetValue(gridView);
+                }
+                gridView = fieldInfo.GetValue(this);
                 type = gridView.GetType();
                 // labelRatio is a double inside the internal grid view. It sets how the width is
                 // split between the name column and the value column.
@@ -83,7 +91,14 @@ namespace PeltaVik.UI
                 Type type = this.GetType().BaseType;
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 FieldInfo fieldInfo = type.GetField("gridView", flags);
-                object gridView = fieldInfo.GetValue(this);
+                object gridView;
+                if (fieldInfo == null)
+                {
+                    gridView = type.GetField("property_grid_view", flags).GetValue(this);
+                    gridView.GetType().GetField("splitter_percent", flags).SetValue(gridView, 1 / value);
+                    return;
+                }
+                gridView = fieldInfo.GetValue(this);
                 type = gridView.GetType();
                 fieldInfo = type.GetField("labelRatio", flags);
                 fieldInfo.SetValue(gridView, value);
