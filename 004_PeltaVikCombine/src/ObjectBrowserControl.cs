@@ -599,6 +599,11 @@ namespace PeltaVik.Combine
                     if (null != serversBase)
                     {
                         // The selected node was a service object explorer. Create a new group in the tree on the server as well.
+                        // Its items are loaded first, as AddRegisteredGroup does, or a later load would list the new group again.
+                        if (!serversBase.DynamicItemsLoaded)
+                        {
+                            serversBase.LoadDynamicItems();
+                        }
                         newKey = serversBase.AddGroup(dlg.FolderName, dlg.FolderDescription)?.Key.ToString();
                     }
                     else
