@@ -60,6 +60,41 @@ namespace PeltaVik.Tests.SourceControl
 		}
 
 		[Fact]
+		public void FilesGoIntoAndComeOutOfTheProvidersRepository()
+		{
+			string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			string local = Path.Combine(root, "local"), repository = Path.Combine(root, "repository");
+			string script = Path.Combine(local, "a.sql"), other = Path.Combine(local, "b.sql");
+			Directory.CreateDirectory(local);
+			File.WriteAllText(script, "select 1");
+			File.WriteAllText(other, "select 2");
+			var scc = new SFCCIManaged(IntPtr.Zero, "tests");
+			try
+			{
+				Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
+				Assert.True(scc.SccOpenProjectManaged("$/Scripts", local, ref repository, string.Empty, true, true, IntPtr.Zero, "tester"), scc.LastError);
+				bool changed = false;
+				Assert.True(scc.SccAddManaged(new[] { script, other }, "new", false, false, false, ref changed, IntPtr.Zero), scc.LastError);
+				Assert.True(scc.SccCheckoutManaged(new[] { script }, "change", false, false, ref changed, null, CheckoutAdvancedOptions.DoNotUse), scc.LastError);
+				File.WriteAllText(script, "select 11");
+				Assert.True(scc.SccCheckinManaged(new[] { script }, "changed", false, ref changed, IntPtr.Zero), scc.LastError);
+				Assert.Equal("select 11", File.ReadAllText(Path.Combine(repository, "Scripts", "a.sql")));
+
+				Assert.False(scc.SccCheckinManaged(new[] { other }, "not out", false, ref changed, IntPtr.Zero));
+				Assert.Contains("is not checked out", scc.LastError);
+
+				ControlledFile status = null;
+				Assert.True(scc.SccQueryInfoManaged(script, ref status, IntPtr.Zero), scc.LastError);
+				Assert.True(status.IsCheckedIn);
+			}
+			finally
+			{
+				scc.Release();
+				Directory.Delete(root, true);
+			}
+		}
+
+		[Fact]
 		public void NumbersAndFolderCopies()
 		{
 			Assert.True(SFCCIManaged.IsNumeric("042"));
