@@ -173,6 +173,9 @@ namespace Infragistics.Win.UltraWinTree
 
 		internal void OnOverrideChanged()
 		{
+			// A style set after the node was added turns the tree's check boxes on, as OnNodeAdded does.
+			if (Control != null && nodeOverride != null && nodeOverride.NodeStyle != NodeStyle.Default && nodeOverride.NodeStyle != NodeStyle.Standard)
+				Control.CheckBoxes = true;
 			treeNode.UpdateFromOwner();
 			if (nodeOverride != null && nodeOverride.SortChanged)
 				nodes?.Sort();
