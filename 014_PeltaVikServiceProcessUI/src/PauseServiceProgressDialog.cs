@@ -302,9 +302,9 @@ namespace PeltaVik.ServiceProcess.UI
             // 
             // PauseServiceProgressDialog
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            // The scaling and size are the base dialog's: set again here, Mono scales the controls a
+            // second time and the Close button ends outside the window.
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(530, 355);
             this.Name = "PauseServiceProgressDialog";
             this.Text = "Pause Service";
             this.ResumeLayout(false);

@@ -443,9 +443,9 @@ namespace PeltaVik.ServiceProcess.UI
             // 
             // StartServiceProgressDialog
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            // The scaling and size are the base dialog's: set again here, Mono scales the controls a
+            // second time and the Close button ends outside the window.
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(530, 355);
             this.Name = "StartServiceProgressDialog";
             this.Text = "Start/Continue Service";
             this.ResumeLayout(false);

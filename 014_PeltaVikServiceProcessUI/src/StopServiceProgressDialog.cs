@@ -429,9 +429,9 @@ namespace PeltaVik.ServiceProcess.UI
             // 
             // StopServiceProgressDialog
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            // The scaling and size are the base dialog's: set again here, Mono scales the controls a
+            // second time and the Close button ends outside the window.
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(530, 355);
             this.Name = "StopServiceProgressDialog";
             this.Text = "Stop Service";
             this.ResumeLayout(false);
