@@ -74,7 +74,8 @@ namespace TaskSchedulerStandIn
 		private void Write()
 		{
 			StringBuilder sb = new StringBuilder();
-			Action<string, object> add = (name, value) => sb.Append(name).Append('=').AppendLine(Uri.EscapeDataString(Convert.ToString(value, CultureInfo.InvariantCulture)));
+			// Texts are escaped (a comment may span lines); numbers and triggers are written as they are.
+			Action<string, object> add = (name, value) => sb.Append(name).Append('=').AppendLine(value is string ? Uri.EscapeDataString((string)value) : Convert.ToString(value, CultureInfo.InvariantCulture));
 			add("ApplicationName", ApplicationName);
 			add("Parameters", Parameters);
 			add("WorkingDirectory", WorkingDirectory);
@@ -85,7 +86,7 @@ namespace TaskSchedulerStandIn
 			add("TaskFlags", TaskFlags);
 			add("IdleMinutes", IdleMinutes);
 			add("DeadlineMinutes", DeadlineMinutes);
-			add("LastRun", LastRun.ToString("o", CultureInfo.InvariantCulture));
+			sb.Append("LastRun=").AppendLine(LastRun.ToString("o", CultureInfo.InvariantCulture));
 			add("ExitCode", ExitCode);
 			add("ProcessId", ProcessId);
 			foreach (TaskTriggerData trigger in Triggers)
@@ -93,7 +94,7 @@ namespace TaskSchedulerStandIn
 				add("Trigger", FormatTrigger(trigger));
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
+			File.WriteAllText(path, sb.ToString(), new UTF8Encoding(false));
 		}
 
 		/// <summary>
