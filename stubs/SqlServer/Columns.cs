@@ -54,7 +54,9 @@ namespace SqlServerStandIn
 
 		static void Declared(Column c, string decl)
 		{
-			Match args = Regex.Match(decl, @"\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\)");
+			decl = decl.Replace("[", "").Replace("]", "");
+			// SQLite gives the declared type [decimal](38, 19) back as decimal](38, 19: the closing parenthesis may be missing.
+			Match args = Regex.Match(decl, @"\(\s*(\d+)\s*(?:,\s*(\d+)\s*)?\)?");
 			int length = args.Success ? int.Parse(args.Groups[1].Value) : 0;
 			if (decl.Contains("BIGINT")) { c.Kind = ColumnKind.Int; c.Size = 8; }
 			else if (decl.Contains("SMALLINT")) { c.Kind = ColumnKind.Int; c.Size = 2; }

@@ -61,6 +61,11 @@ namespace SqlServerStandIn
 			catch (IOException)
 			{
 			}
+			catch (Exception e)
+			{
+				// A request the stand-in cannot read ends this connection only, not the server.
+				Console.Error.WriteLine(e);
+			}
 			finally
 			{
 				if (db != IntPtr.Zero) Sqlite.sqlite3_close_v2(db);
@@ -237,6 +242,15 @@ namespace SqlServerStandIn
 				if (type == 0x29) return tod.ToString();
 				DateTime date = new DateTime(1, 1, 1).AddDays(b[timeLength] | (b[timeLength + 1] << 8) | (b[timeLength + 2] << 16));
 				return date + tod;
+			}
+			case 0x22: case 0x23: case 0x63:
+			{
+				r.ReadInt32();
+				if (type != 0x22) r.ReadBytes(5);
+				int length = r.ReadInt32();
+				if (length == -1) return null;
+				byte[] data = r.ReadBytes(length);
+				return type == 0x22 ? data : type == 0x63 ? Encoding.Unicode.GetString(data) : (object)Encoding.GetEncoding(1252).GetString(data);
 			}
 			case 0xA5: case 0xA7: case 0xAD: case 0xAF: case 0xE7: case 0xEF:
 			{
@@ -647,6 +661,7 @@ namespace SqlServerStandIn
 				"(SELECT '" + database.Replace("'", "''") + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM sqlite_master WHERE " + own + ")");
 			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*tables\b", "(" + tables + ")");
 			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*objects\b", "(" + tables + " UNION ALL " + routines + ")");
+			sql = Regex.Replace(sql, @"(?i)\b(sys\s*\.\s*)?sysobjects\b", "(SELECT name, object_id AS id, type AS xtype, type FROM (" + tables + " UNION ALL " + routines + "))");
 			sql = Regex.Replace(sql, @"(?i)\bsys\s*\.\s*procedures\b", "(" + routines + " WHERE type = 'P')");
 			return sql;
 		}

@@ -170,6 +170,14 @@ namespace SqlServerStandIn
 						i = close;
 						continue;
 					case "SCOPE_IDENTITY": case "IDENT_CURRENT": sb.Append("last_insert_rowid()"); i = close; continue;
+					case "OBJECTPROPERTY":
+						int last = t.FindLastIndex(close, x => x.Text == ",");
+						string property = arg.Substring(arg.LastIndexOf(',') + 1).Trim().ToUpperInvariant();
+						string objectType = property == "ISUSERTABLE" ? "U" : property == "ISPROCEDURE" ? "P" : property == "ISVIEW" ? "V" : "FN";
+						var id = new Statement { Tokens = t.Skip(next + 1).Take(last - next - 1).ToList() };
+						sb.Append("(SELECT COUNT(*) FROM sys.objects WHERE object_id = (").Append(Translate(id, serverValue)).Append(") AND type = '").Append(objectType).Append("')");
+						i = close;
+						continue;
 					case "OBJECT_ID":
 						string bare = arg.Split(',')[0].Split('.').Last().Trim().Trim('[', ']', '"');
 						sb.Append("(SELECT object_id FROM sys.objects WHERE name = '").Append(bare.Replace("'", "''")).Append("' COLLATE NOCASE)");
@@ -212,6 +220,7 @@ namespace SqlServerStandIn
 					continue;
 				}
 				if (k.Is("CLUSTERED") || k.Is("NONCLUSTERED")) continue;
+				if (createTable && k.Text == "," && nk != null && nk.Text == ")") continue;
 				if (createTable && k.Is("ON") && depth == 0 && nk != null && (nk.Is("PRIMARY") || nk.Text.Equals("[PRIMARY]", StringComparison.OrdinalIgnoreCase))) { i = next; continue; }
 				if (k.Is("sysname")) { sb.Append("NVARCHAR(128)"); continue; }
 				if (createTable && (k.Is("ROWVERSION") || k.Is("TIMESTAMP"))) { sb.Append("BIGINT"); continue; }
