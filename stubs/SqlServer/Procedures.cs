@@ -102,6 +102,16 @@ namespace SqlServerStandIn
 			List<Statement> list = TSql.Split(sql);
 			for (int i = 0; i < list.Count;)
 			{
+				if (showPlan)
+				{
+					Statement s = list[i++];
+					Guard(reply, s, () =>
+					{
+						if (First(s).Is("SET") && s.Text().IndexOf("SHOWPLAN_ALL", StringComparison.OrdinalIgnoreCase) >= 0) Statement(reply, s, done);
+						else Plan(reply, s);
+					});
+					continue;
+				}
 				Unit(reply, sql, list, ref i, true);
 			}
 		}

@@ -352,6 +352,11 @@ namespace SqlServerStandIn
 			Token second = words.Count > 1 ? words[1] : new Token { Text = "" };
 			string Rest(int from) => string.Concat(s.Tokens.Skip(s.Tokens.IndexOf(words[from])).Select(t => t.Text));
 			ushort more = TokenWriter.DoneMore;
+			if (first.Is("SET") && second.Is("SHOWPLAN_ALL"))
+			{
+				showPlan = words.Count > 2 && words[2].Is("ON");
+				return;
+			}
 			if (first.Is("GO") || (first.Is("SET") && second.Kind != TokenKind.Variable && !second.Is("NOCOUNT")))
 			{
 				return;
@@ -602,18 +607,7 @@ namespace SqlServerStandIn
 			ushort status = noCount ? TokenWriter.DoneMore : (ushort)(TokenWriter.DoneMore | TokenWriter.DoneCount);
 			if (names.Length > 0)
 			{
-				Column[] columns = names.Select((n, i) => Column.Choose(n, declTypes[i], rows, i)).ToArray();
-				BinaryWriter w = reply.Writer;
-				w.Write((byte)0x81);
-				w.Write((ushort)columns.Length);
-				foreach (Column c in columns) c.WriteMetadata(w);
-				foreach (object[] row in rows)
-				{
-					w.Write((byte)0xD1);
-					for (int i = 0; i < columns.Length; i++) columns[i].WriteValue(w, row[i]);
-				}
-				lastRowCount = rows.Count;
-				reply.Done(done, status, rows.Count);
+				WriteResult(reply, names.Select((n, i) => Column.Choose(n, declTypes[i], rows, i)).ToArray(), rows, status);
 			}
 			else if (dml)
 			{
