@@ -321,6 +321,13 @@ namespace ActiproSoftware.Wizard
 			LayoutWizard();
 		}
 
+		/// <summary>The form's scaling moves the bar and pages after the wizard's own resize: they are laid out again here, once it is done.</summary>
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			base.OnLayout(levent);
+			LayoutWizard();
+		}
+
 		private void LayoutWizard()
 		{
 			Rectangle client = ClientRectangle;

@@ -14,7 +14,13 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public Appearance Appearance
 		{
-			get { return this.appearance; }
+			get
+			{
+				// Created on first access, as the control does.
+				if (this.appearance == null)
+					this.appearance = new Appearance();
+				return this.appearance;
+			}
 			set
 			{
 				this.appearance = value;

@@ -126,7 +126,8 @@ namespace Infragistics.Win.UltraWinTree
 
 		public void Clear()
 		{
-			UltraTree tree = Control;
+			// Within a caller's update, its EndUpdate ends it (the update is a flag).
+			UltraTree tree = Control != null && !Control.IsUpdating ? Control : null;
 			tree?.BeginUpdate();
 			try
 			{

@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinTree
 		AppearancesCollection appearances;
 		IUIElementDrawFilter drawFilter;
 		UltraTreeColumnSettings columnSettings;
-		int updateCount;
+		bool updating;
 		int internalChange;
 		UltraTreeNode selectionAnchor;
 
@@ -282,12 +282,14 @@ namespace Infragistics.Win.UltraWinTree
 
 		#region Updating
 
-		public bool IsUpdating => updateCount > 0;
+		public bool IsUpdating => updating;
 
-		/// <summary>Holds painting (and re-sorting after text changes) until the matching EndUpdate.</summary>
+		/// <summary>Holds painting (and re-sorting after text changes) until EndUpdate: a flag, not a count, so one EndUpdate ends any number of BeginUpdate calls.</summary>
 		public new virtual void BeginUpdate()
 		{
-			updateCount++;
+			if (updating)
+				return;
+			updating = true;
 			base.BeginUpdate();
 		}
 
@@ -298,20 +300,17 @@ namespace Infragistics.Win.UltraWinTree
 
 		public virtual void EndUpdate(bool invalidate)
 		{
-			if (updateCount <= 0)
+			if (!updating)
 				return;
-			updateCount--;
+			updating = false;
 			base.EndUpdate();
-			if (updateCount == 0)
+			if (SortPending)
 			{
-				if (SortPending)
-				{
-					SortPending = false;
-					nodes.Sort(true);
-				}
-				if (invalidate)
-					Invalidate();
+				SortPending = false;
+				nodes.Sort(true);
 			}
+			if (invalidate)
+				Invalidate();
 		}
 
 		void UltraControlBase.BeginUpdate() => BeginUpdate();

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using PeltaVik.Combine;
+using PeltaVik.Containers;
+using PeltaVik.Containers.UI;
+using Environment = PeltaVik.Containers.Environment;
+using Xunit;
+
+namespace PeltaVik.Tests.CombineContainers
+{
+	/// <summary>
+	/// The main window's container manager: an environment added through its wizard lands in the active-environment
+	/// combo and is saved to the store's file.
+	/// </summary>
+	[Collection("Windows Forms")]
+	public class ContainerManagerControlTests
+	{
+		private const BindingFlags NonPublic = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, NonPublic).GetValue(owner);
+		}
+
+		[Fact]
+		public void AnEnvironmentAddedThroughTheWizardIsOfferedInTheComboAndSaved()
+		{
+			TestHost.Ensure();
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			string name = "Dev " + Guid.NewGuid().ToString("N");
+
+			// A first start opens Tools > Options, which the timer closes; the wizard it fills in and finishes.
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if (open is OptionsDialog options && options.IsHandleCreated)
+					{
+						options.BeginInvoke(new MethodInvoker(options.Close));
+						break;
+					}
+					if (open is AddEnvironmentWizard wizard && wizard.IsHandleCreated && wizard.DialogResult == DialogResult.None)
+					{
+						Field<TextBox>(wizard, "nameTextBox").Text = name;
+						EnvironmentVariableCollection variables = Field<EditEnvironmentVariableCollectionControl>(wizard, "variablesControl").Variables;
+						variables.Add("Schema", "dbo", string.Empty);
+						variables.Add("Server", "127.0.0.1", string.Empty);
+						wizard.DialogResult = DialogResult.OK;
+						break;
+					}
+				}
+			};
+			timer.Start();
+
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				form.OnViewContainerManager(null);
+				var store = ContainerSettings.Instance.StoreManager.Stores.OfType<ContainerAppDataFileStore>().Single();
+				for (int wait = 0; wait < 100 && store.IsLoading; wait++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+				}
+
+				var tree = Field<ContainerTreeEx>(form.ContainerManager, "ultraTree1");
+				tree.ActiveNode = tree.GetNodeByKey(store.StoredObjectBase.Key.ToString());
+				form.ContainerManager.OnContainerAddEnvironment(null);
+
+				var toolbars = Field<UltraToolbarsManager>(form, "toolbarsManager");
+				var combo = (ComboBoxTool)toolbars.Tools["containerActiveEnvironmentCombo"];
+				Assert.Contains(name, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
+			}
+			finally
+			{
+				timer.Dispose();
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+			}
+
+			var saved = new ContainerAppDataFileStore();
+			saved.Load();
+			Environment environment = saved.StoredObjectBase.Items.Cast<ObjectBase>().OfType<Environment>().Single(o => o.Name == name);
+			Assert.Equal(2, environment.Variables.Count);
+		}
+	}
+}
