@@ -70,6 +70,13 @@ namespace PeltaVik.Combine
                 this.components.Dispose();
             }
 
+            // The settings outlive this control (a later main window hooks up its own).
+            if (disposing)
+            {
+                ContainerSettings.Instance.BeforeSave -= this.ContainerSettings_BeforeSave;
+                ContainerSettings.Instance.SettingsChanged -= this.ContainerSettings_SettingsChanged;
+            }
+
             base.Dispose(disposing);
         }
 
@@ -1105,15 +1112,6 @@ namespace PeltaVik.Combine
             }
         }
 
-        protected override void OnLoad(EventArgs e)
-        {
-            // Settings are loaded after base.OnLoad, so the control and its handle exist before
-            // stores start loading asynchronously.
-            base.OnLoad(e);
-
-            this.LoadSettings();
-        }
-
         [UltraToolHandlerAttribute("viewPropertiesWindow")]
         public void OnViewPropertiesWindow(ToolClickEventArgs e)
         {
@@ -1278,11 +1276,19 @@ namespace PeltaVik.Combine
 
         /// <summary>
         /// Binds the tree to the shared store manager and loads every store as a first load. The
-        /// settings events are hooked up only once the stores are attached. This runs from OnLoad,
-        /// and calling it again would subscribe the settings handlers a second time.
+        /// settings events are hooked up only once the stores are attached. The main window runs
+        /// this at start, whether or not this pane is shown yet, and calling it again would
+        /// subscribe the settings handlers a second time.
         /// </summary>
         public void LoadSettings()
         {
+            // The handle exists before the stores start loading asynchronously, so that their
+            // LoadFinished comes back to this control's thread.
+            if (!this.IsHandleCreated)
+            {
+                this.CreateHandle();
+            }
+
             this.ultraTree1.BeginUpdate();
 
             try
@@ -1334,8 +1340,8 @@ namespace PeltaVik.Combine
                 sb.LoadFinished += this.Store_LoadFinished;
                 sb.BeginLoad(asynchronous, firstLoading);
                 // On the first load the active environment, the combo and orphaned windows are not
-                // updated here. Store_LoadFinished calls UpdateActiveEnvironment once the data
-                // exists, and touching MainForm during start-up is avoided.
+                // updated here. Store_LoadFinished updates the active environment and the combo
+                // once the data exists.
                 if (!firstLoading)
                 {
                     ContainerSettings.Instance.UpdateActiveEnvironment();
@@ -1491,6 +1497,7 @@ namespace PeltaVik.Combine
                     sb.StoredObjectBase.SaveError += this.StoredObjectBase_SaveError;
 
                     ContainerSettings.Instance.UpdateActiveEnvironment();
+                    MainForm.Instance.PopulateActiveEnvironmentCombo();
 
                     this.ultraTree1.Reload();
 

@@ -483,6 +483,10 @@ namespace PeltaVik.Combine
 				this.LoadDockSettings();
 				this.UpdateTabbedMdiAndDockManagers();
 
+				// The container stores load at start, not only once the Container Manager pane is
+				// first shown: a package run and the active-environment combo need them.
+				this.ContainerManager.LoadSettings();
+
 				if ( this.Is256Color )
 				{
 					this.toolbarsManager.Style = ToolbarStyle.VisualStudio2005;
