@@ -74,8 +74,8 @@ namespace TaskSchedulerStandIn
 		private void Write()
 		{
 			StringBuilder sb = new StringBuilder();
-			// Texts are escaped (a comment may span lines); numbers and triggers are written as they are.
-			Action<string, object> add = (name, value) => sb.Append(name).Append('=').AppendLine(value is string ? Uri.EscapeDataString((string)value) : Convert.ToString(value, CultureInfo.InvariantCulture));
+			// A comment may span lines: line breaks (and %) are written escaped.
+			Action<string, object> add = (name, value) => sb.Append(name).Append('=').AppendLine(Convert.ToString(value, CultureInfo.InvariantCulture).Replace("%", "%25").Replace("\r", "%0D").Replace("\n", "%0A"));
 			add("ApplicationName", ApplicationName);
 			add("Parameters", Parameters);
 			add("WorkingDirectory", WorkingDirectory);
@@ -86,7 +86,7 @@ namespace TaskSchedulerStandIn
 			add("TaskFlags", TaskFlags);
 			add("IdleMinutes", IdleMinutes);
 			add("DeadlineMinutes", DeadlineMinutes);
-			sb.Append("LastRun=").AppendLine(LastRun.ToString("o", CultureInfo.InvariantCulture));
+			add("LastRun", LastRun.ToString("o", CultureInfo.InvariantCulture));
 			add("ExitCode", ExitCode);
 			add("ProcessId", ProcessId);
 			foreach (TaskTriggerData trigger in Triggers)
