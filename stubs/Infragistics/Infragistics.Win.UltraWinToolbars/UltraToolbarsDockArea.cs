@@ -69,15 +69,13 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal void Arrange(IList<UltraToolbar> toolbars)
 		{
 			this.SuspendLayout();
-			foreach (ToolStrip strip in this.strips)
-			{
-				UltraToolbarsManager.ReleaseItems(strip.Items);
-				strip.Parent?.Controls.Remove(strip);
-				strip.Dispose();
-			}
+			// A toolbar's strip is kept and its items rebuilt: Mono sends the keyboard input to a strip left in menu
+			// mode (Escape on its menu), and a disposed one there ends the message loop.
+			List<ToolStrip> previous = new List<ToolStrip>(this.strips);
 			this.strips.Clear();
 			foreach (Control line in this.Controls.Cast<Control>().ToArray())
 			{
+				line.Controls.Clear();
 				this.Controls.Remove(line);
 				line.Dispose();
 			}
@@ -95,7 +93,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				List<ToolStrip> lineStrips = new List<ToolStrip>();
 				foreach (UltraToolbar toolbar in line.OrderBy(t => t.DockedColumn))
 				{
-					ToolStrip strip = this.CreateStrip(toolbar, vertical);
+					ToolStrip strip = this.CreateStrip(toolbar, vertical, previous);
 					lineStrips.Add(strip);
 					this.strips.Add(strip);
 					Size preferred = strip.GetPreferredSize(Size.Empty);
@@ -128,6 +126,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				this.Controls.Add(linePanels[i]);
 			}
+			foreach (ToolStrip strip in previous)
+			{
+				UltraToolbarsManager.ReleaseItems(strip.Items);
+				strip.Dispose();
+			}
 			if (vertical)
 			{
 				this.Width = extent;
@@ -139,9 +142,15 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.ResumeLayout(true);
 		}
 
-		private ToolStrip CreateStrip(UltraToolbar toolbar, bool vertical)
+		private ToolStrip CreateStrip(UltraToolbar toolbar, bool vertical, List<ToolStrip> previous)
 		{
-			ToolStrip strip = toolbar.IsMainMenuBar ? new MenuStrip() : new ToolStrip();
+			ToolStrip strip = previous.Find(s => s.Tag == toolbar && s is MenuStrip == toolbar.IsMainMenuBar);
+			previous.Remove(strip);
+			if (null == strip)
+			{
+				strip = toolbar.IsMainMenuBar ? new MenuStrip() : new ToolStrip();
+				strip.SizeChanged += (sender, e) => SpringItems(strip);
+			}
 			strip.Name = toolbar.Key;
 			strip.Text = toolbar.Text;
 			strip.Tag = toolbar;
@@ -169,7 +178,6 @@ namespace Infragistics.Win.UltraWinToolbars
 				strip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
 			}
 			this.toolbarsManager.FillItems(strip.Items, toolbar.Tools, toolbar.IsMainMenuBar);
-			strip.SizeChanged += (sender, e) => SpringItems(strip);
 			return strip;
 		}
 
