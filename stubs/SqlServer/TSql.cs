@@ -223,7 +223,9 @@ namespace SqlServerStandIn
 				if (createTable && k.Text == "," && nk != null && nk.Text == ")") continue;
 				if (createTable && k.Is("ON") && depth == 0 && nk != null && (nk.Is("PRIMARY") || nk.Text.Equals("[PRIMARY]", StringComparison.OrdinalIgnoreCase))) { i = next; continue; }
 				if (k.Is("sysname")) { sb.Append("NVARCHAR(128)"); continue; }
-				if (createTable && (k.Is("ROWVERSION") || k.Is("TIMESTAMP"))) { sb.Append("BIGINT"); continue; }
+				// The row's version comes from the table's triggers (Session.RowVersions); the default lets a NOT NULL
+				// column take the row before they set it.
+				if (createTable && (k.Is("ROWVERSION") || k.Is("TIMESTAMP"))) { sb.Append("BIGINT DEFAULT 0"); continue; }
 				if (k.Is("MAX") && i > 0 && t[i - 1].Text == "(") { sb.Append("2147483647"); continue; }
 				if (k.Text == "+" && (IsString(t, PrevIndex(t, i)) || IsString(t, next))) { sb.Append("||"); continue; }
 				sb.Append(k.Text);
