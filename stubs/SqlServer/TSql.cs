@@ -122,6 +122,17 @@ namespace SqlServerStandIn
 		{
 			Token first = s.Tokens[0];
 			bool Seen(string w) => s.Tokens.Skip(1).Any(x => x.Is(w));
+			bool SeenOutside(string w)
+			{
+				int depth = 0;
+				foreach (Token x in s.Tokens.Skip(1))
+				{
+					if (x.Text == "(") depth++;
+					if (x.Text == ")") depth--;
+					if (depth == 0 && x.Is(w)) return true;
+				}
+				return false;
+			}
 			if (previous != null && (previous.Is("UNION") || previous.Is("ALL") || previous.Is("EXCEPT") || previous.Is("INTERSECT") || previous.Is("AS") || previous.Is("FOR")))
 				return true;
 			if (previous != null && previous.Is("ON") && (t.Is("DELETE") || t.Is("UPDATE"))) return true;
@@ -129,7 +140,8 @@ namespace SqlServerStandIn
 			if (t.Is("SELECT") && first.Is("INSERT") && !Seen("VALUES") && !Seen("SELECT")) return true;
 			if (t.Is("SELECT") && first.Is("DECLARE") && previous != null && previous.Text == "=") return true;
 			if (t.Is("SET") && first.Is("UPDATE") && !Seen("SET")) return true;
-			if (first.Is("WITH") && (t.Is("SELECT") || t.Is("INSERT") || t.Is("UPDATE") || t.Is("DELETE")) && !Seen("SELECT") && !Seen("INSERT") && !Seen("UPDATE") && !Seen("DELETE")) return true;
+			// A common table expression's own SELECT stands in its parentheses; the statement it serves follows them.
+			if (first.Is("WITH") && (t.Is("SELECT") || t.Is("INSERT") || t.Is("UPDATE") || t.Is("DELETE")) && !SeenOutside("SELECT") && !SeenOutside("INSERT") && !SeenOutside("UPDATE") && !SeenOutside("DELETE")) return true;
 			if (first.Is("BEGIN") && s.Tokens.Count(x => x.Kind != TokenKind.Space && x.Kind != TokenKind.Comment) == 1 && (t.Is("TRAN") || t.Is("TRANSACTION"))) return true;
 			if (t.Is("WITH") && (first.Is("RAISERROR") || first.Is("CREATE"))) return true;
 			return false;
