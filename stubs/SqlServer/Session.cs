@@ -592,7 +592,8 @@ namespace SqlServerStandIn
 				foreach (var v in variables) Sqlite.Bind(stmt, v.Key, v.Value);
 				int count = Sqlite.sqlite3_column_count(stmt);
 				names = Enumerable.Range(0, count).Select(i => Sqlite.ColumnName(stmt, i)).ToArray();
-				declTypes = Enumerable.Range(0, count).Select(i => Sqlite.ColumnDeclType(stmt, i)).ToArray();
+				List<string> casts = TSql.CastTypes(sql);
+				declTypes = Enumerable.Range(0, count).Select(i => Sqlite.ColumnDeclType(stmt, i) ?? (casts.Count == count ? casts[i] : null)).ToArray();
 				int rc;
 				while ((rc = Sqlite.sqlite3_step(stmt)) == Sqlite.ROW)
 				{

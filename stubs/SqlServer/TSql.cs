@@ -246,6 +246,31 @@ namespace SqlServerStandIn
 			return sb.ToString();
 		}
 
+		/// <summary>For each item of a query's outer select list, the type it is CAST to (CONVERT is a CAST once
+		/// translated), else null: SQL Server types such a result column so, where SQLite declares none.</summary>
+		public static List<string> CastTypes(string sql)
+		{
+			List<Token> t = Lex(sql).Where(x => x.Kind != TokenKind.Space && x.Kind != TokenKind.Comment).ToList();
+			var types = new List<string>();
+			int depth = 0, start = t.Count > 0 && t[0].Is("SELECT") ? 1 : 0;
+			for (int i = start; start > 0 && i <= t.Count; i++)
+			{
+				bool end = i == t.Count || (depth == 0 && (t[i].Is("FROM") || t[i].Is("WHERE") || t[i].Is("ORDER") || t[i].Is("GROUP") || t[i].Is("UNION") || t[i].Is("LIMIT")));
+				if (end || (depth == 0 && t[i].Text == ","))
+				{
+					int close = start + 1 < t.Count && t[start].Is("CAST") && t[start + 1].Text == "(" ? Close(t, start + 1) : -1;
+					int at = close < 0 ? -1 : t.FindLastIndex(close, close - start, x => x.Is("AS"));
+					types.Add(at < 0 ? null : string.Join(" ", t.Skip(at + 1).Take(close - at - 1).Select(x => x.Text)));
+					if (end) break;
+					start = i + 1;
+					continue;
+				}
+				if (t[i].Text == "(") depth++;
+				if (t[i].Text == ")") depth--;
+			}
+			return types;
+		}
+
 		static bool IsString(List<Token> t, int i) => i >= 0 && i < t.Count && t[i].Kind == TokenKind.String;
 
 		static int Next(List<Token> t, int i)
