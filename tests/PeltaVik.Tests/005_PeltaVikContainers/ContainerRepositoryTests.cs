@@ -1,0 +1,91 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using PeltaVik.ConnectionProperties;
+using PeltaVik.Containers;
+using Environment = PeltaVik.Containers.Environment;
+using Xunit;
+
+namespace PeltaVik.Tests.Containers
+{
+	[Collection("SqlServer")]
+	public class ContainerRepositoryTests
+	{
+		private readonly SqlServerFixture server;
+
+		public ContainerRepositoryTests(SqlServerFixture server)
+		{
+			TestHost.Ensure();
+			this.server = server;
+		}
+
+		/// <summary>A new database with 005's repository script run in it, batch by batch as a script window sends it.</summary>
+		private string CreateRepository()
+		{
+			string database = "Repo" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Repository", "ContainerRepository.sql"));
+			using (var connection = new SqlConnection(server.ConnectionString("master")))
+			{
+				connection.Open();
+				new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
+				connection.ChangeDatabase(database);
+				foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline).Where(b => b.Trim().Length > 0))
+				{
+					new SqlCommand(batch, connection).ExecuteNonQuery();
+				}
+			}
+			return database;
+		}
+
+		private ContainerDatabaseStore LoadStore(string database)
+		{
+			var store = new ContainerDatabaseStore(new ContainerStoreManager())
+			{
+				ConnectionProperties = new SqlConnectionProperties(server.ConnectionString(database))
+			};
+			store.Load();
+			return store;
+		}
+
+		[Fact]
+		public void EnvironmentAddedToARepositoryStoreIsSavedAndLoadsBack()
+		{
+			string database = CreateRepository();
+			ContainerDatabaseStore store = LoadStore(database);
+			Assert.Empty(store.StoredObjectBase.Items);
+			string errors = string.Empty;
+			store.StoredObjectBase.SaveError += (sender, e) => errors += e.Message;
+
+			// Built first and added whole, as the Add Environment wizard hands its environment to the store.
+			var environment = new Environment { Name = "Prod", Description = "production" };
+			environment.Variables.Add("Schema", "dbo", "default schema");
+			environment.Variables.Add("Owner", "sa", string.Empty);
+			var folder = new Folder { Name = "Europe" };
+			environment.Items.Add(folder);
+			var container = new Container { Name = "Sales" };
+			folder.Items.Add(container);
+			container.Items.Add(new MsSqlDatabaseInfo { DataSource = server.DataSource, DatabaseName = "SalesDb" });
+			container.Items.Add(new MsSqlDatabaseInfo { DataSource = server.DataSource, DatabaseName = "SalesArchive" });
+			var dynamic = new DynamicContainer { Name = "All" };
+			dynamic.Query.Text = "SELECT name FROM sys.databases";
+			folder.Items.Add(dynamic);
+			store.StoredObjectBase.Items.Add(environment);
+			Assert.Equal(string.Empty, errors);
+
+			Environment loaded = LoadStore(database).StoredObjectBase.Items.Cast<Environment>().Single();
+			Assert.Equal("Prod", loaded.Name);
+			Assert.Equal("production", loaded.Description);
+			Assert.Equal(environment.DatabaseVersion, loaded.DatabaseVersion);
+			Assert.Equal(new[] { "Schema:dbo:default schema", "Owner:sa:" }, loaded.Variables.Select(v => v.Name + ":" + v.Value + ":" + v.Description));
+			var loadedFolder = Assert.IsType<Folder>(Assert.Single(loaded.Items.Cast<object>()));
+			Assert.Equal("Europe", loadedFolder.Name);
+			var loadedContainer = Assert.IsType<Container>(loadedFolder.Items[0]);
+			Assert.Equal("Sales", loadedContainer.Name);
+			Assert.Equal(new[] { "SalesDb", "SalesArchive" }, loadedContainer.Items.Cast<MsSqlDatabaseInfo>().Select(d => d.DatabaseName));
+			var loadedDynamic = Assert.IsType<DynamicContainer>(loadedFolder.Items[1]);
+			Assert.Equal("SELECT name FROM sys.databases", loadedDynamic.Query.Text);
+		}
+	}
+}
