@@ -13,7 +13,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	public class UltraToolbarsManager : Component, ISupportInitialize
+	public class UltraToolbarsManager : Component, ISupportInitialize, IPopupItemProvider
 	{
 		private const string LayoutSignature = "UltraToolbarsManager.Layout";
 		private const int LayoutVersion = 1;
