@@ -833,13 +833,15 @@ namespace PeltaVik.Combine
 					intelliPromptDatabaseConnectionEnabled = editor.EditManager.IntelliPromptDbConnectionEnabled;
 				}
 
-				manager.SetToolChecked("editIntelliPromptEnabled", intelliPromptEnabled, toolbarsManager, false);
-				manager.SetToolChecked("editIntelliPromptDBConnectionEnabled", intelliPromptDatabaseConnectionEnabled, toolbarsManager, false);
+				manager.SetToolEnabled("editIntelliPromptEnabled", editor.EditManager != null, toolbarsManager);
+				manager.SetToolEnabled("editIntelliPromptDBConnectionEnabled", editor.EditManager != null, toolbarsManager);
+				manager.SetToolChecked("editIntelliPromptEnabled", intelliPromptEnabled, toolbarsManager);
+				manager.SetToolChecked("editIntelliPromptDBConnectionEnabled", intelliPromptDatabaseConnectionEnabled, toolbarsManager);
 
 				// Code Snippets...
 				var codeSnippetsEnabled = EditorControl.CodeSnippetFolderProvider != null;
-				manager.SetToolChecked("editIntelliPromptInsertSnippet", codeSnippetsEnabled, toolbarsManager, false);
-				manager.SetToolChecked("editIntelliPromptSurroundWith", codeSnippetsEnabled, toolbarsManager, false);
+				manager.SetToolEnabled("editIntelliPromptInsertSnippet", codeSnippetsEnabled, toolbarsManager);
+				manager.SetToolEnabled("editIntelliPromptSurroundWith", codeSnippetsEnabled, toolbarsManager);
 			}
 			catch (Exception ex)
 			{
