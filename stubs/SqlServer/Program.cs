@@ -1,8 +1,9 @@
 // Stand-in for SQL Server. No SQL Server can be had on these machines, so this small program plays one for the
 // project's connections: it listens on 127.0.0.1 (port from its command line) and speaks TDS 7.4 as
 // System.Data.SqlClient expects it (pre-login without encryption, SQL login, SQL batches, RPC calls of
-// sp_executesql, transactions), and does the real work on SQLite, one database file per database in the data folder
-// given on its command line. The T-SQL of plain scripts is translated into SQLite's dialect (TSql.cs).
+// sp_executesql and of stored procedures, transactions), and does the real work on SQLite, one database file per
+// database in the data folder given on its command line. The T-SQL of plain scripts is translated into SQLite's
+// dialect (TSql.cs); control flow and procedures are run by the stand-in (Procedures.cs); SHOWPLAN_ALL (Plans.cs).
 //   mono SqlServer.exe <port> <data folder>
 using System;
 using System.IO;
