@@ -35,6 +35,7 @@ namespace PeltaVik.Tests.ContainersUI
 					Assert.Null(dialog.SelectedEnvironment);
 					Assert.Null(tree.GetNodeByKey(sales.Key.ToString()));
 					Assert.False(tree.IsCheckableNode(tree.GetNodeByKey(europe.Key.ToString())));
+					Assert.True(tree.CheckBoxes);
 
 					tree.GetNodeByKey(prod.Key.ToString()).CheckedState = CheckState.Checked;
 					Assert.Same(prod, dialog.SelectedEnvironment);
