@@ -2,7 +2,9 @@
 // editor shows one to four of them when split). The view is a rich text box kept equal to the
 // document: typing goes to the document, and each change of the document is written back into
 // every view, with its tokens coloured by their highlighting styles and its span indicators
-// shown. It holds the view's selection and the editing commands that work on it.
+// shown. It holds the view's selection and the editing commands that work on it. A collapsed
+// outlining node shows as its collapsed text: the text box then holds the document without the
+// node's text, and its offsets are mapped to the document's (ToBox, ToDocument).
 namespace ActiproSoftware.SyntaxEditor
 {
 	using System;
@@ -32,6 +34,8 @@ namespace ActiproSoftware.SyntaxEditor
 		private Point lastClickPoint;
 		private int clickCount;
 		private int hoverOffset = -1;
+		private List<OutliningNode> collapsed = new List<OutliningNode>();
+		private string collapsedShown = string.Empty;
 
 		#endregion
 
@@ -375,7 +379,7 @@ namespace ActiproSoftware.SyntaxEditor
 		{
 			try
 			{
-				box.Select(Math.Min(anchor, caret), Math.Abs(caret - anchor));
+				SelectInBox(Math.Min(anchor, caret), Math.Max(anchor, caret));
 			}
 			catch (Exception)
 			{
@@ -414,8 +418,8 @@ namespace ActiproSoftware.SyntaxEditor
 		{
 			if (updating > 0)
 				return;
-			int start = box.SelectionStart;
-			int end = start + box.SelectionLength;
+			int start = ToDocument(box.SelectionStart);
+			int end = ToDocument(box.SelectionStart + box.SelectionLength);
 			if (start == end)
 				anchor = caret = start;
 			else if (anchor == end)
@@ -681,7 +685,8 @@ namespace ActiproSoftware.SyntaxEditor
 			updating++;
 			try
 			{
-				box.Text = Document.Text;
+				FindCollapsed();
+				box.Text = ShownText();
 				anchor = caret = Math.Min(caret, Document.Length);
 				ColourRange(0, Document.Length, false);
 				ApplyIndicators();
@@ -703,11 +708,13 @@ namespace ActiproSoftware.SyntaxEditor
 			updating++;
 			try
 			{
-				bool reloaded = modification.IsProgrammaticTextReplacement || !ReplaceInBox(offset, deleted, modification.InsertedText);
+				bool hiding = collapsed.Count > 0;
+				FindCollapsed();
+				bool reloaded = hiding || (collapsed.Count > 0) || modification.IsProgrammaticTextReplacement || !ReplaceInBox(offset, deleted, modification.InsertedText);
 				if (reloaded)
 				{
 					// The whole text goes in again and is coloured throughout
-					box.Text = Document.Text;
+					box.Text = ShownText();
 					ColourRange(0, Document.Length, false);
 					indicatorRanges.Clear();
 				}
@@ -810,6 +817,15 @@ namespace ActiproSoftware.SyntaxEditor
 			updating++;
 			try
 			{
+				string shown = collapsedShown;
+				FindCollapsed();
+				if (shown != collapsedShown)
+				{
+					// A node was collapsed or expanded: the text goes in again
+					box.Text = ShownText();
+					ColourRange(0, Document.Length, false);
+					indicatorRanges.Clear();
+				}
 				ApplyIndicators();
 				SelectInBox();
 			}
@@ -823,7 +839,7 @@ namespace ActiproSoftware.SyntaxEditor
 		/// <summary>Gives the tokens between two offsets the look of their styles; the default look is written first when asked.</summary>
 		private void ColourRange(int start, int end, bool resetFirst)
 		{
-			end = Math.Min(end, box.TextLength);
+			end = Math.Min(end, ToDocument(box.TextLength));
 			if (end <= start)
 				return;
 			if (resetFirst)
@@ -867,7 +883,8 @@ namespace ActiproSoftware.SyntaxEditor
 				return;
 			try
 			{
-				box.Select(start, end - start);
+				if (!SelectInBox(start, end))
+					return;
 				box.SelectionColor = foreColor.IsEmpty ? editor.ForeColor : foreColor;
 				box.SelectionBackColor = backColor.IsEmpty ? editor.BackColor : backColor;
 				box.SelectionFont = GetFont(fontStyle);
@@ -898,13 +915,14 @@ namespace ActiproSoftware.SyntaxEditor
 				HighlightingStyleResolver resolver = new HighlightingStyleResolver();
 				indicator.ApplyAdornments(resolver);
 				int start = indicator.TextRange.FirstOffset;
-				int end = Math.Min(indicator.TextRange.LastOffset, box.TextLength);
+				int end = Math.Min(indicator.TextRange.LastOffset, ToDocument(box.TextLength));
 				if (end <= start)
 					continue;
 				indicatorRanges.Add(new TextRange(start, end));
 				try
 				{
-					box.Select(start, end - start);
+					if (!SelectInBox(start, end))
+						continue;
 					if (!resolver.BackColor.IsEmpty)
 						box.SelectionBackColor = resolver.BackColor;
 					if (!resolver.ForeColor.IsEmpty)
@@ -925,7 +943,7 @@ namespace ActiproSoftware.SyntaxEditor
 				return;
 			// Text that the box changed by itself (e.g. a drop): take the difference into the document
 			string boxText = Document.Normalize(box.Text);
-			string text = Document.Text;
+			string text = ShownText();
 			if (boxText == text)
 				return;
 			int prefix = 0;
@@ -939,7 +957,94 @@ namespace ActiproSoftware.SyntaxEditor
 				LoadText();
 				return;
 			}
-			Document.ReplaceText(DocumentModificationType.Paste, prefix, text.Length - prefix - suffix, boxText.Substring(prefix, boxText.Length - prefix - suffix), DocumentModificationOptions.None);
+			int start = ToDocument(prefix);
+			Document.ReplaceText(DocumentModificationType.Paste, start, ToDocument(text.Length - suffix) - start, boxText.Substring(prefix, boxText.Length - prefix - suffix), DocumentModificationOptions.None);
+		}
+
+		#endregion
+
+		#region Outlining
+
+		/// <summary>Finds the outermost collapsed outlining nodes, in the order of the text.</summary>
+		private void FindCollapsed()
+		{
+			collapsed = new List<OutliningNode>();
+			FindCollapsed(Document.Outlining.RootNode);
+			StringBuilder shown = new StringBuilder();
+			foreach (OutliningNode node in collapsed)
+				shown.Append(node.StartOffset).Append(':').Append(node.EndOffset).Append(':').Append(node.CollapsedText).Append('\n');
+			collapsedShown = shown.ToString();
+		}
+
+		private void FindCollapsed(OutliningNode parent)
+		{
+			int last = 0;
+			foreach (OutliningNode node in parent.Children)
+			{
+				if (!node.Expanded && (node.StartOffset >= last) && (node.EndOffset > node.StartOffset) && (node.EndOffset <= Document.Length))
+				{
+					collapsed.Add(node);
+					last = node.EndOffset;
+				}
+				else if (node.StartOffset >= last)
+					FindCollapsed(node);
+			}
+		}
+
+		/// <summary>The text the text box shows: the document with each collapsed node's text replaced by its collapsed text.</summary>
+		private string ShownText()
+		{
+			if (collapsed.Count == 0)
+				return Document.Text;
+			StringBuilder text = new StringBuilder();
+			int offset = 0;
+			foreach (OutliningNode node in collapsed)
+			{
+				text.Append(Document.GetSubstring(offset, node.StartOffset - offset)).Append(node.CollapsedText);
+				offset = node.EndOffset;
+			}
+			return text.Append(Document.GetSubstring(offset, Document.Length - offset)).ToString();
+		}
+
+		/// <summary>The text box's offset of a document offset; an offset in a collapsed node is at the node's start.</summary>
+		internal int ToBox(int offset)
+		{
+			int shift = 0;
+			foreach (OutliningNode node in collapsed)
+			{
+				if (offset <= node.StartOffset)
+					break;
+				if (offset < node.EndOffset)
+					return node.StartOffset + shift;
+				shift += (node.CollapsedText ?? string.Empty).Length - (node.EndOffset - node.StartOffset);
+			}
+			return offset + shift;
+		}
+
+		/// <summary>The document's offset of a text box offset; an offset in a node's collapsed text is after the node.</summary>
+		internal int ToDocument(int boxOffset)
+		{
+			int shift = 0;
+			foreach (OutliningNode node in collapsed)
+			{
+				int start = node.StartOffset + shift;
+				if (boxOffset <= start)
+					break;
+				int length = (node.CollapsedText ?? string.Empty).Length;
+				if (boxOffset <= start + length)
+					return node.EndOffset;
+				shift += length - (node.EndOffset - node.StartOffset);
+			}
+			return boxOffset - shift;
+		}
+
+		/// <summary>Selects in the text box what the document range shows as; returns false when that is nothing.</summary>
+		private bool SelectInBox(int start, int end)
+		{
+			int boxStart = ToBox(start);
+			int boxEnd = ToBox(end);
+			box.Select(boxStart, boxEnd - boxStart);
+			return (boxEnd > boxStart) || (end == start);
 		}
 
 		#endregion
@@ -956,7 +1061,7 @@ namespace ActiproSoftware.SyntaxEditor
 		{
 			if (box.TextLength == 0)
 				return new HitTestResult(0, null);
-			int offset = box.GetCharIndexFromPosition(point);
+			int offset = ToDocument(box.GetCharIndexFromPosition(point));
 			return new HitTestResult(offset, Document.Tokens.GetTokenAtOffset(offset));
 		}
 
@@ -1032,7 +1137,7 @@ namespace ActiproSoftware.SyntaxEditor
 			if (string.IsNullOrEmpty(args.Text))
 				return;
 			Point point = box.PointToClient(new Point(e.X, e.Y));
-			int offset = (box.TextLength == 0) ? 0 : box.GetCharIndexFromPosition(point);
+			int offset = (box.TextLength == 0) ? 0 : ToDocument(box.GetCharIndexFromPosition(point));
 			SetSelection(offset, offset);
 			ReplaceSelectedText(DocumentModificationType.Paste, args.Text);
 		}

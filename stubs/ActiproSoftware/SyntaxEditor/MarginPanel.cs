@@ -49,21 +49,26 @@ namespace ActiproSoftware.SyntaxEditor
 			if ((box == null) || !box.IsHandleCreated)
 				return;
 
-			int firstOffset = box.GetCharIndexFromPosition(new Point(1, 1));
+			int firstOffset = view.ToDocument(box.GetCharIndexFromPosition(new Point(1, 1)));
 			int line = document.LineIndexOf(firstOffset);
 			int lineHeight = Math.Max(1, editor.Font.Height);
 			int numberLeft = editor.IndicatorMarginVisible ? IndicatorWidth : 0;
 			int numberWidth = Width - numberLeft - (document.LineModificationMarkingEnabled ? MarkWidth + 1 : 0);
 			SpanIndicator[] glyphIndicators = document.SpanIndicatorLayers.GetIndicatorsForTextRange(new TextRange(0, document.Length), true);
 
+			int lastY = int.MinValue;
 			for (; line < document.Lines.Count; line++)
 			{
-				int start = document.LineStartOffset(line);
+				int start = view.ToBox(document.LineStartOffset(line));
 				int y = box.GetPositionFromCharIndex(Math.Min(start, Math.Max(0, box.TextLength))).Y + box.Top;
 				if ((start >= box.TextLength) && (line > 0))
 					y = box.GetPositionFromCharIndex(Math.Max(0, box.TextLength - 1)).Y + box.Top + ((start > 0) ? lineHeight : 0);
 				if (y > Height)
 					break;
+				// The lines of a collapsed outlining node are not shown
+				if (y <= lastY)
+					continue;
+				lastY = y;
 				if (editor.IndicatorMarginVisible)
 				{
 					Rectangle glyph = new Rectangle(0, y, IndicatorWidth, lineHeight);

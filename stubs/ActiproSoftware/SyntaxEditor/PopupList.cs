@@ -91,7 +91,7 @@ namespace ActiproSoftware.SyntaxEditor
 		/// <summary>The location, in the editor, of a popup of <paramref name="size"/> under the line of <paramref name="offset"/>, or above it when there is no room below.</summary>
 		internal static Point Below(SyntaxEditor editor, EditorView view, int offset, Size size)
 		{
-			Point character = view.TextBox.GetPositionFromCharIndex(Math.Max(0, Math.Min(offset, view.TextBox.TextLength)));
+			Point character = view.TextBox.GetPositionFromCharIndex(Math.Max(0, Math.Min(view.ToBox(offset), view.TextBox.TextLength)));
 			Point inEditor = editor.PointToClient(view.TextBox.PointToScreen(character));
 			int lineHeight = editor.Font.Height;
 			int x = Math.Max(0, Math.Min(inEditor.X, editor.ClientSize.Width - size.Width));
@@ -104,7 +104,7 @@ namespace ActiproSoftware.SyntaxEditor
 		/// <summary>The location of a popup of <paramref name="size"/> above the line of <paramref name="offset"/>, or under it at the top of the view.</summary>
 		internal static Point Above(SyntaxEditor editor, EditorView view, int offset, Size size)
 		{
-			Point character = view.TextBox.GetPositionFromCharIndex(Math.Max(0, Math.Min(offset, view.TextBox.TextLength)));
+			Point character = view.TextBox.GetPositionFromCharIndex(Math.Max(0, Math.Min(view.ToBox(offset), view.TextBox.TextLength)));
 			Point inEditor = editor.PointToClient(view.TextBox.PointToScreen(character));
 			int x = Math.Max(0, Math.Min(inEditor.X, editor.ClientSize.Width - size.Width));
 			int y = inEditor.Y - size.Height - 2;
