@@ -781,6 +781,15 @@ namespace PeltaVik.Combine
 			ShowDockPane(ultraDockManager1.PaneFromControl(outputPanel), activate, closeIfShowing);
 		}
 
+		/// <summary>
+		/// Writes a source control provider's message to the output pane and shows the pane.
+		/// </summary>
+		public void AppendSourceControlMessage(string message)
+		{
+			outputControl.AppendMessageLine("Source Control", message);
+			ShowPackageOutput(false);
+		}
+
 		public void ShowPackageResults(bool activate)
 		{
 			ShowPackageResults(activate, false);

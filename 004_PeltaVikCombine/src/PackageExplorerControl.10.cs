@@ -874,13 +874,15 @@ namespace PeltaVik.Combine
 
         #region sccEventHandlers
         /// <summary>
-        /// Handles source control text messages
+        /// Handles source control text messages: the provider's text (its history, differences and
+        /// errors) goes to the output pane.
         /// </summary>
-        /// <param name="src"></param>
+        /// <param name="src">The message.</param>
         /// <param name="e"></param>
         private void SCCTextMessageEventHandler(object src, EventArgs e)
         {
             string source = src.ToString();
+            MainForm.Instance?.AppendSourceControlMessage(source);
         }
 
         private void OpenProjectBeginEventHandler(object src, EventArgs e)
@@ -946,6 +948,8 @@ namespace PeltaVik.Combine
                     _sourceControlHandler.SCCTextMessageEvent += new EventHandler<EventArgs>(SCCTextMessageEventHandler);
                     _sourceControlHandler.SCCOpenProjectBeginEvent += new EventHandler<EventArgs>(OpenProjectBeginEventHandler);
                     _sourceControlHandler.SCCOpenProjectEndEvent += new EventHandler<EventArgs>(OpenProjectEndEventHandler);
+                    if (_sourceControlHandler.ProviderSelected)
+                        _sourceControlHandler.SccInitializeManaged();
                 }
 
                 // Create the source control handler
@@ -968,6 +972,8 @@ namespace PeltaVik.Combine
                         new EventHandler<EventArgs>(OpenProjectBeginEventHandler);
                     _sourceControlHandlerNonPackage.SCCOpenProjectEndEvent +=
                         new EventHandler<EventArgs>(OpenProjectEndEventHandler);
+                    if (_sourceControlHandlerNonPackage.ProviderSelected)
+                        _sourceControlHandlerNonPackage.SccInitializeManaged();
                 }
             }
             catch (Exception ex)
