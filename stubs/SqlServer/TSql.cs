@@ -195,6 +195,16 @@ namespace SqlServerStandIn
 						sb.Append("(SELECT object_id FROM sys.objects WHERE name = '").Append(bare.Replace("'", "''")).Append("' COLLATE NOCASE)");
 						i = close;
 						continue;
+					case "HAS_PERMS_BY_NAME":
+						// Every login holds every permission here: 1, or NULL for an object (class OBJECT) that does not exist.
+						string[] perms = arg.Split(',');
+						string securable = perms[0].Split('.').Last().Trim().Trim('[', ']', '"');
+						if (perms.Length > 1 && perms[1].Trim().Equals("OBJECT", StringComparison.OrdinalIgnoreCase))
+							sb.Append("(SELECT 1 FROM sys.objects WHERE name = '").Append(securable.Replace("'", "''")).Append("' COLLATE NOCASE)");
+						else
+							sb.Append("1");
+						i = close;
+						continue;
 					case "GETDATE": case "SYSDATETIME": case "CURRENT_TIMESTAMP": sb.Append("strftime('%Y-%m-%d %H:%M:%f','now','localtime')"); i = close; continue;
 					case "GETUTCDATE": sb.Append("strftime('%Y-%m-%d %H:%M:%f','now')"); i = close; continue;
 					case "LEN": sb.Append("length"); continue;
