@@ -152,7 +152,8 @@ namespace SqlServerStandIn
 		{
 			List<Token> t = statement.Tokens.Where(x => x.Kind != TokenKind.Comment).ToList();
 			var sb = new StringBuilder();
-			string limit = null;
+			// TOP's count by the depth of parentheses of its SELECT: LIMIT goes at the end of that SELECT.
+			var limits = new Dictionary<int, string>();
 			bool createTable = t.Count > 2 && t[0].Is("CREATE") && Next(t, 0) is int n1 && t[n1].Is("TABLE");
 			bool tablePrimaryKey = createTable && HasTablePrimaryKey(t);
 			int depth = 0;
@@ -160,7 +161,11 @@ namespace SqlServerStandIn
 			{
 				Token k = t[i];
 				if (k.Text == "(") depth++;
-				if (k.Text == ")") depth--;
+				if (k.Text == ")")
+				{
+					if (limits.TryGetValue(depth, out string inner)) sb.Append(" LIMIT ").Append(inner);
+					limits.Remove(depth--);
+				}
 				int next = Next(t, i);
 				Token nk = next < t.Count ? t[next] : null;
 				if (k.Kind == TokenKind.String && (k.Text[0] == 'N' || k.Text[0] == 'n')) { sb.Append(k.Text.Substring(1)); continue; }
@@ -232,12 +237,12 @@ namespace SqlServerStandIn
 						break;
 					}
 				}
-				if (k.Is("TOP") && depth == 0 && limit == null && nk != null)
+				if (k.Is("TOP") && !limits.ContainsKey(depth) && nk != null)
 				{
 					Token count = nk;
 					int last = next;
 					if (count.Text == "(") { last = Close(t, next); count = t[Next(t, next)]; }
-					limit = count.Text;
+					limits[depth] = count.Text;
 					i = last;
 					continue;
 				}
@@ -252,7 +257,7 @@ namespace SqlServerStandIn
 				if (k.Text == "+" && (IsString(t, PrevIndex(t, i)) || IsString(t, next))) { sb.Append("||"); continue; }
 				sb.Append(k.Text);
 			}
-			if (limit != null) sb.Append(" LIMIT ").Append(limit);
+			if (limits.TryGetValue(0, out string limit)) sb.Append(" LIMIT ").Append(limit);
 			return sb.ToString();
 		}
 
