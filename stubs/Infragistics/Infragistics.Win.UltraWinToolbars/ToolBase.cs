@@ -256,7 +256,8 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal virtual void UpdateItem(ToolStripItem item)
 		{
 			SharedProps props = this.SharedProps;
-			bool inMenu = item.IsOnDropDown || item.Owner is MenuStrip;
+			// A menu item is made for a menu (CreateItemCore), before it has an owner.
+			bool inMenu = item is ToolStripMenuItem || item.IsOnDropDown || item.Owner is MenuStrip;
 			Image image = props.AppearancesSmall.Appearance?.Image as Image ?? props.AppearancesLarge.Appearance?.Image as Image;
 			item.Text = props.Caption;
 			item.Image = image;
