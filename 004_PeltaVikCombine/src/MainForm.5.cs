@@ -145,7 +145,8 @@ namespace PeltaVik.Combine
                 // get the full snippet path from the mapping key and open up a sqlscriptchildform but
                 // with this snippet in it AND with the database match up as expected "active child",etc.
                 CreateMenuSnippetMappingSettings conf = CreateMenuSnippetMappingSettings.Instance;
-                string snippetPath = conf.GetSettingValueForMenuKey(toolKey);
+                // The default paths name their folders with backslashes, which separate folders off Windows too.
+                string snippetPath = conf.GetSettingValueForMenuKey(toolKey).Replace('\\', Path.DirectorySeparatorChar);
                 // A missing or unmapped snippet file stops here with a warning, before any window
                 // is created.
                 if (!File.Exists(snippetPath))
