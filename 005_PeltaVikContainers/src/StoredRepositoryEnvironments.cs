@@ -43,7 +43,7 @@ namespace PeltaVik.Containers
 		{
 			get
 			{
-				return ContainerDatabaseStore?.ConnectionProperties.DataSource ?? string.Empty;
+				return ContainerDatabaseStore?.ConnectionProperties.InitialCatalog ?? string.Empty;
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace PeltaVik.Containers
 		{
 			get
 			{
-				return ContainerDatabaseStore?.ConnectionProperties.InitialCatalog ?? string.Empty;
+				return ContainerDatabaseStore?.ConnectionProperties.DataSource ?? string.Empty;
 			}
 		}
 
