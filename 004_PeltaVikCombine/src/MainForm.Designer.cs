@@ -287,6 +287,10 @@ namespace PeltaVik.Combine
 			this.tabbedMdiManager.TabMoved += new MdiTabEventHandler(this.tabbedMdiManager_TabMoved);
 			this.tabbedMdiManager.TabGroupScrolled += new MdiTabGroupScrolledEventHandler(this.tabbedMdiManager_TabGroupScrolled);
 			// 
+			// containerTreePopup
+			// 
+			this.containerTreePopup.Opening += new System.ComponentModel.CancelEventHandler(this.containerTreePopup_Opening);
+			// 
 			// ultraStatusBar1
 			// 
 			UltraStatusPanel statusPanel = new UltraStatusPanel();

@@ -1,5 +1,6 @@
 // Stands in for Infragistics.Win.Misc.UltraPopupControlContainer: shows a control (PopupControl) as a
-// popup (a System.Windows.Forms.ToolStripDropDown hosting it) at a given place, until it is closed.
+// popup (a System.Windows.Forms.ToolStripDropDown hosting it) at a given place, until it is closed; Opening is
+// raised before it shows (a handler may cancel it).
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -11,6 +12,9 @@ namespace Infragistics.Win.Misc
 		ToolStripDropDown dropDown;
 		ToolStripControlHost host;
 		Control popupControl;
+
+		/// <summary>Raised before the popup shows; setting Cancel keeps it closed.</summary>
+		public event CancelEventHandler Opening;
 
 		public Control PopupControl
 		{
@@ -29,6 +33,10 @@ namespace Infragistics.Win.Misc
 		public void Show(Control owner, Point screenLocation)
 		{
 			if (popupControl == null)
+				return;
+			var e = new CancelEventArgs();
+			Opening?.Invoke(this, e);
+			if (e.Cancel)
 				return;
 			if (dropDown == null)
 			{
