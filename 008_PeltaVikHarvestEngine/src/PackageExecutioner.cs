@@ -467,7 +467,11 @@ namespace PeltaVik.Harvest.Engine
 			{
 				SqlConnectionProperties properties;
 				if (null != e.ConnectionPropertiesHash && e.ConnectionPropertiesHash.TryGetValue(item.Key, out properties) && null != properties)
+				{
+					// The container's own properties are used from now on, as Credentials sets them.
 					((Container)item).ConnectionProperties = properties;
+					((Container)item).UseParentConnectionProperties = false;
+				}
 			}
 			return true;
 		}
