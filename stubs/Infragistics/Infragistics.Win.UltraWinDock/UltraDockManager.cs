@@ -25,6 +25,7 @@ namespace Infragistics.Win.UltraWinDock
 		private bool arrangePosted;
 		private bool designerControlsRemoved;
 		private AutoHideControl flyout;
+		private Panel flyoutCaption;
 		private DockableControlPane activePane;
 
 		public UltraDockManager()
@@ -240,14 +241,12 @@ namespace Infragistics.Win.UltraWinDock
 			}
 			AutoHideControl panel = this.flyout;
 			panel.SuspendLayout();
+			// The panes' controls left inside are only taken out; the caption made here is disposed.
 			foreach (Control child in panel.Controls.Cast<Control>().ToArray())
 			{
 				panel.Controls.Remove(child);
-				if (child != pane.Control)
-				{
-					child.Dispose();
-				}
 			}
+			this.flyoutCaption?.Dispose();
 			WindowDockingArea.Detach(pane.Control);
 			pane.Control.Dock = DockStyle.Fill;
 			pane.Control.Visible = true;
@@ -281,6 +280,7 @@ namespace Infragistics.Win.UltraWinDock
 			caption.Controls.Add(pin);
 			caption.Controls.Add(close);
 			panel.Controls.Add(caption);
+			this.flyoutCaption = caption;
 			panel.ResumeLayout(true);
 
 			Rectangle client = host.ClientRectangle;
