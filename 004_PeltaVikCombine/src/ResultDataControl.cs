@@ -2140,6 +2140,13 @@ namespace PeltaVik.Combine
 
 		private void ShowExportError(string text, Exception ex)
 		{
+			// The export runs on a worker thread: the box is shown on the thread of this control's
+			// window, so that no window of the dialog is made on the worker.
+			if (InvokeRequired)
+			{
+				Invoke(new MethodInvoker(delegate { ShowExportError(text, ex); }));
+				return;
+			}
 			Form form = progressDialog ?? ParentForm;
 
 			if (ex != null)
