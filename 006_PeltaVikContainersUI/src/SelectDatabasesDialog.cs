@@ -308,8 +308,6 @@ namespace PeltaVik.Containers.UI
             {
                 splitContainer1.Panel2MinSize = 150;
 
-                // Restore Form Settings
-                FormSettings.Instance.RestoreState(this, false);  // Restore window position
                 connectErrorGroupBox.Visible = false;
 
                 // Load Images into ImageList
@@ -388,6 +386,17 @@ namespace PeltaVik.Containers.UI
         }
 
         #endregion IPersistFormState Members
+
+        protected override void OnLoad(EventArgs e)
+        {
+            // Restored after the form's auto-scaling (base.OnLoad), as the saved size is already
+            // scaled; restored before it, it was scaled again on each opening.
+            base.OnLoad(e);
+            if(!DesignMode)
+            {
+                FormSettings.Instance.RestoreState(this, false);  // Restore window position
+            }
+        }
 
         protected override void OnClosing(CancelEventArgs e)
         {
