@@ -45,6 +45,8 @@ namespace Infragistics.Win.Misc
 				dropDown.Items.Add(host);
 			}
 			host.Size = popupControl.Size;
+			// The control may be kept hidden until it is shown in the popup.
+			popupControl.Visible = true;
 			dropDown.Show(screenLocation);
 		}
 
