@@ -35,7 +35,7 @@ namespace Infragistics.Win.UltraWinTree
 		public void Clear()
 		{
 			if (tree != null)
-				tree.SelectNodes(new UltraTreeNode[0], false);
+				tree.SelectNodes(new UltraTreeNode[0], false, true);
 			else
 				nodes.Clear();
 		}

@@ -58,7 +58,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>
 		/// Makes <paramref name="newNodes"/> the selection (added to it when <paramref name="add"/>), as far
 		/// as the SelectionType allows, raising BeforeSelect (which may cancel) and AfterSelect. SelectionType
-		/// None bars only the user: code may still select one node.
+		/// None bars only the user (a click leaves the selection as it is): code may still select one node.
 		/// </summary>
 		internal bool SelectNodes(IEnumerable<UltraTreeNode> newNodes, bool add, bool fromCode = false)
 		{
@@ -70,7 +70,7 @@ namespace Infragistics.Win.UltraWinTree
 			if (type == SelectType.None && fromCode)
 				type = SelectType.Single;
 			if (type == SelectType.None)
-				wanted.Clear();
+				return false;
 			else if (type == SelectType.Single && wanted.Count > 1)
 				wanted.RemoveRange(0, wanted.Count - 1);
 			return ChangeSelection(wanted);
