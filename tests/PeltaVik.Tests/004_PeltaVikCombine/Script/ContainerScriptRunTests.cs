@@ -1,0 +1,140 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using PeltaVik.Combine;
+using PeltaVik.Containers;
+using PeltaVik.Containers.UI;
+using PeltaVik.Data;
+using PeltaVik.Harvest.Engine;
+using Xunit;
+using Environment = PeltaVik.Containers.Environment;
+
+namespace PeltaVik.Tests.CombineScript
+{
+	/// <summary>
+	/// A script window's script run against a container of two stand-in databases, picked in the
+	/// main window's Query toolbar.
+	/// </summary>
+	[Collection("Windows Forms")]
+	public class ContainerScriptRunTests : IClassFixture<SqlServerFixture>
+	{
+		private const BindingFlags NonPublic = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		readonly SqlServerFixture server;
+		readonly string[] databases = { "ShopA" + Suffix(), "ShopB" + Suffix() };
+
+		static string Suffix() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public ContainerScriptRunTests(SqlServerFixture server)
+		{
+			TestHost.Ensure();
+			this.server = server;
+			using (var connection = new SqlConnection(server.ConnectionString("master")))
+			{
+				connection.Open();
+				foreach (string database in databases)
+				{
+					new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
+					connection.ChangeDatabase(database);
+					new SqlCommand("CREATE TABLE dbo.Item (Id INT IDENTITY(1,1), Name NVARCHAR(50))\r\n" +
+						"INSERT INTO dbo.Item (Name) VALUES (N'" + database + "')", connection).ExecuteNonQuery();
+					connection.ChangeDatabase("master");
+				}
+			}
+		}
+
+		[Fact]
+		public void TheContainerPickedInTheQueryToolbarRunsTheScriptOnItsTwoDatabases()
+		{
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			ExecutionEngineSettings.Instance.PromptBeforeExecutionScript = false;
+			var environment = new Environment { Name = "Shops" + Suffix() };
+			environment.ConnectionProperties.UserID = "sa";
+			environment.ConnectionProperties.Password = "sa";
+			var container = new Container { Name = "Shops" };
+			environment.Items.Add(container);
+			foreach (string database in databases)
+				container.Items.Add(new MsSqlDatabaseInfo { DataSource = server.DataSource, DatabaseName = database });
+			var store = new ContainerFileStore { FileName = Path.Combine(Path.GetTempPath(), environment.Name + ".xml"), StoredObjectBase = new StoredEnvironments { Name = "Environments" } };
+			store.StoredObjectBase.Items.Add(environment);
+			ContainerSettings.Instance.StoreManager.Stores.Add(store);
+
+			// A first start opens Tools > Options; the timer closes it. It answers the run's Validate
+			// Databases prompt with OK, keeping the databases it lists, and closes the server-limit box.
+			string[] listed = null;
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+				{
+					if (open is OptionsDialog)
+						open.BeginInvoke(new MethodInvoker(open.Close));
+					else if (open is SelectDatabasesDialog prompt && prompt.Visible && null == listed)
+					{
+						listed = prompt.ContainerKeyToDatabasesHash.Values.SelectMany(list => list).Select(info => info.DatabaseName).ToArray();
+						prompt.BeginInvoke(new MethodInvoker(delegate { prompt.DialogResult = DialogResult.OK; }));
+					}
+					else if (open.GetType().Name == "MessageBoxForm" && open.Visible)
+						open.BeginInvoke(new MethodInvoker(open.Close));
+				}
+			};
+			timer.Start();
+
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
+				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
+				Application.DoEvents();
+				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
+
+				// The picker's drop-down opens the popup, whose Opening hands the tree the stores.
+				typeof(UltraToolbarsManager).GetMethod("RaiseBeforeToolDropdown", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryContainersCombo"] });
+				Application.DoEvents();
+				var tree = (DropDownContainerTreeEx)typeof(MainForm).GetField("containerTree", NonPublic).GetValue(form);
+				tree.SelectedContainer = container;
+				Assert.Same(container, tree.SelectedContainer);
+				typeof(Control).GetMethod("OnKeyDown", NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Return) });
+				Assert.Same(container, script.SelectedContainer);
+
+				dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
+				editor.SyntaxEditor.Document.Text = "SELECT Name FROM dbo.Item";
+				// Execute runs only in the window with the focus (the first start's Options dialog
+				// may still hold it).
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !script.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+					script.SelectEditorControl(true);
+				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryExecute"] });
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (null != typeof(SqlScriptChildForm).GetField("executioner", NonPublic).GetValue(script) && DateTime.Now < end)
+					Application.DoEvents();
+
+				// Without a licence the run stops at the server limit once connected: the picked
+				// container's two databases were listed, and the run returns to the window.
+				Assert.Equal(databases, listed);
+				var results = typeof(SqlScriptChildForm).GetField("resultControl", NonPublic).GetValue(script);
+				var group = Assert.IsAssignableFrom<DataGroupEx>(results.GetType().GetProperty("DataSource", NonPublic).GetValue(results));
+				Assert.True(group.WasCancelled);
+				Assert.True(group.HasErrors);
+			}
+			finally
+			{
+				timer.Dispose();
+				if (form.ActiveMdiChild is SqlScriptChildForm open)
+					open.Document.Modified = false;
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+				ContainerSettings.Instance.StoreManager.Stores.Remove(store);
+			}
+		}
+	}
+}
