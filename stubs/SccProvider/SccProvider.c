@@ -359,7 +359,14 @@ static void Log(Context *ctx, const char *path, const char *action, const char *
 	text = ReadAll(mark, NULL);
 	for (c = text; c != NULL && *c != '\0'; c = strchr(c, '\n'))
 	{
-		version = atoi(c[0] == '\n' ? ++c : c);
+		if (*c == '\n')
+		{
+			c++;
+		}
+		if (*c != '\0')
+		{
+			version = atoi(c);
+		}
 	}
 	free(text);
 	strftime(when, sizeof when, "%Y-%m-%d %H:%M:%S", localtime(&now));
@@ -437,6 +444,8 @@ EXPORT int SccUninitialize(void *context)
 EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *projName, const char *localProjPath, char *auxProjPath, const char *comment, TextOutProc textOut, int flags)
 {
 	Context *ctx = context;
+	char path[PATH_MAX + 16], folder[PATH_MAX + 8];
+	FILE *file;
 	if (ctx->open)
 	{
 		return SCC_E_PROJECTALREADYOPEN;
@@ -467,6 +476,17 @@ EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *pro
 			return SCC_E_COULDNOTCREATEPROJECT;
 		}
 	}
+	if (ctx->local[0] != '\0')
+	{
+		/* The project's working folder, which a later project browse for a folder under it answers with. */
+		snprintf(path, sizeof path, "%s/.scc/folder", ctx->project);
+		MakeFolders(strcat(strcpy(folder, ctx->project), "/.scc"));
+		if ((file = fopen(path, "w")) != NULL)
+		{
+			fputs(ctx->local, file);
+			fclose(file);
+		}
+	}
 	ctx->open = 1;
 	return SCC_OK;
 }
@@ -482,8 +502,48 @@ EXPORT int SccCloseProject(void *context)
 	return SCC_OK;
 }
 
-/* In place of a provider's project dialog: the project given, else the one named after the local folder, else the
- * repository's first; it is made when missing (isNew). */
+/* The project folder under FOLDER whose working folder holds the local path (the deepest), in project; 0 for none. */
+static size_t FindWorkingFolder(const char *folder, const char *localPath, char *project, size_t size, size_t best)
+{
+	char path[PATH_MAX], *working;
+	DIR *dir;
+	struct dirent *entry;
+	size_t n;
+	snprintf(path, sizeof path, "%s/.scc/folder", folder);
+	working = ReadAll(path, NULL);
+	if (working != NULL)
+	{
+		n = strlen(working);
+		while (n > 1 && working[n - 1] == '/')
+		{
+			n--;
+		}
+		if (n > best && strncmp(localPath, working, n) == 0 && (localPath[n] == '/' || localPath[n] == '\0'))
+		{
+			snprintf(project, size, "%s%s", folder, localPath + n);
+			best = n;
+		}
+		free(working);
+	}
+	dir = opendir(folder);
+	while (dir != NULL && (entry = readdir(dir)) != NULL)
+	{
+		snprintf(path, sizeof path, "%s/%s", folder, entry->d_name);
+		if (entry->d_name[0] != '.' && IsFolder(path))
+		{
+			best = FindWorkingFolder(path, localPath, project, size, best);
+		}
+	}
+	if (dir != NULL)
+	{
+		closedir(dir);
+	}
+	return best;
+}
+
+/* In place of a provider's project dialog: the project given; else, for a local folder, the project whose working
+ * folder holds it (the folder under it), or one named after the folder; else the repository's first project. The
+ * project is made when missing (isNew). */
 EXPORT int SccGetProjPath(void *context, void *hWnd, char *user, char *projName, char *localPath, char *auxProjPath, int allowChangePath, int *isNew)
 {
 	char folder[PATH_MAX];
@@ -505,8 +565,16 @@ EXPORT int SccGetProjPath(void *context, void *hWnd, char *user, char *projName,
 		{
 			folder[--n] = '\0';
 		}
-		base = strrchr(folder, '/');
-		snprintf(name, sizeof name, "$/%s", base == NULL ? folder : base + 1);
+		if (FindWorkingFolder(auxProjPath, folder, name, sizeof name, 0) > 0)
+		{
+			Copy(folder, sizeof folder, name);
+			snprintf(name, sizeof name, "$/%s", strlen(folder) > strlen(auxProjPath) ? folder + strlen(auxProjPath) + 1 : "");
+		}
+		else
+		{
+			base = strrchr(folder, '/');
+			snprintf(name, sizeof name, "$/%s", base == NULL ? folder : base + 1);
+		}
 	}
 	else
 	{
