@@ -418,6 +418,31 @@ static int OutToMe(Context *ctx, const char *localPath, const char *path)
 	return SCC_OK;
 }
 
+/* Keeps the project's working folder (its local folder), which a later project browse for a folder under it answers
+ * with. */
+static void SetWorkingFolder(const char *project, const char *localPath)
+{
+	char path[PATH_MAX + 16];
+	size_t n = strlen(localPath);
+	FILE *file;
+	while (n > 1 && localPath[n - 1] == '/')
+	{
+		n--;
+	}
+	if (n == 0)
+	{
+		return;
+	}
+	snprintf(path, sizeof path, "%s/.scc", project);
+	MakeFolders(path);
+	strcat(path, "/folder");
+	if ((file = fopen(path, "w")) != NULL)
+	{
+		fwrite(localPath, 1, n, file);
+		fclose(file);
+	}
+}
+
 EXPORT int SccInitialize(void **context, void *hWnd, const char *callerName, char *sccName, int *sccCaps, char *auxPathLabel, int *checkoutCommentLen, int *commentLen)
 {
 	*context = calloc(1, sizeof(Context));
@@ -444,8 +469,6 @@ EXPORT int SccUninitialize(void *context)
 EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *projName, const char *localProjPath, char *auxProjPath, const char *comment, TextOutProc textOut, int flags)
 {
 	Context *ctx = context;
-	char path[PATH_MAX + 16], folder[PATH_MAX + 8];
-	FILE *file;
 	if (ctx->open)
 	{
 		return SCC_E_PROJECTALREADYOPEN;
@@ -476,17 +499,7 @@ EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *pro
 			return SCC_E_COULDNOTCREATEPROJECT;
 		}
 	}
-	if (ctx->local[0] != '\0')
-	{
-		/* The project's working folder, which a later project browse for a folder under it answers with. */
-		snprintf(path, sizeof path, "%s/.scc/folder", ctx->project);
-		MakeFolders(strcat(strcpy(folder, ctx->project), "/.scc"));
-		if ((file = fopen(path, "w")) != NULL)
-		{
-			fputs(ctx->local, file);
-			fclose(file);
-		}
-	}
+	SetWorkingFolder(ctx->project, ctx->local);
 	ctx->open = 1;
 	return SCC_OK;
 }
@@ -605,6 +618,7 @@ EXPORT int SccGetProjPath(void *context, void *hWnd, char *user, char *projName,
 	{
 		return SCC_E_COULDNOTCREATEPROJECT;
 	}
+	SetWorkingFolder(folder, localPath);
 	snprintf(projName, SCC_PRJPATH_LEN + 1, "$/%s", folder + strlen(auxProjPath) + 1);
 	return SCC_OK;
 }
