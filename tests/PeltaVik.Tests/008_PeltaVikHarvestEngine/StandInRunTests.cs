@@ -129,5 +129,35 @@ namespace PeltaVik.Tests.HarvestEngine
 			Assert.True(executioner.DataGroup.HasErrors);
 			Assert.Equal(0, executioner.DataGroup.GetTotalRowCount());
 		}
+
+		/// <summary>
+		/// A container whose environment holds no login prompts for one; the answer is the
+		/// container's own connection properties, so the databases are reached with it.
+		/// </summary>
+		[Fact]
+		public void TheCredentialsPromptsAnswerIsTheLoginTheDatabasesAreReachedWith()
+		{
+			ExecutionEngineSettings.Instance.AutoSaveEnabled = false;
+			var environment = EngineTestPackage.Environment(server.DataSource, databases);
+			environment.ConnectionProperties.UserID = string.Empty;
+			environment.ConnectionProperties.Password = string.Empty;
+			var executioner = new PackageExecutioner(
+				EngineTestPackage.Package(environment, EngineTestPackage.Script("names", "SELECT Name FROM dbo.Item")),
+				ExecutionType.Package, DatabaseExecutionOptions.Execute, PackageTestConnectivityType.ForceTest);
+			var tested = new List<ConnectivityTestResult>();
+			executioner.PromptForCredentials += (sender, e) => e.ConnectionPropertiesHash = e.Items.Cast<Container>().ToDictionary(c => c.Key, c =>
+			{
+				var properties = c.ResolvedConnectionProperties.Clone();
+				properties.UserID = "sa";
+				properties.Password = "sa";
+				return properties;
+			});
+			executioner.PromptForDatabases += (sender, e) => tested.AddRange(e.ContainerKeyToDatabasesHash.Values.SelectMany(l => l).Select(i => (ConnectivityTestResult)i.Tag));
+
+			EngineTestPackage.Run(executioner);
+
+			Assert.Equal(2, tested.Count);
+			Assert.All(tested, result => Assert.True(result.Succeeded, result.ErrorMessage));
+		}
 	}
 }
