@@ -13,6 +13,7 @@ namespace SqlServerStandIn
 
 		[DllImport(Lib)] static extern int sqlite3_open_v2(byte[] filename, out IntPtr db, int flags, IntPtr vfs);
 		[DllImport(Lib)] public static extern int sqlite3_close_v2(IntPtr db);
+		[DllImport(Lib)] static extern int sqlite3_busy_timeout(IntPtr db, int ms);
 		[DllImport(Lib)] static extern int sqlite3_prepare_v2(IntPtr db, byte[] sql, int nByte, out IntPtr stmt, IntPtr tail);
 		[DllImport(Lib)] public static extern int sqlite3_step(IntPtr stmt);
 		[DllImport(Lib)] public static extern int sqlite3_finalize(IntPtr stmt);
@@ -45,6 +46,9 @@ namespace SqlServerStandIn
 			{
 				throw new SqliteException(ErrorMessage(db));
 			}
+			// A statement waits for another connection's transaction to end, as SQL Server waits for its locks (here
+			// up to SqlClient's default command timeout).
+			sqlite3_busy_timeout(db, 30000);
 			return db;
 		}
 
