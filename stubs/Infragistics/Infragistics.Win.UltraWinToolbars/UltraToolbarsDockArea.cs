@@ -98,6 +98,13 @@ namespace Infragistics.Win.UltraWinToolbars
 					this.strips.Add(strip);
 					Size preferred = strip.GetPreferredSize(Size.Empty);
 					lineExtent = System.Math.Max(lineExtent, vertical ? preferred.Width : preferred.Height);
+					// Mono's ToolStrip leaves its items out of its preferred size, so a hosted control taller than the
+					// strip (ControlContainerTool) would be cut off: the line is as high as its highest item.
+					foreach (ToolStripItem item in strip.Items)
+					{
+						Size itemSize = item.GetPreferredSize(Size.Empty) + item.Margin.Size + strip.Padding.Size;
+						lineExtent = System.Math.Max(lineExtent, vertical ? itemSize.Width : itemSize.Height);
+					}
 				}
 				// A strip filling the rest of its line is laid out last, so it goes first.
 				foreach (ToolStrip strip in lineStrips.Where(s => DockStyle.Fill == s.Dock))
