@@ -276,9 +276,14 @@ namespace Infragistics.Win.UltraWinGrid
 					width += PinWidth;
 				RowHeadersWidth = Math.Max(width, 30);
 
-				ShowSelection();
 				UltraGridRow active = grid.ActiveRow;
-				if (active != null && active.DisplayIndex >= 0 && active.DisplayIndex < count)
+				bool shown = active != null && active.DisplayIndex >= 0 && active.DisplayIndex < count;
+				// The view makes its first row current when rows come; the grid has no active row then, so neither has
+				// the view (else a click on that row would not activate it).
+				if (!shown && CurrentCell != null)
+					CurrentCell = null;
+				ShowSelection();
+				if (shown)
 					MakeCurrent(active.DisplayIndex);
 			}
 			finally
