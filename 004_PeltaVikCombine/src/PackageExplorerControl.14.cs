@@ -155,7 +155,11 @@ namespace PeltaVik.Combine
                             this.ultraTree.SelectedNodes.Contains(this.ultraTree.Nodes[0]);
                         bSFIncluded = (Package.Wrapped == true);
                         break;
+                    // Get Latest and Undo Check Out, which the main window's tools pass here, go
+                    // through the dialog as Check Out does.
                     case SFCCIManaged.SCCCOMMAND.CheckOut:
+                    case SFCCIManaged.SCCCOMMAND.SCC_COMMAND_GET:
+                    case SFCCIManaged.SCCCOMMAND.SCC_COMMAND_UNCHECKOUT:
                         bSccApplicable = true;
                         bNodesIncluded = this.Package.Wrapped || this.ultraTree.SelectedNodes.Contains(this.ultraTree.Nodes[0]);
                         bSFIncluded = (Package.Wrapped == true);

@@ -469,6 +469,8 @@ EXPORT int SccUninitialize(void *context)
 EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *projName, const char *localProjPath, char *auxProjPath, const char *comment, TextOutProc textOut, int flags)
 {
 	Context *ctx = context;
+	char path[PATH_MAX + 16];
+	char *working;
 	if (ctx->open)
 	{
 		return SCC_E_PROJECTALREADYOPEN;
@@ -499,7 +501,19 @@ EXPORT int SccOpenProject(void *context, void *hWnd, char *user, const char *pro
 			return SCC_E_COULDNOTCREATEPROJECT;
 		}
 	}
-	SetWorkingFolder(ctx->project, ctx->local);
+	/* A local folder under the project's working folder maps through the working folder (its sub-folders are the
+	 * project's); another becomes the working folder. */
+	snprintf(path, sizeof path, "%s/.scc/folder", ctx->project);
+	working = ReadAll(path, NULL);
+	if (working != NULL && working[0] != '\0' && strncmp(ctx->local, working, strlen(working)) == 0 && ctx->local[strlen(working)] == '/')
+	{
+		Copy(ctx->local, sizeof ctx->local, working);
+	}
+	else
+	{
+		SetWorkingFolder(ctx->project, ctx->local);
+	}
+	free(working);
 	ctx->open = 1;
 	return SCC_OK;
 }
