@@ -62,6 +62,7 @@ namespace PeltaVik.Tests.CombineScript
 				container.Items.Add(new MsSqlDatabaseInfo { DataSource = server.DataSource, DatabaseName = database });
 			var store = new ContainerFileStore { FileName = Path.Combine(Path.GetTempPath(), environment.Name + ".xml"), StoredObjectBase = new StoredEnvironments { Name = "Environments" } };
 			store.StoredObjectBase.Items.Add(environment);
+			Assert.True(store.Save());
 			ContainerSettings.Instance.StoreManager.Stores.Add(store);
 
 			// A first start opens Tools > Options; the timer closes it. It answers the run's Validate
@@ -90,8 +91,10 @@ namespace PeltaVik.Tests.CombineScript
 			MainForm.Instance = form;
 			try
 			{
+				// The main window loads the stores at start, on a thread of their own.
 				form.Show();
-				Application.DoEvents();
+				for (DateTime loaded = DateTime.Now.AddSeconds(30); (store.IsLoading || null == store.StoredObjectBase.FindItem<Container>(true, true)) && DateTime.Now < loaded; )
+					Application.DoEvents();
 				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
 				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
 				Application.DoEvents();
@@ -102,9 +105,9 @@ namespace PeltaVik.Tests.CombineScript
 				Application.DoEvents();
 				var tree = (DropDownContainerTreeEx)typeof(MainForm).GetField("containerTree", NonPublic).GetValue(form);
 				tree.SelectedContainer = container;
-				Assert.Same(container, tree.SelectedContainer);
+				Assert.Equal(container.Key, tree.SelectedContainer?.Key);
 				typeof(Control).GetMethod("OnKeyDown", NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Return) });
-				Assert.Same(container, script.SelectedContainer);
+				Assert.Equal(container.Key, script.SelectedContainer?.Key);
 
 				dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
 				editor.SyntaxEditor.Document.Text = "SELECT Name FROM dbo.Item";
@@ -134,6 +137,7 @@ namespace PeltaVik.Tests.CombineScript
 				form.Dispose();
 				MainForm.Instance = null;
 				ContainerSettings.Instance.StoreManager.Stores.Remove(store);
+				File.Delete(store.FileName);
 			}
 		}
 	}
