@@ -762,10 +762,6 @@ namespace PeltaVik.Harvest.Engine
 						connection = null;
 					}
 				}
-
-				// Set here, so that a run that ends before its script (stopped at the server limit) has its end too.
-				DataSet.WasCancelled = Canceling;
-				DataSet.ExecutionInfo.EndTime = DateTime.Now;
 			}
 
 			// If the run produced no output, one message is added so the user still sees whether
@@ -784,6 +780,9 @@ namespace PeltaVik.Harvest.Engine
 
 				DataSet.Messages.Add(message);
 			}
+
+			DataSet.WasCancelled = Canceling;
+			DataSet.ExecutionInfo.EndTime = DateTime.Now;
 		}
 
 		#endregion
