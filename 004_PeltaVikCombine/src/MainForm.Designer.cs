@@ -185,7 +185,7 @@ namespace PeltaVik.Combine
 			this.tabbedMdiManager = new UltraTabbedMdiManager(this.components);
 			this.ultraStatusBar1 = new UltraStatusBar();
 			this.helpProvider = new PeltaVik.UI.HelpProviderEx();
-			this.containerTreePopup = new Infragistics.Win.Misc.UltraPopupControlContainer();
+			this.containerTreePopup = new Infragistics.Win.Misc.UltraPopupControlContainer(this.components);
 			this.imageList = new ImageList(this.components);
 			this.timerAutosave = new System.Windows.Forms.Timer(this.components);
 			this.packageExplorerPanel = new Panel();

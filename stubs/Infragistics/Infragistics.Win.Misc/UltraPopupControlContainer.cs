@@ -13,6 +13,16 @@ namespace Infragistics.Win.Misc
 		ToolStripControlHost host;
 		Control popupControl;
 
+		public UltraPopupControlContainer()
+		{
+		}
+
+		/// <summary>Made by a form's designer code: the form's components dispose it with the form.</summary>
+		public UltraPopupControlContainer(IContainer container)
+		{
+			container.Add(this);
+		}
+
 		/// <summary>Raised before the popup shows; setting Cancel keeps it closed.</summary>
 		public event CancelEventHandler Opening;
 
