@@ -125,11 +125,12 @@ namespace PeltaVik.Combine
                 // Check if the source control operation is allowed on the package
                 if (!bSccProjectOpen)
                 {
-                    // Edit, CheckOut and CheckIn have no file-only fallback, so they are refused
-                    // outright when no project is open. Delete and Diff can still proceed as file
-                    // operations.
+                    // Edit, CheckOut and CheckIn (and Get Latest and Undo Check Out, which go the same way) have no
+                    // file-only fallback, so they are refused outright when no project is open. Delete and Diff can
+                    // still proceed as file operations.
                     if (sCCOMMAND == SFCCIManaged.SCCCOMMAND.Edit || sCCOMMAND == SFCCIManaged.SCCCOMMAND.CheckOut ||
-                        sCCOMMAND == SFCCIManaged.SCCCOMMAND.CheckIn)
+                        sCCOMMAND == SFCCIManaged.SCCCOMMAND.CheckIn || sCCOMMAND == SFCCIManaged.SCCCOMMAND.SCC_COMMAND_GET ||
+                        sCCOMMAND == SFCCIManaged.SCCCOMMAND.SCC_COMMAND_UNCHECKOUT)
                     {
                         MessageBox.Show(MainForm.Instance, "Requested operation requires that the package would be under the source control. Currently, the package is not under the source control.", "Package is not under Source Control", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return false;
