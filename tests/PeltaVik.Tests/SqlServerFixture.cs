@@ -1,8 +1,11 @@
 using System;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace PeltaVik.Tests
@@ -39,6 +42,25 @@ namespace PeltaVik.Tests
 		}
 
 		public string ConnectionString(string database) => $"Data Source={DataSource};Initial Catalog={database};User ID=sa;Password=sa;Pooling=false";
+
+		/// <summary>
+		/// Makes the database and runs a schema script shipped beside the programs (Repository/NAME) in it, batch by batch
+		/// between its GO lines, as a script window sends it.
+		/// </summary>
+		public void CreateDatabaseFromScript(string database, string scriptName)
+		{
+			string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Repository", scriptName));
+			using (var connection = new SqlConnection(ConnectionString("master")))
+			{
+				connection.Open();
+				new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
+				connection.ChangeDatabase(database);
+				foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline).Where(b => b.Trim().Length > 0))
+				{
+					new SqlCommand(batch, connection).ExecuteNonQuery();
+				}
+			}
+		}
 
 		public void Dispose()
 		{

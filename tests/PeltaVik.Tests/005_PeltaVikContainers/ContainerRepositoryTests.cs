@@ -1,8 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Containers;
 using Environment = PeltaVik.Containers.Environment;
@@ -21,21 +19,11 @@ namespace PeltaVik.Tests.Containers
 			this.server = server;
 		}
 
-		/// <summary>A new database with 005's repository script run in it, batch by batch as a script window sends it.</summary>
+		/// <summary>A new database with 005's repository script run in it.</summary>
 		private string CreateRepository()
 		{
 			string database = "Repo" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Repository", "ContainerRepository.sql"));
-			using (var connection = new SqlConnection(server.ConnectionString("master")))
-			{
-				connection.Open();
-				new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
-				connection.ChangeDatabase(database);
-				foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline).Where(b => b.Trim().Length > 0))
-				{
-					new SqlCommand(batch, connection).ExecuteNonQuery();
-				}
-			}
+			server.CreateDatabaseFromScript(database, "ContainerRepository.sql");
 			return database;
 		}
 

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Data;
 using PeltaVik.Packages;
@@ -25,15 +23,7 @@ namespace PeltaVik.Tests.Packages
 		{
 			TestHost.Ensure();
 			this.server = server;
-			using (var connection = new SqlConnection(server.ConnectionString("master")))
-			{
-				connection.Open();
-				new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
-				connection.ChangeDatabase(database);
-				string script = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Repository", "ChangeHistoryRepository.sql"));
-				foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline).Where(b => b.Trim().Length > 0))
-					new SqlCommand(batch, connection).ExecuteNonQuery();
-			}
+			server.CreateDatabaseFromScript(database, "ChangeHistoryRepository.sql");
 		}
 
 		/// <summary>
