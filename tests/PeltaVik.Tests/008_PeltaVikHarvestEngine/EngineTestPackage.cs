@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Threading;
 using PeltaVik.Containers;
 using PeltaVik.Harvest.Engine;
@@ -15,6 +16,23 @@ namespace PeltaVik.Tests.HarvestEngine
 	/// </summary>
 	internal static class EngineTestPackage
 	{
+		/// <summary>Makes each database on the stand-in with a dbo.Item table holding one row named after it.</summary>
+		public static void CreateItemDatabases(SqlServerFixture server, params string[] databases)
+		{
+			using (var connection = new SqlConnection(server.ConnectionString("master")))
+			{
+				connection.Open();
+				foreach (string database in databases)
+				{
+					new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
+					connection.ChangeDatabase(database);
+					new SqlCommand("CREATE TABLE dbo.Item (Id INT IDENTITY(1,1), Name NVARCHAR(50))\r\n" +
+						"INSERT INTO dbo.Item (Name) VALUES (N'" + database + "')", connection).ExecuteNonQuery();
+					connection.ChangeDatabase("master");
+				}
+			}
+		}
+
 		public static Environment Environment(string dataSource, params string[] databases)
 		{
 			var environment = new Environment { Name = "Test" };

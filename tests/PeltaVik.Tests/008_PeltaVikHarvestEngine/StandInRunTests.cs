@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
 using PeltaVik.Containers;
@@ -26,18 +25,7 @@ namespace PeltaVik.Tests.HarvestEngine
 		{
 			TestHost.Ensure();
 			this.server = server;
-			using (var connection = new SqlConnection(server.ConnectionString("master")))
-			{
-				connection.Open();
-				foreach (string database in databases)
-				{
-					new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
-					connection.ChangeDatabase(database);
-					new SqlCommand("CREATE TABLE dbo.Item (Id INT IDENTITY(1,1), Name NVARCHAR(50))\r\n" +
-						"INSERT INTO dbo.Item (Name) VALUES (N'" + database + "')", connection).ExecuteNonQuery();
-					connection.ChangeDatabase("master");
-				}
-			}
+			EngineTestPackage.CreateItemDatabases(server, databases);
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,18 +32,7 @@ namespace PeltaVik.Tests.CombineScript
 		{
 			TestHost.Ensure();
 			this.server = server;
-			using (var connection = new SqlConnection(server.ConnectionString("master")))
-			{
-				connection.Open();
-				foreach (string database in databases)
-				{
-					new SqlCommand("CREATE DATABASE [" + database + "]", connection).ExecuteNonQuery();
-					connection.ChangeDatabase(database);
-					new SqlCommand("CREATE TABLE dbo.Item (Id INT IDENTITY(1,1), Name NVARCHAR(50))\r\n" +
-						"INSERT INTO dbo.Item (Name) VALUES (N'" + database + "')", connection).ExecuteNonQuery();
-					connection.ChangeDatabase("master");
-				}
-			}
+			HarvestEngine.EngineTestPackage.CreateItemDatabases(server, databases);
 		}
 
 		[Fact]
