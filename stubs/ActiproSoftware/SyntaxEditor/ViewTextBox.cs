@@ -44,6 +44,15 @@ namespace ActiproSoftware.SyntaxEditor
 			}
 		}
 
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			// A click gives the view the keyboard focus, as the editor's views take it; Mono's rich text box does not
+			// take it back on a click once a modal dialog has closed while it was the active control
+			if (!Focused)
+				Focus();
+			base.OnMouseDown(e);
+		}
+
 		internal void ResetHover()
 		{
 			ResetMouseEventArgs();
