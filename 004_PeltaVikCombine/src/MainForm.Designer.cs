@@ -169,6 +169,24 @@ namespace PeltaVik.Combine
 		private static readonly string[] SegmentedPopupKeys = new string[] {
 			"editMultiLevelUndoPopup", "editMultiLevelRedoPopup", "queryExecutePopup" };
 
+		// The tools' shortcut keys. The docked windows' tools of the same keys carry the same ones and take the main
+		// window's when their state is set (SqlScriptChildForm.SetToolEnabled); the rest are the usual editor keys.
+		private static readonly object[][] ToolShortcuts = new object[][] {
+			new object[] { "fileNewFile", Shortcut.CtrlN }, new object[] { "fileOpenFile", Shortcut.CtrlO },
+			new object[] { "fileSave", Shortcut.CtrlS }, new object[] { "filePrint", Shortcut.CtrlP },
+			new object[] { "editCut", Shortcut.CtrlX }, new object[] { "editCopy", Shortcut.CtrlC },
+			new object[] { "editPaste", Shortcut.CtrlV }, new object[] { "editDelete", Shortcut.Del },
+			new object[] { "editSelectAll", Shortcut.CtrlA }, new object[] { "editRename", Shortcut.F2 },
+			new object[] { "editFindAndReplaceFind", Shortcut.CtrlF }, new object[] { "editFindAndReplaceReplace", Shortcut.CtrlH },
+			new object[] { "editFindAndReplaceFindNext", Shortcut.F3 },
+			new object[] { "editFindAndReplaceFindPrevious", Shortcut.ShiftF3 }, new object[] { "editGoto", Shortcut.CtrlG },
+			new object[] { "editBookmarksToggleBookmark", Shortcut.CtrlF2 }, new object[] { "editBookmarksNextBookmark", Shortcut.F2 },
+			new object[] { "editBookmarksPreviousBookmark", Shortcut.ShiftF2 },
+			new object[] { "editBookmarksClearBookmarks", Shortcut.CtrlShiftF2 },
+			new object[] { "viewPropertiesWindow", Shortcut.F4 }, new object[] { "viewPropertiesWizard", Shortcut.ShiftF4 },
+			new object[] { "viewRefresh", Shortcut.F5 }, new object[] { "queryExecute", Shortcut.F5 },
+			new object[] { "queryCancelExecutingQuery", Shortcut.ShiftF12 } };
+
 		#endregion
 
 		#region Windows Form Designer generated code
@@ -376,6 +394,11 @@ namespace PeltaVik.Combine
 				}
 				tool.SharedProps.Caption = CaptionFromKey(key);
 				this.toolbarsManager.Tools.Add(tool);
+			}
+
+			foreach (object[] shortcut in ToolShortcuts)
+			{
+				this.toolbarsManager.Tools[(string)shortcut[0]].SharedProps.Shortcut = (Shortcut)shortcut[1];
 			}
 		}
 

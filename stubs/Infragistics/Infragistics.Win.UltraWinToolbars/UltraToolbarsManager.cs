@@ -290,8 +290,8 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
-		/// The shortcut <paramref name="keys"/> pressed: the enabled tool with that shortcut, after
-		/// BeforeShortcutKeyProcessed, is clicked. True when a tool took the key.
+		/// The shortcut <paramref name="keys"/> pressed: the first enabled tool with that shortcut (tools may share
+		/// one, e.g. F5 for Refresh and Execute), after BeforeShortcutKeyProcessed, is clicked. True when a tool took the key.
 		/// </summary>
 		internal bool ProcessShortcut(Keys keys)
 		{
@@ -301,7 +301,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				{
 					if (!tool.SharedProps.Enabled || !tool.SharedProps.Visible)
 					{
-						return false;
+						continue;
 					}
 					BeforeShortcutKeyProcessedEventArgs e = new BeforeShortcutKeyProcessedEventArgs(tool);
 					this.OnBeforeShortcutKeyProcessed(e);
