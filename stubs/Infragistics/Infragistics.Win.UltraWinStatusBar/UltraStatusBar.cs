@@ -21,6 +21,8 @@ namespace Infragistics.Win.UltraWinStatusBar
 			panels = new StatusPanelsCollection(this);
 			ShowItemToolTips = true;
 			SizingGrip = false;
+			// Keeps the height its designer gives it (Mono's table layout would size a StatusStrip to its items stacked).
+			AutoSize = false;
 		}
 
 		/// <summary>Controls added by the designer are shown by the panels that name them (Control style).</summary>
