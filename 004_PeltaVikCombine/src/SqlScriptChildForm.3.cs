@@ -449,6 +449,11 @@ namespace PeltaVik.Combine
 				OnQueryDisconnect(null);
 
 			MainForm.Instance.HandleServerLimitViolation(e.IsError);
+
+			// As for a container run (executioner_ServerLimitViolation): focus and tools once the
+			// box is closed.
+			SelectEditorControl(true);
+			UpdateTools(true);
 		}
 
         private void DelayExecuteScript(object state)

@@ -486,6 +486,12 @@ namespace PeltaVik.Combine
       else
       {
         MainForm.Instance.HandleServerLimitViolation(e.IsError);
+
+        // Under Mono closing the box gives the focus back to this window only later and brings no
+        // tool update (on Windows the main window's activation does), so Execute, enabled only
+        // while this window has the focus, stayed disabled after the run: both are done here.
+        SelectEditorControl(true);
+        UpdateTools(true);
       }
     }
     #endregion
