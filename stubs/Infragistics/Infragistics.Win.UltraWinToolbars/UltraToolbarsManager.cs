@@ -558,6 +558,12 @@ namespace Infragistics.Win.UltraWinToolbars
 				ToolStripDropDownItem dropDownItem = item as ToolStripDropDownItem;
 				if (null != dropDownItem && dropDownItem.HasDropDownItems)
 				{
+					// A drop-down left open without its item fails to paint (Mono's ToolStripDropDownMenu reads the
+					// item's strip), so it closes first.
+					if (dropDownItem.DropDown.Visible)
+					{
+						dropDownItem.HideDropDown();
+					}
 					ReleaseItems(dropDownItem.DropDownItems);
 				}
 				items.Remove(item);
