@@ -288,7 +288,9 @@ namespace SqlServerStandIn
 			byte[] descriptor = BitConverter.GetBytes((long)spid);
 			if (request == 5)
 			{
-				Run("BEGIN");
+				// A transaction takes the write lock at its start (here and at BEGIN TRAN): two that read before they
+				// write would otherwise meet as "database is locked" at once, which the busy timeout does not cover.
+				Run("BEGIN IMMEDIATE");
 				inTransaction = true;
 				reply.EnvChangeBytes(8, descriptor, new byte[0]);
 			}
@@ -428,7 +430,7 @@ namespace SqlServerStandIn
 			}
 			if (first.Is("BEGIN") && (second.Is("TRAN") || second.Is("TRANSACTION")))
 			{
-				Run("BEGIN");
+				Run("BEGIN IMMEDIATE");
 				inTransaction = true;
 				reply.EnvChangeBytes(8, BitConverter.GetBytes((long)spid), new byte[0]);
 				return;

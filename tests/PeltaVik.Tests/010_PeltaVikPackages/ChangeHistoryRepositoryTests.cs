@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Threading;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Data;
 using PeltaVik.Packages;
@@ -27,8 +29,8 @@ namespace PeltaVik.Tests.Packages
 		}
 
 		/// <summary>
-		/// A package run recorded as the program records it (its start, each database's detail, its end with the
-		/// package and results compressed) is listed with both details and hands its package back.
+		/// A package run recorded as the program records it (its start, each database's details, its end with the
+		/// package and results compressed) is listed with every detail and its end and hands its package back.
 		/// </summary>
 		[Fact]
 		public void RecordedRunIsListedWithItsDetails()
@@ -45,15 +47,29 @@ namespace PeltaVik.Tests.Packages
 				PackageInfo = new PackageInfo { Name = "Release", FileName = "release.cpa", Version = "2", Stream = "<Package Name=\"Release\" />" },
 			};
 			RepositoryManager.SavePhaseInsert(group.DeploymentID, group.ExecutionInfo, group.MachineInfo, group.PackageInfo, false);
-			var script = new ScriptDataGroupEx { ScriptName = "01 Create", Text = "CREATE TABLE T (A INT)" };
-			foreach (string db in new[] { "SalesA", "SalesB" })
+			// Each database records its scripts' details on its own thread at the same time, as its executioner does.
+			var failures = new ConcurrentQueue<Exception>();
+			Thread[] threads = new[] { "SalesA", "SalesB" }.Select(db => new Thread(() =>
 			{
-				var set = new ScriptDataSetEx { ServerName = "127.0.0.1", DatabaseName = db, AuthenticationType = "SQL", UserOrLoginName = "sa", ExecutionInfo = group.ExecutionInfo };
-				int detailID = -1;
-				RepositoryManager.SaveDataGroupExPhaseInsert(group.DeploymentID, set, script, ref detailID);
-				Assert.True(detailID > 0);
-				RepositoryManager.SaveDataGroupExPhaseEnd(detailID, set, script);
-			}
+				try
+				{
+					for (int n = 1; n <= 3; n++)
+					{
+						var script = new ScriptDataGroupEx { ScriptName = "0" + n + " Create", Text = "CREATE TABLE T (A INT)" };
+						var set = new ScriptDataSetEx { ServerName = "127.0.0.1", DatabaseName = db, AuthenticationType = "SQL", UserOrLoginName = "sa", ExecutionInfo = group.ExecutionInfo };
+						int detailID = -1;
+						RepositoryManager.SaveDataGroupExPhaseInsert(group.DeploymentID, set, script, ref detailID);
+						RepositoryManager.SaveDataGroupExPhaseEnd(detailID, set, script);
+					}
+				}
+				catch (Exception e)
+				{
+					failures.Enqueue(e);
+				}
+			})).ToArray();
+			Array.ForEach(threads, t => t.Start());
+			Array.ForEach(threads, t => t.Join());
+			Assert.Empty(failures);
 			RepositoryManager.SavePhaseEnd(group, true);
 
 			using (var connection = new SqlConnection(server.ConnectionString(database)))
@@ -66,8 +82,9 @@ namespace PeltaVik.Tests.Packages
 				DataRow deployment = Assert.Single(result.Tables["Deployments"].Rows.Cast<DataRow>());
 				Assert.Equal(group.DeploymentID, deployment[RepositoryManager.DeploymentID]);
 				Assert.Equal(start, deployment["Start Time"]);
-				Assert.Equal(new[] { "SalesA", "SalesB" }, result.Tables["Details"].Rows.Cast<DataRow>().Select(r => (string)r["Database Name"]).OrderBy(n => n));
+				Assert.Equal(new[] { "SalesA", "SalesA", "SalesA", "SalesB", "SalesB", "SalesB" }, result.Tables["Details"].Rows.Cast<DataRow>().Select(r => (string)r["Database Name"]).OrderBy(n => n));
 				Assert.All(result.Tables["Details"].Rows.Cast<DataRow>(), r => Assert.Equal("CREATE TABLE T (A INT)", r[RepositoryManager.ScriptText]));
+				Assert.All(result.Tables["Details"].Rows.Cast<DataRow>(), r => Assert.Equal(start.AddMinutes(1), r["End Time"]));
 
 				var package = new uspGetPackageByDeploymentID(connection) { deploymentID = group.DeploymentID }.Execute();
 				Assert.Equal(group.PackageInfo.Stream, Assert.Single(package).CombinePackageStream.Value);
