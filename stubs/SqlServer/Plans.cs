@@ -1,6 +1,8 @@
 // Stand-in for SQL Server (see Program.cs): SET SHOWPLAN_ALL ON. Statements are then not run; each answers one result
 // set in SHOWPLAN_ALL's columns: a row for the statement, and a row for each operator of SQLite's EXPLAIN QUERY PLAN of
-// the translated statement (row estimates from the tables' row counts), until SET SHOWPLAN_ALL OFF.
+// the translated statement (row estimates from the tables' row counts), until SET SHOWPLAN_ALL OFF. SET STATISTICS
+// PROFILE ON: each statement that has a plan is run, and its results are followed by its plan in the same columns led
+// by Rows (the statement's real row count) and Executes, until SET STATISTICS PROFILE OFF.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +13,7 @@ namespace SqlServerStandIn
 {
 	internal partial class Session
 	{
-		bool showPlan;
+		bool showPlan, statisticsProfile;
 
 		static readonly Column[] PlanColumns = new[]
 		{
@@ -21,13 +23,29 @@ namespace SqlServerStandIn
 			"Parallel BIT", "EstimateExecutions FLOAT",
 		}.Select(c => Column.OfType(c.Split(' ')[0], c.Split(' ')[1])).ToArray();
 
+		static readonly Column[] ProfileColumns = new[] { Column.OfType("Rows", "INT"), Column.OfType("Executes", "INT") }.Concat(PlanColumns).ToArray();
+
 		int planStatements;
 
 		/// <summary>The plan rows of one statement, sent as a result set in SHOWPLAN_ALL's columns.</summary>
 		void Plan(TokenWriter reply, Statement s)
 		{
+			List<object[]> rows = PlanRows(s);
+			if (rows != null) WriteResult(reply, PlanColumns, rows, TokenWriter.DoneMore | TokenWriter.DoneCount);
+		}
+
+		/// <summary>The statement's plan after its results, each row led by the rows the statement gave and one execution.</summary>
+		void Profile(TokenWriter reply, List<object[]> plan)
+		{
+			long count = lastRowCount;
+			WriteResult(reply, ProfileColumns, plan.Select(r => new object[] { count, 1 }.Concat(r).ToArray()).ToList(), TokenWriter.DoneMore | TokenWriter.DoneCount);
+			lastRowCount = count;
+		}
+
+		List<object[]> PlanRows(Statement s)
+		{
 			Token first = First(s);
-			if (first.Is("BEGIN") || first.Is("END") || first.Is("ELSE") || first.Is("GO")) return;
+			if (first.Is("BEGIN") || first.Is("END") || first.Is("ELSE") || first.Is("GO")) return null;
 			int stmtId = ++planStatements;
 			var rows = new List<object[]>();
 			object[] statement = Row(s.Text().Trim(), stmtId, 1, 0, null, null, null, first.Text.ToUpperInvariant());
@@ -67,7 +85,7 @@ namespace SqlServerStandIn
 				if (parent != null) parent[12] = (double)parent[12] + (double)rows[i][12];
 			}
 			statement[8] = rows.Count > 1 ? rows[1][8] : 1.0;
-			WriteResult(reply, PlanColumns, rows, TokenWriter.DoneMore | TokenWriter.DoneCount);
+			return rows;
 		}
 
 		static object[] Row(string text, int stmtId, int nodeId, int parent, string physical, string logical, string argument, string type) =>

@@ -359,6 +359,11 @@ namespace SqlServerStandIn
 				showPlan = words.Count > 2 && words[2].Is("ON");
 				return;
 			}
+			if (first.Is("SET") && second.Is("STATISTICS") && words.Count > 2 && words[2].Is("PROFILE"))
+			{
+				statisticsProfile = words.Count > 3 && words[3].Is("ON");
+				return;
+			}
 			if (first.Is("GO") || (first.Is("SET") && second.Kind != TokenKind.Variable && !second.Is("NOCOUNT")))
 			{
 				return;
@@ -448,7 +453,10 @@ namespace SqlServerStandIn
 				Exec(reply, s, words);
 				return;
 			}
-			Query(reply, TSql.Translate(s, ServerValue), done, first.Is("INSERT") || first.Is("UPDATE") || first.Is("DELETE"));
+			bool dml = first.Is("INSERT") || first.Is("UPDATE") || first.Is("DELETE");
+			List<object[]> plan = statisticsProfile && (dml || first.Is("SELECT") || first.Is("WITH")) ? PlanRows(s) : null;
+			Query(reply, TSql.Translate(s, ServerValue), done, dml);
+			if (plan != null) Profile(reply, plan);
 			if (first.Is("CREATE") && second.Is("TABLE")) RowVersions(words);
 		}
 

@@ -90,6 +90,34 @@ namespace PeltaVik.Tests.HarvestEngine
 		}
 
 		/// <summary>
+		/// Execute with Include Actual Execution Plan, as a script window asks it of its executioner: the result rows
+		/// come back, and the plan that follows them is an actual one, with the rows the statement gave.
+		/// </summary>
+		[Fact]
+		public void ActualExecutionPlanFollowsTheResultRows()
+		{
+			var info = EngineTestPackage.Environment(server.DataSource, databases[0]).FindItem<MsSqlDatabaseInfo>(true, true);
+			var executioner = new DatabaseExecutioner(ServerLimitCheck.None, null)
+			{
+				DatabaseInfo = new MsSqlDatabaseInfo { ConnectionProperties = info.ResolvedConnectionProperties.Clone() },
+				ScriptText = "SELECT Name FROM dbo.Item",
+				ExecutionOptions = DatabaseExecutionOptions.Execute | DatabaseExecutionOptions.TestExecution | DatabaseExecutionOptions.ExecutionPlan,
+				AutoClose = true
+			};
+			using (var done = new ManualResetEvent(false))
+			{
+				executioner.AfterExecute += (sender, e) => done.Set();
+				executioner.BeginExecute();
+				Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
+			}
+
+			Assert.Equal(databases[0], Assert.Single(executioner.DataSet.Tables.Cast<DataTableEx>()).Rows[0][0]);
+			DataTableEx plan = Assert.Single(executioner.DataSet.ExecutionPlan.Tables.Cast<DataTableEx>());
+			Assert.True(executioner.DataSet.ExecutionPlan.HasActualExecutionPlanColumns);
+			Assert.Contains(plan.Rows.Cast<DataRowEx>(), r => Equals("Table Scan", r["PhysicalOp"]) && (int)r["Rows"] == 1);
+		}
+
+		/// <summary>
 		/// A package run checks the server limit on each connection; with no licence checked that
 		/// is an error, which is reported and cancels the run.
 		/// </summary>
