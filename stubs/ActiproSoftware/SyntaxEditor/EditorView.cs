@@ -419,7 +419,8 @@ namespace ActiproSoftware.SyntaxEditor
 			if (updating > 0)
 				return;
 			int start = ToDocument(box.SelectionStart);
-			int end = ToDocument(box.SelectionStart + box.SelectionLength);
+			// Mono's rich text box counts two for each line break in SelectionLength (one in SelectionStart and Select)
+			int end = ToDocument(box.SelectionStart + box.SelectedText.Length);
 			if (start == end)
 				anchor = caret = start;
 			else if (anchor == end)
