@@ -113,7 +113,7 @@ namespace ActiproSoftware.SyntaxEditor
 			return Find(options);
 		}
 
-		/// <summary>Replaces every match (in the selection when asked) as one change.</summary>
+		/// <summary>Replaces every match (in the selection when asked), each on its own so that line indicators keep their lines.</summary>
 		public FindReplaceResultSet ReplaceAll(FindReplaceOptions options)
 		{
 			FindReplaceResultSet results = new FindReplaceResultSet();
@@ -124,16 +124,18 @@ namespace ActiproSoftware.SyntaxEditor
 			int start = options.SearchInSelection ? view.Selection.FirstOffset : 0;
 			int end = options.SearchInSelection ? view.Selection.LastOffset : document.Length;
 			string region = document.GetSubstring(start, end - start);
-			int count = 0;
+			List<(Match match, string text)> replacements = new List<(Match, string)>();
 			string replaced = regex.Replace(region, match =>
 			{
-				count++;
 				results.Add(new TextRange(start + match.Index, start + match.Index + match.Length));
-				return (options.SearchType == FindReplaceSearchType.RegularExpression) ? match.Result(options.ReplaceText ?? string.Empty) : (options.ReplaceText ?? string.Empty);
+				replacements.Add((match, (options.SearchType == FindReplaceSearchType.RegularExpression) ? match.Result(options.ReplaceText ?? string.Empty) : (options.ReplaceText ?? string.Empty)));
+				return replacements[replacements.Count - 1].text;
 			});
-			if ((count > 0) && (replaced != region))
+			if ((replacements.Count > 0) && (replaced != region))
 			{
-				document.ReplaceText(DocumentModificationType.Replace, start, end - start, replaced, DocumentModificationOptions.PreserveCaretOrWritingCaretOffsets);
+				// From the last match to the first, so that the offsets of those before stay valid
+				for (int i = replacements.Count - 1; i >= 0; i--)
+					document.ReplaceText(DocumentModificationType.Replace, start + replacements[i].match.Index, replacements[i].match.Length, replacements[i].text, DocumentModificationOptions.PreserveCaretOrWritingCaretOffsets);
 				if (options.SearchInSelection)
 					view.SetSelection(start, start + replaced.Length);
 			}
