@@ -155,6 +155,8 @@ namespace PeltaVik.Combine
                         snippetPath);
                     MessageBox.Show(this, msg, "TorvoLio Combine",
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    // Under Mono closing the box does not give the focus back to the script window.
+                    (ActiveMdiChild as SqlScriptChildForm)?.SelectEditorControl(true);
                     return;
                 }
                 if (null == dbInfo)

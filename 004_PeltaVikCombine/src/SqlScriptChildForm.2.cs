@@ -621,6 +621,11 @@ namespace PeltaVik.Combine
 						ConnectionProperties = databaseConnectDialog.ConnectionProperties
 					}, false);
 			}
+
+			// As after the server-limit box: under Mono closing the dialog gives the focus back neither
+			// to the editor nor to the window, whose activation updates the tools on Windows.
+			SelectEditorControl(true);
+			UpdateTools(true);
 		}
 
 		public void ShowOutput(bool activate)

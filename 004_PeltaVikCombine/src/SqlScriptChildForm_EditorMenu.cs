@@ -255,15 +255,9 @@ namespace PeltaVik.Combine {
 
                 editor.SyntaxEditor.SelectedView.GoToLine(line);
 
-                // When nothing in the form has focus, the form is selected first so the editor can
-                // then take focus.
-                if(this.ActiveControl == null) {
-                    this.Select();
-                }
-
-                if(this.editor.Equals(this.ActiveControl) == false) {
-                    this.editor.SyntaxEditor.Select();
-                }
+                // The editor takes the focus back also when it is still the form's active control
+                // (under Mono closing the dialog does not give it back).
+                SelectEditorControl(true);
             }
         }
 

@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ActiproSoftware.SyntaxEditor;
+using Infragistics.Win.UltraWinToolbars;
+using PeltaVik.Combine;
+using Xunit;
+
+namespace PeltaVik.Tests.CombineScript
+{
+	/// <summary>
+	/// A new script window of the main window, built as Program.Main builds it behind the licence check.
+	/// </summary>
+	[Collection("Windows Forms")]
+	public class ScriptWindowTests
+	{
+		private const BindingFlags NonPublic = BindingFlags.Instance | BindingFlags.NonPublic;
+
+		/// <summary>Opens the main window and a new script window in it, runs the test on them and closes them.</summary>
+		private static void WithScriptWindow(Action<MainForm, UltraToolbarsManager, SqlScriptChildForm, SyntaxEditor> test, Predicate<Form> answer)
+		{
+			TestHost.Ensure();
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			// A first start opens Tools > Options; the timer closes it and the dialogs the test answers.
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+					if ((open is OptionsDialog || answer(open)) && open.Visible)
+						open.BeginInvoke(new MethodInvoker(open.Close));
+			};
+			timer.Start();
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
+				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
+				Application.DoEvents();
+				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
+				dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
+				test(form, toolbars, script, (SyntaxEditor)editor.SyntaxEditor);
+			}
+			finally
+			{
+				timer.Dispose();
+				if (form.ActiveMdiChild is SqlScriptChildForm open)
+					open.Document.Modified = false;
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+			}
+		}
+
+		[Fact]
+		public void AfterTheConnectDialogTheEditorHasTheFocusAndExecuteIsEnabled()
+		{
+			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
+			{
+				// The window has the focus before Connect (the first start's Options dialog may hold it)
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !script.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+					script.SelectEditorControl(true);
+				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryConnect"] });
+				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+					Application.DoEvents();
+
+				Assert.True(syntaxEditor.ContainsFocus);
+				Assert.True(toolbars.Tools["queryExecute"].SharedProps.Enabled);
+			}, open => open is ConnectDialog);
+		}
+
+		[Fact]
+		public void BookmarksStayOnTheirLinesAfterReplaceAll()
+		{
+			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
+			{
+				syntaxEditor.Document.Text = "SELECT 1\nSELECT a FROM t\n\n\n\nSELECT b FROM t\nGO";
+				syntaxEditor.Document.LineIndicators.Add(new BookmarkLineIndicator(), 1);
+				syntaxEditor.Document.LineIndicators.Add(new BookmarkLineIndicator(), 5);
+				FindReplaceManager.Instance.FindText.Value = "FROM t";
+				FindReplaceManager.Instance.ReplaceText.Value = "FROM dbo.Item";
+
+				script.ReplaceAll();
+
+				Assert.Equal("SELECT 1\nSELECT a FROM dbo.Item\n\n\n\nSELECT b FROM dbo.Item\nGO", syntaxEditor.Document.Text);
+				Assert.Equal(new[] { 1, 5 }, Enumerable.Range(0, syntaxEditor.Document.Lines.Count).Where(line => syntaxEditor.Document.Lines[line].LineIndicators.Contains(BookmarkLineIndicator.DefaultName)));
+			}, open => false);
+		}
+	}
+}
