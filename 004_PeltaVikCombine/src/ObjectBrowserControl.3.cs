@@ -352,10 +352,10 @@ namespace PeltaVik.Combine
 							// folder. Only the other registered-server containers do.
 							if ( !( n1.ObjectBase is RegisteredServers ) )
 							{
-								// New server and new folder are offered only once the children
-								// have finished loading. This applies both while loading is still
-								// running and before it has started.
-								if ( !n1.ObjectBase.DynamicItemsLoading && n1.ObjectBase.DynamicItemsLoaded )
+								// New server and new folder are not offered while the children
+								// are loading; before the load has started they are, and their
+								// handlers load the children before they add.
+								if ( !n1.ObjectBase.DynamicItemsLoading )
 								{
 									laNewConn = true;
 									laDefConn = true;

@@ -803,6 +803,11 @@ namespace PeltaVik.Combine
                             if (null != serversBase)
                             {
                                 // The selected node was a service object explorer. Register the server as well.
+                                // Its items are loaded first, as New Folder does, or a later load would list the server again.
+                                if (!serversBase.DynamicItemsLoaded)
+                                {
+                                    serversBase.LoadDynamicItems();
+                                }
                                 serversBase.AddServer(cp);
                             }
                             else
