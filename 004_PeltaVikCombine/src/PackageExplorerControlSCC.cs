@@ -465,9 +465,9 @@ namespace PeltaVik.Combine
                                 else if (string.Compare(singleFileName, PackageFile, true) != 0 || !refreshPackage)
                                 {
                                     sccFileNames = new StringCollection();
-                                    // Controlled file entries are looked up by upper-case path, so
-                                    // the requested name is stored the same way.
-                                    sccFileNames.Add(singleFileName.ToUpper());
+                                    // The provider is asked with the name as given; the handler
+                                    // keys its entry by the upper-cased path itself.
+                                    sccFileNames.Add(singleFileName);
                                 }
                                 if (sccFileNames != null && !SourceControlHandler.SccQueryInfoManagedUpdateControlledFiles(sccFileNames, false, MainForm.Instance.Handle))
                                 {
