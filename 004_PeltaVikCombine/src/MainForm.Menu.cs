@@ -176,9 +176,11 @@ namespace PeltaVik.Combine
                     return;
                 }
 
-                // The project must be reopened before the dialog can browse it. A failure stops
+                // The project must be reopened before the dialog can browse it, with the provider
+                // loaded first where it was chosen after the handler was set up. A failure stops
                 // here with a message.
-                if (!PackageExplorer.SourceControlHandlerNonPackage.ProjectReOpen(this.Handle))
+                if ((!PackageExplorer.SourceControlHandlerNonPackage.ProviderInitialized && !PackageExplorer.SourceControlHandlerNonPackage.SccInitializeManaged())
+                    || !PackageExplorer.SourceControlHandlerNonPackage.ProjectReOpen(this.Handle))
                 {
                     MessageBox.Show(this, @"Could not open the Source Control Folder Mapping project.", "Combine", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
@@ -869,10 +871,12 @@ namespace PeltaVik.Combine
                             Cursor.Current = Cursors.WaitCursor;
                             UpdateMainStatusPanel(false, "Opening source control project");
 
-                            // The project is opened relative to the mapped local folder.
+                            // The project is opened relative to the mapped local folder, with the
+                            // provider loaded first where it was chosen after the handler was set up.
                             string localProjectRelativePath = PeltaVik.IO.PathEx.GetRelativePath(PackageExplorer.SourceControlHandlerNonPackage.EnvironmentSettings.SelectedAnyFileMappingLocalFolder, encodedFile.FileName);
 
-                            if (!PackageExplorer.SourceControlHandlerNonPackage.SccOpenProjectManaged(PackageExplorer.SourceControlHandlerNonPackage.EnvironmentSettings, Handle, localProjectRelativePath))
+                            if ((!PackageExplorer.SourceControlHandlerNonPackage.ProviderInitialized && !PackageExplorer.SourceControlHandlerNonPackage.SccInitializeManaged())
+                                || !PackageExplorer.SourceControlHandlerNonPackage.SccOpenProjectManaged(PackageExplorer.SourceControlHandlerNonPackage.EnvironmentSettings, Handle, localProjectRelativePath))
                             {
                                 Cursor.Current = Cursors.Default;
                                 MessageBox.Show(String.Format("Failed to open source control project. Verify source control settings.{0}{1}", Environment.NewLine, PackageExplorer.SourceControlHandlerNonPackage.LastError), "Could Not Open Source Control Project", MessageBoxButtons.OK, MessageBoxIcon.Error);

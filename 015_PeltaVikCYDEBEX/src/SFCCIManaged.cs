@@ -562,7 +562,8 @@ namespace PeltaVik.CYDEBEX
         }
 
         /// <summary>
-        /// Opens the last project again unless it is open; true when it is open afterwards.
+        /// Opens the last project again unless it is open (the handler of single files that has
+        /// opened none yet, its Folder Mapping project); true when it is open afterwards.
         /// </summary>
         public bool ProjectReOpen(IntPtr hWnd)
         {
@@ -570,7 +571,7 @@ namespace PeltaVik.CYDEBEX
             {
                 return true;
             }
-            if (openedFromSettings)
+            if (openedFromSettings || (!PackageProvider && ProjectName.Length == 0))
             {
                 return SccOpenProjectManaged(EnvironmentSettings, hWnd, string.Empty);
             }
