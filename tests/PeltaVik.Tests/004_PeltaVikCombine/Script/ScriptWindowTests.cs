@@ -49,6 +49,8 @@ namespace PeltaVik.Tests.CombineScript
 			finally
 			{
 				timer.Dispose();
+				// A delayed "Ready" of the status bar (Replace All's) must not fire on the closed window.
+				((IDisposable)typeof(MainForm).GetField("statusResetTimer", NonPublic).GetValue(form))?.Dispose();
 				if (form.ActiveMdiChild is SqlScriptChildForm open)
 					open.Document.Modified = false;
 				form.Close();
