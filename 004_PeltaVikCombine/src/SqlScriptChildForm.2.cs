@@ -622,10 +622,10 @@ namespace PeltaVik.Combine
 					}, false);
 			}
 
-			// As after the server-limit box: under Mono closing the dialog gives the focus back neither
-			// to the editor nor to the window, whose activation updates the tools on Windows.
+			// Under Mono closing the dialog gives the focus back neither to the editor nor to the window,
+			// whose activation updates all the tools on Windows (the main window's Source Control menu too).
 			SelectEditorControl(true);
-			UpdateTools(true);
+			BeginInvoke(new MethodInvoker(UIManager.Instance.Update));
 		}
 
 		public void ShowOutput(bool activate)

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using PeltaVik.CYDEBEX;
+using PeltaVik.Combine;
+using PeltaVik.Configuration;
+using Xunit;
+
+namespace PeltaVik.Tests.CombineMainWindow
+{
+	/// <summary>
+	/// The main window's Source Control menu for a file of the Folder Mapping's local folder, with the source-control
+	/// stand-in.
+	/// </summary>
+	[Collection("Windows Forms")]
+	public class SourceControlMenuTests : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "pv004sccmenu-" + Guid.NewGuid().ToString("N"));
+
+		public SourceControlMenuTests()
+		{
+			TestHost.Ensure();
+			Directory.CreateDirectory(Path.Combine(dir, "repository", "Work"));
+			Directory.CreateDirectory(Path.Combine(dir, "work"));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void AnOpenedFileCanBeCheckedInAfterItsConnectPromptIsCancelled()
+		{
+			string file = Path.Combine(dir, "work", "a.sql");
+			File.WriteAllText(file, "select 1");
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			SourceControlSettings settings = SourceControlSettings.Instance;
+			string[] saved = { settings.SelectedSCCProviderName, settings.SelectedAnyFileMappingLocalFolder,
+				settings.SelectedAnyFileMappingSCCServer, settings.SelectedAnyFileMappingSCCProject };
+			settings.SelectedSCCProviderName = "Folder Repository";
+			settings.SelectedAnyFileMappingLocalFolder = Path.Combine(dir, "work");
+			settings.SelectedAnyFileMappingSCCServer = Path.Combine(dir, "repository");
+			settings.SelectedAnyFileMappingSCCProject = "$/Work";
+			// The timer closes a first start's Tools > Options and cancels the Connect prompt.
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if ((open is OptionsDialog || open is ConnectDialog) && open.Visible)
+					{
+						open.BeginInvoke(new MethodInvoker(open.Close));
+						break;
+					}
+				}
+			};
+			timer.Start();
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				SFCCIManaged scc = form.PackageExplorer.SourceControlHandlerNonPackage;
+				if (!scc.ProviderInitialized)
+					Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
+
+				form.OpenFile(file, null);
+				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+					Application.DoEvents();
+
+				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+				Assert.True(toolbars.Tools["CheckIn"].SharedProps.Enabled);
+				Assert.Equal("Check In a.sql", toolbars.Tools["CheckIn"].SharedProps.Caption);
+			}
+			finally
+			{
+				settings.SelectedSCCProviderName = saved[0];
+				settings.SelectedAnyFileMappingLocalFolder = saved[1];
+				settings.SelectedAnyFileMappingSCCServer = saved[2];
+				settings.SelectedAnyFileMappingSCCProject = saved[3];
+				timer.Dispose();
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+			}
+		}
+	}
+}
