@@ -315,29 +315,14 @@ namespace SqlServerStandIn
 			reply.Done(0xFE, errors > before ? TokenWriter.DoneError : (ushort)0, 0);
 		}
 
-		/// <summary>EXEC('batch'), or EXEC [@status =] procedure [@name =] value [OUTPUT], ...</summary>
+		/// <summary>EXEC('batch'), or EXEC [@status =] procedure [@name =] value [OUTPUT], ..., where the procedure may be
+		/// sp_executesql N'statement', N'@name type, ...', [@name =] value, ...</summary>
 		void Exec(TokenWriter reply, Statement s, List<Token> words)
 		{
 			int i = 1;
 			if (words.Count > 1 && words[1].Text == "(")
 			{
-				string batch = Convert.ToString(Scalar(string.Concat(s.Tokens.Skip(s.Tokens.IndexOf(words[1])).Select(t => t.Text))), CultureInfo.InvariantCulture);
-				var savedVariables = variables;
-				var savedTypes = types;
-				variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-				types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-				try
-				{
-					RunBatch(reply, batch);
-				}
-				catch (ReturnException)
-				{
-				}
-				finally
-				{
-					variables = savedVariables;
-					types = savedTypes;
-				}
+				Scoped(reply, Convert.ToString(Scalar(string.Concat(s.Tokens.Skip(s.Tokens.IndexOf(words[1])).Select(t => t.Text))), CultureInfo.InvariantCulture), null, null);
 				return;
 			}
 			string status = null;
@@ -348,7 +333,8 @@ namespace SqlServerStandIn
 			}
 			string name = words[i].Name;
 			while (i + 2 < words.Count && words[i + 1].Text == ".") { i += 2; name = words[i].Name; }
-			Routine routine = Find(name) ?? throw new StatementException(2812, $"Could not find stored procedure '{name}'.", 62);
+			bool executeSql = name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase);
+			Routine routine = executeSql ? null : Find(name) ?? throw new StatementException(2812, $"Could not find stored procedure '{name}'.", 62);
 			var args = new List<Argument>();
 			var parts = new List<List<Token>> { new List<Token>() };
 			int depth = 0;
@@ -371,6 +357,11 @@ namespace SqlServerStandIn
 				else a.Value = Scalar(string.Concat(p.Select(t => t.Text + " ")));
 				args.Add(a);
 			}
+			if (executeSql)
+			{
+				Scoped(reply, Convert.ToString(args[0].Value, CultureInfo.InvariantCulture), args.Count > 1 ? Convert.ToString(args[1].Value, CultureInfo.InvariantCulture) : null, args.Skip(2).ToList());
+				return;
+			}
 			object result = Call(reply, routine, args, out Dictionary<string, object> outputs);
 			for (int n = 0; n < args.Count; n++)
 			{
@@ -378,6 +369,35 @@ namespace SqlServerStandIn
 				if (args[n].Output && args[n].Variable != null && p != null && p.Output) Assign(args[n].Variable, outputs[p.Name]);
 			}
 			if (status != null) Assign(status, result);
+		}
+
+		/// <summary>Runs a batch in a scope of its own, as EXEC('batch') and sp_executesql do; its parameters (a declaration
+		/// list, as sp_executesql's second argument) take the arguments by name or in order.</summary>
+		void Scoped(TokenWriter reply, string batch, string declarations, List<Argument> args)
+		{
+			var savedVariables = variables;
+			var savedTypes = types;
+			variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+			types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			try
+			{
+				if (!string.IsNullOrEmpty(declarations))
+				{
+					var declare = new Statement { Tokens = TSql.Lex("DECLARE " + declarations) };
+					List<Token> names = declare.Tokens.Where(t => t.Kind == TokenKind.Variable).ToList();
+					Declare(declare.Tokens.Where(t => t.Kind != TokenKind.Space && t.Kind != TokenKind.Comment).ToList(), declare);
+					for (int n = 0; n < args.Count; n++) Assign(args[n].Name ?? names[n].Text, args[n].Value);
+				}
+				RunBatch(reply, batch);
+			}
+			catch (ReturnException)
+			{
+			}
+			finally
+			{
+				variables = savedVariables;
+				types = savedTypes;
+			}
 		}
 
 		void Assign(string variable, object value)

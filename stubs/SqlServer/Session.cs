@@ -635,7 +635,7 @@ namespace SqlServerStandIn
 		/// <summary>Points the catalog views that scripts query at tables computed from the data folder and the database file.</summary>
 		string Catalog(string sql)
 		{
-			const string databases = @"(?i)(\bmaster\s*\.\s*\.?\s*)?\b(sys\s*\.\s*databases|sysdatabases)\b";
+			const string databases = @"(?i)(\bmaster\s*\.\s*\.?\s*)?\b(sys\s*\.\s*databases|(sys\s*\.\s*)?sysdatabases)\b";
 			if (Regex.IsMatch(sql, databases))
 			{
 				Run("CREATE TEMP TABLE IF NOT EXISTS sys_databases(name NVARCHAR(128), database_id INT, create_date DATETIME, state_desc NVARCHAR(60))");
@@ -657,7 +657,9 @@ namespace SqlServerStandIn
 						Sqlite.sqlite3_finalize(stmt);
 					}
 				}
-				sql = Regex.Replace(sql, databases, "temp.sys_databases");
+				// The compatibility view sysdatabases names the same columns dbid and crdate.
+				sql = Regex.Replace(sql, databases, m => m.Value.EndsWith("sysdatabases", StringComparison.OrdinalIgnoreCase)
+					? "(SELECT name, database_id AS dbid, create_date AS crdate FROM temp.sys_databases)" : "temp.sys_databases");
 			}
 			const string own = "type IN ('table','view') AND name NOT LIKE 'sqlite_%' AND name NOT LIKE 'standin_%'";
 			const string tables = "SELECT name, rowid AS object_id, CASE type WHEN 'view' THEN 'V' ELSE 'U' END AS type, 1 AS schema_id FROM sqlite_master WHERE " + own;
