@@ -757,6 +757,20 @@ namespace PeltaVik.Combine
         }
         #endregion
 
+        /// <summary>
+        /// Scales MinimumSize and MaximumSize with the size, and the size with the location, as .NET does: Mono
+        /// leaves the limits as they are and, while the form scales, only moves this control, so the fixed size held
+        /// the filter unscaled while its controls were scaled, and they were clipped behind scrollbars.
+        /// </summary>
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            Size min = this.MinimumSize, max = this.MaximumSize;
+            this.MinimumSize = this.MaximumSize = Size.Empty;
+            base.ScaleControl(factor, BoundsSpecified.Location == specified ? BoundsSpecified.All : specified);
+            this.MaximumSize = Size.Round(new SizeF(max.Width * factor.Width, max.Height * factor.Height));
+            this.MinimumSize = Size.Round(new SizeF(min.Width * factor.Width, min.Height * factor.Height));
+        }
+
         #region Component Designer generated code
 		/// <summary>
 		/// Clean up any resources being used.

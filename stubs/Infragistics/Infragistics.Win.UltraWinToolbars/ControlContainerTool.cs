@@ -60,6 +60,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				return base.CreateItemCore(inMenu);
 			}
+			// It keeps the font it has in the form, as in the toolbar's dock area; in the strip it would take the
+			// strip's (the menu font) and scale its controls to it.
+			hosted.Font = hosted.Font;
 			hosted.Parent?.Controls.Remove(hosted);
 			hosted.Visible = true;
 			return new HostedControlItem(hosted);

@@ -47,6 +47,23 @@ namespace PeltaVik.Tests.CombinePackages
 		}
 
 		[Fact]
+		public void InTheChangeHistoryWindow_TheFilterShowsAllItsFieldsWithoutScrollbars()
+		{
+			TestHost.Ensure();
+			using (var window = new ChangeHistoryChildForm())
+			{
+				window.Show();
+				Application.DoEvents();
+				var shown = (ChangeHistoryDBFilterControl)window.Controls.Find("changeHistoryDBFilterControl1", true)[0];
+				Control third = shown.Controls.Find("whereThirdText", false)[0];
+
+				Assert.True(third.Right <= shown.ClientSize.Width && third.Bottom <= shown.ClientSize.Height);
+				Assert.False(shown.HorizontalScroll.Visible || shown.VerticalScroll.Visible);
+				window.Close();
+			}
+		}
+
+		[Fact]
 		public void UnchangedFilter_AsksForTheLastThreeDeploymentsWithDetailsOverAllDates()
 		{
 			uspGetPackageDeployments proc = Query(filter);
