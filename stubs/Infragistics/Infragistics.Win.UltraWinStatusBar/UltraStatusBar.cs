@@ -23,6 +23,9 @@ namespace Infragistics.Win.UltraWinStatusBar
 			SizingGrip = false;
 			// Keeps the height its designer gives it (Mono's table layout would size a StatusStrip to its items stacked).
 			AutoSize = false;
+			// Takes its form's font, as the control does (a StatusStrip starts with the menu font, larger under Mono,
+			// and the panels' texts outgrew their widths).
+			ResetFont();
 		}
 
 		/// <summary>Controls added by the designer are shown by the panels that name them (Control style).</summary>

@@ -47,7 +47,7 @@ namespace PeltaVik.Tests.CombinePackages
 		}
 
 		[Fact]
-		public void InTheChangeHistoryWindow_TheFilterShowsAllItsFieldsWithoutScrollbars()
+		public void InTheChangeHistoryWindow_TheFilterShowsAllItsFieldsWithoutScrollbars_AndTheDeploymentCountFitsItsPanel()
 		{
 			TestHost.Ensure();
 			using (var window = new ChangeHistoryChildForm())
@@ -59,6 +59,8 @@ namespace PeltaVik.Tests.CombinePackages
 
 				Assert.True(third.Right <= shown.ClientSize.Width && third.Bottom <= shown.ClientSize.Height);
 				Assert.False(shown.HorizontalScroll.Visible || shown.VerticalScroll.Visible);
+				ToolStripItem count = ((StatusStrip)window.Controls.Find("statusBar", true)[0]).Items["deploymentCount"];
+				Assert.True(TextRenderer.MeasureText(count.Text, count.Font).Width <= count.Width, count.Text);
 				window.Close();
 			}
 		}
