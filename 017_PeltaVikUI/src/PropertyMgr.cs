@@ -50,7 +50,20 @@ namespace PeltaVik.UI
 				if (propertyGrid != null)
 				{
 					guard.AcquireWriterLock(Timeout.Infinite);
+					// The object shown again is read anew, its row kept, as .NET's grid does (Mono's kept the values it
+					// showed; its Refresh reads them but chooses the first row).
+					GridItem row = null != value && value == propertyGrid.SelectedObject ? propertyGrid.SelectedGridItem : null;
 					propertyGrid.SelectedObject = value;
+					if (null != row)
+					{
+						propertyGrid.Refresh();
+						GridItem root = propertyGrid.SelectedGridItem;
+						while (null != root?.Parent)
+							root = root.Parent;
+						row = null == root ? null : FindGridItem(root.GridItems, row.Label);
+						if (null != row)
+							propertyGrid.SelectedGridItem = row;
+					}
 					guard.ReleaseWriterLock();
 				}
 			}
@@ -91,6 +104,17 @@ namespace PeltaVik.UI
 			{
 				PropertyMgr.instance = new PropertyMgr(mainForm, propertyGrid);
 			}
+		}
+
+		private static GridItem FindGridItem(GridItemCollection items, string label)
+		{
+			foreach (GridItem item in items)
+			{
+				GridItem found = label == item.Label ? item : FindGridItem(item.GridItems, label);
+				if (null != found)
+					return found;
+			}
+			return null;
 		}
 
 		public void Refresh()
