@@ -1551,9 +1551,18 @@ namespace PeltaVik.Combine
 
             // AffectedType only says where the change happened (the item itself, a child or a
             // deeper descendant), so every ItemModified event is a modification: the tree is
-            // repainted. Adds and removes come through ItemAdded and ItemRemoved, which refresh
-            // the environment combo.
+            // repainted, and a modified environment (renamed, say) is shown anew in the
+            // environment combo; the active one is set again, so its path follows a rename.
             this.ultraTree1.Refresh();
+
+            if (e.Item is Environment)
+            {
+                if (e.Item == ContainerSettings.Instance.ActiveEnvironment)
+                {
+                    ContainerSettings.Instance.ActiveEnvironment = (Environment)e.Item;
+                }
+                MainForm.Instance.PopulateActiveEnvironmentCombo();
+            }
 
             this.UpdatePropertyWindow(true);
 

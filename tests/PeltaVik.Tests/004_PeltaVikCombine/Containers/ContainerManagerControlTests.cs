@@ -13,7 +13,7 @@ namespace PeltaVik.Tests.CombineContainers
 {
 	/// <summary>
 	/// The main window's container manager: an environment added through its wizard lands in the active-environment
-	/// combo and is saved to the store's file.
+	/// combo and is saved to the store's file; a renamed one is shown anew.
 	/// </summary>
 	[Collection("Windows Forms")]
 	public class ContainerManagerControlTests
@@ -92,6 +92,71 @@ namespace PeltaVik.Tests.CombineContainers
 			saved.Load();
 			Environment environment = saved.StoredObjectBase.Items.Cast<ObjectBase>().OfType<Environment>().Single(o => o.Name == name);
 			Assert.Equal(2, environment.Variables.Count);
+		}
+
+		[Fact]
+		public void ARenamedEnvironmentIsShownUnderItsNewNameInTheComboAndTheProperties()
+		{
+			TestHost.Ensure();
+			GeneralSettings.CreateInstance();
+			GeneralSettings.Instance.ShowSplashScreen = false;
+			string name = "Old " + Guid.NewGuid().ToString("N"), newName = "New " + Guid.NewGuid().ToString("N");
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if (open is OptionsDialog options && options.IsHandleCreated)
+					{
+						options.BeginInvoke(new MethodInvoker(options.Close));
+						break;
+					}
+				}
+			};
+			timer.Start();
+
+			UIManager.Instance.BeginUpdate();
+			MainForm form = new MainForm(new string[0]);
+			MainForm.Instance = form;
+			try
+			{
+				form.Show();
+				Application.DoEvents();
+				form.OnViewContainerManager(null);
+				var store = ContainerSettings.Instance.StoreManager.Stores.OfType<ContainerAppDataFileStore>().Single();
+				for (int wait = 0; wait < 100 && store.IsLoading; wait++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+				}
+				var environment = new Environment { Name = name };
+				store.StoredObjectBase.Items.Add(environment);
+				var tree = Field<ContainerTreeEx>(form.ContainerManager, "ultraTree1");
+				tree.ActiveNode = tree.GetNodeByKey(environment.Key.ToString());
+				tree.ActiveNode.Selected = true;
+				form.ContainerManager.UpdatePropertyWindow(false);
+				var grid = Field<PropertyGrid>(PeltaVik.UI.PropertyMgr.Instance, "propertyGrid");
+				grid.SelectedGridItem = grid.SelectedGridItem.Parent.Parent.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "(Name)");
+
+				// As the tree's label edit does.
+				environment.Name = newName;
+				Application.DoEvents();
+
+				var combo = (ComboBoxTool)Field<UltraToolbarsManager>(form, "toolbarsManager").Tools["containerActiveEnvironmentCombo"];
+				Assert.Contains(newName, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
+				Assert.DoesNotContain(name, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
+				// The value the Properties window shows in its (Name) row.
+				Func<Control, Control> shown = null;
+				shown = c => c.GetType().Name == "PGTextBox" ? c : c.Controls.Cast<Control>().Select(shown).FirstOrDefault(f => null != f);
+				Assert.Equal(newName, shown(grid).Text);
+			}
+			finally
+			{
+				timer.Dispose();
+				form.Close();
+				form.Dispose();
+				MainForm.Instance = null;
+			}
 		}
 	}
 }
