@@ -115,6 +115,8 @@ namespace PeltaVik.Tests.CombineContainers
 			};
 			timer.Start();
 
+			// As at a start, this main window's Properties window is the one shown (not an earlier test's).
+			typeof(PeltaVik.UI.PropertyMgr).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			UIManager.Instance.BeginUpdate();
 			MainForm form = new MainForm(new string[0]);
 			MainForm.Instance = form;
