@@ -134,6 +134,8 @@ namespace PeltaVik.Tests.CombineContainers
 				var environment = new Environment { Name = name };
 				store.StoredObjectBase.Items.Add(environment);
 				var tree = Field<ContainerTreeEx>(form.ContainerManager, "ultraTree1");
+				tree.Reload();
+				tree.GetNodeByKey(store.StoredObjectBase.Key.ToString()).Expanded = true;
 				tree.ActiveNode = tree.GetNodeByKey(environment.Key.ToString());
 				tree.ActiveNode.Selected = true;
 				form.ContainerManager.UpdatePropertyWindow(false);
