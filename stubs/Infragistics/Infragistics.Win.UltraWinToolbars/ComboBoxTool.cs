@@ -142,6 +142,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			ComboToolEditor editor = new ComboToolEditor();
 			ToolStripControlHost host = new ToolStripControlHost(editor);
+			// An item never disposed must not dispose the editor from its finalizer: Mono's host does, and its button's
+			// back buffer, finalized first, is then freed twice (NullReferenceException on the finalizer thread).
+			GC.SuppressFinalize(host);
 			host.AutoSize = false;
 			host.Size = editor.Size;
 			editor.DropButton.Click += (sender, e) => this.DropDownList(editor);
