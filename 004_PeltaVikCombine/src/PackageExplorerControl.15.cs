@@ -291,6 +291,10 @@ namespace PeltaVik.Combine
                         fileName, false, fileName
                         );
                     DialogResult diagReply = frmSourceControlDeleteItem.ShowDialog(this);
+                    // As after the Connect dialog: under Mono closing the dialog gives the focus back neither to the
+                    // editor nor to the window, whose activation updates all the tools on Windows.
+                    sqlScriptChildForm?.SelectEditorControl(true);
+                    BeginInvoke(new MethodInvoker(UIManager.Instance.Update));
                     // Closing the dialog or leaving its OK flag false aborts. The finally block
                     // disposes the form again; calling Dispose twice on a form has no effect.
                     if (diagReply == DialogResult.Cancel || !frmSourceControlDeleteItem.OK)

@@ -34,6 +34,29 @@ namespace PeltaVik.Tests.CombineMainWindow
 		[Fact]
 		public void AnOpenedFileCanBeCheckedInAfterItsConnectPromptIsCancelled()
 		{
+			WithOpenedMappedFile((form, toolbars) =>
+			{
+				Assert.True(toolbars.Tools["CheckIn"].SharedProps.Enabled);
+				Assert.Equal("Check In a.sql", toolbars.Tools["CheckIn"].SharedProps.Caption);
+			});
+		}
+
+		[Fact]
+		public void ACheckedInFileCanBeCheckedOut()
+		{
+			WithOpenedMappedFile((form, toolbars) =>
+			{
+				form.OnFileSCCCheckIn(null);
+				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+					Application.DoEvents();
+
+				Assert.True(toolbars.Tools["CheckOut"].SharedProps.Enabled);
+				Assert.Equal("Check Out a.sql", toolbars.Tools["CheckOut"].SharedProps.Caption);
+			});
+		}
+
+		private void WithOpenedMappedFile(Action<MainForm, UltraToolbarsManager> check)
+		{
 			string file = Path.Combine(dir, "work", "a.sql");
 			File.WriteAllText(file, "select 1");
 			GeneralSettings.CreateInstance();
@@ -45,7 +68,7 @@ namespace PeltaVik.Tests.CombineMainWindow
 			settings.SelectedAnyFileMappingLocalFolder = Path.Combine(dir, "work");
 			settings.SelectedAnyFileMappingSCCServer = Path.Combine(dir, "repository");
 			settings.SelectedAnyFileMappingSCCProject = "$/Work";
-			// The timer closes a first start's Tools > Options and cancels the Connect prompt.
+			// The timer closes a first start's Tools > Options, cancels the Connect prompt and confirms a check-in.
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += (s, e) =>
 			{
@@ -54,6 +77,12 @@ namespace PeltaVik.Tests.CombineMainWindow
 					if ((open is OptionsDialog || open is ConnectDialog) && open.Visible)
 					{
 						open.BeginInvoke(new MethodInvoker(open.Close));
+						break;
+					}
+					if (open is SourceControlDeleteItemForm && open.Visible)
+					{
+						var ok = (Button)typeof(SourceControlDeleteItemForm).GetField("okButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open);
+						open.BeginInvoke(new MethodInvoker(ok.PerformClick));
 						break;
 					}
 				}
@@ -74,9 +103,7 @@ namespace PeltaVik.Tests.CombineMainWindow
 				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
 					Application.DoEvents();
 
-				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-				Assert.True(toolbars.Tools["CheckIn"].SharedProps.Enabled);
-				Assert.Equal("Check In a.sql", toolbars.Tools["CheckIn"].SharedProps.Caption);
+				check(form, (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
 			}
 			finally
 			{
