@@ -82,7 +82,7 @@ namespace Infragistics.Win.Misc
 			Rectangle bounds = new Rectangle(Padding.Left, Padding.Top, ClientSize.Width - Padding.Horizontal, ClientSize.Height - Padding.Vertical);
 			if (Image != null)
 				e.Graphics.DrawImage(Image, LayoutImage(bounds, Image.Size, ImageAlign));
-			TextFormatFlags flags = TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix;
+			TextFormatFlags flags = TextFormatFlags.SingleLine | (!UseMnemonic ? TextFormatFlags.NoPrefix : ShowKeyboardCues ? TextFormatFlags.Default : TextFormatFlags.HidePrefix);
 			ContentAlignment align = TextAlign;
 			if ((align & (ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter)) != 0) flags |= TextFormatFlags.HorizontalCenter;
 			else if ((align & (ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight)) != 0) flags |= TextFormatFlags.Right;
