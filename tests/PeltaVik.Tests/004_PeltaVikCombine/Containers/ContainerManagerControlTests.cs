@@ -25,68 +25,47 @@ namespace PeltaVik.Tests.CombineContainers
 			return (T)owner.GetType().GetField(name, NonPublic).GetValue(owner);
 		}
 
+		/// <summary>Shows the Container Manager and waits for the main window to load the application-data store.</summary>
+		private static ContainerAppDataFileStore ShowContainerManager(MainForm form)
+		{
+			form.OnViewContainerManager(null);
+			var store = ContainerSettings.Instance.StoreManager.Stores.OfType<ContainerAppDataFileStore>().Single();
+			for (int wait = 0; wait < 100 && store.IsLoading; wait++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
+			return store;
+		}
+
 		[Fact]
 		public void AnEnvironmentAddedThroughTheWizardIsOfferedInTheComboAndSaved()
 		{
-			TestHost.Ensure();
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			string name = "Dev " + Guid.NewGuid().ToString("N");
 
-			// A first start opens Tools > Options, which the timer closes; the wizard it fills in and finishes.
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			// The wizard the timer fills in and finishes.
+			MainWindowHost.Run(form =>
 			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog options && options.IsHandleCreated)
-					{
-						options.BeginInvoke(new MethodInvoker(options.Close));
-						break;
-					}
-					if (open is AddEnvironmentWizard wizard && wizard.IsHandleCreated && wizard.DialogResult == DialogResult.None)
-					{
-						Field<TextBox>(wizard, "nameTextBox").Text = name;
-						EnvironmentVariableCollection variables = Field<EditEnvironmentVariableCollectionControl>(wizard, "variablesControl").Variables;
-						variables.Add("Schema", "dbo", string.Empty);
-						variables.Add("Server", "127.0.0.1", string.Empty);
-						wizard.DialogResult = DialogResult.OK;
-						break;
-					}
-				}
-			};
-			timer.Start();
-
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
-				form.OnViewContainerManager(null);
-				var store = ContainerSettings.Instance.StoreManager.Stores.OfType<ContainerAppDataFileStore>().Single();
-				for (int wait = 0; wait < 100 && store.IsLoading; wait++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(50);
-				}
-
+				var store = ShowContainerManager(form);
 				var tree = Field<ContainerTreeEx>(form.ContainerManager, "ultraTree1");
 				tree.ActiveNode = tree.GetNodeByKey(store.StoredObjectBase.Key.ToString());
 				form.ContainerManager.OnContainerAddEnvironment(null);
 
-				var toolbars = Field<UltraToolbarsManager>(form, "toolbarsManager");
-				var combo = (ComboBoxTool)toolbars.Tools["containerActiveEnvironmentCombo"];
+				var combo = (ComboBoxTool)MainWindowHost.Toolbars(form).Tools["containerActiveEnvironmentCombo"];
 				Assert.Contains(name, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
-			}
-			finally
+			}, open =>
 			{
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+				if (open is AddEnvironmentWizard wizard && wizard.IsHandleCreated && wizard.DialogResult == DialogResult.None)
+				{
+					Field<TextBox>(wizard, "nameTextBox").Text = name;
+					EnvironmentVariableCollection variables = Field<EditEnvironmentVariableCollectionControl>(wizard, "variablesControl").Variables;
+					variables.Add("Schema", "dbo", string.Empty);
+					variables.Add("Server", "127.0.0.1", string.Empty);
+					wizard.DialogResult = DialogResult.OK;
+					return true;
+				}
+				return false;
+			});
 
 			var saved = new ContainerAppDataFileStore();
 			saved.Load();
@@ -97,40 +76,12 @@ namespace PeltaVik.Tests.CombineContainers
 		[Fact]
 		public void ARenamedEnvironmentIsShownUnderItsNewNameInTheComboAndTheProperties()
 		{
-			TestHost.Ensure();
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			string name = "Old " + Guid.NewGuid().ToString("N"), newName = "New " + Guid.NewGuid().ToString("N");
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
-			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog options && options.IsHandleCreated)
-					{
-						options.BeginInvoke(new MethodInvoker(options.Close));
-						break;
-					}
-				}
-			};
-			timer.Start();
-
 			// As at a start, this main window's Properties window is the one shown (not an earlier test's).
 			typeof(PeltaVik.UI.PropertyMgr).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
+			MainWindowHost.Run(form =>
 			{
-				form.Show();
-				Application.DoEvents();
-				form.OnViewContainerManager(null);
-				var store = ContainerSettings.Instance.StoreManager.Stores.OfType<ContainerAppDataFileStore>().Single();
-				for (int wait = 0; wait < 100 && store.IsLoading; wait++)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(50);
-				}
+				var store = ShowContainerManager(form);
 				var environment = new Environment { Name = name };
 				store.StoredObjectBase.Items.Add(environment);
 				var tree = Field<ContainerTreeEx>(form.ContainerManager, "ultraTree1");
@@ -146,21 +97,14 @@ namespace PeltaVik.Tests.CombineContainers
 				environment.Name = newName;
 				Application.DoEvents();
 
-				var combo = (ComboBoxTool)Field<UltraToolbarsManager>(form, "toolbarsManager").Tools["containerActiveEnvironmentCombo"];
+				var combo = (ComboBoxTool)MainWindowHost.Toolbars(form).Tools["containerActiveEnvironmentCombo"];
 				Assert.Contains(newName, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
 				Assert.DoesNotContain(name, combo.ValueList.ValueListItems.Cast<Infragistics.Win.ValueListItem>().Select(i => i.DisplayText));
 				// The value the Properties window shows in its (Name) row.
 				Func<Control, Control> shown = null;
 				shown = c => c.GetType().Name == "PGTextBox" ? c : c.Controls.Cast<Control>().Select(shown).FirstOrDefault(f => null != f);
 				Assert.Equal(newName, shown(grid).Text);
-			}
-			finally
-			{
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+			});
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Windows.Forms;
 using PeltaVik.CYDEBEX;
 using PeltaVik.Combine;
 using PeltaVik.Configuration;
@@ -43,54 +42,33 @@ namespace PeltaVik.Tests.CombineMainWindow
 			Assert.True(store.Save());
 			File.WriteAllText(script.FullPath, "select 1");
 
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			string provider = SourceControlSettings.Instance.SelectedSCCProviderName;
 			SourceControlSettings.Instance.SelectedSCCProviderName = "Folder Repository";
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
-			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog options && options.IsHandleCreated)
-					{
-						options.BeginInvoke(new MethodInvoker(options.Close));
-						break;
-					}
-				}
-			};
-			timer.Start();
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
 			try
 			{
-				form.Show();
-				Application.DoEvents();
-				SFCCIManaged scc = form.PackageExplorer.SourceControlHandler;
-				// Registration would let the handler find the stand-in by its name; here it is loaded from beside the tests.
-				if (!scc.ProviderInitialized)
-					Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
-				Assert.True(form.PackageExplorer.WritePackageSCCFile(packageFile, repository, "$/ProjA", work));
+				MainWindowHost.Run(form =>
+				{
+					SFCCIManaged scc = form.PackageExplorer.SourceControlHandler;
+					// Registration would let the handler find the stand-in by its name; here it is loaded from beside the tests.
+					if (!scc.ProviderInitialized)
+						Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
+					Assert.True(form.PackageExplorer.WritePackageSCCFile(packageFile, repository, "$/ProjA", work));
 
-				form.PackageExplorer.OpenPackage(packageFile, form.OnSaveChildScriptFormDoc);
-				string scriptFile = script.FullPath;
-				bool changed = false;
-				Assert.True(scc.SccAddManaged(new[] { scriptFile }, "new", false, false, false, ref changed, form.Handle), scc.LastError);
+					form.PackageExplorer.OpenPackage(packageFile, form.OnSaveChildScriptFormDoc);
+					string scriptFile = script.FullPath;
+					bool changed = false;
+					Assert.True(scc.SccAddManaged(new[] { scriptFile }, "new", false, false, false, ref changed, form.Handle), scc.LastError);
 
-				Assert.True(form.OnSaveChildScriptFormDoc(scriptFile, true, false, false));
+					Assert.True(form.OnSaveChildScriptFormDoc(scriptFile, true, false, false));
 
-				// Checked out, and the package handler knows it.
-				Assert.True(scc.ControlledFiles[scriptFile.ToUpper()].IsCheckedOutByMe);
-				Assert.True(File.Exists(Path.Combine(repository, "ProjA", ".scc", Path.GetFileName(scriptFile) + ".out")));
+					// Checked out, and the package handler knows it.
+					Assert.True(scc.ControlledFiles[scriptFile.ToUpper()].IsCheckedOutByMe);
+					Assert.True(File.Exists(Path.Combine(repository, "ProjA", ".scc", Path.GetFileName(scriptFile) + ".out")));
+				});
 			}
 			finally
 			{
 				SourceControlSettings.Instance.SelectedSCCProviderName = provider;
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
 			}
 		}
 	}

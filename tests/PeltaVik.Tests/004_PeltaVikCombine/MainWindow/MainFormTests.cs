@@ -1,6 +1,5 @@
 using System.Reflection;
 using System.Windows.Forms;
-using Infragistics.Win.UltraWinToolbars;
 using PeltaVik.Combine;
 using PeltaVik.Combine.Documents;
 using Xunit;
@@ -19,54 +18,28 @@ namespace PeltaVik.Tests.CombineMainWindow
 		public void TheMainWindowOpensAndItsNewFileToolOpensAScriptWindow()
 		{
 			TestHost.Ensure();
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			bool firstRun = FileAssociationSettings.Instance.SettingsFileMissing;
 
-			// A first start opens Tools > Options at the file associations; the timer answers it.
+			// A first start opens Tools > Options at the file associations.
 			string optionsPage = null;
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			MainWindowHost.Run(form =>
 			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog options)
-					{
-						optionsPage = ((TreeView)typeof(OptionsDialog).GetField("pagesTree", NonPublic).GetValue(options)).SelectedNode.Text;
-						options.BeginInvoke(new MethodInvoker(options.Close));
-						break;
-					}
-				}
-			};
-			timer.Start();
-
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
 				Assert.Equal("Ready", form.MainStatusPanelText);
 				if (firstRun)
 					Assert.Equal("File Associations", optionsPage);
 
-				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
-				Assert.True(toolbars.Toolbars["mainMenu"].IsMainMenuBar);
-				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
-				Application.DoEvents();
+				Assert.True(MainWindowHost.Toolbars(form).Toolbars["mainMenu"].IsMainMenuBar);
+				MainWindowHost.Click(form, "fileNewFile");
 
 				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
 				Assert.IsType<FileOpenDocument>(script.Document);
 				Assert.Same(script, DocumentManager.Instance.GetForm(script.Document));
-			}
-			finally
+			}, open =>
 			{
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+				if (open is OptionsDialog options && options.IsHandleCreated && null == optionsPage)
+					optionsPage = ((TreeView)typeof(OptionsDialog).GetField("pagesTree", NonPublic).GetValue(options)).SelectedNode.Text;
+				return false;
+			});
 		}
 	}
 }

@@ -59,8 +59,6 @@ namespace PeltaVik.Tests.CombineMainWindow
 		{
 			string file = Path.Combine(dir, "work", "a.sql");
 			File.WriteAllText(file, "select 1");
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			SourceControlSettings settings = SourceControlSettings.Instance;
 			string[] saved = { settings.SelectedSCCProviderName, settings.SelectedAnyFileMappingLocalFolder,
 				settings.SelectedAnyFileMappingSCCServer, settings.SelectedAnyFileMappingSCCProject };
@@ -68,42 +66,33 @@ namespace PeltaVik.Tests.CombineMainWindow
 			settings.SelectedAnyFileMappingLocalFolder = Path.Combine(dir, "work");
 			settings.SelectedAnyFileMappingSCCServer = Path.Combine(dir, "repository");
 			settings.SelectedAnyFileMappingSCCProject = "$/Work";
-			// The timer closes a first start's Tools > Options, cancels the Connect prompt and confirms a check-in.
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			try
 			{
-				foreach (Form open in Application.OpenForms)
+				MainWindowHost.Run(form =>
 				{
-					if ((open is OptionsDialog || open is ConnectDialog) && open.Visible)
-					{
+					SFCCIManaged scc = form.PackageExplorer.SourceControlHandlerNonPackage;
+					if (!scc.ProviderInitialized)
+						Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
+
+					form.OpenFile(file, null);
+					for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+						Application.DoEvents();
+
+					check(form, MainWindowHost.Toolbars(form));
+				}, open =>
+				{
+					// The timer cancels the Connect prompt and confirms a check-in.
+					if (open is ConnectDialog && open.Visible)
 						open.BeginInvoke(new MethodInvoker(open.Close));
-						break;
-					}
-					if (open is SourceControlDeleteItemForm && open.Visible)
+					else if (open is SourceControlDeleteItemForm && open.Visible)
 					{
 						var ok = (Button)typeof(SourceControlDeleteItemForm).GetField("okButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(open);
 						open.BeginInvoke(new MethodInvoker(ok.PerformClick));
-						break;
 					}
-				}
-			};
-			timer.Start();
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
-				SFCCIManaged scc = form.PackageExplorer.SourceControlHandlerNonPackage;
-				if (!scc.ProviderInitialized)
-					Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
-
-				form.OpenFile(file, null);
-				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
-					Application.DoEvents();
-
-				check(form, (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+					else
+						return false;
+					return true;
+				});
 			}
 			finally
 			{
@@ -111,10 +100,6 @@ namespace PeltaVik.Tests.CombineMainWindow
 				settings.SelectedAnyFileMappingLocalFolder = saved[1];
 				settings.SelectedAnyFileMappingSCCServer = saved[2];
 				settings.SelectedAnyFileMappingSCCProject = saved[3];
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
 			}
 		}
 	}

@@ -22,35 +22,10 @@ namespace PeltaVik.Tests.CombineObjectBrowser
 		[Fact]
 		public void ANewGroupTakesAFolderAndAServerWithoutBeingExpanded()
 		{
-			TestHost.Ensure();
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
-			// A first start opens Tools > Options, which the timer closes; it answers New Folder's and New Server's dialogs.
+			// The timer answers New Folder's and New Server's dialogs.
 			string answer = null;
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			MainWindowHost.Run(form =>
 			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog && open.IsHandleCreated)
-						open.BeginInvoke(new MethodInvoker(open.Close));
-					else if ((open is NewServerGroupDialog || open is MultiConnectDialog) && open.IsHandleCreated && null != answer)
-					{
-						open.Controls.Find(open is NewServerGroupDialog ? "nameText" : "serversText", true)[0].Text = answer;
-						answer = null;
-						((Button)open.Controls.Find("okButton", true)[0]).PerformClick();
-						break;
-					}
-				}
-			};
-			timer.Start();
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
 				ObjectBrowserControl browser = form.ObjectBrowser;
 				var tree = (ObjectBrowserTreeEx)typeof(ObjectBrowserControl).GetField("ultraTree1", NonPublic).GetValue(browser);
 				var tools = (UltraToolbarsManager)typeof(ObjectBrowserControl).GetField("toolbarsManager", NonPublic).GetValue(browser);
@@ -76,14 +51,15 @@ namespace PeltaVik.Tests.CombineObjectBrowser
 				browser.OnObjectBrowserNewServer(null);
 				Application.DoEvents();
 				Assert.Equal(new[] { "127.0.0.1,14500", "Sub 1" }, team.Nodes.Cast<UltraTreeNode>().Select(n => n.Text).OrderBy(t => t).ToArray());
-			}
-			finally
+			}, open =>
 			{
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+				if (!(open is NewServerGroupDialog || open is MultiConnectDialog) || !open.IsHandleCreated || null == answer)
+					return false;
+				open.Controls.Find(open is NewServerGroupDialog ? "nameText" : "serversText", true)[0].Text = answer;
+				answer = null;
+				((Button)open.Controls.Find("okButton", true)[0]).PerformClick();
+				return true;
+			});
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using PeltaVik.Combine;
 using PeltaVik.Packages;
@@ -37,29 +36,8 @@ namespace PeltaVik.Tests.CombinePackages
 			store.StoredObjectBase.Items.Add(new Package { Name = "Build", Wrapped = true });
 			Assert.True(store.Save());
 
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
-			// A first start opens Tools > Options; the timer closes it.
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			MainWindowHost.Run(form =>
 			{
-				foreach (Form open in Application.OpenForms)
-				{
-					if (open is OptionsDialog options && options.IsHandleCreated)
-					{
-						options.BeginInvoke(new MethodInvoker(options.Close));
-						break;
-					}
-				}
-			};
-			timer.Start();
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
 				PackageExplorerControl explorer = form.PackageExplorer;
 				explorer.OpenPackage(fileName, null, false, false);
 				Assert.Equal("Build", explorer.Package.Name);
@@ -73,14 +51,7 @@ namespace PeltaVik.Tests.CombinePackages
 				tree.ActiveNode.EndEdit(false);
 				Assert.IsType<PackableSqlScript>(Assert.Single(folder.Items));
 				Assert.True(explorer.SavePackage());
-			}
-			finally
-			{
-				timer.Dispose();
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+			});
 
 			Package reopened = Package.LoadPackage(fileName);
 			PackableFolder saved = Assert.IsType<PackableFolder>(Assert.Single(reopened.Items));

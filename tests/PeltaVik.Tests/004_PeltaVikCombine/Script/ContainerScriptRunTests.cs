@@ -38,8 +38,6 @@ namespace PeltaVik.Tests.CombineScript
 		[Fact]
 		public void TheContainerPickedInTheQueryToolbarRunsTheScriptOnItsTwoDatabases()
 		{
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
 			ExecutionEngineSettings.Instance.PromptBeforeExecutionScript = false;
 			var environment = new Environment { Name = "Shops" + Suffix() };
 			environment.ConnectionProperties.UserID = "sa";
@@ -53,77 +51,61 @@ namespace PeltaVik.Tests.CombineScript
 			Assert.True(store.Save());
 			ContainerSettings.Instance.StoreManager.Stores.Add(store);
 
-			// A first start opens Tools > Options; the timer closes it. It answers the run's Validate
-			// Databases prompt with OK, keeping the databases it lists, and closes the server-limit box.
+			// The timer answers the run's Validate Databases prompt with OK, keeping the databases it lists, and closes
+			// the server-limit box.
 			string[] listed = null;
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			try
 			{
-				foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+				MainWindowHost.Run(form =>
 				{
-					if (open is OptionsDialog)
-						open.BeginInvoke(new MethodInvoker(open.Close));
-					else if (open is SelectDatabasesDialog prompt && prompt.Visible && null == listed)
+					// The main window loads the stores at start, on a thread of their own.
+					for (DateTime loaded = DateTime.Now.AddSeconds(30); (store.IsLoading || null == store.StoredObjectBase.FindItem<Container>(true, true)) && DateTime.Now < loaded; )
+						Application.DoEvents();
+					var toolbars = MainWindowHost.Toolbars(form);
+					MainWindowHost.Click(form, "fileNewFile");
+					SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
+
+					// The picker's drop-down opens the popup, whose Opening hands the tree the stores.
+					typeof(UltraToolbarsManager).GetMethod("RaiseBeforeToolDropdown", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryContainersCombo"] });
+					Application.DoEvents();
+					var tree = (DropDownContainerTreeEx)typeof(MainForm).GetField("containerTree", NonPublic).GetValue(form);
+					tree.SelectedContainer = container;
+					Assert.Equal(container.Key, tree.SelectedContainer?.Key);
+					typeof(Control).GetMethod("OnKeyDown", NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Return) });
+					Assert.Equal(container.Key, script.SelectedContainer?.Key);
+
+					dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
+					editor.SyntaxEditor.Document.Text = "SELECT Name FROM dbo.Item";
+					// Execute runs only in the window with the focus (the first start's Options dialog
+					// may still hold it).
+					for (DateTime focused = DateTime.Now.AddSeconds(10); !script.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+						script.SelectEditorControl(true);
+					MainWindowHost.Click(form, "queryExecute");
+					DateTime end = DateTime.Now.AddSeconds(60);
+					while (null != typeof(SqlScriptChildForm).GetField("executioner", NonPublic).GetValue(script) && DateTime.Now < end)
+						Application.DoEvents();
+
+					// Without a licence the run stops at the server limit once connected: the picked
+					// container's two databases were listed, and the run returns to the window.
+					Assert.Equal(databases, listed);
+					var results = typeof(SqlScriptChildForm).GetField("resultControl", NonPublic).GetValue(script);
+					var group = Assert.IsAssignableFrom<DataGroupEx>(results.GetType().GetProperty("DataSource", NonPublic).GetValue(results));
+					Assert.True(group.WasCancelled);
+					Assert.True(group.HasErrors);
+				}, open =>
+				{
+					if (open is SelectDatabasesDialog prompt && prompt.Visible && null == listed)
 					{
 						listed = prompt.ContainerKeyToDatabasesHash.Values.SelectMany(list => list).Select(info => info.DatabaseName).ToArray();
 						prompt.BeginInvoke(new MethodInvoker(delegate { prompt.DialogResult = DialogResult.OK; }));
 					}
 					else if (open.GetType().Name == "MessageBoxForm" && open.Visible)
 						open.BeginInvoke(new MethodInvoker(open.Close));
-				}
-			};
-			timer.Start();
-
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				// The main window loads the stores at start, on a thread of their own.
-				form.Show();
-				for (DateTime loaded = DateTime.Now.AddSeconds(30); (store.IsLoading || null == store.StoredObjectBase.FindItem<Container>(true, true)) && DateTime.Now < loaded; )
-					Application.DoEvents();
-				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
-				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
-				Application.DoEvents();
-				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
-
-				// The picker's drop-down opens the popup, whose Opening hands the tree the stores.
-				typeof(UltraToolbarsManager).GetMethod("RaiseBeforeToolDropdown", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryContainersCombo"] });
-				Application.DoEvents();
-				var tree = (DropDownContainerTreeEx)typeof(MainForm).GetField("containerTree", NonPublic).GetValue(form);
-				tree.SelectedContainer = container;
-				Assert.Equal(container.Key, tree.SelectedContainer?.Key);
-				typeof(Control).GetMethod("OnKeyDown", NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Return) });
-				Assert.Equal(container.Key, script.SelectedContainer?.Key);
-
-				dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
-				editor.SyntaxEditor.Document.Text = "SELECT Name FROM dbo.Item";
-				// Execute runs only in the window with the focus (the first start's Options dialog
-				// may still hold it).
-				for (DateTime focused = DateTime.Now.AddSeconds(10); !script.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
-					script.SelectEditorControl(true);
-				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["queryExecute"] });
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while (null != typeof(SqlScriptChildForm).GetField("executioner", NonPublic).GetValue(script) && DateTime.Now < end)
-					Application.DoEvents();
-
-				// Without a licence the run stops at the server limit once connected: the picked
-				// container's two databases were listed, and the run returns to the window.
-				Assert.Equal(databases, listed);
-				var results = typeof(SqlScriptChildForm).GetField("resultControl", NonPublic).GetValue(script);
-				var group = Assert.IsAssignableFrom<DataGroupEx>(results.GetType().GetProperty("DataSource", NonPublic).GetValue(results));
-				Assert.True(group.WasCancelled);
-				Assert.True(group.HasErrors);
+					return false;
+				});
 			}
 			finally
 			{
-				timer.Dispose();
-				if (form.ActiveMdiChild is SqlScriptChildForm open)
-					open.Document.Modified = false;
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
 				ContainerSettings.Instance.StoreManager.Stores.Remove(store);
 				File.Delete(store.FileName);
 			}

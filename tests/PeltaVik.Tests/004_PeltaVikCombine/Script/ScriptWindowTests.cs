@@ -20,43 +20,20 @@ namespace PeltaVik.Tests.CombineScript
 		/// <summary>Opens the main window and a new script window in it, runs the test on them and closes them.</summary>
 		private static void WithScriptWindow(Action<MainForm, UltraToolbarsManager, SqlScriptChildForm, SyntaxEditor> test, Predicate<Form> answer)
 		{
-			TestHost.Ensure();
-			GeneralSettings.CreateInstance();
-			GeneralSettings.Instance.ShowSplashScreen = false;
-			// A first start opens Tools > Options; the timer closes it and the dialogs the test answers.
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) =>
+			MainWindowHost.Run(form =>
 			{
-				foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
-					if ((open is OptionsDialog || answer(open)) && open.Visible)
-						open.BeginInvoke(new MethodInvoker(open.Close));
-			};
-			timer.Start();
-			UIManager.Instance.BeginUpdate();
-			MainForm form = new MainForm(new string[0]);
-			MainForm.Instance = form;
-			try
-			{
-				form.Show();
-				Application.DoEvents();
-				var toolbars = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
-				typeof(UltraToolbarsManager).GetMethod("RaiseToolClick", NonPublic).Invoke(toolbars, new object[] { toolbars.Tools["fileNewFile"] });
-				Application.DoEvents();
+				MainWindowHost.Click(form, "fileNewFile");
 				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
 				dynamic editor = typeof(SqlScriptChildForm).GetField("editor", NonPublic).GetValue(script);
-				test(form, toolbars, script, (SyntaxEditor)editor.SyntaxEditor);
-			}
-			finally
+				test(form, MainWindowHost.Toolbars(form), script, (SyntaxEditor)editor.SyntaxEditor);
+			}, open =>
 			{
-				timer.Dispose();
-				// A delayed "Ready" of the status bar (Replace All's) must not fire on the closed window.
-				((IDisposable)typeof(MainForm).GetField("statusResetTimer", NonPublic).GetValue(form))?.Dispose();
-				if (form.ActiveMdiChild is SqlScriptChildForm open)
-					open.Document.Modified = false;
-				form.Close();
-				form.Dispose();
-				MainForm.Instance = null;
-			}
+				// The test's dialogs are closed.
+				if (!answer(open) || !open.Visible)
+					return false;
+				open.BeginInvoke(new MethodInvoker(open.Close));
+				return true;
+			});
 		}
 
 		[Fact]
