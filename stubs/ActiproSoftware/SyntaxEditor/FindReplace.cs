@@ -124,21 +124,23 @@ namespace ActiproSoftware.SyntaxEditor
 			int start = options.SearchInSelection ? view.Selection.FirstOffset : 0;
 			int end = options.SearchInSelection ? view.Selection.LastOffset : document.Length;
 			string region = document.GetSubstring(start, end - start);
-			List<(Match match, string text)> replacements = new List<(Match, string)>();
-			string replaced = regex.Replace(region, match =>
-			{
+			MatchCollection matches = regex.Matches(region);
+			foreach (Match match in matches)
 				results.Add(new TextRange(start + match.Index, start + match.Index + match.Length));
-				replacements.Add((match, (options.SearchType == FindReplaceSearchType.RegularExpression) ? match.Result(options.ReplaceText ?? string.Empty) : (options.ReplaceText ?? string.Empty)));
-				return replacements[replacements.Count - 1].text;
-			});
-			if ((replacements.Count > 0) && (replaced != region))
+			// Each match on its own, from the last to the first, so that the offsets of those before stay valid
+			int growth = 0;
+			bool changed = false;
+			for (int i = matches.Count - 1; i >= 0; i--)
 			{
-				// From the last match to the first, so that the offsets of those before stay valid
-				for (int i = replacements.Count - 1; i >= 0; i--)
-					document.ReplaceText(DocumentModificationType.Replace, start + replacements[i].match.Index, replacements[i].match.Length, replacements[i].text, DocumentModificationOptions.PreserveCaretOrWritingCaretOffsets);
-				if (options.SearchInSelection)
-					view.SetSelection(start, start + replaced.Length);
+				string text = (options.SearchType == FindReplaceSearchType.RegularExpression) ? matches[i].Result(options.ReplaceText ?? string.Empty) : (options.ReplaceText ?? string.Empty);
+				if (text == matches[i].Value)
+					continue;
+				document.ReplaceText(DocumentModificationType.Replace, start + matches[i].Index, matches[i].Length, text, DocumentModificationOptions.PreserveCaretOrWritingCaretOffsets);
+				growth += text.Length - matches[i].Length;
+				changed = true;
 			}
+			if (options.SearchInSelection && changed)
+				view.SetSelection(start, end + growth);
 			return results;
 		}
 
