@@ -113,7 +113,7 @@ namespace ActiproSoftware.SyntaxEditor
 			return Find(options);
 		}
 
-		/// <summary>Replaces every match (in the selection when asked), each on its own so that line indicators keep their lines.</summary>
+		/// <summary>Replaces every match (in the selection when asked), each on its own so that line indicators keep their lines, and all as one step of undo.</summary>
 		public FindReplaceResultSet ReplaceAll(FindReplaceOptions options)
 		{
 			FindReplaceResultSet results = new FindReplaceResultSet();
@@ -130,6 +130,7 @@ namespace ActiproSoftware.SyntaxEditor
 			// Each match on its own, from the last to the first, so that the offsets of those before stay valid
 			int growth = 0;
 			bool changed = false;
+			document.UndoRedo.BeginGroup();
 			for (int i = matches.Count - 1; i >= 0; i--)
 			{
 				string text = (options.SearchType == FindReplaceSearchType.RegularExpression) ? matches[i].Result(options.ReplaceText ?? string.Empty) : (options.ReplaceText ?? string.Empty);
@@ -139,6 +140,7 @@ namespace ActiproSoftware.SyntaxEditor
 				growth += text.Length - matches[i].Length;
 				changed = true;
 			}
+			document.UndoRedo.EndGroup();
 			if (options.SearchInSelection && changed)
 				view.SetSelection(start, end + growth);
 			return results;

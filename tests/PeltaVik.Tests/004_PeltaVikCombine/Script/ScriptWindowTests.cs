@@ -54,11 +54,14 @@ namespace PeltaVik.Tests.CombineScript
 		}
 
 		[Fact]
-		public void BookmarksStayOnTheirLinesAfterReplaceAll()
+		public void BookmarksStayOnTheirLinesAfterReplaceAllAndOneUndoTakesItBack()
 		{
 			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
 			{
-				syntaxEditor.Document.Text = "SELECT 1\nSELECT a FROM t\n\n\n\nSELECT b FROM t\nGO";
+				const string Text = "SELECT 1\nSELECT a FROM t\n\n\n\nSELECT b FROM t\nGO";
+				const string Replaced = "SELECT 1\nSELECT a FROM dbo.Item\n\n\n\nSELECT b FROM dbo.Item\nGO";
+				Func<int[]> bookmarks = () => Enumerable.Range(0, syntaxEditor.Document.Lines.Count).Where(line => syntaxEditor.Document.Lines[line].LineIndicators.Contains(BookmarkLineIndicator.DefaultName)).ToArray();
+				syntaxEditor.Document.Text = Text;
 				syntaxEditor.Document.LineIndicators.Add(new BookmarkLineIndicator(), 1);
 				syntaxEditor.Document.LineIndicators.Add(new BookmarkLineIndicator(), 5);
 				FindReplaceManager.Instance.FindText.Value = "FROM t";
@@ -66,8 +69,17 @@ namespace PeltaVik.Tests.CombineScript
 
 				script.ReplaceAll();
 
-				Assert.Equal("SELECT 1\nSELECT a FROM dbo.Item\n\n\n\nSELECT b FROM dbo.Item\nGO", syntaxEditor.Document.Text);
-				Assert.Equal(new[] { 1, 5 }, Enumerable.Range(0, syntaxEditor.Document.Lines.Count).Where(line => syntaxEditor.Document.Lines[line].LineIndicators.Contains(BookmarkLineIndicator.DefaultName)));
+				Assert.Equal(Replaced, syntaxEditor.Document.Text);
+				Assert.Equal(new[] { 1, 5 }, bookmarks());
+
+				// The window's Undo and Redo (they act while the editor has the focus) take back and make again the whole Replace All
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !syntaxEditor.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+					script.SelectEditorControl(true);
+				MainWindowHost.Click(form, "editUndo");
+				Assert.Equal(Text, syntaxEditor.Document.Text);
+				Assert.Equal(new[] { 1, 5 }, bookmarks());
+				MainWindowHost.Click(form, "editRedo");
+				Assert.Equal(Replaced, syntaxEditor.Document.Text);
 			}, open => false);
 		}
 	}
