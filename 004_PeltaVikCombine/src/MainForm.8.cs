@@ -964,6 +964,8 @@ namespace PeltaVik.Combine
           defaultOptionNode);
         Cursor.Current = System.Windows.Forms.Cursors.Default;
         dialog.ShowDialog(this);
+        // Under Mono closing the dialog does not give the focus back to the script window.
+        (ActiveMdiChild as SqlScriptChildForm)?.SelectEditorControl(true);
       }
       catch (Exception ex)
       {

@@ -254,11 +254,11 @@ namespace PeltaVik.Combine {
                 }
 
                 editor.SyntaxEditor.SelectedView.GoToLine(line);
-
-                // The editor takes the focus back also when it is still the form's active control
-                // (under Mono closing the dialog does not give it back).
-                SelectEditorControl(true);
             }
+
+            // The editor takes the focus back after OK, Cancel or Escape, also when it is still the
+            // form's active control (under Mono closing the dialog does not give it back).
+            SelectEditorControl(true);
         }
 
         /// <summary>Insert File As Text.</summary>  

@@ -54,6 +54,22 @@ namespace PeltaVik.Tests.CombineScript
 		}
 
 		[Fact]
+		public void AfterGoToLineIsCancelledTheEditorHasTheFocus()
+		{
+			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
+			{
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !script.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+					script.SelectEditorControl(true);
+				// The dialog is closed as Escape closes it (Cancel).
+				MainWindowHost.Click(form, "editGoto");
+				for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+					Application.DoEvents();
+
+				Assert.True(syntaxEditor.ContainsFocus);
+			}, open => open is GotoLineForm);
+		}
+
+		[Fact]
 		public void BookmarksStayOnTheirLinesAfterReplaceAllAndOneUndoTakesItBack()
 		{
 			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
