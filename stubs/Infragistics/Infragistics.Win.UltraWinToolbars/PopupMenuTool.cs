@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinToolbars.PopupMenuTool (Infragistics NetAdvantage): a menu of tools, shown as
-// a ToolStripDropDownButton on a toolbar, a ToolStripMenuItem in a menu, or a ContextMenuStrip (ShowPopup and
+// a ToolStripDropDownButton on a toolbar (a ToolStripSplitButton when segmented), a ToolStripMenuItem in a menu, or a ContextMenuStrip (ShowPopup and
 // SetContextMenuUltra). Its items are built from its Tools each time it opens, after BeforeToolDropdown.
 using System.Drawing;
 using System.Windows.Forms;
@@ -49,7 +49,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected override ToolStripItem CreateItemCore(bool inMenu)
 		{
-			ToolStripDropDownItem item = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+			ToolStripDropDownItem item = inMenu ? new ToolStripMenuItem() : (DropDownArrowStyle.Segmented == this.DropDownArrowStyle) ? new ToolStripSplitButton() : (ToolStripDropDownItem)new ToolStripDropDownButton();
+			if (item is ToolStripSplitButton splitButton)
+			{
+				// A segmented popup's button is the click of the tool; its arrow opens the menu.
+				splitButton.ButtonClick += (sender, e) => this.ToolbarsManager?.RaiseToolClick(this);
+			}
 			if (item is ToolStripDropDownButton button)
 			{
 				button.ShowDropDownArrow = DropDownArrowStyle.None != this.DropDownArrowStyle;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -88,13 +89,19 @@ namespace PeltaVik.Tests.CombineScript
 				Assert.Equal(Replaced, syntaxEditor.Document.Text);
 				Assert.Equal(new[] { 1, 5 }, bookmarks());
 
-				// The window's Undo and Redo (they act while the editor has the focus) take back and make again the whole Replace All
-				for (DateTime focused = DateTime.Now.AddSeconds(10); !syntaxEditor.ContainsFocus && DateTime.Now < focused; Application.DoEvents())
+				// The toolbar's Multi Level Undo and Redo buttons (they act while the editor has the focus; their arrows open
+				// the levels) take back and make again the whole Replace All
+				Func<Control, IEnumerable<Control>> descendants = null;
+				descendants = control => control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(descendants(child)));
+				Func<string, ToolStripSplitButton> button = text => descendants(form).OfType<ToolStrip>().SelectMany(strip => strip.Items.OfType<ToolStripSplitButton>()).First(item => item.Text == text);
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !button("Multi Level Undo").Enabled && DateTime.Now < focused; Application.DoEvents())
 					script.SelectEditorControl(true);
-				MainWindowHost.Click(form, "editUndo");
+				button("Multi Level Undo").PerformButtonClick();
 				Assert.Equal(Text, syntaxEditor.Document.Text);
 				Assert.Equal(new[] { 1, 5 }, bookmarks());
-				MainWindowHost.Click(form, "editRedo");
+				for (DateTime enabled = DateTime.Now.AddSeconds(10); !button("Multi Level Redo").Enabled && DateTime.Now < enabled; )
+					Application.DoEvents();
+				button("Multi Level Redo").PerformButtonClick();
 				Assert.Equal(Replaced, syntaxEditor.Document.Text);
 			}, open => false);
 		}
