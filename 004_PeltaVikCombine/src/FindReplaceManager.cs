@@ -660,8 +660,9 @@ namespace PeltaVik.Combine
 
 			MainForm.Instance.UpdateMainStatusPanel(false, "Ready");
 			// Focus goes back to the main window so the editor can take keys after the dialog
-			// closes.
+			// closes (under Mono the main window's foreground gives the editor no focus).
 			MainForm.Instance.SetAsForegroundWindow();
+			(MainForm.Instance.ActiveMdiChild as SqlScriptChildForm)?.SelectEditorControl(true);
 		}
 
 		/// <summary>
