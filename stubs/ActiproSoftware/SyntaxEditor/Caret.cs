@@ -26,13 +26,13 @@ namespace ActiproSoftware.SyntaxEditor
 			get { return editor.Document.OffsetToPosition(Offset); }
 		}
 
-		/// <summary>The position as displayed (the views show every line as it is, so it equals the document position).</summary>
+		/// <summary>The position as displayed to the user: the document position counted from one (the views show every line as it is).</summary>
 		public DocumentPosition DisplayDocumentPosition
 		{
-			get { return DocumentPosition; }
+			get { return new DocumentPosition(DocumentPosition.Line + 1, DocumentPosition.Character + 1); }
 		}
 
-		/// <summary>The zero-based column of the caret with tabs counted up to the next tab stop.</summary>
+		/// <summary>The column of the caret as displayed, counted from one, with tabs counted up to the next tab stop.</summary>
 		public int DisplayCharacterColumn
 		{
 			get
@@ -49,7 +49,7 @@ namespace ActiproSoftware.SyntaxEditor
 					else
 						column++;
 				}
-				return column;
+				return column + 1;
 			}
 		}
 	}

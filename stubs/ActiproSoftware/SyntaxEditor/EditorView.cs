@@ -578,7 +578,7 @@ namespace ActiproSoftware.SyntaxEditor
 			if (Document.AutoConvertTabsToSpaces)
 			{
 				int tabSize = Math.Max(1, Document.TabSize);
-				int column = editor.Caret.DisplayCharacterColumn;
+				int column = editor.Caret.DisplayCharacterColumn - 1;
 				text = new string(' ', tabSize - (column % tabSize));
 			}
 			ReplaceSelectedText(DocumentModificationType.Typing, text);
