@@ -118,6 +118,12 @@ namespace PeltaVik.Combine
 				tm.SetToolEnabled("editMultiLevelUndoPopup", canUndo);
 				tm.SetToolEnabled("editRedo", canRedo);
 				tm.SetToolEnabled("editMultiLevelRedoPopup", canRedo);
+				// The popups' levels follow them (a level past the start of history is left to the undo stack).
+				for (int level = 1; level <= 5; level++)
+				{
+					tm.SetToolEnabled("editUndoLevel" + level, canUndo);
+					tm.SetToolEnabled("editRedoLevel" + level, canRedo);
+				}
 			}
 			catch (Exception ex)
 			{

@@ -96,6 +96,7 @@ namespace PeltaVik.Tests.CombineScript
 				Func<string, ToolStripSplitButton> button = text => descendants(form).OfType<ToolStrip>().SelectMany(strip => strip.Items.OfType<ToolStripSplitButton>()).First(item => item.Text == text);
 				for (DateTime focused = DateTime.Now.AddSeconds(10); !button("Multi Level Undo").Enabled && DateTime.Now < focused; Application.DoEvents())
 					script.SelectEditorControl(true);
+				Assert.True(toolbars.Tools["editUndoLevel2"].SharedProps.Enabled);
 				button("Multi Level Undo").PerformButtonClick();
 				Assert.Equal(Text, syntaxEditor.Document.Text);
 				Assert.Equal(new[] { 1, 5 }, bookmarks());
