@@ -45,6 +45,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				{
 					this.mdiParent.MdiChildActivate -= this.OnMdiChildActivate;
 					this.mdiParent.Resize -= this.OnParentResize;
+					this.mdiParent.ControlAdded -= this.OnParentControlAdded;
 					this.RemoveStrip();
 				}
 				this.mdiParent = value;
@@ -52,6 +53,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				{
 					value.MdiChildActivate += this.OnMdiChildActivate;
 					value.Resize += this.OnParentResize;
+					value.ControlAdded += this.OnParentControlAdded;
 					this.Sync();
 				}
 			}
@@ -189,6 +191,22 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 			if (this.TabGroups.Count > 1)
 			{
 				this.Arrange();
+			}
+		}
+
+		/// <summary>A child joining the MDI area while one group shows the tabs is maximized before it is shown: Mono applies
+		/// a state set while the child is being shown (as Sync does at its first MdiChildActivate) only at a later activation.</summary>
+		private void OnParentControlAdded(object sender, ControlEventArgs e)
+		{
+			if (e.Control is MdiClient client)
+			{
+				client.ControlAdded += (s, a) =>
+				{
+					if (a.Control is Form child && this.enabled && this.TabGroups.Count < 2)
+					{
+						child.WindowState = FormWindowState.Maximized;
+					}
+				};
 			}
 		}
 

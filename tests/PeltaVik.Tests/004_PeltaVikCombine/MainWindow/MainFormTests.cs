@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using PeltaVik.Combine;
@@ -34,6 +35,8 @@ namespace PeltaVik.Tests.CombineMainWindow
 				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
 				Assert.IsType<FileOpenDocument>(script.Document);
 				Assert.Same(script, DocumentManager.Instance.GetForm(script.Document));
+				// It fills the MDI area, so its results tabs and status bar show.
+				Assert.Equal(form.Controls.OfType<MdiClient>().Single().ClientSize, script.ClientSize);
 			}, open =>
 			{
 				if (open is OptionsDialog options && options.IsHandleCreated && null == optionsPage)
