@@ -1,6 +1,7 @@
 // Stands in for Infragistics.Win.UltraWinToolbars.PopupMenuTool (Infragistics NetAdvantage): a menu of tools, shown as
-// a ToolStripDropDownButton on a toolbar (a ToolStripSplitButton when segmented), a ToolStripMenuItem in a menu, or a ContextMenuStrip (ShowPopup and
-// SetContextMenuUltra). Its items are built from its Tools each time it opens, after BeforeToolDropdown.
+// a ToolStripDropDownButton on a toolbar (a ToolStripSplitButton when segmented), a ToolStripMenuItem in a menu, or a
+// ContextMenuStrip (ShowPopup and SetContextMenuUltra). Its items are built from its Tools each time it opens, after
+// BeforeToolDropdown.
 using System.Drawing;
 using System.Windows.Forms;
 
