@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Windows.Forms;
 
 namespace PeltaVik.Tests
 {
@@ -33,6 +35,17 @@ namespace PeltaVik.Tests
 				assembly.SetEntryPoint(main);
 				assembly.Save("PeltaVikTestHost.exe");
 				AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "PeltaVikTestHost.exe"));
+			}
+		}
+
+		/// <summary>The control's children, theirs, and so on.</summary>
+		public static IEnumerable<Control> Descendants(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control descendant in Descendants(child))
+					yield return descendant;
 			}
 		}
 	}

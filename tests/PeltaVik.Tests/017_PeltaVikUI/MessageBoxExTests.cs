@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PeltaVik.UI.MessageBoxExs;
@@ -31,19 +30,9 @@ namespace PeltaVik.Tests.UI
 			}
 		}
 
-		private static IEnumerable<Control> Descendants(Control control)
-		{
-			foreach (Control child in control.Controls)
-			{
-				yield return child;
-				foreach (Control descendant in Descendants(child))
-					yield return descendant;
-			}
-		}
-
 		private static void Click(Form box, string text)
 		{
-			Descendants(box).OfType<Button>().Single(b => b.Text == text).PerformClick();
+			TestHost.Descendants(box).OfType<Button>().Single(b => b.Text == text).PerformClick();
 		}
 
 		[Fact]
@@ -64,7 +53,7 @@ namespace PeltaVik.Tests.UI
 			first.AddButtons(MessageBoxButtons.YesNo);
 			string answer = Answer(() => first.Show(), box =>
 			{
-				Descendants(box).OfType<CheckBox>().Single().Checked = true;
+				TestHost.Descendants(box).OfType<CheckBox>().Single().Checked = true;
 				Click(box, "&No");
 			});
 			MessageBoxExManager.DeleteMessageBox("SavedAnswerTest");

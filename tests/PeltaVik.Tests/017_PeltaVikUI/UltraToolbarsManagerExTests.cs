@@ -50,18 +50,8 @@ namespace PeltaVik.Tests.UI
 
 			public ToolStripItem ItemOf(string key)
 			{
-				return Descendants(this).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())
+				return TestHost.Descendants(this).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())
 					.First(i => (i.Tag as ToolBase)?.Key == key);
-			}
-
-			private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
-			{
-				foreach (Control child in control.Controls)
-				{
-					yield return child;
-					foreach (Control descendant in Descendants(child))
-						yield return descendant;
-				}
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -91,18 +90,16 @@ namespace PeltaVik.Tests.CombineScript
 
 				// The toolbar's Multi Level Undo and Redo buttons (they act while the editor has the focus; their arrows open
 				// the levels) take back and make again the whole Replace All
-				Func<Control, IEnumerable<Control>> descendants = null;
-				descendants = control => control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(descendants(child)));
-				Func<string, ToolStripSplitButton> button = text => descendants(form).OfType<ToolStrip>().SelectMany(strip => strip.Items.OfType<ToolStripSplitButton>()).First(item => item.Text == text);
-				for (DateTime focused = DateTime.Now.AddSeconds(10); !button("Multi Level Undo").Enabled && DateTime.Now < focused; Application.DoEvents())
+				Func<string, ToolStripSplitButton> button = key => TestHost.Descendants(form).OfType<ToolStrip>().SelectMany(strip => strip.Items.OfType<ToolStripSplitButton>()).First(item => (item.Tag as ToolBase)?.Key == key);
+				for (DateTime focused = DateTime.Now.AddSeconds(10); !button("editMultiLevelUndoPopup").Enabled && DateTime.Now < focused; Application.DoEvents())
 					script.SelectEditorControl(true);
 				Assert.True(toolbars.Tools["editUndoLevel2"].SharedProps.Enabled);
-				button("Multi Level Undo").PerformButtonClick();
+				button("editMultiLevelUndoPopup").PerformButtonClick();
 				Assert.Equal(Text, syntaxEditor.Document.Text);
 				Assert.Equal(new[] { 1, 5 }, bookmarks());
-				for (DateTime enabled = DateTime.Now.AddSeconds(10); !button("Multi Level Redo").Enabled && DateTime.Now < enabled; )
+				for (DateTime enabled = DateTime.Now.AddSeconds(10); !button("editMultiLevelRedoPopup").Enabled && DateTime.Now < enabled; )
 					Application.DoEvents();
-				button("Multi Level Redo").PerformButtonClick();
+				button("editMultiLevelRedoPopup").PerformButtonClick();
 				Assert.Equal(Replaced, syntaxEditor.Document.Text);
 			}, open => false);
 		}
