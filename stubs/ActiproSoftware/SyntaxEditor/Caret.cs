@@ -29,7 +29,11 @@ namespace ActiproSoftware.SyntaxEditor
 		/// <summary>The position as displayed to the user: the document position counted from one (the views show every line as it is).</summary>
 		public DocumentPosition DisplayDocumentPosition
 		{
-			get { return new DocumentPosition(DocumentPosition.Line + 1, DocumentPosition.Character + 1); }
+			get
+			{
+				DocumentPosition position = DocumentPosition;
+				return new DocumentPosition(position.Line + 1, position.Character + 1);
+			}
 		}
 
 		/// <summary>The column of the caret as displayed, counted from one, with tabs counted up to the next tab stop.</summary>
