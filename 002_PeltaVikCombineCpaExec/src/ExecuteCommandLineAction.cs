@@ -704,10 +704,11 @@ namespace PeltaVik.Combine.CpaExec
 		{
 			if (ignoreInvalidSystemVars)
 			{
-				// Answering OK lets execution continue, and the code is reset to NoError,
-				// overwriting any earlier failure code.
+				// Answering OK lets execution continue; only an invalid system variables code
+				// is reset to NoError, so other earlier failure codes are kept.
 				e.DialogResult = DialogResult.OK;
-				returnValue = ReturnValue.NoError;
+				if (returnValue == ReturnValue.PackageContainsInvalidSystemVariables)
+					returnValue = ReturnValue.NoError;
 			}
 			else
 			{
