@@ -268,9 +268,9 @@ namespace PeltaVik
 			Parameters.Clear();
 
 			// Splits at most into three parts: an empty part before the prefix, the name, and the
-			// value after the first '=' or ':'. A colon inside a bare value such as "C:\x" also
-			// splits, so that token is read as a switch.
-			Regex regex = new Regex(@"^-{1,2}|^/|=|:",
+			// value after the first '=' or ':'. Only a token with a prefix splits at '=' or ':', so
+			// a bare value such as "C:\x" stays whole.
+			Regex regex = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=:]*)[=:]",
 				RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
 			string currentKey = null;
