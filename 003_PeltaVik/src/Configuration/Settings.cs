@@ -147,6 +147,9 @@ namespace PeltaVik.Configuration {
 			formatter.Serialize( stream, this );
 			stream.Seek( 0, SeekOrigin.Begin );
 			Settings other = formatter.Deserialize( stream ) as Settings;
+			if ( other != null ) {
+				other.suspendedAutoSaveLock = new object();
+			}
 			stream.Close();
 
 			return other;
@@ -255,7 +258,7 @@ namespace PeltaVik.Configuration {
 		}
 
 		[NonSerialized]
-		private readonly object suspendedAutoSaveLock = new object();
+		private object suspendedAutoSaveLock = new object();
 		[NonSerialized]
 		private bool autoSaveAfterResume;
 		[NonSerialized]
