@@ -172,7 +172,11 @@ namespace PeltaVik.ConnectionProperties
         {
             // Only keys present in this builder are compared, so another instance with extra keys
             // can still count as equal, and equality need not be symmetric.
-            return other != null && (ReferenceEquals(this, other) || ConnectionStringBuilder.Keys.Cast<string>().All(key => ConnectionStringBuilder[key].Equals(other.ConnectionStringBuilder[key])));
+            return other != null && (ReferenceEquals(this, other) || ConnectionStringBuilder.Keys.Cast<string>().All(key =>
+            {
+                object otherValue;
+                return other.ConnectionStringBuilder.TryGetValue(key, out otherValue) && ConnectionStringBuilder[key].Equals(otherValue);
+            }));
         }
 
         /// <summary>
@@ -230,9 +234,13 @@ namespace PeltaVik.ConnectionProperties
         /// <returns>A 32-bit signed integer that is the hash code for this instance.</returns>
         public override int GetHashCode()
         {
-            // Hashes the whole string, so two instances with keys in a different order may be
-            // Equals but hash differently.
-            return ConnectionStringBuilder.ConnectionString.GetHashCode();
+            // Combines each key and its value without regard to order, so key order in the
+            // connection string does not affect the result.
+            return ConnectionStringBuilder.Keys.Cast<string>().Aggregate(0, (hash, key) =>
+            {
+                var value = ConnectionStringBuilder[key];
+                return unchecked(hash + (StringComparer.OrdinalIgnoreCase.GetHashCode(key) * 31 + (value == null ? 0 : value.GetHashCode())));
+            });
         }
 
         /// <summary>
