@@ -37,8 +37,8 @@ namespace PeltaVik.Data
             if (message != null)
             {
                 this.DatabaseName = message.DatabaseName;
-                // Server is assigned here, not ServerName, so ServerName keeps its empty default.
-                this.Server = message.ServerName;
+                // ServerName is assigned here, so the copy keeps the server name.
+                this.ServerName = message.ServerName;
             }
         }
 
