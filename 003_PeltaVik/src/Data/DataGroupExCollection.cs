@@ -131,7 +131,7 @@ namespace PeltaVik.Data
 
         /// <summary>Gets an object that can be used to synchronize access to the collection.</summary>
         [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames", MessageId = "object ")]
-        public virtual object SyncRoot { get { return mArray.SyncRoot; } }
+        public virtual object SyncRoot { get { return this; } }
 
         /// <summary>Gets a value that indicates whether the DataGroupExCollection has a fixed size.</summary>
         [SuppressMessage("Microsoft.Naming", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "None")]
@@ -327,10 +327,10 @@ namespace PeltaVik.Data
         /// </returns>
         public virtual bool Contains(DataGroupEx item)
         {
-            // Equals is called on each stored element with item as the argument. So item may be
-            // null, but the stored entries scanned before a match are dereferenced.
+            // object.Equals is called on each stored element with item as the argument, so
+            // both item and the stored entries may be null.
             for (int i = 0; i != mCount; ++i)
-                if (mArray[i].Equals(item)) return true;
+                if (object.Equals(mArray[i], item)) return true;
             return false;
         }
 
@@ -340,7 +340,7 @@ namespace PeltaVik.Data
         public virtual int IndexOf(DataGroupEx item)
         {
             for (int i = 0; i != mCount; ++i)
-                if (mArray[i].Equals(item)) return i;
+                if (object.Equals(mArray[i], item)) return i;
             return -1;
         }
 
@@ -752,6 +752,13 @@ namespace PeltaVik.Data
                 finally { rwLock.ReleaseWriterLock(); }
             }
 
+            public override object Clone()
+            {
+                rwLock.AcquireReaderLock(Timeout);
+                try { return new SyncDataGroupExCollection((DataGroupExCollection)collection.Clone()); }
+                finally { rwLock.ReleaseReaderLock(); }
+            }
+
             #endregion
         };
 
@@ -820,6 +827,9 @@ namespace PeltaVik.Data
 
             public override void CopyTo(DataGroupEx[] array, int start)
             { mCollection.CopyTo(array, start); }
+
+            public override object Clone()
+            { return new ReadOnlyDataGroupExCollection((DataGroupExCollection)mCollection.Clone()); }
 
             public override int Add(DataGroupEx x)
             { throw new NotSupportedException("This is a Read Only Collection and can not be modified"); }
