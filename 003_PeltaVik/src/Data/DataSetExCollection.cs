@@ -23,7 +23,7 @@ namespace PeltaVik.Data {
         #region Publically visible Properties We override
         public virtual int Count { get { return this.mCount; } }
         public virtual bool IsSynchronized { get { return this.mArray.IsSynchronized; } }
-        public virtual Object SyncRoot { get { return this.mArray.SyncRoot; } }
+        public virtual Object SyncRoot { get { return this; } }
         public virtual bool IsFixedSize { get { return false; } }
         public virtual bool IsReadOnly { get { return false; } }
         public virtual int Capacity {
@@ -105,9 +105,10 @@ namespace PeltaVik.Data {
         public virtual object Clone() {
             // Capacity equals the count. For an empty list that is zero, and the first Add then
             // grows it to DefaultCapacity.
-            DataSetExCollection newColl = new DataSetExCollection(this.mCount);
-            Array.Copy(this.mArray, 0, newColl.mArray, 0, this.mCount);
-            newColl.mCount = this.mCount;
+            int count = this.Count;
+            DataSetExCollection newColl = new DataSetExCollection(count);
+            this.CopyTo(newColl.mArray, 0);
+            newColl.mCount = count;
             // The clone keeps the version and copies only references, so the clone and the
             // original share the same DataSetEx objects.
             newColl.mVersion = this.mVersion;
@@ -164,7 +165,7 @@ namespace PeltaVik.Data {
             // Compares each stored item's Equals with the argument, scanning from the front, so
             // the first match wins.
             for (int i = 0; i != this.mCount; ++i)
-                if (this.mArray[i].Equals(item))
+                if (object.Equals(this.mArray[i], item))
                     return i;
             return -1;
         }
@@ -225,9 +226,8 @@ namespace PeltaVik.Data {
             // triggers growth.
             if (this.mCount + x.Count >= this.mArray.Length)
                 this.EnsureCapacity(this.mCount + x.Count);
-            // Copies straight from the source's backing array, so only its first x.Count slots are
-            // taken.
-            Array.Copy(x.mArray, 0, this.mArray, this.mCount, x.Count);
+            // Copies through the source's CopyTo, so only its first x.Count items are taken.
+            x.CopyTo(this.mArray, this.mCount);
             this.mCount += x.Count;
             ++this.mVersion;
             return this.mCount;
