@@ -647,7 +647,7 @@ namespace PeltaVik.Data
 		{
 			// The wrappers pass Tag.Default so they never allocate their own array, because every
 			// call is forwarded to the wrapped collection. The base members that the wrappers do
-			// not override, such as name lookup, Merge and Clone, operate on this null array.
+			// not override, such as Merge, operate on this null array.
 			mArray = null;
 		}
 
@@ -1088,6 +1088,45 @@ namespace PeltaVik.Data
 				}
 			}
 
+			public override bool Contains(string name)
+			{
+				rwLock.AcquireReaderLock(Timeout);
+				try
+				{
+					return collection.Contains(name);
+				}
+				finally
+				{
+					rwLock.ReleaseReaderLock();
+				}
+			}
+
+			public override int IndexOf(string name)
+			{
+				rwLock.AcquireReaderLock(Timeout);
+				try
+				{
+					return collection.IndexOf(name);
+				}
+				finally
+				{
+					rwLock.ReleaseReaderLock();
+				}
+			}
+
+			public override object Clone()
+			{
+				rwLock.AcquireReaderLock(Timeout);
+				try
+				{
+					return new SyncDataColumnExCollection((DataColumnExCollection)collection.Clone());
+				}
+				finally
+				{
+					rwLock.ReleaseReaderLock();
+				}
+			}
+
 			public override int AddRange(DataColumnEx[] x)
 			{
 				rwLock.AcquireWriterLock(Timeout);
@@ -1243,6 +1282,21 @@ namespace PeltaVik.Data
 				return mCollection.GetEnumerator();
 			}
 
+			public override bool Contains(string name)
+			{
+				return mCollection.Contains(name);
+			}
+
+			public override int IndexOf(string name)
+			{
+				return mCollection.IndexOf(name);
+			}
+
+			public override object Clone()
+			{
+				return new ReadOnlyDataColumnExCollection((DataColumnExCollection)mCollection.Clone());
+			}
+
 			public override int AddRange(DataColumnExCollection x)
 			{
 				throw new NotSupportedException(
@@ -1287,7 +1341,7 @@ namespace PeltaVik.Data
 		/// </summary>
 		public virtual object SyncRoot
 		{
-			get { return mArray.SyncRoot; }
+			get { return this; }
 		}
 
 		///////////////////////////////////////////////////////////////////////
@@ -1370,11 +1424,11 @@ namespace PeltaVik.Data
 
 				mVersion++;
 
-				if (null != value)
+				if (null != value && (null == mArray[index] ||
+					0 != string.Compare(mArray[index].Name, value.Name, StringComparison.OrdinalIgnoreCase)))
 				{
-					// The incoming name is made unique against the columns already present,
-					// including the one being replaced, so reassigning a column under its own name
-					// appends "_" to it.
+					// The incoming name is made unique against the columns already present; a
+					// column that keeps the name of the one it replaces is not renamed.
 					value.SetName(FixColumnName(value.Name));
 				}
 
@@ -1592,7 +1646,7 @@ namespace PeltaVik.Data
 		{
 			for (int n = 0; n != mCount; ++n)
 			{
-				if (mArray[n].Equals(item)) return true;
+				if (object.Equals(mArray[n], item)) return true;
 			}
 
 			return false;
@@ -1613,7 +1667,7 @@ namespace PeltaVik.Data
 		{
 			for (int n = 0; n != mCount; ++n)
 			{
-				if (mArray[n].Equals(item)) return n;
+				if (object.Equals(mArray[n], item)) return n;
 			}
 			return -1;
 		}
@@ -1637,16 +1691,16 @@ namespace PeltaVik.Data
 			ValidateIndex(index, true);
 			if (mCount == mArray.Length) EnsureCapacity(mCount + 1);
 
+			if (null != item)
+			{
+				item.SetName(FixColumnName(item.Name));
+			}
+
 			if (index < mCount)
 			{
 				// The elements from index onward are shifted up one slot before the new item is
 				// written, and Array.Copy handles the overlapping ranges.
 				Array.Copy(mArray, index, mArray, index + 1, mCount - index);
-			}
-
-			if (null != item)
-			{
-				item.SetName(FixColumnName(item.Name));
 			}
 
 			mArray[index] = item;
@@ -1733,21 +1787,27 @@ namespace PeltaVik.Data
 			// it.
 			if (mCount + x.Count >= mArray.Length) EnsureCapacity(mCount + x.Count);
 
+			var names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			foreach (var item in x)
 			{
 				if (null != item)
 				{
-					// Names are fixed against this collection's current columns one at a time, but
-					// the source items are not yet added, so two incoming columns with the same
-					// name both keep it. The renaming also changes the column objects that the
+					// Names are fixed against this collection's current columns and against the
+					// incoming columns already processed, so two incoming columns with the same
+					// name do not both keep it. The renaming also changes the column objects that the
 					// source collection still holds.
-					item.SetName(FixColumnName(item.Name));
+					string name = FixColumnName(item.Name);
+					while (!names.Add(name))
+					{
+						name = FixColumnName(name + "_");
+					}
+					item.SetName(name);
 				}
 			}
 
 			// The source's column references are copied, not cloned, so both collections share the
 			// same column objects afterwards.
-			Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
+			x.CopyTo(mArray, mCount);
 			mCount += x.Count;
 			mVersion++;
 
@@ -1773,11 +1833,17 @@ namespace PeltaVik.Data
 			// The check uses >= so the array is also grown when the new count would exactly fill
 			// it.
 			if (mCount + x.Length >= mArray.Length) EnsureCapacity(mCount + x.Length);
+			var names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 			foreach (var item in x)
 			{
 				if (null != item)
 				{
-					item.SetName(FixColumnName(item.Name));
+					string name = FixColumnName(item.Name);
+					while (!names.Add(name))
+					{
+						name = FixColumnName(name + "_");
+					}
+					item.SetName(name);
 				}
 			}
 			Array.Copy(x, 0, mArray, mCount, x.Length);

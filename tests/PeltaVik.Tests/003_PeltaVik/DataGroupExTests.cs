@@ -1,3 +1,4 @@
+using System.Linq;
 using PeltaVik.Data;
 using Xunit;
 
@@ -58,6 +59,23 @@ namespace PeltaVik.Tests.Core
 				Assert.IsType<HeaderScriptAggregatedDataMessageEx>(group.AllAggregatedMessages[0]);
 				Assert.Equal("a.sql", group.AllAggregatedMessages[0].Message);
 			}
+		}
+
+		[Fact]
+		public void ColumnsInsertedAddedTogetherOrReplacedKeepNamesThatFindThem()
+		{
+			var columns = new DataColumnExCollection();
+			columns.Add(new DataColumnEx("Id", 0, 4, typeof(int)));
+			columns.Add(new DataColumnEx("Name", 1, 50, typeof(string)));
+			columns.Add(new DataColumnEx("Total", 2, 4, typeof(int)));
+
+			columns.Insert(0, new DataColumnEx("Total", 0, 4, typeof(int)));
+			columns.AddRange(new[] { new DataColumnEx("Code", 4, 4, typeof(int)), new DataColumnEx("Code", 5, 4, typeof(int)) });
+			columns["Id"] = new DataColumnEx("Id", 1, 8, typeof(long));
+
+			Assert.Equal(new[] { "Total_", "Id", "Name", "Total", "Code", "Code_" }, columns.Cast<DataColumnEx>().Select(c => c.Name));
+			Assert.Equal(3, columns.IndexOf("Total"));
+			Assert.Equal(typeof(long), columns["Id"].Type);
 		}
 	}
 }
