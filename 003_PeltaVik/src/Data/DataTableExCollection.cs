@@ -51,7 +51,7 @@ namespace PeltaVik.Data
 
 	    public virtual object SyncRoot {
 	        get {
-	            return mArray.SyncRoot;
+	            return this;
 	        }
 	    }
 
@@ -276,7 +276,7 @@ namespace PeltaVik.Data
 	    {
 	        for (var i = 0; i != mCount; i++)
 	        {
-	            if (mArray[i].Equals(item))
+	            if (object.Equals(mArray[i], item))
 	            {
 	                return true;
 	            }    
@@ -289,7 +289,7 @@ namespace PeltaVik.Data
 	    {
 	        for (var i = 0; i != mCount; i++)
 	        {
-	            if (mArray[i].Equals(item))
+	            if (object.Equals(mArray[i], item))
 	            {
 	                return i;
 	            }
@@ -369,6 +369,7 @@ namespace PeltaVik.Data
 	    /// </summary>
 	    public virtual int AddRange(DataTableExCollection x)
 	    {
+	        x = (DataTableExCollection)x.Clone();
 	        if (mCount + x.Count >= mArray.Length)
 	        {
 	            EnsureCapacity(mCount + x.Count);
@@ -641,6 +642,15 @@ namespace PeltaVik.Data
                 rwLock = new ReaderWriterLock();
             }
 
+            public override object Clone() {
+                rwLock.AcquireReaderLock(Timeout);
+                try {
+                    return collection.Clone();
+                } finally {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
             public override void CopyTo(DataTableEx[] array) {
                 rwLock.AcquireReaderLock(Timeout);
                 try {
@@ -850,6 +860,11 @@ namespace PeltaVik.Data
             #endregion
 
             #region Methods
+
+            public override object Clone()
+            {
+                return mCollection.Clone();
+            }
 
             public override void CopyTo(DataTableEx[] array)
             {
