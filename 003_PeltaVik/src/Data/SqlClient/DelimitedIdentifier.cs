@@ -301,6 +301,16 @@ namespace PeltaVik.Data.SqlClient
 
         #region Object Overrides Methods
 
+        public override bool Equals(object obj)
+        {
+            return this.Equals(obj as DelimitedIdentifier);
+        }
+
+        public override int GetHashCode()
+        {
+            return StringComparer.Ordinal.GetHashCode(this.stringValue);
+        }
+
         public override string ToString()
         {
             return this.stringValue;
