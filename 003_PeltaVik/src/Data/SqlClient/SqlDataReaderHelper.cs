@@ -36,8 +36,10 @@ namespace PeltaVik.Data.SqlClient
                         // Create a new column and store the data type...
                         DataRow dataRow = schemaTable.Rows[counter];
                         // An unnamed column gets a default name when added. A name already in the
-                        // table makes Columns.Add throw.
+                        // table gets a numeric suffix.
                         string columnName = (string)dataRow["ColumnName"];
+                        for (int suffix = 1; dataTable.Columns.Contains(columnName); suffix++)
+                            columnName = (string)dataRow["ColumnName"] + suffix;
 
                         DataColumn column = new DataColumn(columnName, (Type)dataRow["DataType"]);
                         // Add the column to your new data table...
