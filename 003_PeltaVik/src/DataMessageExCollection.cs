@@ -339,14 +339,14 @@ namespace PeltaVik.Data
 				}
 
 				/// <summary>
-				/// The lock is held only while the enumerator is created. The enumerator then reads
-				/// the wrapped collection directly, outside this lock.
+				/// The enumerator reads through this wrapper, so each Count and indexer read it
+				/// makes takes this lock.
 				/// </summary>
 				public override IDataMessageExCollectionEnumerator GetEnumerator()
 				{
 					rwLock.AcquireReaderLock(Timeout);
 					try {
-						return collection.GetEnumerator();
+						return new Enumerator(this);
 					} finally {
 						rwLock.ReleaseReaderLock();
 					}
@@ -357,6 +357,7 @@ namespace PeltaVik.Data
 					rwLock.AcquireWriterLock(Timeout);
 					try {
 						collection.Clear();
+						mVersion++;
 					} finally {
 						rwLock.ReleaseWriterLock();
 					}
