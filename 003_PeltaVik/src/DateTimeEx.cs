@@ -28,6 +28,10 @@ namespace PeltaVik
 			int startWeek = GetWeekOfYear(startDate);
 			int endWeek = GetWeekOfYear(endDate);
 			
+			// Use the year that each week number belongs to.
+			startYear += (12 == startDate.Month && 1 == startWeek) ? 1 : ((1 == startDate.Month && startWeek >= 52) ? -1 : 0);
+			endYear += (12 == endDate.Month && 1 == endWeek) ? 1 : ((1 == endDate.Month && endWeek >= 52) ? -1 : 0);
+			
 			if (startYear == endYear)
 			{
 				weeks = endWeek - startWeek;
@@ -42,7 +46,7 @@ namespace PeltaVik
 			}
 			else
 			{
-				weeks = ((startYear - endYear - 1) * -52) + (52 - endWeek) + startWeek;
+				weeks = -(((startYear - endYear - 1) * 52) + (52 - endWeek) + startWeek);
 			}
 			
 			return weeks;
