@@ -96,9 +96,12 @@ namespace PeltaVik.IO
             // TrimDirectorySeparatorEnd then throws ArgumentNullException.
             var fileDir = Path.GetDirectoryName(file);
             fileDir = TrimDirectorySeparatorEnd(fileDir);
-            // This is a plain prefix test, so folder "C:\a" also matches file "C:\ab\x.txt" and
-            // gives "b".
+            // The prefix must end at a separator, so folder "C:\a" does not match file "C:\ab\x.txt".
             if (fileDir.Length <= folder.Length || !fileDir.StartsWith(folder, StringComparison.CurrentCultureIgnoreCase))
+            {
+                return string.Empty;
+            }
+            if (0 != folder.Length && fileDir[folder.Length] != Path.DirectorySeparatorChar && fileDir[folder.Length] != Path.AltDirectorySeparatorChar)
             {
                 return string.Empty;
             }
