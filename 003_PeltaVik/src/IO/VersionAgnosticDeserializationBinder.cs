@@ -18,7 +18,7 @@ namespace PeltaVik.IO
       /// deserialization.
       /// </summary>
       private readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
-      private static readonly Regex regEx = new Regex(@"(?<maintype>.+?)\[\[(?<childtype>.+?,.+?), Version=.*\]\]", RegexOptions.IgnoreCase);
+      private static readonly Regex regEx = new Regex(@"(?<maintype>.+?)\[\[(?<childtype>.+?,.+?), Version=[^\]]*\](?<rest>.*)\]", RegexOptions.IgnoreCase);
 
       public override Type BindToType(string assemblyName, string typeName)
       {
@@ -56,7 +56,7 @@ namespace PeltaVik.IO
                           if (childname.StartsWith("PeltaVik"))
                           {
                               string maintype = m.Groups["maintype"].ToString();
-                              stType = maintype + "[[" + childname + "]]";
+                              stType = maintype + "[[" + childname + "]" + m.Groups["rest"].ToString() + "]";
                           }
                       }
                   }
