@@ -1056,7 +1056,7 @@ namespace PeltaVik
                 // For example, "A\B\C" relative to "A" gives "B\C", skipping the separator after
                 // the prefix. When the object is not below relativeObj, its full path is returned
                 // unchanged. Identical paths give an empty string.
-                if( scratchPath.Substring( 0, relativePath.Length ) == relativePath )
+                if( 0 != relativePath.Length && '\\' == scratchPath[relativePath.Length] && scratchPath.Substring( 0, relativePath.Length ) == relativePath )
                 {
                     scratchPath = scratchPath.Substring( relativePath.Length + 1 );
                 }
@@ -1087,7 +1087,7 @@ namespace PeltaVik
             {
                 // This works the same as GetRelativePath, but on display paths, so a modified
                 // ancestor's " *" is part of the prefix being compared.
-                if( scratchPath.Substring( 0, relativePath.Length ) == relativePath )
+                if( 0 != relativePath.Length && '\\' == scratchPath[relativePath.Length] && scratchPath.Substring( 0, relativePath.Length ) == relativePath )
                 {
                     scratchPath = scratchPath.Substring( relativePath.Length + 1 );
                 }
