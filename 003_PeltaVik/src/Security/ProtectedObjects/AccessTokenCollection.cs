@@ -92,7 +92,7 @@ namespace PeltaVik.Security.ProtectedObjects
 		/// </value>
 		public virtual object SyncRoot
 		{
-			get {return mArray.SyncRoot;}
+			get {return this;}
 		}
 
 		/// <summary>
@@ -320,11 +320,12 @@ namespace PeltaVik.Security.ProtectedObjects
 		/// </remarks>
 		public virtual object Clone()
 		{
-			AccessTokenCollection newList = new AccessTokenCollection(mCount);
+			int count = Count;
+			AccessTokenCollection newList = new AccessTokenCollection(count);
 
 			/* Fast copy */
-			Array.Copy(mArray, 0, newList.mArray, 0, mCount);
-			newList.mCount = mCount;
+			CopyTo(newList.mArray, 0);
+			newList.mCount = count;
 			newList.mVersion = mVersion;
 			newList.mMasterPassword = this.mMasterPassword;
 
@@ -333,7 +334,9 @@ namespace PeltaVik.Security.ProtectedObjects
 
 		void ICollection.CopyTo(Array array, int start)
 		{
-			CopyTo((AccessToken[])array, start);
+			AccessToken[] items = new AccessToken[Count];
+			CopyTo(items, 0);
+			Array.Copy(items, 0, array, start, items.Length);
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
@@ -479,7 +482,7 @@ namespace PeltaVik.Security.ProtectedObjects
 		public virtual bool Contains(AccessToken item)
 		{
 			for (int i = 0; i != mCount; ++i)
-				if (mArray[i].Equals(item))
+				if (Equals(mArray[i], item))
 					return true;
 			return false;
 		}
@@ -498,7 +501,7 @@ namespace PeltaVik.Security.ProtectedObjects
 		public virtual int IndexOf(AccessToken item)
 		{
 			for (int i = 0; i != mCount; ++i)
-				if (mArray[i].Equals(item))
+				if (Equals(mArray[i], item))
 					return i;
 			return -1;
 		}
@@ -560,7 +563,8 @@ namespace PeltaVik.Security.ProtectedObjects
 					"Cannot remove the specified item because it was not found in the specified Collection.");
 			}
 			mVersion++;
-			item.SetMasterPassword(String.Empty);
+			if (null != item)
+				item.SetMasterPassword(String.Empty);
 			RemoveAt(index);
 		}
 
@@ -634,7 +638,7 @@ namespace PeltaVik.Security.ProtectedObjects
 			foreach (AccessToken axs in x)
 				if (null != axs)
 					axs.SetMasterPassword(mMasterPassword);
-			Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
+			x.CopyTo(mArray, mCount);
 			mCount += x.Count;
 			mVersion++;
 			return mCount;
