@@ -96,7 +96,7 @@ namespace PeltaVik.Stores
 
         public virtual Boolean IsSynchronized { get { return mArray.IsSynchronized; } }
 
-        public virtual Object SyncRoot { get { return mArray.SyncRoot; } }
+        public virtual Object SyncRoot { get { return this; } }
 
         public virtual Boolean IsFixedSize { get { return false; } }
 
@@ -151,10 +151,10 @@ namespace PeltaVik.Stores
         {
             // A shallow copy: the store instances are shared with the original, and so is the
             // manager reference.
-            var tc = new StoreBaseCollection(mCount);
+            var tc = new StoreBaseCollection(Count);
 
-            Array.Copy(mArray, 0, tc.mArray, 0, mCount);
-            tc.mCount = mCount;
+            CopyTo(tc.mArray, 0);
+            tc.mCount = tc.mArray.Length;
             tc.mVersion = mVersion;
             tc.mManager = mManager;
 
@@ -163,7 +163,9 @@ namespace PeltaVik.Stores
 
         void ICollection.CopyTo(Array array, Int32 start)
         {
-            CopyTo((StoreBase[])array, start);
+            var items = new StoreBase[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -249,9 +251,8 @@ namespace PeltaVik.Stores
         
         public virtual Boolean Contains(StoreBase item)
         {
-            // Equals is called on each stored element, so a null stored in the list throws here.
             for (Int32 i = 0; i != mCount; ++i)
-                if (mArray[i].Equals(item))
+                if (Equals(mArray[i], item))
                     return true;
 
             return false;
@@ -260,7 +261,7 @@ namespace PeltaVik.Stores
         public virtual Int32 IndexOf(StoreBase item)
         {
             for (Int32 i = 0; i != mCount; ++i)
-                if (mArray[i].Equals(item))
+                if (Equals(mArray[i], item))
                     return i;
 
             return -1;
@@ -296,7 +297,8 @@ namespace PeltaVik.Stores
 
             mVersion++;
             // This detach is repeated in RemoveAt. Both run before the item leaves the array.
-            item.SetManager(null);
+            if (item != null)
+                item.SetManager(null);
             RemoveAt(i);
         }
         
@@ -380,7 +382,7 @@ namespace PeltaVik.Stores
 
             // The items are copied straight from the source array, so adding a collection to
             // itself copies Count items from its own array.
-            Array.Copy( x.mArray, 0, mArray, mCount, x.Count );
+            x.CopyTo( mArray, mCount );
             mCount += x.Count;
             mVersion++;
 
