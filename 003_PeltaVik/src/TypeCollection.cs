@@ -99,9 +99,9 @@ namespace PeltaVik
         {
             // The new list is sized to the count, not to the current capacity. With a count of 0,
             // the clone starts with an empty array and grows to DefaultCapacity on the first Add.
-            var newCollection = new TypeCollection(mCount);
-            Array.Copy(mArray, 0, newCollection.mArray, 0, mCount);
-            newCollection.mCount = mCount;
+            var newCollection = new TypeCollection(Count);
+            CopyTo(newCollection.mArray, 0);
+            newCollection.mCount = newCollection.mArray.Length;
             // The clone keeps the source version. Enumerators still belong to their own list,
             // because each compares against the version of the list it was created from.
             newCollection.mVersion = mVersion;
@@ -123,7 +123,7 @@ namespace PeltaVik
         /// <summary>
         ///     Supported by the Collection class. Gets an object that can be used to synchronize access to the Collection.
         /// </summary>
-        public virtual object SyncRoot => mArray.SyncRoot;
+        public virtual object SyncRoot => this;
 
         /// <summary>
         ///     Supported by the List class. Gets or sets the number of elements that the Collection can contain.
@@ -200,9 +200,11 @@ namespace PeltaVik
         /// </summary>
         void ICollection.CopyTo(Array array, int start)
         {
-            // A destination array of any element type other than Type[] makes this cast throw
-            // InvalidCastException.
-            CopyTo((Type[]) array, start);
+            // The items are gathered into a Type array first, so any destination array that can
+            // hold Type references is accepted.
+            var items = new Type[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
         }
 
         /// <summary>
