@@ -33,7 +33,7 @@ namespace PeltaVik.Windows.Shell
         /// Buffer for cStr.
         /// </summary>
         [FieldOffset(4)]
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 260)]
         public char[] cStr;
     }
 }
