@@ -27,19 +27,19 @@ namespace PeltaVik.Combine
 
             // The configured template must take three placeholders: the key as {0}, the source
             // type as {1} and the query as {2}.
-            string request = string.Format(query, BingKey, "web", searchQuery);
+            string request = string.Format(query, BingKey, "web", HttpUtility.UrlEncode(searchQuery));
 
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(request);
                 // Timeout is in milliseconds, so a slow search fails after 3 seconds with an
                 // exception from GetResponse rather than returning.
                 httpWebRequest.Timeout = 3000;
                 // Get the response.
-                HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
                 // Get the stream containing response results
-                XmlReader xmlReader = XmlReader.Create(httpWebResponse.GetResponseStream());
-
-                return GetFirstResultUrl(xmlReader);
+                using (XmlReader xmlReader = XmlReader.Create(httpWebResponse.GetResponseStream()))
+                {
+                    return GetFirstResultUrl(xmlReader);
+                }
         }
 
         private static string GetFirstResultUrl(XmlReader xmlReader)
