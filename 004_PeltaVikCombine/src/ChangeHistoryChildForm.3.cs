@@ -7,6 +7,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -32,7 +33,7 @@ namespace PeltaVik.Combine
 
         /// <summary>
         /// Writes every visible data row of rows and their child bands as comma-separated lines.
-        /// Cell text is appended as it is, with no quoting, so a comma in a value adds an extra
+        /// Cell text containing a comma, quote or line break is quoted so it stays a single
         /// field.
         /// </summary>
         private void ExportToCSVHelper(RowsCollection rows, StreamWriter sr, ref Int32 rowCount, ref StringBuilder sb, ref Boolean cancel)
@@ -63,7 +64,7 @@ namespace PeltaVik.Combine
                             else
                                 firstCell = false;
 
-                            sb.Append(column.Header.Caption);
+                            sb.Append(QuoteCsvField(column.Header.Caption));
                         }
 
                         sr.WriteLine(sb.ToString());
@@ -80,7 +81,7 @@ namespace PeltaVik.Combine
                         else
                             firstCell = false;
 
-                        sb.Append(cell.Text);
+                        sb.Append(QuoteCsvField(cell.Text));
                     }
 
                     sr.WriteLine(sb.ToString());
@@ -128,6 +129,14 @@ namespace PeltaVik.Combine
                     }
                 }
             }
+        }
+
+        private static String QuoteCsvField(String value)
+        {
+            if (String.IsNullOrEmpty(value) || value.IndexOfAny(new Char[] { ',', '"', '\r', '\n' }) < 0)
+                return value;
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         private void ExportToDB(Object state)
@@ -195,9 +204,8 @@ namespace PeltaVik.Combine
         }
 
         /// <summary>
-        /// Element names are the column captions and the content is cell.Text, both written without
-        /// escaping. A caption containing a space, or text containing '&lt;' or '&amp;', produces
-        /// XML that does not parse.
+        /// Element names are the column captions, encoded as valid XML names, and the content is
+        /// cell.Text with XML special characters escaped.
         /// </summary>
         private void ExportToXMLHelper(RowsCollection rows, StreamWriter sr, ref Int32 rowCount, ref Boolean cancel)
         {
@@ -211,11 +219,11 @@ namespace PeltaVik.Combine
                     foreach (UltraGridCell cell in row.Cells)
                     {
                         sr.Write("      <");
-                        sr.Write(cell.Column.Header.Caption);
+                        sr.Write(XmlConvert.EncodeLocalName(cell.Column.Header.Caption));
                         sr.Write('>');
-                        sr.Write(cell.Text);
+                        sr.Write(System.Security.SecurityElement.Escape(cell.Text));
                         sr.Write("</");
-                        sr.Write(cell.Column.Header.Caption);
+                        sr.Write(XmlConvert.EncodeLocalName(cell.Column.Header.Caption));
                         sr.WriteLine('>');
                     }
 

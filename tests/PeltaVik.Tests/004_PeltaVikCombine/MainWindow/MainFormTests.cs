@@ -1,6 +1,11 @@
+using System;
+using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using Infragistics.Win.UltraWinGrid;
 using PeltaVik.Combine;
 using PeltaVik.Combine.Documents;
 using Xunit;
@@ -43,6 +48,39 @@ namespace PeltaVik.Tests.CombineMainWindow
 					optionsPage = ((TreeView)typeof(OptionsDialog).GetField("pagesTree", NonPublic).GetValue(options)).SelectedNode.Text;
 				return false;
 			});
+		}
+
+		[Fact]
+		public void TheChangeHistoryWindowExportsTextWithCommasQuotesAndMarkupAsOneCsvFieldAndAsReadableXml()
+		{
+			TestHost.Ensure();
+			var table = new DataTable();
+			table.Columns.Add("Package Name");
+			table.Columns.Add("SQL");
+			table.Rows.Add("Nightly, full", "UPDATE t SET a = \"x\" WHERE b < 2 & c = 1");
+			string csv = Path.GetTempFileName(), xml = Path.GetTempFileName();
+			Type window = typeof(ChangeHistoryChildForm), data = window.GetNestedType("ExportToFileData", BindingFlags.NonPublic);
+			using (var history = new ChangeHistoryChildForm())
+			{
+				var grid = (UltraGrid)window.GetField("deploymentGrid", NonPublic).GetValue(history);
+				grid.DataSource = table;
+				foreach (var export in new[] { Tuple.Create("ExportToCSV", csv), Tuple.Create("ExportToXML", xml) })
+				{
+					window.GetField("exportRowCount", NonPublic).SetValue(history, 1);
+					window.GetField("progressDialog", NonPublic).SetValue(history, new ExportProgressDialog());
+					object file = Activator.CreateInstance(data, true);
+					data.GetProperty("Grid").SetValue(file, grid);
+					data.GetProperty("FileName").SetValue(file, export.Item2);
+					window.GetMethod(export.Item1, NonPublic).Invoke(history, new[] { file });
+				}
+			}
+
+			Assert.Equal(new[] { "Package Name,SQL", "\"Nightly, full\",\"UPDATE t SET a = \"\"x\"\" WHERE b < 2 & c = 1\"" }, File.ReadAllLines(csv));
+			XElement row = XDocument.Load(xml).Descendants("Row").Single();
+			Assert.Equal("Nightly, full", (string)row.Element(System.Xml.XmlConvert.EncodeLocalName("Package Name")));
+			Assert.Equal("UPDATE t SET a = \"x\" WHERE b < 2 & c = 1", (string)row.Element("SQL"));
+			File.Delete(csv);
+			File.Delete(xml);
 		}
 	}
 }
