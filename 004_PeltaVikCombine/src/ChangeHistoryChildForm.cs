@@ -770,7 +770,8 @@ namespace PeltaVik.Combine
 				using(PrintDialog dialog = new PrintDialog())
 				{
 					dialog.Document = printDocument;
-					dialog.ShowDialog(this);
+					if (System.Windows.Forms.DialogResult.OK == dialog.ShowDialog(this))
+						printDocument.Print();
 				}
 
 				// UpdateTools on success
