@@ -185,6 +185,7 @@ namespace PeltaVik.Combine
 			if (this.sccManaged != null && this.sccCreated)
 			{
 				this.sccManaged.Release();
+				this.sccManaged = null;
 			}
 
 			UpdateControls();
