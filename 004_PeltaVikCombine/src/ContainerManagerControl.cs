@@ -1026,15 +1026,18 @@ namespace PeltaVik.Combine
                 DynamicContainerReference query = node.ObjectBase as DynamicContainerReference;
                 if (null != query && null != query.Container)
                 {
-                    // The referenced container is found by key within this tree, and refNode is
-                    // used without a null check.
+                    // The referenced container is found by key within this tree. If it has no
+                    // node, nothing is moved.
                     UltraTreeNode refNode = this.ultraTree1.GetNodeByKey(query.Container.Key.ToString());
-                    this.ultraTree1.BeginUpdate();
-                    this.ultraTree1.ActiveNode = refNode;
-                    refNode.BringIntoView();
-                    this.ultraTree1.SelectedNodes.Clear();
-                    refNode.Selected = true;
-                    this.ultraTree1.EndUpdate(true);
+                    if (null != refNode)
+                    {
+                        this.ultraTree1.BeginUpdate();
+                        this.ultraTree1.ActiveNode = refNode;
+                        refNode.BringIntoView();
+                        this.ultraTree1.SelectedNodes.Clear();
+                        refNode.Selected = true;
+                        this.ultraTree1.EndUpdate(true);
+                    }
                 }
                 else
                 {
