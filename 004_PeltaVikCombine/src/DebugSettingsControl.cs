@@ -178,7 +178,7 @@ namespace PeltaVik.Combine
                     sw.Write("\t");
                     sw.Write(t.UserProcessorTime.TotalSeconds.ToString());
                     sw.Write("\t");
-                    sw.Write(t.WaitReason.ToString());
+                    if (t.ThreadState == System.Diagnostics.ThreadState.Wait) { sw.Write(t.WaitReason.ToString()); }
                     sw.Write(Environment.NewLine);
                 }
             }
