@@ -59,11 +59,14 @@ namespace PeltaVik.Combine
                 ExecuteOptions = executeOptions;
 
                 // Default the times to now
-                startExecutingAtTime.DateTime = System.DateTime.Now;
-                // This runs after the passed options are applied, so both editors always open at
-                // the current time, not at the times in those options. Matching stop to start
-                // keeps stop no earlier than start.
-                stopExecutingAtTime.DateTime = startExecutingAtTime.DateTime;
+                if (executeOptions == null)
+                {
+                    startExecutingAtTime.DateTime = System.DateTime.Now;
+                    // This runs after the defaults of a new ExecuteOptions are applied, so with no
+                    // options both editors open at the current time. Matching stop to start
+                    // keeps stop no earlier than start.
+                    stopExecutingAtTime.DateTime = startExecutingAtTime.DateTime;
+                }
             }
 		}
 

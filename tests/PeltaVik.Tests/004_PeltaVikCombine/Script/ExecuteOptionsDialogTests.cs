@@ -66,5 +66,26 @@ namespace PeltaVik.Tests.CombineScript
 				Assert.Equal(DateTime.MaxValue, chosen.GetStopDateTime(DateTime.Now, 100));
 			}
 		}
+
+		[Fact]
+		public void AScheduleGivenToTheConstructorKeepsItsStartAndStopTimes()
+		{
+			TestHost.Ensure();
+			var startAt = new DateTime(2030, 5, 6, 7, 8, 0);
+			var given = new ExecuteOptions(1, RepeatFrequencyOption.Hours)
+			{
+				StartExecutionOption = StartExecutionOption.At,
+				StartExecutionAtDateTime = startAt,
+				StopExecutionOption = StopExecutionOption.At,
+				StopExecutionAtDateTime = startAt.AddDays(2),
+			};
+
+			using (var dialog = new ExecuteOptionsDialog(given))
+			{
+				ExecuteOptions chosen = dialog.ExecuteOptions;
+				Assert.Equal(startAt, chosen.StartExecutionAtDateTime);
+				Assert.Equal(startAt.AddDays(2), chosen.StopExecutionAtDateTime);
+			}
+		}
 	}
 }
