@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.SqlClient;
+using System.Runtime.InteropServices;
 
 using log4net;
 
@@ -800,6 +801,9 @@ namespace PeltaVik.Combine
 			ShowDockPane(ultraDockManager1.PaneFromControl(resultPanel), activate, closeIfShowing);
 		}
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
+
 		public void UpdateMDIChildImage(Form child, Bitmap image)
 		{
 			MdiTab tab = tabbedMdiManager.TabFromForm(child);
@@ -809,7 +813,14 @@ namespace PeltaVik.Combine
 			}
 			// GetHicon creates a new icon handle on each call. Icon.FromHandle does not take
 			// ownership of that handle.
-			child.Icon = Icon.FromHandle(image.GetHicon());
+			IntPtr hIcon = image.GetHicon();
+			using (Icon icon = Icon.FromHandle(hIcon))
+			{
+				child.Icon = (Icon)icon.Clone();
+			}
+			// user32 exists only on Windows; under Mono the call would throw.
+			if (System.Environment.OSVersion.Platform == PlatformID.Win32NT)
+				DestroyIcon(hIcon);
 		}
 	    #endregion
 	}
