@@ -548,12 +548,24 @@ namespace PeltaVik.Combine
                        
                     }
                 }
-                // When the tree had no combine-servers node, a new empty one is added. The
-                // imported combine entries are not copied into it, unlike the registered-servers
-                // case below.
+                // When the tree had no combine-servers node, a new one is added. The imported
+                // combine entries are copied into it, as in the registered-servers case below.
                 if (null == newCompineServers)
                 {
-                    ultraTree1.RootItem.Items.Add(new PeltaVik.ObjectBrowser.CombineServers());
+                    newCompineServers = new PeltaVik.ObjectBrowser.CombineServers();
+                    foreach (ObjectBase combine in tempCompineServers.Items)
+                    {
+                        PeltaVik.ObjectBrowser.CombineServerInfo cs = (PeltaVik.ObjectBrowser.CombineServerInfo)combine;
+                        if (cs.IsGroup)
+                        {
+                            newCompineServers.Items.Add(cs.ToGroup());
+                        }
+                        else
+                        {
+                            newCompineServers.Items.Add(cs.ToServer());
+                        }
+                    }
+                    ultraTree1.RootItem.Items.Add(newCompineServers);
                 }
                 if (null == newRegisteredServers)
                 {
