@@ -370,8 +370,23 @@ namespace PeltaVik.Combine
 			}
 			else
 			{
-				// Text is added to the editor's current document, whichever category is shown.
-				editor.Document.AppendText(message);
+				// Text for the shown category, or for one the combo does not list, goes to the
+				// editor; text for another listed category is added to that category's saved text.
+				ComboBoxTool tool = this.toolbarsManager.Tools["outputCategories"] as ComboBoxTool;
+				string currentCategory = string.Empty;
+				if (tool != null && tool.SelectedItem != null)
+				{
+					currentCategory = tool.SelectedItem.ToString();
+				}
+				if (category == null || category.Length == 0 || category == currentCategory || !this.Categories.Contains(category))
+				{
+					editor.Document.AppendText(message);
+				}
+				else
+				{
+					object saved = this.categoryTextHash[category];
+					this.categoryTextHash[category] = (saved == null ? string.Empty : saved.ToString()) + message;
+				}
 			}
 		}
 

@@ -103,5 +103,25 @@ namespace PeltaVik.Tests.CombineScript
 				Assert.Equal(Replaced, syntaxEditor.Document.Text);
 			}, open => false);
 		}
+
+		[Fact]
+		public void OutputOfACategoryNotShownWaitsInThatCategoryAndUnlistedOutputShows()
+		{
+			TestHost.Ensure();
+			using (var output = new OutputControl())
+			{
+				output.Categories.Add("Script Execution");
+				output.Categories.Add("Debug");
+				output.SetCategory("Debug", true);
+				var editor = (SyntaxEditor)typeof(OutputControl).GetField("editor", NonPublic).GetValue(output);
+
+				output.AppendMessage("Script Execution", "(1 row affected)");
+				output.AppendMessage("Source Control", "Checked in.");
+				Assert.Equal("Checked in.", editor.Text);
+
+				output.SetCategory("Script Execution", false);
+				Assert.Equal("(1 row affected)", editor.Text);
+			}
+		}
 	}
 }
