@@ -244,7 +244,7 @@ namespace PeltaVik.Combine
                         // When the target already exists in source control, the local file simply
                         // takes on that identity. Reference updates are skipped, and remove is
                         // set.
-                        if (!newFileIsCheckedOut && newSccFile.IsControlled && !newSccFile.IsDeleted)
+                        if (!newFileIsCheckedOut && newSccFile != null && newSccFile.IsControlled && !newSccFile.IsDeleted)
                         {
                             if (!itemAlreadyExistsInSCCAndIsCheckedOutByAnother)
                             {
@@ -348,7 +348,7 @@ namespace PeltaVik.Combine
                         // If the file already exists and not under source control we want to move it
                         // to a temp location otherwise talking to source control will result in an
                         // error
-                        if (fileAtNewPathExists && !(newSccFile.IsControlled))
+                        if (fileAtNewPathExists && !(newSccFile != null && newSccFile.IsControlled))
                         {
                             if (File.Exists(fullPathToOldFileName))
                             {
