@@ -162,7 +162,7 @@ namespace PeltaVik.Combine
             // A modified package counts only if its own key was collected into htNodes.
             if (this.Package.Modified)
             {
-                if (htNodes.ContainsKey(this.Package.Key.ToString()))
+                if (htNodes != null && htNodes.ContainsKey(this.Package.Key.ToString()))
                     return true;
             }
 
