@@ -399,9 +399,12 @@ namespace PeltaVik.Combine
 				{
 					node.ObjectBase.ItemCollisionSolution = rootNode.ObjectBase.ItemCollisionSolution;
 
-					// The recursion returns on the first subfolder it finds. Any siblings after
-					// that subfolder are not visited.
-					return ProcessCollisionSolutions(node);
+					// The recursion stops the walk only when a subfolder fails. Otherwise the
+					// siblings after that subfolder are visited too.
+					if (!ProcessCollisionSolutions(node))
+					{
+						return false;
+					}
 				}
 				else if (node.ObjectBase is PackableSqlScript)
 				{
