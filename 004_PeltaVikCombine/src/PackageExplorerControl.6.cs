@@ -458,9 +458,14 @@ namespace PeltaVik.Combine
                     File.SetAttributes(this.PackageFile, System.IO.FileAttributes.Normal);    // just in case.
                 }
 
-                // The result is ignored; Save As still reports success when this save fails or is
-                // cancelled.
-                this.SavePackage(false);
+                // When this save fails or is cancelled, the package goes back to its old file and
+                // Save As reports failure.
+                if (!this.SavePackage(false))
+                {
+                    this.PackageFile = oldPackageFile;
+                    Package.PackageFileName = oldPackageFileName;
+                    return false;
+                }
 
                 // This is necessary to unbind items from the project,
                 // so that the dbs file can be overwritten while the package is closed.
@@ -555,8 +560,8 @@ namespace PeltaVik.Combine
 
             ControlledFile file = this.CurrentControlledFile;
             // Checkout is offered only for a controlled file that is in an open project, not
-            // checked out by this user, and can be checked out. Cancel returns true, so callers
-            // see a skipped save as success.
+            // checked out by this user, and can be checked out. Cancel returns false, so callers
+            // see that the save was not done.
             if (file != null && this.SourceControlHandler.ProjectOpen)
             {
                 if (file.IsControlled)
@@ -567,7 +572,7 @@ namespace PeltaVik.Combine
                         {
                             DialogResult rlt = MessageBox.Show(this, "Would you like to checkout the package before saving?", "Confirm", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                             if (rlt == DialogResult.Cancel)
-                                return true;
+                                return false;
 
                             if (rlt == DialogResult.Yes)
                             {
