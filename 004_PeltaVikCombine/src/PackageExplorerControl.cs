@@ -177,10 +177,10 @@ namespace PeltaVik.Combine
         {
 			get
 			{
-				if (this.ultraTree.StoreManager != null )
+				if (this.ultraTree.StoreManager != null && this.ultraTree.StoreManager.Stores.Count > 0)
 				{
-					// Unlike the other properties, this indexes store 0 without checking the
-					// count, so an empty store list throws here.
+					// Like the other properties, this checks the store count before indexing
+					// store 0, so an empty store list gives an empty path.
 					StoreBase storeBase = this.ultraTree.StoreManager.Stores[0];
 					// Stores that are not file based report an empty path, and setting the path on
 					// them has no effect.
@@ -193,7 +193,7 @@ namespace PeltaVik.Combine
 			}
 			set
             {
-				if (this.ultraTree.StoreManager != null)
+				if (this.ultraTree.StoreManager != null && this.ultraTree.StoreManager.Stores.Count > 0)
 				{
 					StoreBase storeBase = this.ultraTree.StoreManager.Stores[0];
 					if (storeBase is FileStore)
