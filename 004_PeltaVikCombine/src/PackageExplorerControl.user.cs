@@ -930,7 +930,8 @@ namespace PeltaVik.Combine
 						( null != cFile ) &&
 						( cFile.IsControlled ) &&
 						( !cFile.IsCheckedOutByMe ) &&
-						( !objectsToGetFromSCC.Contains( s.FullPath ) )
+						( !objectsToGetFromSCC.Contains( s.FullPath ) ) &&
+						( !getOnlyItemsMissingLocally || !File.Exists( s.FullPath ) )
 						)
 					{
 						objectsToGetFromSCC.Add( s.FullPath );
