@@ -257,10 +257,10 @@ namespace PeltaVik.Combine
 
                 if (bRefreshPackageSCC || bRefreshNoPackageSCC)
                 {
-                    // A changed folder map limits the refresh to the folder-mapped side. A change
-                    // on the package side alone refreshes both.
+                    // A change to the folder map alone limits the refresh to the folder-mapped
+                    // side. Any change on the package side refreshes both.
                     SourceControlRefreshType refreshSourceControlRefreshType =
-                        bRefreshNoPackageSCC ? SourceControlRefreshType.FolderMapped : SourceControlRefreshType.Both;
+                        (bRefreshNoPackageSCC && !bRefreshPackageSCC) ? SourceControlRefreshType.FolderMapped : SourceControlRefreshType.Both;
 
                     RefreshSCCStatusOfCurrentPackage(true, String.Empty, refreshSourceControlRefreshType);
                 }
