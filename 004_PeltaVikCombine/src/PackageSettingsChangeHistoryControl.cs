@@ -115,7 +115,9 @@ namespace PeltaVik.Combine
 					{
                         this.settings.RepositoryConnectionProperties = server.ConnectionProperties.Clone();
                         this.settings.RepositoryConnectionProperties.ApplicationName = "TorvoLio Combine (Repository)";
+                        isInit = true;
                         this.UpdateControls();
+                        isInit = false;
                     }
 				}
 		}
@@ -274,7 +276,9 @@ namespace PeltaVik.Combine
 			if (DialogResult.OK == dlg.ShowDialog(this))
 			{
                 this.settings.RepositoryConnectionProperties = dlg.ConnectionProperties;
+                isInit = true;
                 this.UpdateControls();
+                isInit = false;
             }
 		}
 

@@ -127,5 +127,44 @@ namespace PeltaVik.Tests.CombinePackages
 				Assert.Equal(string.Empty, settings.RepositoryConnectionProperties.UserID);
 			}
 		}
+
+		[Fact]
+		public void RepositoryPage_KeepsTheServerDatabaseAndSqlLoginChosenInTheAdvancedDialog()
+		{
+			TestHost.Ensure();
+			var settings = new PackageSettings();
+			settings.RepositoryConnectionProperties.DataSource = "127.0.0.1";
+			using (var host = new Form())
+			using (var page = new PackageSettingsChangeHistoryControl { Settings = settings })
+			using (var timer = new Timer { Interval = 100 })
+			{
+				host.Controls.Add(page);
+				host.Show();
+				timer.Tick += (s, e) =>
+				{
+					foreach (Form open in Application.OpenForms)
+						if (open is PeltaVik.UI.ConnectionPropertiesDialog<PeltaVik.ConnectionProperties.SqlConnectionProperties> dialog && dialog.Visible)
+						{
+							timer.Stop();
+							dialog.ConnectionProperties.DataSource = "127.0.0.1,1434";
+							dialog.ConnectionProperties.InitialCatalog = "CombineRepository";
+							dialog.ConnectionProperties.IntegratedSecurity = false;
+							dialog.ConnectionProperties.UserID = "deployer";
+							dialog.ConnectionProperties.Password = "secret";
+							dialog.DialogResult = DialogResult.OK;
+							break;
+						}
+				};
+				timer.Start();
+				Find<Button>(page, "advancedButton").PerformClick();
+
+				Assert.Equal("127.0.0.1,1434", settings.RepositoryConnectionProperties.DataSource);
+				Assert.Equal("CombineRepository", settings.RepositoryConnectionProperties.InitialCatalog);
+				Assert.False(settings.RepositoryConnectionProperties.IntegratedSecurity);
+				Assert.Equal("deployer", settings.RepositoryConnectionProperties.UserID);
+				Assert.Equal("secret", settings.RepositoryConnectionProperties.Password);
+				Assert.Equal("deployer", Find<TextBox>(page, "loginNameTextBox").Text);
+			}
+		}
 	}
 }
