@@ -33,10 +33,13 @@ namespace PeltaVik.Combine
 		/// <param name="appMustShutdown">if set to <c>true</c> the application must shutdown; otherwise, it can continue to run.</param>
 		public static void HandleUnknownException(Exception ex, bool appMustShutdown)
 		{
-			// External (COM/GDI) exceptions are dropped without logging or a message, so any
-			// exception derived from ExternalException never reaches the user.
-			if (ex is System.Runtime.InteropServices.ExternalException) return;
-			if (ex != null)
+			// External (COM/GDI) exceptions are logged under their own heading and then reported
+			// to the user like any other exception.
+			if (ex is System.Runtime.InteropServices.ExternalException)
+			{
+				Log.Error("External Exception", ex);
+			}
+			else if (ex != null)
 			{
 				Log.Error("Unknown Exception", ex);
 			}
