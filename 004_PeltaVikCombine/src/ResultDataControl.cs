@@ -911,7 +911,7 @@ namespace PeltaVik.Combine
 						{
 							firstValue = false;
 						}
-						sb.Append(cell.Text);
+						sb.Append(QuoteCsvValue(cell.Text));
 					}
 					sr.WriteLine(sb.ToString());
 
@@ -1088,11 +1088,22 @@ namespace PeltaVik.Combine
 
 		private void ExportToXLS(object state)
 		{
-			gridExcelExporter.Export(grid, state.ToString());
-
-			if (progressDialog != null)
+			try
 			{
-				progressDialog.Done();
+				gridExcelExporter.Export(grid, state.ToString());
+			}
+			catch (Exception ex)
+			{
+				ShowExportError(
+					"An error occurred while exporting the data.",
+					ex);
+			}
+			finally
+			{
+				if (progressDialog != null)
+				{
+					progressDialog.Done();
+				}
 			}
 		}
 
@@ -1153,11 +1164,11 @@ namespace PeltaVik.Combine
 					foreach (UltraGridCell cell in row.Cells)
 					{
 						sr.Write("      <");
-						sr.Write(cell.Column.Header.Caption);
+						sr.Write(GetXmlElementName(cell.Column.Header.Caption));
 						sr.Write(">");
 						sr.Write(System.Security.SecurityElement.Escape(cell.Text));
 						sr.Write("</");
-						sr.Write(cell.Column.Header.Caption);
+						sr.Write(GetXmlElementName(cell.Column.Header.Caption));
 						sr.WriteLine(">");
 					}
 					sr.WriteLine("    </Row>");
@@ -1197,6 +1208,28 @@ namespace PeltaVik.Combine
 					}
 				}
 			}
+		}
+
+		private static string QuoteCsvValue(string value)
+		{
+			if (value == null)
+			{
+				return string.Empty;
+			}
+			if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) == -1)
+			{
+				return value;
+			}
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
+		}
+
+		private static string GetXmlElementName(string caption)
+		{
+			if (string.IsNullOrEmpty(caption))
+			{
+				return "_";
+			}
+			return System.Xml.XmlConvert.EncodeLocalName(caption);
 		}
 
 		private class ExportToDBData
