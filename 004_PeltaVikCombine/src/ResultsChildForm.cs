@@ -424,9 +424,9 @@ namespace PeltaVik.Combine
 			try
 			{
 				toolManager.SetToolEnabled("filePopup", true);
-				// Save and Save As stay disabled in the main file menu for this form.
-				toolManager.SetToolEnabled("fileSave", false);
-				toolManager.SetToolEnabled("fileSaveAs", false);
+				// Save and Save As are enabled in the main file menu once the result has loaded.
+				toolManager.SetToolEnabled("fileSave", resultControl1.Enabled);
+				toolManager.SetToolEnabled("fileSaveAs", resultControl1.Enabled);
 				toolManager.SetToolEnabled("fileCloseFile", true);
 			}
 			catch (Exception ex)
