@@ -761,10 +761,10 @@ namespace PeltaVik.Combine
             // Restore the top line
             int newLineCount = this.editor.SyntaxEditor.Document.Lines.Count;
             // The old top line can lie past the end of a shorter new document, so it is clamped to
-            // the new line count.
-            if (line > newLineCount)
+            // the last line of the new document.
+            if (line >= newLineCount)
             {
-                line = newLineCount;
+                line = Math.Max(0, newLineCount - 1);
             }
 
             this.editor.SyntaxEditor.SelectedView.FirstVisibleDisplayLineIndex = line;
