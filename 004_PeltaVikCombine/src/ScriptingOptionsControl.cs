@@ -265,6 +265,7 @@ namespace PeltaVik.Combine
 				// transCheck is set.
 				if( transCheck.Checked )
 				{
+					scriptSettings.CreateSingleScript = true;
 					singleFileCheck.Checked = true;
 					singleFileCheck.Enabled = false;
 				}
@@ -302,7 +303,7 @@ namespace PeltaVik.Combine
 
 		private void UpdateSettingsFromControls()
 		{
-			if( updating )
+			if( updating || scriptSettings == null )
 				return;
 
 			updating = true;
