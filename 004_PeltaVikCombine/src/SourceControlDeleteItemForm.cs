@@ -501,9 +501,12 @@ namespace PeltaVik.Combine
 				TreeNode node;
 				if (newNode.Nodes.Count > 0)
 				{
-					node = newNode.Nodes[newNode.Nodes.Count - 1];
-					if (!RemoveUnusedBranches(node))
-						return false;
+					for (int index = newNode.Nodes.Count - 1; index >= 0; index--)
+					{
+						node = newNode.Nodes[index];
+						if (!RemoveUnusedBranches(node))
+							return false;
+					}
 				}
 
 				node = newNode;
