@@ -15,6 +15,7 @@ namespace PeltaVik.Combine
 		protected Image image;
 		protected SplashForm splashForm;
 		protected Thread workerThread;
+		private readonly ManualResetEvent formCreated = new ManualResetEvent(false);
 
 		#endregion
 
@@ -52,11 +53,12 @@ namespace PeltaVik.Combine
 		}
 
 		/// <summary>
-		/// Blocks until the splash thread ends, that is until ShowDialog returns. Precondition:
-		/// Show must have created splashForm.
+		/// Blocks until the splash thread ends, that is until ShowDialog returns. Waits first
+		/// until Show has created splashForm.
 		/// </summary>
 		public void Close()
 		{
+			this.formCreated.WaitOne();
 			splashForm.HideSplash = true;
 
 			this.workerThread.Join();
@@ -65,6 +67,7 @@ namespace PeltaVik.Combine
 		private void Show()
 		{
 			this.splashForm = new SplashForm(this.image);
+			this.formCreated.Set();
 			this.splashForm.ShowDialog();
 		}
 
