@@ -574,7 +574,7 @@ namespace PeltaVik.Containers
 			if ( object.ReferenceEquals( null, obj ) )
 				throw new ArgumentNullException( "obj" );
 
-			return string.Format( "{0}{1}{2}{3}", obj.ConnectionProperties.ServerName, obj.ConnectionProperties.InstanceName, obj.ConnectionProperties.ServerPort, obj.ConnectionProperties.InitialCatalog ).GetHashCode();
+			return StringComparer.OrdinalIgnoreCase.GetHashCode( string.Format( "{0}{1}{2}{3}", obj.ConnectionProperties.ServerName, obj.ConnectionProperties.InstanceName, obj.ConnectionProperties.ServerPort, obj.ConnectionProperties.InitialCatalog ) );
 		}
 	}
 }
