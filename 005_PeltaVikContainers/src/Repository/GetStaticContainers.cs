@@ -193,6 +193,13 @@ namespace PeltaVik.Containers.Repository
 				if (paramReturnValue.Value != null && paramReturnValue.Value != System.DBNull.Value)
 					ReturnValue = ((int)(paramReturnValue.Value));
 			}
+			catch
+			{
+				if (_ownsConnection)
+					conn.Dispose();
+
+				throw;
+			}
 			finally
 			{
 				// Only the command is disposed here. The reader still needs the connection, so the
