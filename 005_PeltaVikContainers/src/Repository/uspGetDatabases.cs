@@ -160,6 +160,11 @@ namespace PeltaVik.Containers.Repository
 				}
 
 			}
+			catch
+			{
+				if (_ownsConnection) conn.Dispose();
+				throw;
+			}
 			finally
 			{
 				cmd.Dispose();
