@@ -137,10 +137,9 @@ namespace PeltaVik.Containers.Variables
         /// <param name="name">a variable name</param>
         public static bool IsValid(string name)
         {
-            // This uses plain Equals, which is case-sensitive, while TryGetValue and the
-            // FindVariables set ignore case; a token that differs only in case is resolved but
-            // reported as invalid.
-            return GetValues().Any(variable => variable.Name.Equals(name));
+            // This ignores case in the same way as TryGetValue, so a token that differs only in
+            // case is both resolved and reported as valid.
+            return GetValues().Any(variable => variable.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -171,5 +171,15 @@ namespace PeltaVik.Tests.Containers
 			Assert.Equal(new[] { "a_b", "Name", "x_y" }, found.OrderBy(n => n));
 			Assert.Null(EnvironmentVariable.FindVariables(string.Empty));
 		}
+
+		[Fact]
+		public void SystemVariableInAnotherCaseIsReplacedAndNotReportedInvalid()
+		{
+			const string text = "use [<%container_databasename%>]";
+			var database = new MsSqlDatabaseInfo { DataSource = @"SRV1\INST", DatabaseName = "SalesDb" };
+
+			Assert.Equal("use [SalesDb]", SystemVariable.ReplaceVariables(text, database, null, null).Text);
+			Assert.Empty(SystemVariable.FindVariables(text, true));
+		}
 	}
 }
