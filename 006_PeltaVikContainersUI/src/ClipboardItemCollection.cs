@@ -306,6 +306,19 @@ namespace PeltaVik.Containers.UI
                 }
             }
 
+            public override object Clone()
+            {
+                rwLock.AcquireReaderLock(Timeout);
+                try
+                {
+                    return collection.Clone();
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
             public override int AddRange(ClipboardItem[] x)
             {
                 rwLock.AcquireWriterLock(Timeout);
@@ -443,6 +456,11 @@ namespace PeltaVik.Containers.UI
             {
                 throw new NotSupportedException("This is a Read Only Collection " +
                       "and can not be modified");
+            }
+
+            public override object Clone()
+            {
+                return mCollection.Clone();
             }
 
             public override int AddRange(ClipboardItem[] x)
@@ -914,13 +932,14 @@ namespace PeltaVik.Containers.UI
         {
             // Uses >= where > would suffice, so an add that exactly fills the array still grows
             // it.
-            if ((mCount + x.Count) >= mArray.Length)
-                EnsureCapacity(mCount + x.Count);
+            int count = x.Count;
+            if ((mCount + count) >= mArray.Length)
+                EnsureCapacity(mCount + count);
 
-            // Reads the source's mArray directly, so a Synchronized or ReadOnly wrapper passed as
-            // x has a null array, and the copy throws.
-            Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
-            mCount += x.Count;
+            // Copies through the source's CopyTo, so a Synchronized or ReadOnly wrapper passed as
+            // x forwards to its wrapped collection.
+            x.CopyTo(mArray, mCount);
+            mCount += count;
 
             unchecked
             {
