@@ -31,8 +31,8 @@ namespace PeltaVik.ExecutionPlan.UI
 
         private FlowChartControl flowChart;
         /// <summary>
-        /// Designer container; in Dispose, the icon images are freed only when this is non-null,
-        /// because DisposeIconHash is called inside that check.
+        /// Designer container; Dispose disposes it only when it is non-null. The icon images are
+        /// freed separately.
         /// </summary>
         private System.ComponentModel.Container components = null;
         /// <summary>
@@ -989,6 +989,10 @@ namespace PeltaVik.ExecutionPlan.UI
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+            }
+
+            if (disposing && null != this.iconHash)
+            {
                 this.DisposeIconHash();
             }
 
