@@ -199,6 +199,13 @@ namespace PeltaVik.ExecutionPlan.UI
                 }
             }
 
+            if (0 == cornerLength)
+            {
+                // No arc to draw, so the outline is a plain rectangle.
+                path.AddRectangle(new Rectangle(origin, size));
+                return path;
+            }
+
             // Angles are in degrees clockwise from the positive x axis; the four sweeps of 90
             // trace the outline clockwise from the left side.
             path.AddArc(origin.X, origin.Y, cornerLength, cornerLength, 180, 90); // Top-left.
