@@ -19,6 +19,8 @@ namespace PeltaVik.Harvest.Engine
 
         private bool RepositoryAutoSaveResultEnabled { get; }
 
+        private readonly object databasesLock = new object();
+
         public DBSet(bool repositoryAutoSaveResultEnabled)
         {
             this.RepositoryAutoSaveResultEnabled = repositoryAutoSaveResultEnabled;
@@ -36,35 +38,41 @@ namespace PeltaVik.Harvest.Engine
         /// <param name="createNew">Indicates whether to create or not if it doesn't exits.</param>
         public DBSetExecutioner FindDBSetExecutioner(MsSqlDatabaseInfo dbInfo, bool createNew)
         {
-            // This is a linear search, so each lookup costs one comparison per database already in
-            // the set.
-            foreach (ExecutionerBase entry in this.DatabasesToExecute)
+            lock (this.databasesLock)
             {
-                var dbEntry = (DBSetExecutioner)entry;
-                // Databases are matched with MsSqlDatabaseInfoComparer rather than by reference,
-                // so equal infos share one DBSetExecutioner.
-                if (new MsSqlDatabaseInfoComparer().Equals(dbInfo, dbEntry.DBInfo))
+                // This is a linear search, so each lookup costs one comparison per database already in
+                // the set.
+                foreach (ExecutionerBase entry in this.DatabasesToExecute)
                 {
+                    var dbEntry = (DBSetExecutioner)entry;
+                    // Databases are matched with MsSqlDatabaseInfoComparer rather than by reference,
+                    // so equal infos share one DBSetExecutioner.
+                    if (new MsSqlDatabaseInfoComparer().Equals(dbInfo, dbEntry.DBInfo))
+                    {
+                        return dbEntry;
+                    }
+                }
+
+                if (createNew)
+                {
+                    // A new entry takes over this set's auto-save flag, so every database in the set
+                    // stores results the same way.
+                    var dbEntry = new DBSetExecutioner(dbInfo, this.RepositoryAutoSaveResultEnabled);
+                    this.DatabasesToExecute.Add(dbEntry);
                     return dbEntry;
                 }
-            }
-
-            if (createNew)
-            {
-                // A new entry takes over this set's auto-save flag, so every database in the set
-                // stores results the same way.
-                var dbEntry = new DBSetExecutioner(dbInfo, this.RepositoryAutoSaveResultEnabled);
-                this.DatabasesToExecute.Add(dbEntry);
-                return dbEntry;
-            }
             
-            // Returns null only when no match exists and createNew is false.
-            return null;
+                // Returns null only when no match exists and createNew is false.
+                return null;
+            }
         }
 
         public void RemoveDBSetExecutioner(DBSetExecutioner dbEntry)
         {
-            this.DatabasesToExecute.Remove(dbEntry);
+            lock (this.databasesLock)
+            {
+                this.DatabasesToExecute.Remove(dbEntry);
+            }
         }
     }
 }
