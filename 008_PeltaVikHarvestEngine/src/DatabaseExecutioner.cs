@@ -377,6 +377,7 @@ namespace PeltaVik.Harvest.Engine
 					if (sc.Count > 0)
 					{
 						string executionCommand = string.Empty;
+						string showPlanTextOff = string.Empty;
 
 						// Each branch builds a SET prefix that is run before the batches and a
 						// matching suffix in executionCommand that undoes it afterwards.
@@ -472,8 +473,10 @@ namespace PeltaVik.Harvest.Engine
 							}
 							else if (ConnectionSettings.ShowPlanText)
 							{
-								newCommand = newCommand.PrependLine("SET SHOWPLAN_TEXT ON");
-								executionCommand = executionCommand.AppendLine("SET SHOWPLAN_TEXT OFF");
+								// SHOWPLAN_TEXT must be the only statement in its batch.
+								command.CommandText = "SET SHOWPLAN_TEXT ON";
+								command.ExecuteNonQuery();
+								showPlanTextOff = "SET SHOWPLAN_TEXT OFF";
 							}
 
 							command.CommandText = newCommand;
@@ -696,6 +699,12 @@ namespace PeltaVik.Harvest.Engine
 						{
 							command.CommandText = executionCommand;
 							command.ExecuteNonQuery();
+
+							if (showPlanTextOff.Length > 0)
+							{
+								command.CommandText = showPlanTextOff;
+								command.ExecuteNonQuery();
+							}
 						}
 
 						InternalDatabaseExecute(connection, DataSet);
@@ -820,6 +829,8 @@ namespace PeltaVik.Harvest.Engine
 				if (connection == null)
 				{
 					Connect();
+					if (connection == null)
+						return;
 				}
 				else if (ConnectionState.Open != connection.State)
 				{
@@ -865,12 +876,14 @@ namespace PeltaVik.Harvest.Engine
 
 		/// <summary>
 		/// Any existing connection is dropped first. If a run is active, the drop is put off until
-		/// the run ends. The StateChange handler applies the session settings on every open,
-		/// including reopens of a pooled connection.
+		/// the run ends, and the run's connection is kept as it is. The StateChange handler applies
+		/// the session settings on every open, including reopens of a pooled connection.
 		/// </summary>
 		protected void Connect(bool cancelExecuting)
 		{
 			Disconnect(cancelExecuting);
+			if (connection != null)
+				return;
 			connection = new SqlConnection(databaseInfo.ConnectionProperties.ConnectionString);
 			connection.InfoMessage += connection_InfoMessage;
 			connection.StateChange += connection_StateChange;
