@@ -133,7 +133,7 @@ namespace PeltaVik.Harvest.Engine
 		{
 			get
 			{
-				return mArray.SyncRoot;
+				return this;
 			}
 		} // SyncRoot
 
@@ -382,7 +382,7 @@ namespace PeltaVik.Harvest.Engine
 			}
 
 			// Only the source's first Count slots are read, never its spare capacity.
-			Array.Copy(collection.mArray, 0, mArray, mCount, collection.Count);
+			collection.CopyTo(mArray, mCount);
 			mCount += collection.Count;
 			++mVersion;
 			return mCount;
