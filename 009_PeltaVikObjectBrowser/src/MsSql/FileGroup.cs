@@ -193,9 +193,9 @@ namespace PeltaVik.ObjectBrowser.MsSql
 		{
 			try
 			{
-				// Size is taken as megabytes here. Any exception, not only SmoException, leaves
-				// the value empty.
-				size = FileSizeEx.ConvertMegabyteToString( SMOFileGroup.Size );
+				// SMO reports the size in kilobytes; it is converted to megabytes here. Any exception,
+				// not only SmoException, leaves the value empty.
+				size = FileSizeEx.ConvertMegabyteToString( SMOFileGroup.Size / 1024 );
 			}
 			catch ( Exception )
 			{
