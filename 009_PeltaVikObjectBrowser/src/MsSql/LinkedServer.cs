@@ -151,7 +151,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 			{
                 // Loaded on first read only, because the date is fetched separately from the other
                 // properties.
-                if ( false == this.dateLastModifiedLoaded ) { this.LoadDateLastModified( ); }
+                if ( false == this.dateLastModifiedLoaded && null != this.SMOLinkedServer ) { this.LoadDateLastModified( ); }
 
 				// An empty value is shown as "N/A"; it means the date was never loaded or could
 				// not be read.
