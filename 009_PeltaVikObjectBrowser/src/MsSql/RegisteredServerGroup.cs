@@ -41,6 +41,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     if (value != SmoServerGroup.Description)
                     {
                         SmoServerGroup.Description = value;
+                        SmoServerGroup.Alter();
                     }
                 }
             }
