@@ -773,6 +773,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
 							if ( null != column.DefaultConstraint )
 							{
 								DefaultConstraint constraint = new DefaultConstraint( column.DefaultConstraint );
+								constraint.Server = this.Server;
 								constraints.Add( constraint );
 							}
 						}
