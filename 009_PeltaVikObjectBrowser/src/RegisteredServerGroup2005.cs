@@ -31,6 +31,7 @@ namespace PeltaVik.ObjectBrowser.MsSql
                 if (SmoServerGroup != null && value != SmoServerGroup.Description)
                 {
                     SmoServerGroup.Description = value;
+                    SmoServerGroup.Alter();
                 }
             }
         }
