@@ -122,6 +122,7 @@ public class uspCheckCHUserPermissions : ICancelable
 		{
             _currentCommand = new SqlCommand();
             _currentCommandStop = false;
+            this._returnValue = 0;
 			SqlConnection myConnection = GetConnection();
 		
 			try
@@ -134,7 +135,7 @@ public class uspCheckCHUserPermissions : ICancelable
 				SqlParameter returnParameter = _currentCommand.Parameters.Add("@RETURN_VALUE", SqlDbType.Int);
 				returnParameter.Direction = ParameterDirection.ReturnValue;
 
-        // The stop checks return early with ReturnValue unchanged, so a cancelled check looks like
+        // The stop checks return early with ReturnValue reset to 0, so a cancelled check looks like
         // a failure when ReturnValue is not 1.
         if (_currentCommandStop)
         {
@@ -177,6 +178,7 @@ public class uspCheckCHUserPermissions : ICancelable
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			this._ownsConnection = true;
 			if (this.Connection != null)
 			{
 				this._ownsConnection = false;
