@@ -496,9 +496,9 @@ namespace PeltaVik.Packages.Repository
       }
       finally
       {
-       // Only a connection created by this instance is closed and disposed. A supplied one is left
-       // to its owner.
-       if (_ownsConnection)
+       // Only a connection created by this instance is closed and disposed, and only when no reader
+       // was returned; a returned reader closes it. A supplied one is left to its owner.
+       if (_ownsConnection && null == returnValue)
        {
         if (cn.State == ConnectionState.Open)
         {
@@ -519,14 +519,14 @@ namespace PeltaVik.Packages.Repository
     {
       if (null != this.Connection)
       {
-        // Once a Connection has been supplied and used, this flag stays false for the life of the
-        // instance.
+        // A supplied Connection is not this instance's own.
         _ownsConnection = false;
         return this.Connection;
       }
       else
       {
         // ConnectionString must be usable here whenever Connection is null.
+        _ownsConnection = true;
         return new SqlConnection(this.ConnectionString);
       }
     }
