@@ -32,9 +32,9 @@ namespace PeltaVik.Packages.Repository
 		}
 		protected string _connectionString = string.Empty;
 		/// <summary>
-		/// Starts true and is cleared by GetConnection once an external Connection is used; it is
-		/// never set back to true, so later runs on this instance will not dispose any connection
-		/// they create.
+		/// Starts true and is cleared by GetConnection when an external Connection is used; it is
+		/// set back to true whenever GetConnection creates its own connection, so that connection
+		/// is disposed.
 		/// </summary>
 		protected bool _ownsConnection = true;
 
@@ -512,6 +512,7 @@ namespace PeltaVik.Packages.Repository
 				return Connection;
 			}
 
+			_ownsConnection = true;
 			return new SqlConnection(ConnectionString);
 		}
 		#endregion
