@@ -283,10 +283,10 @@ namespace PeltaVik.Packages.Repository
         if (_combineResultsStreamSet || this.combineResultsStream != null)
 		{
             
-			if(compressData)
+			if(compressData && this.combineResultsStream != null)
 			{
-			    // With compression, the text is encoded as UTF-8 and then gzipped. Setting the
-			    // property explicitly to null reaches GetBytes and throws ArgumentNullException.
+			    // With compression, the text is encoded as UTF-8 and then gzipped. An explicit
+			    // null takes the plain path below and is sent as a database null.
 			    byte[] combineResultsStreamZipBytes = System.Text.Encoding.UTF8.GetBytes(this.combineResultsStream);
 				using (MemoryStream compressStream = new MemoryStream())
 				{
@@ -306,7 +306,7 @@ namespace PeltaVik.Packages.Repository
 			{
 			    // Uncompressed text can be up to 2^30 - 1 characters, the NText maximum.
 			    combineResultsStreamSqlParam.Size = 1073741823;
-				combineResultsStreamSqlParam.Value = combineResultsStream;
+				combineResultsStreamSqlParam.Value = (object)combineResultsStream ?? DBNull.Value;
                 combineResultsStreamZIPSqlParam.Value = DBNull.Value;
 			}
 		}
@@ -321,10 +321,9 @@ namespace PeltaVik.Packages.Repository
         if (_combinePackageStreamSet || this.combinePackageStream != null)
 		{
             
-			if(compressData)
+			if(compressData && this.combinePackageStream != null)
 			{
-			    // An explicit null with compression requested throws here before anything reaches
-			    // the database.
+			    // An explicit null takes the plain path below and is sent as a database null.
 			    byte[] combinePackageStreamZipBytes = System.Text.Encoding.UTF8.GetBytes(this.combinePackageStream);
 				using (MemoryStream compressStream = new MemoryStream())
 				{
@@ -341,7 +340,7 @@ namespace PeltaVik.Packages.Repository
 			else
 			{
 			    combinePackageStreamSqlParam.Size = 1073741823;
-				combinePackageStreamSqlParam.Value = combinePackageStream;
+				combinePackageStreamSqlParam.Value = (object)combinePackageStream ?? DBNull.Value;
                 combinePackageZIPStreamSqlParam.Value = DBNull.Value;
 			}
 		}
@@ -382,12 +381,13 @@ namespace PeltaVik.Packages.Repository
     {
       if (null != this.Connection)
       {
-        // After this, the instance never treats a connection as its own again.
+        // A supplied connection is not this instance's own.
         _ownsConnection = false;
         return this.Connection;
       }
       else
       {
+        _ownsConnection = true;
         return new SqlConnection(this.ConnectionString);
       }
     }
