@@ -184,7 +184,7 @@ namespace PeltaVik.Packages
 
             // The runner lines call cpaexec without a path, so the batch first changes to this
             // assembly's directory. The quotes keep paths that contain spaces intact.
-            sb.Append(@"cd ");
+            sb.Append(@"cd /d ");
             sb.Append('\"');
             Assembly assembly = Assembly.GetExecutingAssembly();
             sb.Append(Path.GetDirectoryName(assembly.Location));
