@@ -154,7 +154,7 @@ namespace PeltaVik.Packages
 
             // The name is checked against both existing tasks and existing .bat files, so a
             // leftover batch file also blocks creation.
-            if (ScheduledTask.Exists(shortTaskName, true, true))
+            if (ScheduledTask.Exists(GetShortTaskName(longTaskName), true, true))
             {
                 string message = string.Format("A task with the name '{0}' already exists", longTaskName);
                 throw new ApplicationException(message);
@@ -260,7 +260,7 @@ namespace PeltaVik.Packages
                 string[] filenames = Directory.GetFiles(ScheduledTaskSettings.Instance.BatchFilePathResolved, "*.bat");
                 foreach (string filename in filenames)
                 {
-                    dict[GetShortTaskName(filename)] = null;
+                    dict[GetShortTaskName(Path.GetFileName(filename))] = null;
                 }
             }
 

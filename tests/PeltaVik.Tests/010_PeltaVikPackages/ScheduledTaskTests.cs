@@ -50,11 +50,34 @@ namespace PeltaVik.Tests.Packages
 			Assert.Equal(new TimeSpan(2, 30, 0), next.TimeOfDay);
 			Assert.Equal(package.PackageFile, task.GetScheduledPackages().Single().PackageFile);
 			Assert.Throws<ApplicationException>(() => ScheduledTask.Create("nightly", "", user, "", true, new List<ScheduledPackage> { package }, triggers, 10));
+			// The name as typed, with spaces around it or with the prefix, is the same task: the existing one and its
+			// batch file stay.
+			Assert.Throws<ApplicationException>(() => ScheduledTask.Create(" Nightly ", "", user, "", true, new List<ScheduledPackage> { package }, triggers, 10));
+			Assert.Throws<ApplicationException>(() => ScheduledTask.Create(ScheduledTask.GetLongTaskName("Nightly"), "", user, "", true, new List<ScheduledPackage> { package }, triggers, 10));
+			Assert.Single(ScheduledTask.GetScheduledTasks());
+			Assert.True(File.Exists(task.GetBatchFileName()));
 
 			string batchFile = task.GetBatchFileName();
 			task.Delete();
 			Assert.Empty(ScheduledTask.GetScheduledTasks());
 			Assert.False(File.Exists(batchFile));
+		}
+
+		/// <summary>
+		/// A batch file left in the batch folder under a task's name blocks a new task of that name and is kept as it is.
+		/// </summary>
+		[Fact]
+		public void LeftoverBatchFileBlocksANewTaskOfItsName()
+		{
+			string batchFile = Path.Combine(dir, ScheduledTask.GetLongTaskName("Weekly") + ".bat");
+			File.WriteAllText(batchFile, "rem kept");
+			var package = new ScheduledPackage { PackageFile = Path.Combine(dir, "Weekly.cpa"), EnvironmentPath = @"Store\Production" };
+			string user = Environment.UserDomainName + @"\" + Environment.UserName;
+
+			Assert.True(ScheduledTask.Exists("Weekly", false, true));
+			Assert.Throws<ApplicationException>(() => ScheduledTask.Create("Weekly", "", user, "", true, new List<ScheduledPackage> { package }, new List<Trigger> { new DailyTrigger(3, 0, 1) }, 10));
+			Assert.Empty(ScheduledTask.GetScheduledTasks());
+			Assert.Equal("rem kept", File.ReadAllText(batchFile));
 		}
 	}
 }
