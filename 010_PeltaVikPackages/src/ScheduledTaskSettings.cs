@@ -293,10 +293,17 @@ namespace PeltaVik.Packages
         public bool SaveToChangeHistory
         {
             get { return this.saveToChangeHistory; }
-            // Unlike every other setter, this one never raises OnSettingsChanged. Changing it
-            // alone does not trigger the change notification, and it is saved only when another
-            // change or save happens.
-            set { this.saveToChangeHistory = value; }
+            // Like every other setter, this one raises OnSettingsChanged. Changing it
+            // alone triggers the change notification, so it is saved like the other
+            // settings.
+            set
+            {
+                if (value != this.saveToChangeHistory)
+                {
+                    this.saveToChangeHistory = value;
+                    OnSettingsChanged();
+                }
+            }
         }
 
         /// <summary>Represents whether or not to test connectivity when creating new scheduled Packages.</summary>
