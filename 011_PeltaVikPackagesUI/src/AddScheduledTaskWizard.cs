@@ -669,6 +669,7 @@ namespace PeltaVik.Packages.UI
             simpleEditEnvironmentVariableCollectionControl.Visible = true;
             editPackageEnvironmentVariablesControl1.Visible = false;
             editPackageEnvironmentVariablesControl1.SetPackage(null, null);
+            skipPackageVariablesWizardPage = false;
 			skipValidatePackageMainWizardPage = false;
 
 			if (!ValidatePackageMainWizardPage(true))
