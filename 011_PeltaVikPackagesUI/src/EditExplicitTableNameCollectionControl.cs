@@ -121,7 +121,10 @@ namespace PeltaVik.Packages.UI
         void descriptionText_KeyDown(object sender, KeyEventArgs e)
         {
             if (Keys.Return == e.KeyCode)
+            {
+                e.SuppressKeyPress = true;
                 updateButton.PerformClick();
+            }
         }
 
         void idEditor_KeyDown(object sender, KeyEventArgs e)
