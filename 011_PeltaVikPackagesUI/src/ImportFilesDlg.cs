@@ -97,6 +97,8 @@ namespace PeltaVik.Packages.UI {
         private FolderBrowserDialog _folderBrowserDialog;
         private readonly SimpleThreadPool threadPool = new SimpleThreadPool(1);
         protected bool _Done = false;
+        private List<ImportInfo> _importSnapshot = new List<ImportInfo>();
+        private bool _createFoldersOnImport;
 
         readonly SFCCIManaged _sourceControlHandler;
        
@@ -194,6 +196,11 @@ namespace PeltaVik.Packages.UI {
         /// </summary>
         public void LaunchAddToPackage() {
             _fileList.ListViewItemSorter = new FileListItemComparer(1 /* column */, true /* sort ascending */);
+            var snapshot = new List<ImportInfo>();
+            foreach (ListViewItem listItem in _fileList.Items)
+                snapshot.Add(listItem.Tag as ImportInfo);
+            _importSnapshot = snapshot;
+            _createFoldersOnImport = _cbCreateFolders.Checked;
             WaitCallback work = new WaitCallback(this.AddFilesToPackage);
             threadPool.QueueUserWorkItem(work);
         }
@@ -266,10 +273,9 @@ namespace PeltaVik.Packages.UI {
 			PackableFolder currNode = null;
 			List<PackableSqlScript> addedScripts = new List<PackableSqlScript>();
 
-			for (int i = 0; i < _fileList.Items.Count; ++i) {
+			for (int i = 0; i < _importSnapshot.Count; ++i) {
 				try {
-					ListViewItem item = _fileList.Items[i];
-					var info = item.Tag as ImportInfo;
+					var info = _importSnapshot[i];
 					PackableFolder	cn = _folder;
 					
 					// Create the "main" folder to hold this file and its children folders
@@ -279,7 +285,7 @@ namespace PeltaVik.Packages.UI {
 					if (string.Compare(folderName, Path.GetPathRoot(folderName), true) == 0) {
 						folderName = string.Format("{0} Drive", folderName.Substring(0, 1));						
 					}
-					if (_cbCreateFolders.Checked) {
+					if (_createFoldersOnImport) {
 					    // The main folder is looked up again only when the root name changes
 					    // (case-insensitive), so consecutive items from the same root share it.
 					    if (null == currNode || string.Compare(folderName, currNode.Name, true) != 0) {
@@ -372,7 +378,7 @@ namespace PeltaVik.Packages.UI {
 				finally {
 					// Passes the total count and the zero-based index. Handler errors are logged
 					// so the remaining files still import.
-					try { OnImportFile(new ImportFileEventArgs(_fileList.Items.Count, i)); } catch (Exception exException) { Lawg.Error(log, exException); }
+					try { OnImportFile(new ImportFileEventArgs(_importSnapshot.Count, i)); } catch (Exception exException) { Lawg.Error(log, exException); }
 				}
 			}
             AddComplete(addedScripts);
@@ -937,7 +943,7 @@ namespace PeltaVik.Packages.UI {
 					item.Selected = true;
 				_fileList.EndUpdate();
 			}
-			if (Keys.Delete == e.KeyCode) {
+			if (Keys.Delete == e.KeyCode && !_pattern.Focused) {
 				_removeFilesButton_Click(sender, e);
 			}
         }
