@@ -256,7 +256,18 @@ namespace PeltaVik.Packages.UI
         /// </summary>
         private void okButton_Click( object sender, EventArgs e )
         {
-            string archiveFile = this.FileName;
+            string archiveFile;
+            try
+            {
+                archiveFile = this.FileName;
+            }
+            catch (ArgumentException)
+            {
+                MessageBox.Show(this,
+                    "The Package name or location contains characters that are not valid in a path.",
+                    "TorvoLio Combine", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
 
             // This is kept for the folder check below, which treats replacing an existing file
             // differently.
