@@ -317,7 +317,7 @@ namespace PeltaVik.Packages.UI
 							htNodes.Add(pFolder.Key.ToString(), pNode);
 
 					// and ofcourse add all the child nodes
-					CollectChildNodesOfCurrentBranch(pNode, htNodes);
+					CollectChildNodesOfCurrentBranch(pNode, htNodes, collectScriptsOnly);
 				}
 				else 
 				{
