@@ -95,9 +95,7 @@ namespace PeltaVik.Scheduling.UI
 				if (this.untilTimeRadio.Checked)
 				{
 					DateTime unitl = DateTimeEx.Create(this.startDate.Value, this.startDateTime, true);
-					DateTime nextStartTime = this.endCheck.Checked
-						? DateTimeEx.Create(this.endDate.Value, this.untilTime.Value, true)
-						: this.untilTime.Value;
+					DateTime nextStartTime = DateTimeEx.Create(this.startDate.Value, this.untilTime.Value, true);
 					if (nextStartTime > unitl)
 						return (int)(nextStartTime - unitl).TotalMinutes;
 					return 0;

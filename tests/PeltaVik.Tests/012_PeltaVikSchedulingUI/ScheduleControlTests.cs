@@ -8,6 +8,27 @@ namespace PeltaVik.Tests.Scheduling
 	[Collection("Windows Forms")]
 	public class ScheduleControlTests
 	{
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		// The repetition runs from the start time to the until time of the same day, with or without an end date.
+		[Fact]
+		public void RepetitionUntilATimeLastsFromTheStartTimeToThatTimeOfTheDay()
+		{
+			using (var dialog = new ScheduleAdvancedDialog())
+			{
+				dialog.AdvancedOptions = new TriggerAdvancedOptions { BeginDate = new DateTime(2027, 3, 1), StartTime = new DateTime(2027, 3, 1, 9, 0, 0), HasEndDate = true, EndDate = new DateTime(2027, 3, 31), IntervalMinutes = 30, DurationMinutes = 60 };
+				Field<System.Windows.Forms.RadioButton>(dialog, "untilTimeRadio").Checked = true;
+				Field<System.Windows.Forms.DateTimePicker>(dialog, "untilTime").Value = DateTime.Today.AddHours(17);
+
+				Assert.Equal(480, dialog.AdvancedOptions.DurationMinutes);
+				Field<System.Windows.Forms.CheckBox>(dialog, "endCheck").Checked = false;
+				Assert.Equal(480, dialog.AdvancedOptions.DurationMinutes);
+			}
+		}
+
 		[Fact]
 		public void WeeklyScheduleReadsBackWithItsDaysWeeksAndRepetition()
 		{
