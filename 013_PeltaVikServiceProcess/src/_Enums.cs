@@ -17,19 +17,19 @@ namespace PeltaVik.ServiceProcess {
         [Description("Unknown")]
         Unknown = 0,
         [Description("Stopped")]
-        Stopped = ServiceControllerStatus.Stopped,
+        Stopped = (int)ServiceControllerStatus.Stopped,
         [Description("Stop Pending")]
-        StopPending = ServiceControllerStatus.StopPending,
+        StopPending = (int)ServiceControllerStatus.StopPending,
         [Description("Start Pending")]
-        StartPending = ServiceControllerStatus.StartPending,
+        StartPending = (int)ServiceControllerStatus.StartPending,
         [Description("Running")]
-        Running = ServiceControllerStatus.Running,
+        Running = (int)ServiceControllerStatus.Running,
         [Description("Continue Pending")]
-        ContinuePending = ServiceControllerStatus.ContinuePending,
+        ContinuePending = (int)ServiceControllerStatus.ContinuePending,
         [Description("Pause Pending")]
-        PausePending = ServiceControllerStatus.PausePending,
+        PausePending = (int)ServiceControllerStatus.PausePending,
         [Description("Paused")]
-        Paused = ServiceControllerStatus.Paused,
+        Paused = (int)ServiceControllerStatus.Paused,
     }
 
     public enum ManagedServiceStopResult {
