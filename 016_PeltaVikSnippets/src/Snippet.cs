@@ -152,8 +152,10 @@ namespace PeltaVik.Snippets
                 // read.
                 xtrSnippet.XmlResolver = null;
 
-                while (xtrSnippet.Read())
+                bool advanced = false;
+                while (advanced || xtrSnippet.Read())
 				{
+                    advanced = false;
                     if (xtrSnippet.NodeType == XmlNodeType.Element)
                     {
                         // Kept so the error dialog can show which element was being read when
@@ -207,6 +209,7 @@ namespace PeltaVik.Snippets
                             // Unlike ReadString, this leaves the reader past the Code end tag
                             // rather than on it.
                             _snippetCode = xtrSnippet.ReadElementContentAsString();
+                            advanced = true;
                             continue;
                         }
                     }
