@@ -159,10 +159,10 @@ namespace PeltaVik.Snippets
 
         public override ObjectBase GetItem( string relativePath )
         {
-            // A folder with no path or no items is loaded from the given path before the lookup,
-            // so the lookup works on a folder not yet read.
-            if( folderName.Length == 0 || Items.Count == 0 )
-                LoadFromFile( relativePath );
+            // A folder with a path that has not been read yet is loaded from its own path before
+            // the lookup, so the lookup works on a folder not yet read.
+            if( folderName.Length > 0 && !_loaded )
+                LoadFromFile( folderName );
 
             return base.GetItem( relativePath );
         }
