@@ -134,6 +134,8 @@ namespace PeltaVik.UI
                 // raw copy below assumes the DIB and the image list share dimensions.
                 if (bitmap.Size != imageList.ImageSize)
                     bitmap = new System.Drawing.Bitmap(bitmap, imageList.ImageSize.Width, imageList.ImageSize.Height);
+                else
+                    bitmap = new System.Drawing.Bitmap(bitmap);
 
                 // A DIB with a positive height is stored bottom-up, so the pixels are flipped
                 // vertically before copying to land the right way up in the image list.
