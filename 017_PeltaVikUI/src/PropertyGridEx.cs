@@ -66,8 +66,8 @@ namespace PeltaVik.UI
             get
             {
                 // This reaches PropertyGrid's non-public "gridView" field through reflection.
-                // BaseType is PropertyGrid only when the runtime type is PropertyGridEx itself.
-                Type type = this.GetType().BaseType;
+                // The field is looked up on PropertyGrid, whatever the runtime type is.
+                Type type = typeof(PropertyGrid);
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 FieldInfo fieldInfo = type.GetField("gridView", flags);
                 object gridView;
@@ -88,7 +88,7 @@ namespace PeltaVik.UI
             }
             set
             {
-                Type type = this.GetType().BaseType;
+                Type type = typeof(PropertyGrid);
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 FieldInfo fieldInfo = type.GetField("gridView", flags);
                 object gridView;
@@ -167,7 +167,7 @@ namespace PeltaVik.UI
         /// </summary>
         public void SetScrollOffset(int offset)
         {
-            Type type = this.GetType().BaseType;
+            Type type = typeof(PropertyGrid);
             BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             FieldInfo fieldInfo = type.GetField("gridView", flags);
             object gridView = fieldInfo.GetValue(this);
@@ -196,7 +196,7 @@ namespace PeltaVik.UI
                     }
 
                     if ((null == customTool.Name && null == customTool.Type)
-                        || (name == customTool.Name || type == customTool.Type || type.IsSubclassOf(customTool.Type)))
+                        || (name == customTool.Name || (null != customTool.Type && (type == customTool.Type || (null != type && type.IsSubclassOf(customTool.Type))))))
                     {
                         tools.Add(customTool);
                     }
