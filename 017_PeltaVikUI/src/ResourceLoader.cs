@@ -78,7 +78,7 @@ namespace PeltaVik.UI
 				{
 					// Reinterprets the locked pixels as Format32bppArgb, because the bitmap from
 					// FromHbitmap does not treat the fourth byte as alpha.
-					Bitmap ret = new Bitmap(bmpData.Width, bmpData.Height, bmpData.Stride, PixelFormat.Format32bppArgb, bmpData.Scan0);
+					Bitmap ret = new Bitmap(new Bitmap(bmpData.Width, bmpData.Height, bmpData.Stride, PixelFormat.Format32bppArgb, bmpData.Scan0));
 					bmp.UnlockBits(bmpData);
 					bmp = ret;
 				}
@@ -185,6 +185,11 @@ namespace PeltaVik.UI
 					s.Seek(0, SeekOrigin.Begin);
 					Icon icon = new Icon(s, 16, 16);
 					img = ConvertIcon(icon);
+				}
+				else
+				{
+					// The image reads from the stream for its lifetime, so the stream stays open.
+					s = null;
 				}
 			}
 			finally
