@@ -213,7 +213,7 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 
 			// Cancelling the expand keeps the node closed while items load on a pool thread;
 			// EndLoadDynamicItems expands it again afterwards.
-			if(this.loadDynamicItemsOnExpand && this.ContainsDynamicNodes && !this.ObjectBase.DynamicItemsLoaded && !this.ObjectBase.DynamicItemsLoading)
+			if(this.loadDynamicItemsOnExpand && this.ContainsDynamicNodes && null != this.ObjectBase && !this.ObjectBase.DynamicItemsLoaded && !this.ObjectBase.DynamicItemsLoading)
 			{
 				e.Cancel = true;
 				ThreadPool.QueueUserWorkItem(this.LoadDynamicItems, this.ObjectBase);
