@@ -1221,14 +1221,14 @@ namespace PeltaVik.UI.UltraTreeExs
 		}
 		/// <summary>
 		/// Draws the current control into a new bitmap the size of the client area. A zero width or
-		/// height makes the Bitmap constructor throw.
+		/// height is raised to one pixel so the Bitmap constructor does not throw.
 		/// </summary>
 		protected void UpdateOffscreenBitmap()
 		{
 			FreeOffscreenBitmap();
 
 			Rectangle rect = ClientRectangle;
-			offscreenBitmap = new Bitmap(rect.Width, rect.Height);
+			offscreenBitmap = new Bitmap(Math.Max(1, rect.Width), Math.Max(1, rect.Height));
 			Graphics g = Graphics.FromImage(offscreenBitmap);
 			if (ControlUIElement != null)
 			{
