@@ -231,11 +231,9 @@ namespace PeltaVik.UI.UltraTreeExs {
     [XmlArray("NodeLayout"), XmlArrayItem(typeof(UltraTreeNodeLayout))]
     public ArrayList NodeLayoutsSerialize {
       get {
-        // This returns a new snapshot list on every read, so adding to the returned list does not
-        // change NodeLayouts.
-        ArrayList serializableOverrides=new ArrayList(NodeLayouts.Count);
-        foreach (DictionaryEntry entry in NodeLayouts)
-          serializableOverrides.Add(entry.Value);
+        // This returns a new snapshot list on every read; adding a layout to the returned list also
+        // stores it in NodeLayouts.
+        ArrayList serializableOverrides=new NodeLayoutList(NodeLayouts);
         return serializableOverrides;
       } // End get
       set {
@@ -252,6 +250,20 @@ namespace PeltaVik.UI.UltraTreeExs {
     } // End NodeLayoutsSerialize
 
     Hashtable nodeLayouts=new Hashtable();
+
+    class NodeLayoutList: ArrayList {
+      readonly Hashtable target;
+
+      public NodeLayoutList(Hashtable target): base(target.Values) {
+        this.target=target;
+      } // End NodeLayoutList constructor
+
+      public override int Add(object value) {
+        if (value is UltraTreeNodeLayout layout)
+          target[layout.Key]=layout;
+        return base.Add(value);
+      } // End Add
+    } // End NodeLayoutList class
 
   } // End UltraTreeLayout class
 } // End UltraTreeExs namespace
