@@ -768,8 +768,8 @@ namespace PeltaVik.UI.Editor
 			// Validate offset
 			if (caretOffset < 0)
 				caretOffset = 0;
-			else if (caretOffset >= this.SyntaxEditor.Text.Length)
-				caretOffset = this.SyntaxEditor.Text.Length - 1;
+			else if (caretOffset > this.SyntaxEditor.Document.Length)
+				caretOffset = this.SyntaxEditor.Document.Length;
 
 			// Set caret offset
 			this.SyntaxEditor.Caret.Offset = caretOffset;
