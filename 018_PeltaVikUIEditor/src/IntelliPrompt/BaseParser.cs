@@ -315,7 +315,7 @@ namespace PeltaVik.UI.Editor.IntelliPrompt
 					BaseContext parentContext = this.ContextStack.Peek();
 					if (parentContext != null)
 					{
-						this.CurrentScope = parentContext.ScopeContext;
+						this.CurrentScope = (parentContext as BaseScopeContext) ?? parentContext.ScopeContext;
 					}
 				}
 				else
