@@ -181,5 +181,13 @@ namespace PeltaVik.Tests.UIEditor
 			Assert.Contains("varchar", Texts(data));
 			Assert.Contains("datetime", Texts(data));
 		}
+
+		[Fact]
+		public void AColumnNameBegunWithAQuoteAtTheEndLeavesTheTempTableListed()
+		{
+			SqlParser parser = Parse("CREATE TABLE #one (id int, \"");
+
+			Assert.Equal(new[] { "#one" }, Texts(parser.GetMemberListTempTableData(At(1, 29))));
+		}
 	}
 }

@@ -207,10 +207,10 @@ namespace PeltaVik.UI.Editor.MsSql.IntelliPrompt
 			if (name[0] == '[' && name[name.Length - 1] == ']')
 				// This item also named with brackets
 				name = name.Substring(1, name.Length - 2);
-			else if (name[0] == '"' && name[name.Length - 1] == '"')
+			else if (name.Length > 1 && name[0] == '"' && name[name.Length - 1] == '"')
 				// This item also named with quotes
 				name = name.Substring(1, name.Length - 2);
-			else if (name[0] == '\'' && name[name.Length - 1] == '\'')
+			else if (name.Length > 1 && name[0] == '\'' && name[name.Length - 1] == '\'')
 				// This item also named with quotes
 				name = name.Substring(1, name.Length - 2);
 			return name;
