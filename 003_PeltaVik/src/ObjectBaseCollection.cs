@@ -72,8 +72,7 @@ namespace PeltaVik
         {
             get
             {
-                CreateInnerArray();
-                return mArray.SyncRoot;
+                return this;
             }
         }
         public virtual bool IsFixedSize
@@ -266,7 +265,7 @@ namespace PeltaVik
             // version, but no SetParent or repository operation runs for it.
             ObjectBaseCollection newColl;
 
-            if (mCount == 0 || mArray == null)
+            if (Count == 0)
             {
                 newColl = new ObjectBaseCollection();
                 newColl.mVersion = mVersion;
@@ -274,9 +273,9 @@ namespace PeltaVik
             }
             else
             {
-                newColl = new ObjectBaseCollection(mCount);
-                Array.Copy(mArray, 0, newColl.mArray, 0, mCount);
-                newColl.mCount = mCount;
+                newColl = new ObjectBaseCollection(Count);
+                CopyTo(newColl.mArray, 0);
+                newColl.mCount = newColl.mArray.Length;
                 newColl.mVersion = mVersion;
                 newColl.mParent = mParent;
             }
@@ -291,8 +290,9 @@ namespace PeltaVik
         /// <param name="start">The starting index.</param>
         void ICollection.CopyTo(Array array, int start)
         {
-            // The cast throws InvalidCastException when the array is not an ObjectBase[].
-            CopyTo((ObjectBase[])array, start);
+            var items = new ObjectBase[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
         }
 
         /// <summary>
@@ -482,9 +482,7 @@ namespace PeltaVik
             {
                 for (var i = 0; i != mCount; ++i)
                 {
-                    // The comparison calls Equals on each stored item. A null slot throws
-                    // NullReferenceException.
-                    if (mArray[i].Equals(item))
+                    if (Equals(mArray[i], item))
                     {
                         return true;
                     }
@@ -507,7 +505,7 @@ namespace PeltaVik
                 {
                     // The search uses ObjectBase.Equals, not reference identity, so it finds the
                     // first item that Equals reports as a match.
-                    if (mArray[i].Equals(item))
+                    if (Equals(mArray[i], item))
                     {
                         return i;
                     }
@@ -639,11 +637,10 @@ namespace PeltaVik
                 EnsureCapacity(mCount + x.Count);
             }
 
-            // This reads x.mArray directly; an empty x, whose array may never have been
-            // allocated, adds nothing.
+            // An empty x, whose array may never have been allocated, adds nothing.
             if (0 != x.Count)
             {
-                Array.Copy(x.mArray, 0, mArray, mCount, x.Count);
+                x.CopyTo(mArray, mCount);
             }
             mCount += x.Count;
             // The return value is the new count, not the index of the first added item as Add
