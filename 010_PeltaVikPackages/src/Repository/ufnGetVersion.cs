@@ -177,11 +177,12 @@ public class ufnGetVersion
 	#region Protected Methods
 	
 		/// <summary>
-		/// Passing a Connection marks it as not owned. The flag is never reset, so it stays false
-		/// for this instance afterwards.
+		/// Passing a Connection marks it as not owned; a connection made here from
+		/// ConnectionString is owned.
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			this._ownsConnection = true;
 			if (this.Connection != null)
 			{
 				this._ownsConnection = false;
