@@ -257,14 +257,15 @@ namespace PeltaVik.Packages.Repository {
 		}
 		
 		/// <summary>
-		/// Supplying a Connection clears _ownsConnection, and nothing sets it back, so after that
-		/// this instance never disposes a connection.
+		/// Supplying a Connection clears _ownsConnection; a connection made here sets it again, so
+		/// that one is disposed.
 		/// </summary>
 		private System.Data.SqlClient.SqlConnection GetConnection() {
 			if ((this.Connection != null)) {
 				this._ownsConnection = false;
 				return this.Connection;
 			}
+			this._ownsConnection = true;
 			return new System.Data.SqlClient.SqlConnection(this.ConnectionString);
 		}
 	}
