@@ -173,13 +173,14 @@ namespace PeltaVik.Packages.Repository {
 		}
 		
 		/// <summary>
-		/// Supplying a Connection clears _ownsConnection permanently for this instance.
+		/// A supplied Connection clears _ownsConnection; a connection made here sets it again.
 		/// </summary>
 		private System.Data.SqlClient.SqlConnection GetConnection() {
 			if ((this.Connection != null)) {
 				this._ownsConnection = false;
 				return this.Connection;
 			}
+			this._ownsConnection = true;
 			return new System.Data.SqlClient.SqlConnection(this.ConnectionString);
 		}
 	}
