@@ -32,9 +32,9 @@ namespace PeltaVik.Packages.Repository
 		}
 		protected string _connectionString = string.Empty;
 		/// <summary>
-		/// Starts true and is cleared by GetConnection once an external Connection is used; it is
-		/// never set back to true, so a later Execute on the same instance with Connection cleared
-		/// will not dispose the connection it creates.
+		/// Starts true and is cleared by GetConnection when an external Connection is used; it is
+		/// set back to true whenever GetConnection creates its own connection, so that connection
+		/// is disposed.
 		/// </summary>
 		protected bool _ownsConnection = true;
 
@@ -499,6 +499,7 @@ namespace PeltaVik.Packages.Repository
 				return Connection;
 			}
 
+			_ownsConnection = true;
 			return new SqlConnection(ConnectionString);
 		}
 		#endregion
