@@ -316,12 +316,13 @@ namespace PeltaVik.Packages.Repository
     {
       if (null != this.Connection)
       {
-        // After this, the instance never treats a connection as its own again.
+        // A supplied connection is not this instance's own.
         _ownsConnection = false;
         return this.Connection;
       }
       else
       {
+        _ownsConnection = true;
         return new SqlConnection(this.ConnectionString);
       }
     }
