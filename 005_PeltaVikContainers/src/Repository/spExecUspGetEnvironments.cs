@@ -154,6 +154,11 @@ namespace PeltaVik.Containers.Repository
 				}
 
 			}
+			catch
+			{
+				if (_ownsConnection) conn.Dispose();
+				throw;
+			}
 			finally
 			{
 				cmd.Dispose();
