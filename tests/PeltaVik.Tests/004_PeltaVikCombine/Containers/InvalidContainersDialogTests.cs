@@ -9,7 +9,7 @@ using Xunit;
 namespace PeltaVik.Tests.CombineContainers
 {
 	/// <summary>
-	/// The dialog the main window shows when a run meets containers it cannot use (MainForm.9.cs).
+	/// The dialog the main window shows when a run meets containers it cannot use (MainForm.PackageExecution.cs).
 	/// </summary>
 	[Collection("Windows Forms")]
 	public class InvalidContainersDialogTests

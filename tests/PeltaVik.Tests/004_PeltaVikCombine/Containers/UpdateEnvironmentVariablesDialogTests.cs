@@ -12,7 +12,7 @@ namespace PeltaVik.Tests.CombineContainers
 {
 	/// <summary>
 	/// The dialog the main window shows when a run prompts for the environment's variables
-	/// (MainForm.9.cs): the missing and invalid ones are filled in, and GoodVariables goes back to the run.
+	/// (MainForm.PackageExecution.cs): the missing and invalid ones are filled in, and GoodVariables goes back to the run.
 	/// </summary>
 	[Collection("Windows Forms")]
 	public class UpdateEnvironmentVariablesDialogTests : System.IDisposable
