@@ -96,7 +96,7 @@ namespace PeltaVik.Containers.Repository
 	{
 		/// <summary>
 		/// This starts true and GetConnection sets it to false once a caller-supplied Connection is
-		/// used. Nothing sets it back to true.
+		/// used, and back to true when it makes its own connection.
 		/// </summary>
 		private bool _ownsConnection = true;
 
@@ -322,6 +322,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (this.Connection != null)
 			{
 				_ownsConnection = false;

@@ -13,8 +13,8 @@ namespace PeltaVik.Containers.Repository
 	public class uspGetDynamicContainers
 	{
 		/// <summary>
-		/// Cleared by GetConnection when a Connection is supplied. It is never reset, so the
-		/// instance stops disposing connections from then on.
+		/// Cleared by GetConnection when a Connection is supplied. It is set again when
+		/// GetConnection makes its own connection, so that one is disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
         /// <summary>
@@ -290,6 +290,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

@@ -13,8 +13,8 @@ namespace PeltaVik.Containers.Repository
 	public class uspGetEnvironmentVariables
 	{
 		/// <summary>
-		/// Set to false by GetConnection when a Connection is supplied. It is never reset, so later
-		/// calls never dispose a connection.
+		/// Set to false by GetConnection when a Connection is supplied. It is set again when
+		/// GetConnection makes its own connection, so that one is disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
         /// <summary>
@@ -284,6 +284,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

@@ -13,8 +13,8 @@ namespace PeltaVik.Containers.Repository
 	public class uspGetEnvironments
 	{
 		/// <summary>
-		/// Becomes false the first time GetConnection sees a Connection, and stays false for this
-		/// instance.
+		/// Becomes false the first time GetConnection sees a Connection, and true again when it makes
+		/// its own connection.
 		/// </summary>
 		private bool _ownsConnection = true;
         /// <summary>
@@ -286,6 +286,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

@@ -149,6 +149,7 @@ namespace PeltaVik.Containers.Repository
 		private SqlConnection GetConnection()
 		{
 			// Use the provided connection
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

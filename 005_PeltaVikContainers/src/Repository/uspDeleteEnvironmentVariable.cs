@@ -208,6 +208,7 @@ namespace PeltaVik.Containers.Repository
         /// <returns>A SqlConnection object</returns>
         private SqlConnection GetConnection()
         {
+            _ownsConnection = true;
             if (this.Connection != null) 
             {
                 _ownsConnection = false;

@@ -14,7 +14,7 @@ namespace PeltaVik.Containers.Repository
 	{
 		/// <summary>
 		/// Starts true and is set to false by GetConnection once a Connection is supplied. It is
-		/// never set back, so a later call on the same instance never disposes a connection.
+		/// set back when GetConnection makes its own connection, so that one is disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
         /// <summary>
@@ -297,6 +297,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

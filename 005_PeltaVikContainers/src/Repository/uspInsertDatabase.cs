@@ -258,6 +258,7 @@ namespace PeltaVik.Containers.Repository
 		/// </summary>
 		private SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (this.Connection != null)
 			{
 				_ownsConnection = false;

@@ -422,11 +422,11 @@ namespace PeltaVik.Containers.Repository
 
 		#region Private Methods
 		/// <summary>
-		/// Reusing one instance after Connection was supplied keeps _ownsConnection false, since
-		/// nothing sets it back to true.
+		/// A connection made here is owned, one supplied as Connection is not.
 		/// </summary>
 		private System.Data.SqlClient.SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

@@ -369,6 +369,7 @@ namespace PeltaVik.Containers.Repository
 		#region Private Methods
 		private System.Data.SqlClient.SqlConnection GetConnection()
 		{
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

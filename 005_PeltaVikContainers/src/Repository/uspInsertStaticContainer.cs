@@ -27,8 +27,8 @@ namespace PeltaVik.Containers.Repository
 
 		/// <summary>
 		/// Starts true and is cleared by GetConnection only when a caller-supplied Connection
-		/// exists; it is never set back to true, so once an instance has used a supplied connection
-		/// it never disposes a connection it later creates itself.
+		/// exists; it is set back to true when GetConnection makes its own connection, so that one is
+		/// disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
 
@@ -393,6 +393,7 @@ namespace PeltaVik.Containers.Repository
 			// Returning the caller's connection makes the command run inside the caller's
 			// Transaction; a Transaction set without Connection goes to a fresh connection it does
 			// not belong to, and the command fails.
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

@@ -27,8 +27,8 @@ namespace PeltaVik.Containers.Repository
 
 		/// <summary>
 		/// Starts true and is cleared by GetConnection only when a caller-supplied Connection
-		/// exists; it is never reset, so later executions on the same instance never dispose a
-		/// connection they create.
+		/// exists; it is set back to true when GetConnection makes its own connection, so that one is
+		/// disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
 
@@ -337,6 +337,7 @@ namespace PeltaVik.Containers.Repository
 		{
 			// Returning the caller's connection lets Transaction apply; a Transaction set with no
 			// Connection ends up on a new connection and the command fails.
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

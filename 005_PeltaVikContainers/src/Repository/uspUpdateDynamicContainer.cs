@@ -26,8 +26,8 @@ namespace PeltaVik.Containers.Repository
 		public SqlTransaction Transaction { get; set; }
 
 		/// <summary>
-		/// Starts true and is cleared only when a caller-supplied Connection exists; it is never
-		/// reset, so a connection created on a later call of the same instance is not disposed.
+		/// Starts true and is cleared only when a caller-supplied Connection exists; it is set
+		/// back to true when GetConnection makes its own connection, so that one is disposed.
 		/// </summary>
 		private bool _ownsConnection = true;
 
@@ -366,6 +366,7 @@ namespace PeltaVik.Containers.Repository
 		{
 			// Returning the caller's connection makes Transaction apply; a Transaction without
 			// Connection lands on a new connection and the command fails.
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

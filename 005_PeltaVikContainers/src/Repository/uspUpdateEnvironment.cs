@@ -26,8 +26,8 @@ namespace PeltaVik.Containers.Repository
 		public SqlTransaction Transaction { get; set; }
 
 		/// <summary>
-		/// Starts true and is cleared only when a caller-supplied Connection exists, and it is
-		/// never reset within the instance.
+		/// Starts true and is cleared only when a caller-supplied Connection exists, and set
+		/// back to true when GetConnection makes its own connection.
 		/// </summary>
 		private bool _ownsConnection = true;
 
@@ -306,6 +306,7 @@ namespace PeltaVik.Containers.Repository
 		{
 			// Returning the caller's connection makes Transaction apply; a Transaction without
 			// Connection lands on a new connection and the command fails.
+			_ownsConnection = true;
 			if (Connection != null)
 			{
 				_ownsConnection = false;

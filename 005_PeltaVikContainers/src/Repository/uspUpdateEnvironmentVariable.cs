@@ -151,6 +151,7 @@ namespace PeltaVik.Containers.Repository {
 		}
 
 		SqlConnection GetConnection() {
+			_ownsConnection = true;
 			if (Connection != null) {
 				_ownsConnection = false;
 				return Connection; }

@@ -131,6 +131,7 @@ namespace PeltaVik.Containers.Repository {
 		}
 
 		SqlConnection GetConnection() {
+			_ownsConnection = true;
 			if (Connection != null) {
 				_ownsConnection = false;
 				return Connection; }
