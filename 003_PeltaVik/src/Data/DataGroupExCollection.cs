@@ -227,7 +227,11 @@ namespace PeltaVik.Data
         /// <param name="array">The target array.</param>
         /// <param name="start">The zero-based index in the target array where copying should start.</param>
         void ICollection.CopyTo(Array array, int start)
-        { CopyTo((DataGroupEx[])array, start); }
+        {
+            var items = new DataGroupEx[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
+        }
 
         /// <summary>Returns an enumerator that can iterate through the DataGroupExCollection.</summary>
         /// <returns>An IEnumerator for the entire DataGroupExCollection.</returns>
