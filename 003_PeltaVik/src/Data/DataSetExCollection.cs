@@ -115,11 +115,11 @@ namespace PeltaVik.Data {
             return newColl;
         }
 
-        /// <summary>
-        /// The untyped copy casts the target to DataSetEx[]; any other array type throws
-        /// InvalidCastException.
-        /// </summary>
-        void ICollection.CopyTo(Array array, int start) { CopyTo((DataSetEx[])array, start); }
+        void ICollection.CopyTo(Array array, int start) {
+            DataSetEx[] items = new DataSetEx[this.Count];
+            this.CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
+        }
 
         IEnumerator IEnumerable.GetEnumerator() { return (IEnumerator)this.GetEnumerator(); }
 
