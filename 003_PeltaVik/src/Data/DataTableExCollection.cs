@@ -196,8 +196,9 @@ namespace PeltaVik.Data
 
 
         void System.Collections.ICollection.CopyTo(Array array, int start) {
-            // Throws InvalidCastException unless the target is a DataTableEx[] array.
-            CopyTo((DataTableEx[])array, start);
+            var items = new DataTableEx[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
