@@ -1498,9 +1498,9 @@ namespace PeltaVik.Data
 		#region IList Members
 		void ICollection.CopyTo(Array array, int start)
 		{
-			// A non-generic array of another element type fails this cast with
-			// InvalidCastException.
-			CopyTo((DataColumnEx[])array, start);
+			var items = new DataColumnEx[Count];
+			CopyTo(items, 0);
+			Array.Copy(items, 0, array, start, items.Length);
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
