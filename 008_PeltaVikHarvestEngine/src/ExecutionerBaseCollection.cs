@@ -199,9 +199,9 @@ namespace PeltaVik.Harvest.Engine
 		public virtual object Clone()
 		{
 			// Copy the collection
-			ExecutionerBaseCollection clone = new ExecutionerBaseCollection(mCount);
-			Array.Copy(mArray, 0, clone.mArray, 0, mCount);
-			clone.mCount = mCount;
+			ExecutionerBaseCollection clone = new ExecutionerBaseCollection(Count);
+			CopyTo(clone.mArray, 0);
+			clone.mCount = clone.mArray.Length;
 
 			// Record the update level
 			clone.mVersion = mVersion;
@@ -210,8 +210,9 @@ namespace PeltaVik.Harvest.Engine
 
 		void ICollection.CopyTo(Array array, int start)
 		{
-			// Arrays of any other element type throw InvalidCastException here.
-			CopyTo((ExecutionerBase[])array, start);
+			ExecutionerBase[] items = new ExecutionerBase[Count];
+			CopyTo(items, 0);
+			Array.Copy(items, 0, array, start, items.Length);
 		} // ICollection.CopyTo
 
 		IEnumerator IEnumerable.GetEnumerator()
@@ -295,7 +296,7 @@ namespace PeltaVik.Harvest.Engine
 			for (int i = 0; i != mCount; ++i)
 			{
 				// Items are compared with the stored element's Equals, and the first match wins.
-				if (mArray[i].Equals(item))
+				if (object.Equals(mArray[i], item))
 				{
 					return true;
 				}
@@ -308,7 +309,7 @@ namespace PeltaVik.Harvest.Engine
 		{
 			for (int i = 0; i != mCount; ++i)
 			{
-				if (mArray[i].Equals(item))
+				if (object.Equals(mArray[i], item))
 				{
 					return i;
 				}
