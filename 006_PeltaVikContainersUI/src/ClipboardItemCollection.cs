@@ -570,7 +570,7 @@ namespace PeltaVik.Containers.UI
         // Exposes the underlying SyncRoot object to classes which inherit from this object
         public virtual Object SyncRoot
         {
-            get { return (mArray.SyncRoot); }
+            get { return this; }
         }
 
         // Returns a CLSCompliant value indicating whether the collection is a fixed size
@@ -726,8 +726,9 @@ namespace PeltaVik.Containers.UI
 
         void ICollection.CopyTo(Array array, int start)
         {
-            // The cast throws InvalidCastException if the target is not a ClipboardItem array.
-            CopyTo((ClipboardItem[])array, start);
+            ClipboardItem[] items = new ClipboardItem[Count];
+            CopyTo(items, 0);
+            Array.Copy(items, 0, array, start, items.Length);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -822,11 +823,9 @@ namespace PeltaVik.Containers.UI
         // Determines whether a given item is in the ClipboardItemCollection. 
         public virtual Boolean Contains(ClipboardItem item)
         {
-            // Equals is called on the stored item, so a null entry in the collection throws
-            // NullReferenceException. Searching for null among non-null items returns false.
             for (int i = 0; i != mCount; ++i)
             {
-                if (mArray[i].Equals(item))
+                if (object.Equals(mArray[i], item))
                 {
                     return true;
                 }
@@ -838,11 +837,10 @@ namespace PeltaVik.Containers.UI
         // Returns the index of a given item in the ClipboardItemCollection.
         public virtual int IndexOf(ClipboardItem item)
         {
-            // Same matching rule as Contains: first match wins, and a null stored entry throws.
-            // Returns -1 when nothing is found.
+            // Same matching rule as Contains: first match wins. Returns -1 when nothing is found.
             for (int i = 0; i != mCount; ++i)
             {
-                if (mArray[i].Equals(item))
+                if (object.Equals(mArray[i], item))
                 {
                     return i;
                 }
