@@ -597,7 +597,7 @@ namespace PeltaVik.UI
 
             public virtual object SyncRoot
             {
-                get { return m_array.SyncRoot; }
+                get { return this; }
             } // SyncRoot
 
             // IList
@@ -732,9 +732,9 @@ namespace PeltaVik.UI
             {
                 // The copy is shallow: both collections end up referring to the same CustomTool
                 // objects.
-                CustomToolCollection newColl = new CustomToolCollection(this.m_count);
-                Array.Copy(this.m_array, 0, newColl.m_array, 0, this.m_count);
-                newColl.m_count = this.m_count;
+                CustomToolCollection newColl = new CustomToolCollection(this.Count);
+                this.CopyTo(newColl.m_array, 0);
+                newColl.m_count = newColl.m_array.Length;
                 newColl.m_version = this.m_version;
                 return newColl;
             } // Clone
@@ -742,7 +742,9 @@ namespace PeltaVik.UI
             // Collection Functions
             void ICollection.CopyTo(Array array, int start)
             {
-                this.CopyTo((CustomTool[])array, start);
+                CustomTool[] items = new CustomTool[this.Count];
+                this.CopyTo(items, 0);
+                Array.Copy(items, 0, array, start, items.Length);
             } // CopyTo
 
             IEnumerator IEnumerable.GetEnumerator()
@@ -831,7 +833,7 @@ namespace PeltaVik.UI
             {
                 for (int i = 0; i != this.m_count; ++i)
                 {
-                    if (this.m_array[i].Equals(item))
+                    if (object.Equals(this.m_array[i], item))
                     {
                         return true;
                     }
@@ -845,7 +847,7 @@ namespace PeltaVik.UI
             {
                 for (int i = 0; i != this.m_count; ++i)
                 {
-                    if (this.m_array[i].Equals(item))
+                    if (object.Equals(this.m_array[i], item))
                     {
                         return i;
                     }
@@ -927,7 +929,7 @@ namespace PeltaVik.UI
                     this.EnsureCapacity(this.m_count + x.Count);
                 }
 
-                Array.Copy(x.m_array, 0, this.m_array, this.m_count, x.Count);
+                x.CopyTo(this.m_array, this.m_count);
                 this.m_count += x.Count;
                 ++this.m_version;
                 return this.m_count;
