@@ -311,7 +311,7 @@ namespace PeltaVik.Data
 				int maxIndex = allowEqualEnd ? Count : Count - 1;
 				if (index < 0 || index > maxIndex)
 				{
-					throw new ArgumentOutOfRangeException("Index was out of range. " + "Must be non-negative and less than the size of the collection.", (object)index, "Specified argument was out of the range of valid values.");
+					throw new ArgumentOutOfRangeException("Index was out of range. " + "Must be non-negative and less than the size of the collection.", index, "Specified argument was out of the range of valid values.");
 				}
 			}
 

@@ -2005,7 +2005,7 @@ namespace PeltaVik
                 {
                     T foundItem = item.FindItem<T>( true, includeDerivedTypes );
 
-                    if( null != ( ObjectBase ) foundItem )
+                    if( null != foundItem )
                     {
                         return foundItem;
                     }
@@ -2039,7 +2039,7 @@ namespace PeltaVik
                         {
                             T foundItem = item.GetItemByRepositoryID<T>( id, true );
 
-                            if( null != ( ObjectBase ) foundItem )
+                            if( null != foundItem )
                             {
                                 return foundItem;
                             }

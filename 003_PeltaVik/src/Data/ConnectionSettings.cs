@@ -785,7 +785,7 @@ namespace PeltaVik.Data {
         /// </returns>
         public virtual EventDescriptorCollection GetEvents() {
             // A null filter returns all events.
-            return this.GetEvents((Attribute[])null);
+            return this.GetEvents(null);
 		}
 
         /// <summary>
@@ -813,7 +813,7 @@ namespace PeltaVik.Data {
         public virtual PropertyDescriptorCollection GetProperties() {
             // A null filter returns all properties, and they still go through the read-only
             // rewriting below.
-            return this.GetProperties((Attribute[])null);
+            return this.GetProperties(null);
 		}
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace PeltaVik.Data {
         /// <summary>
         /// Represents an empty cell.
         /// </summary>
-        public static readonly DataCellEx Empty = new DataCellEx((object)string.Empty, true);
+        public static readonly DataCellEx Empty = new DataCellEx(string.Empty, true);
         
         /// <summary>
         /// The value held in the cell. It may be null or DBNull, which both display as NULL.

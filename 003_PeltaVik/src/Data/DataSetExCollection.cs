@@ -255,7 +255,7 @@ namespace PeltaVik.Data {
             // accepts mCount. With count 0 only Insert can succeed, at index 0.
             int max = (allowEqualEnd) ? (this.mCount) : (this.mCount - 1);
             if (index < 0 || index > max )
-                throw new System.ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", (object)index, "Specified argument was out of the range of valid values.");
+                throw new System.ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", index, "Specified argument was out of the range of valid values.");
         }
 
         private void EnsureCapacity(int min) {

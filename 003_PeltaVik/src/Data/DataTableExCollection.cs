@@ -411,7 +411,7 @@ namespace PeltaVik.Data
             {
                 throw new ArgumentOutOfRangeException(
                     "Index was out of range.  Must be non-negative and less than the size of the collection.", 
-                    (object) i, "Specified argument was out of the range of valid values."
+                    i, "Specified argument was out of the range of valid values."
                 );
             }
         }

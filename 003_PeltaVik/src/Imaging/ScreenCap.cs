@@ -54,8 +54,8 @@ namespace PeltaVik.Imaging
 
         using (EncoderParameters parameters = new EncoderParameters(2))
         {
-          parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)quality);
-          parameters.Param[1] = new EncoderParameter(Encoder.ColorDepth, (long)colorDepth);
+          parameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+          parameters.Param[1] = new EncoderParameter(Encoder.ColorDepth, colorDepth);
           bitmap.Save(path, codec, parameters);
         }
       }

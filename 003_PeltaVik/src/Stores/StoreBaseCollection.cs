@@ -443,7 +443,7 @@ namespace PeltaVik.Stores
             int max = allowEqualEnd ? mCount : mCount - 1;
             if (index < 0
                 || index > max)
-                throw new System.ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", (object)index, "Specified argument was out of the range of valid values.");
+                throw new System.ArgumentOutOfRangeException("Index was out of range.  Must be non-negative and less than the size of the collection.", index, "Specified argument was out of the range of valid values.");
         }
         
         private void EnsureCapacity(Int32 min)

@@ -296,7 +296,7 @@ namespace PeltaVik.Net.Mail
 		}
 		public virtual EventDescriptorCollection GetEvents()
 		{
-			return GetEvents((Attribute[])null);
+			return GetEvents(null);
 		}
 		public virtual EventDescriptorCollection GetEvents(Attribute[] attributes)
 		{
@@ -304,7 +304,7 @@ namespace PeltaVik.Net.Mail
 		}
 		public virtual PropertyDescriptorCollection GetProperties()
 		{
-			return GetProperties((Attribute[])null);
+			return GetProperties(null);
 		}
 		/// <summary>
 		/// Unless Custom authentication is chosen, the login and password descriptors are wrapped

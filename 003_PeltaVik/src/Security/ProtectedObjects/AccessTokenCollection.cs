@@ -1258,7 +1258,7 @@ namespace PeltaVik.Security.ProtectedObjects
 			{
 				throw new ArgumentOutOfRangeException("Index was out of range.  Must be " +
 					"non-negative and less than the size of the collection.",
-					(object) index, "Specified argument was out of the range of valid values.");
+					index, "Specified argument was out of the range of valid values.");
 			}
 		}
 
