@@ -99,8 +99,7 @@ namespace PeltaVik.IO
     {
       // Only a non-default encoding is persisted. The default here must match the field
       // initializer and ResetDefaultEncodingType.
-      bool ret = !(EncodingTypeEx.UTF8NoPreamble == DefaultEncodingType);
-      return ret;
+      return !(EncodingTypeEx.UTF8NoPreamble == DefaultEncodingType);
     }
 
     #endregion public methods 
