@@ -10,7 +10,7 @@ namespace PeltaVik.Windows {
 		/// <summary>
 		/// Combined values for convenience; they are equal to ORing the single flags.
 		/// </summary>
-		ControlAndShift = 0x0002 | 0x0001,
-		ControlAndAlternate = 0x0002 | 0x0004,
+		ControlAndShift = Control | Shift,
+		ControlAndAlternate = Control | Alternate,
 	}
 }
