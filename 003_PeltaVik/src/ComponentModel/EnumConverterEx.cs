@@ -105,9 +105,9 @@ namespace PeltaVik.ComponentModel
                     if (callback != null)
                     {
                         var collection = new StringCollection();
-                        foreach (object obj2 in Values)
+                        foreach (object enumValue in Values)
                         {
-                            collection.Add(obj2.ToString());
+                            collection.Add(enumValue.ToString());
                         }
                         callback.FilterEnumValidIdentifiers(type, collection);
                         // Only a change in count is treated as filtering, so a callback that swaps

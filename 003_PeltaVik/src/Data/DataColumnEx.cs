@@ -57,15 +57,15 @@ namespace PeltaVik.Data
 		/// <returns>true if the objects are equal; otherwise false.</returns>
 		public override bool Equals(object obj)
 		{
-			var obj2 = obj as DataColumnEx;
+			var other = obj as DataColumnEx;
 
 			// Equality needs the same Index, the same Name compared ordinally ignoring case, and
 			// the same Type reference; Size is ignored. Contains, IndexOf and ColumnsEqual all
 			// depend on this rule.
-			return ((obj2 != null) &&
-				(this.Index == obj2.Index) &&
-				(0 == string.Compare(this.Name, obj2.Name, StringComparison.OrdinalIgnoreCase)) &&
-				(this.Type == obj2.Type)
+			return ((other != null) &&
+				(this.Index == other.Index) &&
+				(0 == string.Compare(this.Name, other.Name, StringComparison.OrdinalIgnoreCase)) &&
+				(this.Type == other.Type)
 				);
 		}
 

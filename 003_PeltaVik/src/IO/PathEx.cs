@@ -135,15 +135,15 @@ namespace PeltaVik.IO
             {
                 return (false);
             }
-            var str2 = dir2.Substring(0, dir1.Length);
-            if (string.Compare(dir1, str2, StringComparison.OrdinalIgnoreCase) != 0)
+            var dir2Part = dir2.Substring(0, dir1.Length);
+            if (string.Compare(dir1, dir2Part, StringComparison.OrdinalIgnoreCase) != 0)
             {
                 return (false);
             }
             if (dir2.Length != dir1.Length)
             {
-                str2 = dir2.Substring(dir1.Length);
-                parts = str2.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                dir2Part = dir2.Substring(dir1.Length);
+                parts = dir2Part.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             }
             return (true);
         }
