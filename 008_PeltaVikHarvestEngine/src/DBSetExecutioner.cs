@@ -68,7 +68,7 @@ namespace PeltaVik.Harvest.Engine
 		/// </summary>
 		public DatabaseExecutioner Current => this.m_current;
 
-	    private object valmeniaLock = new object();
+	    private object currentScriptLock = new object();
 
 		public DBSetExecutioner(MsSqlDatabaseInfo dbInfo, bool repositoryAutoSaveResultEnabled)
 		{
@@ -108,7 +108,7 @@ namespace PeltaVik.Harvest.Engine
                 
                 if (m_current == null)
                 {
-                    lock (valmeniaLock)
+                    lock (currentScriptLock)
                     {
                         // The check is repeated under the lock because AfterExecute and the skip
                         // methods change m_current and the index on other threads.
@@ -149,7 +149,7 @@ namespace PeltaVik.Harvest.Engine
         /// </summary>
         public void SkipCurrentScript()
         {
-            lock (valmeniaLock)
+            lock (currentScriptLock)
             {
                 this.m_executedScriptIndex++;
             }
@@ -157,7 +157,7 @@ namespace PeltaVik.Harvest.Engine
 
         public void SkipAllScripts()
         {
-            lock (valmeniaLock)
+            lock (currentScriptLock)
             {
                 this.m_executedScriptIndex = this.m_scriptsToExecute.Count;
             }
@@ -222,7 +222,7 @@ namespace PeltaVik.Harvest.Engine
 			}
 		    
             DatabaseExecutioner current = null;
-		    lock (valmeniaLock)
+		    lock (currentScriptLock)
 		    {
 		        current = m_current;
 		    }
@@ -270,7 +270,7 @@ namespace PeltaVik.Harvest.Engine
 						    // This sleep blocks the thread raising AfterExecute for
 						    // DeadlockRetryDelay milliseconds.
 						    Thread.Sleep(ExecutionEngineSettings.Instance.DeadlockRetryDelay);
-						    lock (valmeniaLock)
+						    lock (currentScriptLock)
 						    {
 						        // The index is left unchanged, so the loop starts the same script
 						        // again.
@@ -280,7 +280,7 @@ namespace PeltaVik.Harvest.Engine
 						}
 					}
 
-					lock (valmeniaLock)
+					lock (currentScriptLock)
 					{
 					    this.m_failed = current;
 					}
@@ -291,7 +291,7 @@ namespace PeltaVik.Harvest.Engine
 				        // so the failed script can be run again later with a fresh retry count.
 				        this.Cancel(true, false);
                         this.m_failed.RetryCount = 0;
-				        lock (valmeniaLock)
+				        lock (currentScriptLock)
 				        {
 					        this.m_current = null; // so it will be picked up and re-executed
                         }
@@ -312,7 +312,7 @@ namespace PeltaVik.Harvest.Engine
 				// Leave the object completely inert! Caller will get progress
 				// when control is returned and this object is no longer busy!
 
-				lock (valmeniaLock)
+				lock (currentScriptLock)
 				{
 				    // Clearing m_current and advancing the index happen under one lock, so the
 				    // loop never sees one change without the other.
