@@ -484,7 +484,7 @@ namespace PeltaVik.Combine.CpaExec
 			// blocks until it does.
 			executionCompleteEvent.Reset();
 			exec.BeginExecute();
-			executionCompleteEvent.WaitOne(-1, false);
+			executionCompleteEvent.WaitOne(Timeout.Infinite, false);
 
 			// A null DataGroup skips mail, saving and the error check, leaving whatever code the
 			// handlers set.
