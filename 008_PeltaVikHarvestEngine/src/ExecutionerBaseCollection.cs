@@ -524,7 +524,7 @@ namespace PeltaVik.Harvest.Engine
 			/// <summary>
 			/// A value of -1 makes every lock call wait without a time limit.
 			/// </summary>
-			private const int Timeout = -1;
+			private const int Timeout = System.Threading.Timeout.Infinite;
 
 			#endregion Fields
 
