@@ -95,11 +95,11 @@ namespace PeltaVik.Tests.HarvestEngine
 			Assert.Empty(prompt.ContainersWithMissingReferences);
 			Assert.False(after.Cancelled);
 			Assert.False(executioner.ScriptsDeployed);
-			DataGroupEx(executioner, out var scriptGroup);
+			SingleScriptGroup(executioner, out var scriptGroup);
 			Assert.Empty(scriptGroup.Sets);
 		}
 
-		static void DataGroupEx(PackageExecutioner executioner, out PeltaVik.Data.ScriptDataGroupEx scriptGroup)
+		static void SingleScriptGroup(PackageExecutioner executioner, out PeltaVik.Data.ScriptDataGroupEx scriptGroup)
 		{
 			Assert.NotNull(executioner.DataGroup);
 			scriptGroup = Assert.IsType<PeltaVik.Data.ScriptDataGroupEx>(Assert.Single(executioner.DataGroup.SubGroups.Cast<PeltaVik.Data.DataGroupEx>()));
@@ -131,7 +131,7 @@ namespace PeltaVik.Tests.HarvestEngine
 			Assert.Equal(cancelled, after.Cancelled);
 			if (!cancelled)
 			{
-				DataGroupEx(executioner, out var scriptGroup);
+				SingleScriptGroup(executioner, out var scriptGroup);
 				Assert.Equal("two", scriptGroup.ScriptName);
 			}
 		}
