@@ -69,7 +69,7 @@ namespace PeltaVik.Containers
 		///</summary>
 		[Browsable( false )]
 		[XmlIgnore]
-		public string DescriptionSlient
+		public string DescriptionSilent
 		{
 			get
 			{
@@ -124,7 +124,7 @@ namespace PeltaVik.Containers
 		///</summary>
 		[Browsable( false )]
 		[XmlIgnore]
-		public string NameSlient
+		public string NameSilent
 		{
 			get
 			{
@@ -133,7 +133,7 @@ namespace PeltaVik.Containers
 			set
 			{
                 // Unlike Name, this sets the field without notifying the environment or saving to
-                // the repository; the other Slient properties behave the same way.
+                // the repository; the other Silent properties behave the same way.
                 name = CombineVariable.PrepareName( value );
 			}
 		}
@@ -196,7 +196,7 @@ namespace PeltaVik.Containers
 		///</summary>
 		[Browsable( false )]
 		[XmlIgnore]
-		public string ValueSlient
+		public string ValueSilent
 		{
 			get
 			{

@@ -423,9 +423,9 @@ namespace PeltaVik.Containers
 						}
 						else
 						{
-							item.DescriptionSlient = sourceItem.Description;
-							item.NameSlient = sourceItem.Name;
-							item.ValueSlient = sourceItem.Value;
+							item.DescriptionSilent = sourceItem.Description;
+							item.NameSilent = sourceItem.Name;
+							item.ValueSilent = sourceItem.Value;
 							item.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false);
 						}
 					}
