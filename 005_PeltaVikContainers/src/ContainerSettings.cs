@@ -506,7 +506,7 @@ namespace PeltaVik.Containers
                 {
                     StoredRepositoryCredentials creds;
 
-                    if ((ObjectBase)null != (ObjectBase)store.StoredObjectBase && store.StoredObjectBase.IsLoaded)
+                    if (null != store.StoredObjectBase && store.StoredObjectBase.IsLoaded)
                     {
                         creds = new StoredRepositoryCredentials()
                         {
@@ -563,7 +563,7 @@ namespace PeltaVik.Containers
             // parent.
             if (activeEnvironment != null
                 && path == activeEnvironment.Path
-                && (ObjectBase)null != activeEnvironment.Parent
+                && null != activeEnvironment.Parent
                 && path == activeEnvironmentPath)
             {
                 return;
@@ -589,9 +589,9 @@ namespace PeltaVik.Containers
             {
                 foreach (var sb in StoreManager.Stores)
                 {
-                    if ((ObjectBase)null != sb.StoredObjectBase)
+                    if (null != sb.StoredObjectBase)
                     {
-                        if ((ObjectBase)null == matchingEnv)
+                        if (null == matchingEnv)
                         {
                             // Fallback: the first environment found in any store is used when the
                             // path matches nothing.
@@ -611,7 +611,7 @@ namespace PeltaVik.Containers
                             path = sb.StoredObjectBase.RemoveRootPathEntry(path);
                             var env = sb.StoredObjectBase.GetItem(path) as Environment;
 
-                            if ((ObjectBase)null != env)
+                            if (null != env)
                             {
                                 matchingEnv = env;
                             }
@@ -620,7 +620,7 @@ namespace PeltaVik.Containers
                 }
             }
 
-            if (isLoaded && (ObjectBase)null != matchingEnv)
+            if (isLoaded && null != matchingEnv)
             {
                 activeEnvironment = matchingEnv;
 

@@ -280,7 +280,7 @@ namespace PeltaVik.Containers
             {
                 // Find the instance of the Environment object which owns this object.
                 Environment environment = FindAncestor(typeof(Environment)) as Environment;
-                if(null != (ObjectBase) environment)
+                if(null != environment)
                     return GetRelativePath(this, environment);
                 else
                     return Path;
