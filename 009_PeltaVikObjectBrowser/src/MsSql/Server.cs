@@ -852,9 +852,8 @@ namespace PeltaVik.ObjectBrowser.MsSql
         {
             var dupItem = item as Server;
 
-            // Two servers count as duplicates when their data sources match, ignoring case; the
-            // cast to ObjectBase makes the null check a reference comparison.
-            return ((null != (ObjectBase)dupItem) && (string.Compare(connectionProperties.DataSource, dupItem.ConnectionProperties.DataSource, StringComparison.OrdinalIgnoreCase) == 0));
+            // Two servers count as duplicates when their data sources match, ignoring case.
+            return ((null != dupItem) && (string.Compare(connectionProperties.DataSource, dupItem.ConnectionProperties.DataSource, StringComparison.OrdinalIgnoreCase) == 0));
         }
 
         public override bool LockConnection()
