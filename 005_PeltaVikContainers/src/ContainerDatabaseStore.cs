@@ -57,8 +57,8 @@ namespace PeltaVik.Containers
 					data = new StoredRepositoryEnvironments();
 
 					var env = new Repository.uspGetEnvironments(conn);
-					Collection<Repository.uspGetEnvironmentsRow> rows = env.Execute();
-					foreach (Repository.uspGetEnvironmentsRow row in rows)
+					Collection<Repository.uspGetEnvironmentsRow> environmentRows = env.Execute();
+					foreach (Repository.uspGetEnvironmentsRow row in environmentRows)
 					{
 						var item = new Environment()
 						{
@@ -73,8 +73,8 @@ namespace PeltaVik.Containers
 					}
 
 					var ev = new Repository.uspGetEnvironmentVariables(conn);
-					Collection<Repository.uspGetEnvironmentVariablesRow> rows2 = ev.Execute();
-					foreach (Repository.uspGetEnvironmentVariablesRow row in rows2)
+					Collection<Repository.uspGetEnvironmentVariablesRow> variableRows = ev.Execute();
+					foreach (Repository.uspGetEnvironmentVariablesRow row in variableRows)
 					{
 						var item = new EnvironmentVariable()
 						{
@@ -91,20 +91,20 @@ namespace PeltaVik.Containers
 
 					// folders
 					var fld = new Repository.uspGetFolders(conn);
-					System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetFoldersRow> rows3 = fld.Execute();
-					bool unResolved;
+					System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetFoldersRow> folderRows = fld.Execute();
+					bool anyAttached;
 					// Folder rows can arrive before their parent folders. Each pass attaches every
 					// row whose parent already exists, and repeats while any row was attached. A
-					// row whose parent never appears stays in rows3 and is left out.
+					// row whose parent never appears stays in folderRows and is left out.
 					do
 					{
-						unResolved = false;
+						anyAttached = false;
 
 						// The loop runs backwards, so RemoveAt(i) does not shift the rows still to
 						// be visited.
-						for (int i = rows3.Count -1; i >= 0 ; i--)
+						for (int i = folderRows.Count -1; i >= 0 ; i--)
 						{
-							Repository.uspGetFoldersRow row = rows3[i];
+							Repository.uspGetFoldersRow row = folderRows[i];
 
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
 
@@ -118,8 +118,8 @@ namespace PeltaVik.Containers
 
 							// The flag is set only when a row is attached, so the loop ends after
 							// a pass that attaches nothing.
-							unResolved = true;
-							rows3.RemoveAt(i);
+							anyAttached = true;
+							folderRows.RemoveAt(i);
 
 							var item = new Folder()
 							{
@@ -129,13 +129,13 @@ namespace PeltaVik.Containers
 							};
 							parent.Items.Add(item, true);
 						}
-					} while (unResolved);
+					} while (anyAttached);
 					{
 						// static containers (folders already handled above, now we know that all containers parents
 						// exist)
 						var cnt = new Repository.uspGetStaticContainers(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetStaticContainersRow> rows4 = cnt.Execute();
-						foreach (Repository.uspGetStaticContainersRow row in rows4)
+						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetStaticContainersRow> staticContainerRows = cnt.Execute();
+						foreach (Repository.uspGetStaticContainersRow row in staticContainerRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
 
@@ -156,8 +156,8 @@ namespace PeltaVik.Containers
 
 						// databases (folders already handled above, now we know that all containers parents exist)
 						var cd = new Repository.uspGetDatabases(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetDatabasesRow> rows5 = cd.Execute();
-						foreach (Repository.uspGetDatabasesRow row in rows5)
+						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetDatabasesRow> databaseRows = cd.Execute();
+						foreach (Repository.uspGetDatabasesRow row in databaseRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
 
@@ -181,8 +181,8 @@ namespace PeltaVik.Containers
 
 						// dynamic containers (folders already handled above)
 						var dc = new Repository.uspGetDynamicContainers(conn);
-						Collection<Repository.uspGetDynamicContainersRow> rows6 = dc.Execute();
-						foreach (Repository.uspGetDynamicContainersRow row in rows6)
+						Collection<Repository.uspGetDynamicContainersRow> dynamicContainerRows = dc.Execute();
+						foreach (Repository.uspGetDynamicContainersRow row in dynamicContainerRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
 
