@@ -555,7 +555,7 @@ namespace PeltaVik.Containers.UI
 
                             if(null != databases)
                             {
-                                Dictionary<string, int> duplicateDataseDictionary = null;
+                                Dictionary<string, int> duplicateDatabaseDictionary = null;
 
                                 if(connectionInfoHash != null && connectionInfoHash.Count > 0)
                                 {
@@ -582,7 +582,7 @@ namespace PeltaVik.Containers.UI
                                     }
 
                                     // Build hash for warning
-                                    duplicateDataseDictionary = new Dictionary<string, int>();
+                                    duplicateDatabaseDictionary = new Dictionary<string, int>();
 
                                     foreach(KeyValuePair<ConnectionInfo, List<MsSqlDatabaseInfo>> pair2 in databasesByConnectionHash)
                                     {
@@ -591,7 +591,7 @@ namespace PeltaVik.Containers.UI
                                         {
                                             foreach(MsSqlDatabaseInfo info in pair2.Value)
                                             {
-                                                duplicateDataseDictionary[info.Key.ToString()] = count;
+                                                duplicateDatabaseDictionary[info.Key.ToString()] = count;
                                             }
                                         }
                                     }
@@ -603,7 +603,7 @@ namespace PeltaVik.Containers.UI
 
                                 foreach(MsSqlDatabaseInfo database in databases)
                                 {
-                                    bool hasDuplcateItem = false;
+                                    bool hasDuplicateItem = false;
 
                                     try
                                     {
@@ -630,11 +630,11 @@ namespace PeltaVik.Containers.UI
                                         }
 
                                         int count = 0;
-                                        if(null != duplicateDataseDictionary)
+                                        if(null != duplicateDatabaseDictionary)
                                         {
-                                            if(duplicateDataseDictionary.TryGetValue(database.Key.ToString(), out count) && count > 1)
+                                            if(duplicateDatabaseDictionary.TryGetValue(database.Key.ToString(), out count) && count > 1)
                                             {
-                                                hasDuplcateItem = true;
+                                                hasDuplicateItem = true;
                                                 hasDuplicate = true;
 
                                                 duplicatedDatabaseCount++;
@@ -649,7 +649,7 @@ namespace PeltaVik.Containers.UI
                                     UltraTreeNode childChildNode = AddItemToTree(database, true, childNode);
 
 
-                                    if(hasDuplcateItem)
+                                    if(hasDuplicateItem)
                                     {
                                         childChildNode.RightImages.Add(Properties.Resources.warning2);
                                     }
