@@ -56,8 +56,8 @@ namespace PeltaVik.Containers
 				{
 					data = new StoredRepositoryEnvironments();
 
-					var env = new Repository.uspGetEnvironments(conn);
-					Collection<Repository.uspGetEnvironmentsRow> environmentRows = env.Execute();
+					var getEnvironments = new Repository.uspGetEnvironments(conn);
+					Collection<Repository.uspGetEnvironmentsRow> environmentRows = getEnvironments.Execute();
 					foreach (Repository.uspGetEnvironmentsRow row in environmentRows)
 					{
 						var item = new Environment()
@@ -72,8 +72,8 @@ namespace PeltaVik.Containers
 						data.Items.Add(item, true);
 					}
 
-					var ev = new Repository.uspGetEnvironmentVariables(conn);
-					Collection<Repository.uspGetEnvironmentVariablesRow> variableRows = ev.Execute();
+					var getVariables = new Repository.uspGetEnvironmentVariables(conn);
+					Collection<Repository.uspGetEnvironmentVariablesRow> variableRows = getVariables.Execute();
 					foreach (Repository.uspGetEnvironmentVariablesRow row in variableRows)
 					{
 						var item = new EnvironmentVariable()
@@ -90,8 +90,8 @@ namespace PeltaVik.Containers
 					}
 
 					// folders
-					var fld = new Repository.uspGetFolders(conn);
-					System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetFoldersRow> folderRows = fld.Execute();
+					var getFolders = new Repository.uspGetFolders(conn);
+					System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetFoldersRow> folderRows = getFolders.Execute();
 					bool anyAttached;
 					// Folder rows can arrive before their parent folders. Each pass attaches every
 					// row whose parent already exists, and repeats while any row was attached. A
@@ -133,8 +133,8 @@ namespace PeltaVik.Containers
 					{
 						// static containers (folders already handled above, now we know that all containers parents
 						// exist)
-						var cnt = new Repository.uspGetStaticContainers(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetStaticContainersRow> staticContainerRows = cnt.Execute();
+						var getStaticContainers = new Repository.uspGetStaticContainers(conn);
+						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetStaticContainersRow> staticContainerRows = getStaticContainers.Execute();
 						foreach (Repository.uspGetStaticContainersRow row in staticContainerRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
@@ -155,8 +155,8 @@ namespace PeltaVik.Containers
 						}
 
 						// databases (folders already handled above, now we know that all containers parents exist)
-						var cd = new Repository.uspGetDatabases(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetDatabasesRow> databaseRows = cd.Execute();
+						var getDatabases = new Repository.uspGetDatabases(conn);
+						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetDatabasesRow> databaseRows = getDatabases.Execute();
 						foreach (Repository.uspGetDatabasesRow row in databaseRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
@@ -180,8 +180,8 @@ namespace PeltaVik.Containers
 						}
 
 						// dynamic containers (folders already handled above)
-						var dc = new Repository.uspGetDynamicContainers(conn);
-						Collection<Repository.uspGetDynamicContainersRow> dynamicContainerRows = dc.Execute();
+						var getDynamicContainers = new Repository.uspGetDynamicContainers(conn);
+						Collection<Repository.uspGetDynamicContainersRow> dynamicContainerRows = getDynamicContainers.Execute();
 						foreach (Repository.uspGetDynamicContainersRow row in dynamicContainerRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
