@@ -92,16 +92,16 @@ namespace PeltaVik.Containers
                             sb.Load();
                         }
 
-                        var sos = sb.StoredObjectBase as StoredEnvironments;
+                        var storedEnvironments = sb.StoredObjectBase as StoredEnvironments;
 
-                        if (null != sos)
+                        if (null != storedEnvironments)
                         {
-                            if (sos.AreItemsEncrypted)
+                            if (storedEnvironments.AreItemsEncrypted)
                             {
-                                sos.Decrypt(string.Empty);
+                                storedEnvironments.Decrypt(string.Empty);
                             }
 
-                            foreach (var item in sos.Items)
+                            foreach (var item in storedEnvironments.Items)
                             {
                                 if (0 == string.Compare(item.Name, envName, StringComparison.OrdinalIgnoreCase))
                                 {

@@ -108,10 +108,10 @@ namespace PeltaVik.Containers
 			{
                 // The name is normalized before comparing, so names that normalize to the current
                 // one cause no save.
-                string valueP = CombineVariable.PrepareName( value );
-                if ( valueP != name )
+                string preparedName = CombineVariable.PrepareName( value );
+                if ( preparedName != name )
 				{
-                    name = valueP;
+                    name = preparedName;
 					if ( null != Environment )
 						Environment.OnItemModified();
 					ExecuteRepositoryOperation( RepositoryOperation.InsertUpdate );
