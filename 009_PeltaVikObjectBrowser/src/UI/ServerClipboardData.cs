@@ -7,8 +7,7 @@ namespace PeltaVik.ObjectBrowser.UI
 	/// <summary>
 	/// The object browser's servers and server groups cut or copied to the clipboard, kept as
 	/// CombineServerInfo entries (connection and nested groups, as the saved server list keeps
-	/// them) so that pasting adds new servers and groups. Written from its caller, Combine's
-	/// ObjectBrowserControl.
+	/// them) so that pasting adds new servers and groups.
 	/// </summary>
 	[Serializable]
 	public class ServerClipboardData
