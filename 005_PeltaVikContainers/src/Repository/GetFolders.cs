@@ -144,24 +144,21 @@ namespace PeltaVik.Containers.Repository
 		{
 			uspGetFolders command = new uspGetFolders();
 			command.ConnectionString = connectionString;
-			SqlDataReader results = command.ExecuteReader();
-			return results;
+			return command.ExecuteReader();
 		}
 
 		public static DataSet ExecuteDataSet(string connectionString)
 		{
 			uspGetFolders command = new uspGetFolders();
 			command.ConnectionString = connectionString;
-			DataSet results = command.ExecuteDataSet();
-			return results;
+			return command.ExecuteDataSet();
 		}
 
 		public static Collection<uspGetFoldersRow> Execute(string connectionString)
 		{
 			uspGetFolders command = new uspGetFolders();
 			command.ConnectionString = connectionString;
-			Collection<uspGetFoldersRow> results = command.Execute();
-			return results;
+			return command.Execute();
 		}
 
 		/// <summary>

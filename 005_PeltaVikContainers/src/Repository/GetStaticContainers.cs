@@ -144,24 +144,21 @@ namespace PeltaVik.Containers.Repository
 		{
 			uspGetStaticContainers command = new uspGetStaticContainers();
 			command.ConnectionString = connectionString;
-			SqlDataReader results = command.ExecuteReader();
-			return results;
+			return command.ExecuteReader();
 		}
 
 		public static DataSet ExecuteDataSet(string connectionString)
 		{
 			uspGetStaticContainers command = new uspGetStaticContainers();
 			command.ConnectionString = connectionString;
-			DataSet results = command.ExecuteDataSet();
-			return results;
+			return command.ExecuteDataSet();
 		}
 
 		public static Collection<uspGetStaticContainersRow> Execute(string connectionString)
 		{
 			uspGetStaticContainers command = new uspGetStaticContainers();
 			command.ConnectionString = connectionString;
-			Collection<uspGetStaticContainersRow> results = command.Execute();
-			return results;
+			return command.Execute();
 		}
 
 		/// <summary>
