@@ -91,7 +91,7 @@ namespace PeltaVik.Containers
 
 					// folders
 					var getFolders = new Repository.uspGetFolders(conn);
-					System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetFoldersRow> folderRows = getFolders.Execute();
+					Collection<Repository.uspGetFoldersRow> folderRows = getFolders.Execute();
 					bool anyAttached;
 					// Folder rows can arrive before their parent folders. Each pass attaches every
 					// row whose parent already exists, and repeats while any row was attached. A
@@ -134,7 +134,7 @@ namespace PeltaVik.Containers
 						// static containers (folders already handled above, now we know that all containers parents
 						// exist)
 						var getStaticContainers = new Repository.uspGetStaticContainers(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetStaticContainersRow> staticContainerRows = getStaticContainers.Execute();
+						Collection<Repository.uspGetStaticContainersRow> staticContainerRows = getStaticContainers.Execute();
 						foreach (Repository.uspGetStaticContainersRow row in staticContainerRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
@@ -156,7 +156,7 @@ namespace PeltaVik.Containers
 
 						// databases (folders already handled above, now we know that all containers parents exist)
 						var getDatabases = new Repository.uspGetDatabases(conn);
-						System.Collections.ObjectModel.Collection<PeltaVik.Containers.Repository.uspGetDatabasesRow> databaseRows = getDatabases.Execute();
+						Collection<Repository.uspGetDatabasesRow> databaseRows = getDatabases.Execute();
 						foreach (Repository.uspGetDatabasesRow row in databaseRows)
 						{
 							Environment environment = data.GetItemByRepositoryID<Environment>((int)row.EnvironmentID, false);
