@@ -224,7 +224,7 @@ namespace PeltaVik.ServiceProcess
 						{
 							// The previous map is kept so that existing machines, and their skip
 							// times, can be reused.
-							Dictionary<string, MonitoredMachine> newMachines = machines;
+							Dictionary<string, MonitoredMachine> previousMachines = machines;
 							machines = new Dictionary<string, MonitoredMachine>(StringComparer.CurrentCultureIgnoreCase);
 							foreach (IServiceClient client in clients)
 							{
@@ -233,7 +233,7 @@ namespace PeltaVik.ServiceProcess
 								if (!machines.TryGetValue(machineName, out machine))
 								{
 									// if a monitored machine exist then clear the service information and use it
-									if (newMachines != null && newMachines.TryGetValue(machineName, out machine))
+									if (previousMachines != null && previousMachines.TryGetValue(machineName, out machine))
 									{
 										// The old clients are cleared because every client is
 										// added back again below.
