@@ -94,10 +94,10 @@ namespace PeltaVik.Scheduling.UI
 				// least 1, validation then fails. The int cast drops partial minutes.
 				if (this.untilTimeRadio.Checked)
 				{
-					DateTime unitl = DateTimeEx.Create(this.startDate.Value, this.startDateTime, true);
-					DateTime nextStartTime = DateTimeEx.Create(this.startDate.Value, this.untilTime.Value, true);
-					if (nextStartTime > unitl)
-						return (int)(nextStartTime - unitl).TotalMinutes;
+					DateTime start = DateTimeEx.Create(this.startDate.Value, this.startDateTime, true);
+					DateTime until = DateTimeEx.Create(this.startDate.Value, this.untilTime.Value, true);
+					if (until > start)
+						return (int)(until - start).TotalMinutes;
 					return 0;
 				}
 				return
