@@ -163,7 +163,7 @@ namespace PeltaVik.Scheduling.UI
 				{
 					// The "which" combo lists first, second, third, fourth, last in the order of
 					// the WhichWeek values starting at 1. Index 0 gives 1 and index 4 gives 5.
-					WhichWeek whichWeek = (WhichWeek)(short)( this.monthlyTheCombo.SelectedIndex + 1 );
+					WhichWeek whichWeek = (WhichWeek)( this.monthlyTheCombo.SelectedIndex + 1 );
 					DaysOfTheWeek weekDays = DaysOfTheWeek.None;
 
 					if ( this.monthlyDayOfWeekCombo.SelectedIndex == 0 )
@@ -215,21 +215,15 @@ namespace PeltaVik.Scheduling.UI
 			}
 			else if ( this.scheduleTaskCombo.SelectedIndex == 4 )
 			{
-				OnSystemStartTrigger onSystemStartTrigger = new OnSystemStartTrigger();
-
-				return onSystemStartTrigger;
+				return new OnSystemStartTrigger();
 			}
 			else if ( this.scheduleTaskCombo.SelectedIndex == 5 )
 			{
-				OnLogonTrigger onLogonTrigger = new OnLogonTrigger();
-
-				return onLogonTrigger;
+				return new OnLogonTrigger();
 			}
 			else if ( this.scheduleTaskCombo.SelectedIndex == 6 )
 			{
-				OnIdleTrigger onIdleTrigger = new OnIdleTrigger();
-
-				return onIdleTrigger;
+				return new OnIdleTrigger();
 			}
 
 			// This is reached only when no known index is selected, for example -1.
@@ -501,10 +495,10 @@ namespace PeltaVik.Scheduling.UI
 
 		private void monthlyMonthsList_ItemCheck( object sender, ItemCheckEventArgs e )
 		{
-			// Zero is CheckState.Unchecked. The last checked month can't be cleared: NewValue is
-			// forced back to Checked and no change is raised. This also runs during SetTrigger, so
-			// a trigger naming no month leaves December checked.
-			if ( (int)e.NewValue == 0 )
+			// The last checked month can't be cleared: NewValue is forced back to Checked and no
+			// change is raised. This also runs during SetTrigger, so a trigger naming no month
+			// leaves December checked.
+			if ( e.NewValue == CheckState.Unchecked )
 			{
 				bool checkOne = false;
 
@@ -571,7 +565,7 @@ namespace PeltaVik.Scheduling.UI
 		private void weeklyDaysList_ItemCheck( object sender, ItemCheckEventArgs e )
 		{
 			// The same guard as the month list: at least one weekday stays checked.
-			if ( (int)e.NewValue == 0 )
+			if ( e.NewValue == CheckState.Unchecked )
 			{
 				bool checkOne = false;
 
