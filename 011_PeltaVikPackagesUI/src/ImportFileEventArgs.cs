@@ -4,8 +4,6 @@ using System.Windows.Forms;
 
 namespace PeltaVik.Packages.UI
 {
-	public delegate void ImportFileEventHandler(object sender, ImportFileEventArgs e);
-
 	public class ImportFileEventArgs : EventArgs
 	{
 		public int Total { get; private set; }
