@@ -69,7 +69,7 @@ namespace PeltaVik.Packages.UI
 				{
 					// OfType drops non-PackBase entries, so a mixed selection edits only the
 					// packages in it.
-					pPackBases.AddRange(arr.OfType<PackBase>().Select(obj => obj));
+					pPackBases.AddRange(arr.OfType<PackBase>());
 				}
 			}
 
