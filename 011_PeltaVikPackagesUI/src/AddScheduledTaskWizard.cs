@@ -89,28 +89,28 @@ namespace PeltaVik.Packages.UI
 
 		public void RestoreFormState(FormState state)
 		{
-			string e;
+			string value;
 
 			// Each column is read in its own try, so a missing or non-numeric value skips only
 			// that column. An empty value keeps the designer width.
 			try
-			{ e = state.GetValue("PackagesListView_Name_Width"); if (e.Length > 0) { int width = Convert.ToInt32(e); nameColumn.Width = width; } }
+			{ value = state.GetValue("PackagesListView_Name_Width"); if (value.Length > 0) { int width = Convert.ToInt32(value); nameColumn.Width = width; } }
 			catch (Exception) { }
 
 			try
-			{ e = state.GetValue("PackagesListView_Path_Width"); if (e.Length > 0) { int width = Convert.ToInt32(e); pathColumn.Width = width; } }
+			{ value = state.GetValue("PackagesListView_Path_Width"); if (value.Length > 0) { int width = Convert.ToInt32(value); pathColumn.Width = width; } }
 			catch (Exception) { }
 
 			try
-			{ e = state.GetValue("PackagesListView_OutputFile_Width"); if (e.Length > 0) { int width = Convert.ToInt32(e); outputFileColumn.Width = width; } }
+			{ value = state.GetValue("PackagesListView_OutputFile_Width"); if (value.Length > 0) { int width = Convert.ToInt32(value); outputFileColumn.Width = width; } }
 			catch (Exception) { }
 
 			try
-			{ e = state.GetValue("PackagesListView_Environment_Width"); if (e.Length > 0) { int width = Convert.ToInt32(e); environmentColumn.Width = width; } }
+			{ value = state.GetValue("PackagesListView_Environment_Width"); if (value.Length > 0) { int width = Convert.ToInt32(value); environmentColumn.Width = width; } }
 			catch (Exception) { }
 
 			try
-			{ e = state.GetValue("PackagesListView_Options_Width"); if (e.Length > 0) { int width = Convert.ToInt32(e); optionsColumn.Width = width; } }
+			{ value = state.GetValue("PackagesListView_Options_Width"); if (value.Length > 0) { int width = Convert.ToInt32(value); optionsColumn.Width = width; } }
 			catch (Exception) { }
 		}
 
