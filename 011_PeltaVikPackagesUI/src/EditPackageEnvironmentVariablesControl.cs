@@ -176,7 +176,7 @@ namespace PeltaVik.Packages.UI
 
         public bool SetPackage(Package package, EnvironmentVariableCollection previousVars)
         {
-            bool invalidVars = false;
+            bool referencesVariables = false;
 
             if (null != package)
             {
@@ -190,7 +190,7 @@ namespace PeltaVik.Packages.UI
                 // status. ContainsInvalidVariables gives the status.
                 if (variables.Count > 0)
                 {
-                    invalidVars = true;
+                    referencesVariables = true;
                     Environment environment = package.EnvironmentResolved;
 
                     this.goodVariables = new EnvironmentVariableCollection();
@@ -254,7 +254,7 @@ namespace PeltaVik.Packages.UI
                 this.listView.Items.Clear();
             }
 
-            return invalidVars;
+            return referencesVariables;
         }
 
         private UltraTreeNode AddNode(ObjectBase item)
