@@ -36,7 +36,7 @@ namespace PeltaVik.ServiceProcess.UI
             {
                 // The key must match the one used in OnClosing, so the column widths are shared
                 // with other dialogs saved under the same name.
-                FormSettings.Instance.RestoreState("ServiceControlProgressDialog", this as Form, false);
+                FormSettings.Instance.RestoreState("ServiceControlProgressDialog", this, false);
             }
         }
 
@@ -138,7 +138,7 @@ namespace PeltaVik.ServiceProcess.UI
             // Save the settings of this form.
             if (!this.DesignMode)
             {
-                FormSettings.Instance.SaveState("ServiceControlProgressDialog", this as Form, false);
+                FormSettings.Instance.SaveState("ServiceControlProgressDialog", this, false);
             }
 
             base.OnClosing(e);
@@ -172,7 +172,7 @@ namespace PeltaVik.ServiceProcess.UI
                     UseSavedResponse = false,
                 };
                 mbox.AddButtons(MessageBoxButtons.YesNo);
-                string response = mbox.Show(this as IWin32Window);
+                string response = mbox.Show(this);
                 retVal = (string.Compare(response, "yes", StringComparison.OrdinalIgnoreCase) == 0);
                 // Once the box is ticked, later runs skip the prompt and continue as if the answer
                 // were yes, whatever was answered now.
