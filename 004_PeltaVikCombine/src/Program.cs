@@ -108,7 +108,7 @@ namespace PeltaVik.Combine
 						messageBox.Caption = "Combine";
 						messageBox.Icon = MessageBoxExIcon.Warning;
 
-						messageBox.PlayAlsertSound = false;
+						messageBox.PlayAlertSound = false;
 						messageBox.Show();
 					}
 					finally

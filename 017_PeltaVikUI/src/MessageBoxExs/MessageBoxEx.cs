@@ -103,7 +103,7 @@ namespace PeltaVik.UI.MessageBoxExs
 		/// <summary>
 		/// Plays the system sound that goes with the icon when the box shows.
 		/// </summary>
-		public bool PlayAlsertSound
+		public bool PlayAlertSound
 		{
 			get { return this.playAlertSound; }
 			set { this.playAlertSound = value; }
