@@ -124,7 +124,7 @@ namespace PeltaVik.UI.Data.SqlClient {
 			}
 		}
 
-		private void AddCatgory(UltraTreeNode parentNode, SqlCollationCategory category, string description) {
+		private void AddCategory(UltraTreeNode parentNode, SqlCollationCategory category, string description) {
 			TreeNodesCollection nodes = this.collTree.Nodes;
 
 			if (parentNode != null) {
@@ -152,7 +152,7 @@ namespace PeltaVik.UI.Data.SqlClient {
 			}
 
 			foreach (SqlCollationCategory childCategory in category.Categories) {
-				this.AddCatgory(node, childCategory, description);
+				this.AddCategory(node, childCategory, description);
 			}
 
 			foreach (SqlCollation childCollation in category.Items) {
@@ -307,7 +307,7 @@ namespace PeltaVik.UI.Data.SqlClient {
 
                 foreach (SqlCollationCategory category in sqlCollations.Categories)
                 {
-                    this.AddCatgory(null, category, string.Empty);
+                    this.AddCategory(null, category, string.Empty);
                 }
 			}
 			finally {
