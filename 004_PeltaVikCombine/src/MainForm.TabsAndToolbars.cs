@@ -67,7 +67,7 @@ namespace PeltaVik.Combine
 
         // Folder mapping is checked only for providers that use it; the others skip straight to
         // the binding dialog.
-        if (!PackageExplorer.SourceControlHandler.ProviderDoesNOTUserFolderMapping)
+        if (!PackageExplorer.SourceControlHandler.ProviderDoesNotUseFolderMapping)
         {
           // Check to see if we have a source control output directory defined.
           //

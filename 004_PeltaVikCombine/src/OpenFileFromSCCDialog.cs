@@ -216,7 +216,7 @@ namespace PeltaVik.Combine
                 // not use folder mapping, browsing opened another project, a project was open when
                 // the dialog started, and the provider is not disconnected. This runs for Cancel
                 // as well as OK.
-                if (this.sccManaged.ProviderDoesNOTUserFolderMapping && this.openedOtherProject &&
+                if (this.sccManaged.ProviderDoesNotUseFolderMapping && this.openedOtherProject &&
                     this.originalProjectWasOpen && !this.sccManaged.DisconnectedMode)
                 {
                     PeltaVik.Configuration.SourceControlSettings sccSettings = PeltaVik.Configuration.SourceControlSettings.Instance;

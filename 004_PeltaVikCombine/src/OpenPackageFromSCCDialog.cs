@@ -437,7 +437,7 @@ namespace PeltaVik.Combine {
                             return;
                         }
                         else {
-                            if (this.sccManaged.ProviderDoesNOTUserFolderMapping) {
+                            if (this.sccManaged.ProviderDoesNotUseFolderMapping) {
                                 // false keeps the server and project just filled in. It also
                                 // avoids calling UpdateControls before LocalProjPath is set below.
                                 this.FindLocalFolder(false);

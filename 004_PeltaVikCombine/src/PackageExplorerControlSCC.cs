@@ -115,7 +115,7 @@ namespace PeltaVik.Combine
                         
                         //AnyFileMap plugin changed
                         if (_sourceControlHandler != null
-                            && !_sourceControlHandler.ProviderDoesNOTUserFolderMapping)
+                            && !_sourceControlHandler.ProviderDoesNotUseFolderMapping)
                         {
                             bRefreshPackageSCC = true;
                         }

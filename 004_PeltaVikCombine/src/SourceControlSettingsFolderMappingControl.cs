@@ -195,7 +195,7 @@ namespace PeltaVik.Combine
                     // Only warns. The folder text box is left unchanged even when the server
                     // reports another local path. No warning appears for providers that do not use
                     // folder mapping, or when the returned path is empty or matches ignoring case.
-                    if (!cydeBexMgr.ProviderDoesNOTUserFolderMapping &&
+                    if (!cydeBexMgr.ProviderDoesNotUseFolderMapping &&
                         tmpLocalPath != null && tmpLocalPath.Length > 0 &&
                         String.Compare(this.folderText.Text, tmpLocalPath, true) != 0)
                     {

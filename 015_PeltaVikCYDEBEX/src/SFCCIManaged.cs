@@ -180,7 +180,7 @@ namespace PeltaVik.CYDEBEX
         /// <summary>
         /// Team Foundation Server keeps its own workspace mapping of server and local folders.
         /// </summary>
-        public bool ProviderDoesNOTUserFolderMapping
+        public bool ProviderDoesNotUseFolderMapping
         {
             get { return LoadedPlugin == SccPlugin.TeamFoundationServer; }
         }
@@ -195,7 +195,7 @@ namespace PeltaVik.CYDEBEX
 
         public bool ProviderRequiresAllowChangePathOnFolderMapSettingDialog
         {
-            get { return !ProviderDoesNOTUserFolderMapping; }
+            get { return !ProviderDoesNotUseFolderMapping; }
         }
 
         /// <summary>
