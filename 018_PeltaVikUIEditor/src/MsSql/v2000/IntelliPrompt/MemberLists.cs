@@ -306,7 +306,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public const int DeclareCursorSelect = 4411;
 
 		public const int DenyAllPermission = 4600;
-		public const int DenyStatmentPermissions = 4601;
+		public const int DenyStatementPermissions = 4601;
 		public const int DenyObjectPermissions = 4602;
 		public const int DenyPrivilegesKeyword = 4603;
 		public const int DenyOnKeyword = 4604;
@@ -327,7 +327,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public const int GotoLabels = 6000;
 
 		public const int GrantAllPermission = 6100;
-		public const int GrantStatmentPermissions = 6101;
+		public const int GrantStatementPermissions = 6101;
 		public const int GrantObjectPermissions = 6102;
 		public const int GrantPrivilegesKeyword = 6103;
 		public const int GrantOnKeyword = 6104;
@@ -348,7 +348,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public const int ReconfigureWithOptions = 6901;
 
 		public const int RevokeAllPermission = 7600;
-		public const int RevokeStatmentPermissions = 7601;
+		public const int RevokeStatementPermissions = 7601;
 		public const int RevokeObjectPermissions = 7602;
 		public const int RevokeGrantOption = 7603;
 		public const int RevokePrivilegesKeyword = 7604;
@@ -687,7 +687,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public static readonly int[] DenyAllPermissions = new int[]
 		{
 			DenyAllPermission, 
-			DenyStatmentPermissions, 
+			DenyStatementPermissions, 
 			DenyObjectPermissions
 		};
 
@@ -701,14 +701,14 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public static readonly int[] GrantAllPermissions = new int[]
 		{
 			GrantAllPermission, 
-			GrantStatmentPermissions, 
+			GrantStatementPermissions, 
 			GrantObjectPermissions
 		};
 
 		public static readonly int[] RevokeAllPermissions = new int[]
 		{
 			RevokeAllPermission, 
-			RevokeStatmentPermissions, 
+			RevokeStatementPermissions, 
 			RevokeObjectPermissions
 		};
 
@@ -719,7 +719,7 @@ namespace PeltaVik.UI.Editor.MsSql.v2000.IntelliPrompt
 		public static readonly int[] RevokeAllPermissionsAndGrant = new int[]
 		{
 			RevokeAllPermission, 
-			RevokeStatmentPermissions, 
+			RevokeStatementPermissions, 
 			RevokeObjectPermissions, 
 			RevokeGrantOption
 		};
