@@ -610,7 +610,7 @@ namespace PeltaVik.UI.Editor
 		{
 			// Check that safe to interact with control
 			if (this.InvokeRequired)
-				return (int)this.EndInvoke(this.BeginInvoke(new PositionToOffsetDelegate2(PositionToOffset), new object[] { position }));
+				return (int)this.EndInvoke(this.BeginInvoke(new CharacterPositionToOffsetDelegate(PositionToOffset), new object[] { position }));
 			
 			// Check not disposed
 			if (this.IsDisposed)
@@ -1005,7 +1005,7 @@ namespace PeltaVik.UI.Editor
 			// Check that safe to interact with control
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new ShowParameterInfoDelegate2(this.ShowParameterInfo), new object[] {position, items, selectedIndex});
+				this.BeginInvoke(new ShowParameterInfoAtPositionDelegate(this.ShowParameterInfo), new object[] {position, items, selectedIndex});
 				return;
 			}
 
@@ -1292,7 +1292,7 @@ namespace PeltaVik.UI.Editor
 		private delegate bool IsCaretAtEndDelegate();
 		private delegate DocumentPosition OffsetToPositionDelegate(int offset);
 		private delegate int PositionToOffsetDelegate(DocumentPosition position);
-		private delegate int PositionToOffsetDelegate2(CharacterPosition position);
+		private delegate int CharacterPositionToOffsetDelegate(CharacterPosition position);
 		private delegate void SetBookmarkOnLineDelegate(int line, bool enable);
 		private delegate void SetCaretOffsetDelegate(int caretOffset, bool asynchronous);
 		private delegate void SetCaretPositionDelegate(DocumentPosition position, bool asynchronous);
@@ -1300,7 +1300,7 @@ namespace PeltaVik.UI.Editor
 		private delegate void SetEditManagerDelegate(BaseEditManager manager);
 		private delegate void ShowMemberListDelegate(int offset, int length, IntelliPromptMemberListItem[] items, ImageList imageList, bool adjustOffsetAndLength);
 		private delegate void ShowParameterInfoDelegate(int offset, StringCollection items, int selectedIndex);
-		private delegate void ShowParameterInfoDelegate2(CharacterPosition position, StringCollection items, int selectedIndex);
+		private delegate void ShowParameterInfoAtPositionDelegate(CharacterPosition position, StringCollection items, int selectedIndex);
 
 		#endregion
 	}
