@@ -935,26 +935,26 @@ namespace PeltaVik.UI.UltraTreeExs
 		/// </summary>
 		public int GetHeightOfNodes(TreeNodesCollection nodes)
 		{
-			UIElement uIElement = null;
-			int num = 0;
+			UIElement element = null;
+			int height = 0;
 			foreach (UltraTreeNode node in nodes)
 			{
-				uIElement = node.UIElement;
-				if (uIElement == null)
+				element = node.UIElement;
+				if (element == null)
 				{
-					num += 0x10;
+					height += 0x10;
 				}
 				else
 				{
-					num += uIElement.Rect.Height;
+					height += element.Rect.Height;
 				}
 				if (node.Expanded)
 				{
-					num += this.GetHeightOfNodes(node.Nodes);
+					height += this.GetHeightOfNodes(node.Nodes);
 				}
 			}
 
-			return num;
+			return height;
 		}
 		/// <summary>
 		/// Matches by vertical position only. The first selected node wins if its row covers the
@@ -962,32 +962,32 @@ namespace PeltaVik.UI.UltraTreeExs
 		/// </summary>
 		public UltraTreeNode GetNearestNodeFromPoint(Point pt)
 		{
-			UIElement uIElement;
-			UltraTreeNode topNode;
+			UIElement element;
+			UltraTreeNode node;
 			if (this.SelectedNodes.Count > 0)
 			{
-				uIElement = this.SelectedNodes[0].UIElement;
-				if (((uIElement != null) && (pt.Y >= uIElement.Rect.Top)) && (pt.Y <= uIElement.Rect.Bottom))
+				element = this.SelectedNodes[0].UIElement;
+				if (((element != null) && (pt.Y >= element.Rect.Top)) && (pt.Y <= element.Rect.Bottom))
 				{
 					return this.SelectedNodes[0];
 				}
 			}
-			uIElement = null;
+			element = null;
 
-			topNode = this.TopNode;
-			while (null != topNode)
+			node = this.TopNode;
+			while (null != node)
 			{
-				uIElement = topNode.UIElement;
-				if (uIElement == null)
+				element = node.UIElement;
+				if (element == null)
 				{
 					break;
 				}
-				if ((pt.Y >= uIElement.Rect.Top) && (pt.Y <= uIElement.Rect.Bottom))
+				if ((pt.Y >= element.Rect.Top) && (pt.Y <= element.Rect.Bottom))
 				{
-					return topNode;
+					return node;
 				}
 
-				topNode = topNode.NextVisibleNode;
+				node = node.NextVisibleNode;
 			}
 			return null;
 		}
