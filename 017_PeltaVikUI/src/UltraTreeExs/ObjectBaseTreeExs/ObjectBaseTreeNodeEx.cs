@@ -98,9 +98,9 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 
 				if(returnValue)
 				{
-					if(this.ControlEx is ObjectBaseTreeEx obbteControlEx)
+					if(this.ControlEx is ObjectBaseTreeEx objectBaseTree)
 					{
-						if(!obbteControlEx.CheckableAllowCheckableItemsToHaveDescendents && NodeStyle.Default != this.Override.NodeStyle && NodeStyle.Standard != this.Override.NodeStyle)
+						if(!objectBaseTree.CheckableAllowCheckableItemsToHaveDescendents && NodeStyle.Default != this.Override.NodeStyle && NodeStyle.Standard != this.Override.NodeStyle)
 						{
 							returnValue = false;
 						}
@@ -403,9 +403,9 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 					this.ObjectBase.RemoveDynamicItems();
 				}
 
-				if(this.ControlEx is ObjectBaseTreeEx obbteControlEx)
+				if(this.ControlEx is ObjectBaseTreeEx objectBaseTree)
 				{
-					obbteControlEx.Reload(this);
+					objectBaseTree.Reload(this);
 				}
 
 				if(expanded)
@@ -620,9 +620,9 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
 								this.Text = this.Text.Remove(index);
 							}
 
-							if(control is ObjectBaseTreeEx obbteControl)
+							if(control is ObjectBaseTreeEx objectBaseTree)
 							{
-								obbteControl.Reload(this);
+								objectBaseTree.Reload(this);
 							}
 							this.Expanded = true;
 							this.Override.ShowExpansionIndicator = ShowExpansionIndicator.Default; // Shouldn't be showing the indicator unless the users does a refresh after having deleted all the children objects
