@@ -839,7 +839,7 @@ namespace PeltaVik.UI.UltraTreeExs
 		}
 		#endregion // Protected Virtual Methods
 
-		#region Private Methos
+		#region Private Methods
 
 		private void InitializeComponent()
 		{
@@ -864,7 +864,7 @@ namespace PeltaVik.UI.UltraTreeExs
 		}
 		private UltraTreeDropHighLightDrawFilter dropHighLightDrawFilter = new UltraTreeDropHighLightDrawFilter();
 
-		#endregion // Private Methos
+		#endregion // Private Methods
 
 		#region Public
 
