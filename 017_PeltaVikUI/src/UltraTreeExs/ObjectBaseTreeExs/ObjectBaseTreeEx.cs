@@ -584,9 +584,9 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                                 {
                                     pivotItem = targetNode.ObjectBase;
                                     insertBefore = false;
-                                    if (targetNode.Parent is ObjectBaseTreeNodeEx targetNodeParent2)
+                                    if (targetNode.Parent is ObjectBaseTreeNodeEx targetNodeParent)
                                     {
-                                        targetItem = targetNodeParent2.ObjectBase;
+                                        targetItem = targetNodeParent.ObjectBase;
                                     }
                                 }
                                 break;
