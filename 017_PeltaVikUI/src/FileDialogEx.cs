@@ -18,13 +18,13 @@ namespace PeltaVik.UI
 	/// </summary>
 	public abstract class FileDialogEx : CommonDialog
 	{
-		private const int OFN_HIDEREADONLY = 0x00000004;
+		protected const int OFN_HIDEREADONLY = 0x00000004;
 		private const int OFN_NOCHANGEDIR = 0x00000008;
 		private const int OFN_ENABLEHOOK = 0x00000020;
 		private const int OFN_NOVALIDATE = 0x00000100;
-		private const int OFN_ALLOWMULTISELECT = 0x00000200;
+		protected const int OFN_ALLOWMULTISELECT = 0x00000200;
 		private const int OFN_PATHMUSTEXIST = 0x00000800;
-		private const int OFN_FILEMUSTEXIST = 0x00001000;
+		protected const int OFN_FILEMUSTEXIST = 0x00001000;
 		private const int OFN_EXPLORER = 0x00080000;
 		private const int OFN_NODEREFERENCELINKS = 0x00100000;
 		private const int OFN_ENABLESIZING = 0x00800000;

@@ -21,13 +21,12 @@ namespace PeltaVik.UI
         {
             get
             {
-                // The value is a flag bit in the shared option set kept by the base dialog; 512
-                // controls multiple selection.
-                return GetOption(512);
+                // The value is a flag bit in the shared option set kept by the base dialog.
+                return GetOption(OFN_ALLOWMULTISELECT);
             }
             set
             {
-                SetOption(512, value);
+                SetOption(OFN_ALLOWMULTISELECT, value);
             }
         }
 
@@ -57,13 +56,13 @@ namespace PeltaVik.UI
         {
             get
             {
-                // The stored flag 4 means the box is hidden, so this property reads and writes its
-                // inverse.
-                return !GetOption(4);
+                // The stored flag OFN_HIDEREADONLY means the box is hidden, so this property reads
+                // and writes its inverse.
+                return !GetOption(OFN_HIDEREADONLY);
             }
             set
             {
-                SetOption(4, !value);
+                SetOption(OFN_HIDEREADONLY, !value);
             }
         }
 
@@ -92,9 +91,9 @@ namespace PeltaVik.UI
         public override void Reset()
         {
             base.Reset();
-            // After the base reset, the option 4096 is set on, so it is part of this dialog's
+            // After the base reset, OFN_FILEMUSTEXIST is set on, so it is part of this dialog's
             // defaults.
-            SetOption(4096, true);
+            SetOption(OFN_FILEMUSTEXIST, true);
         }
 
         protected override bool RunFileDialog(Win32Api.OPENFILENAME_I ofn)
