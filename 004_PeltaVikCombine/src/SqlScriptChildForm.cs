@@ -536,8 +536,7 @@ namespace PeltaVik.Combine
                             && storeBase.StoredObjectBase.IsRootPathEntry(path))
                         {
                             path = storeBase.StoredObjectBase.RemoveRootPathEntry(path);
-                            var container = storeBase.StoredObjectBase.GetItem(path) as PeltaVik.Containers.Container;
-                            return container;
+                            return storeBase.StoredObjectBase.GetItem(path) as PeltaVik.Containers.Container;
                         }
                     }
                 }
