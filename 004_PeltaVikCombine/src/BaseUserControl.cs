@@ -48,7 +48,7 @@ namespace PeltaVik.Combine
 			MethodInfo mi = null;
 			if (toolbarHash.ContainsKey(e.Tool.Key))
 			{
-				mi = (MethodInfo)toolbarHash[e.Tool.Key];
+				mi = toolbarHash[e.Tool.Key];
 			}
 			else
 			{

@@ -55,7 +55,7 @@ namespace PeltaVik.Combine
             // with it.
             if (!DesignMode)
             {
-                Owner = (Form)FindReplaceManager.Instance.MainForm;
+                Owner = FindReplaceManager.Instance.MainForm;
                 LoadOptions();
                 // Later state changes in the manager are pulled back into the controls through
                 // LoadOptions.

@@ -554,14 +554,14 @@ namespace PeltaVik.Combine
 
 						// FindText.Value never returns null, so this guard only restates that an
 						// empty string is the fallback.
-						string	findTextStr = FindText.Value != null ? (string)FindText.Value : "";
+						string	findTextStr = FindText.Value != null ? FindText.Value : "";
 
 						if (findTextStr.Length > 0)
 						{
 							// Only non-empty search texts reach the find history.
 							GeneralSettings.Instance.AddToFindHistory(findTextStr);
 
-							string	replaceTextStr = ReplaceText.Value != null ? (string)ReplaceText.Value : "";
+							string	replaceTextStr = ReplaceText.Value != null ? ReplaceText.Value : "";
 
 							// Long texts are cut so the status line stays short. For example, 40
 							// characters become the first 27 plus "...", which is 30 in all.

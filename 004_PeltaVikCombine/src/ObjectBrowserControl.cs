@@ -610,7 +610,7 @@ namespace PeltaVik.Combine
                     {
                         // Apparently, the Object Browser tab was selected. Create a new group in the tree.
                         CombineGroup newGroup = new CombineGroup { Name = dlg.FolderName };
-                        ((SourceObjectBase)newGroup).Description = dlg.FolderDescription;
+                        newGroup.Description = dlg.FolderDescription;
 
                         // Check the name against the target's children before adding, so a clash
                         // is shown to the user instead of being inserted.

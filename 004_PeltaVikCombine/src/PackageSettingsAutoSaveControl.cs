@@ -87,7 +87,7 @@ namespace PeltaVik.Combine
 		/// </remarks>
 		public Settings Settings
 			{
-			get { return (Settings)this.settings; }
+			get { return this.settings; }
 			set
 				{
 				// Detach from the old settings object first, so its later changes no longer drive

@@ -478,7 +478,7 @@ namespace PeltaVik.Combine
                         // Stops the schedule once the next planned run would fall at or after the
                         // stop time, which depends on the start time and the number of runs so
                         // far.
-                        if ((long)((TimeSpan)(stopDate - this.delayExecuteNextTime)).TotalSeconds <= 0)
+                        if ((long)(stopDate - this.delayExecuteNextTime).TotalSeconds <= 0)
                         {
                             StopDelayExecuteScript(false, false);
                         }

@@ -574,7 +574,7 @@ namespace PeltaVik.Combine
           // reuse it.
           if (null != editor.EditManager.IntelliPromptProvider)
           {
-            ((SourceObjectBase) editor.EditManager.IntelliPromptProvider).Dispose();
+            editor.EditManager.IntelliPromptProvider.Dispose();
             editor.EditManager.IntelliPromptProvider = null;
           }
         }
