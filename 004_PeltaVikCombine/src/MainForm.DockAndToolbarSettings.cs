@@ -355,9 +355,9 @@ namespace PeltaVik.Combine
 					// The header is read first because SaveDockSettings writes it before the
 					// layout; the stream is then positioned at the layout bytes.
 					var version = (Int32)binFormatter.Deserialize(stream);
-					// Any header other than 4 skips the stored layout, but the existing layout is
-					// still clamped below.
-					if (version == 4)
+					// Any header other than DockVersion skips the stored layout, but the existing
+					// layout is still clamped below.
+					if (version == DockVersion)
 					{
 						this.ultraDockManager1.LoadFromBinary(stream);
 					}
@@ -574,7 +574,7 @@ namespace PeltaVik.Combine
 
 				// The header value must match the version LoadDockSettings checks, or the saved
 				// layout is ignored on the next start.
-				binFormatter.Serialize(stream, 4);
+				binFormatter.Serialize(stream, DockVersion);
 
 				this.ultraDockManager1.SaveAsBinary(stream);
 			}

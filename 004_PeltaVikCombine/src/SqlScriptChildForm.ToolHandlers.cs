@@ -527,11 +527,11 @@ namespace PeltaVik.Combine
 	                fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
 
 	                var reader = new BinaryReader(fileStream);
-	                // SaveDockSettings writes an Int32 header of 1 before the layout, so only that
-	                // format is restored. Any other value skips the layout, but the pane limits
+	                // SaveDockSettings writes an Int32 header of DockVersion before the layout, so
+	                // only that format is restored. Any other value skips the layout, but the pane limits
 	                // below are still applied.
 	                var version = reader.ReadInt32();
-	                if (version == 1)
+	                if (version == DockVersion)
 	                {
 		                // The BinaryReader has already consumed the 4-byte header, so the dock
 		                // manager reads the layout from the position just after it.
@@ -659,9 +659,9 @@ namespace PeltaVik.Combine
 				// Store the format version in case of future changes...
 				var writer = new BinaryWriter(fileStream);
 				// This header is read back first by LoadDockSettings, which loads the layout only
-				// when it equals 1. The Flush pushes the header into the stream so its bytes come
+				// when it equals DockVersion. The Flush pushes the header into the stream so its bytes come
 				// before the layout that SaveAsBinary writes.
-				writer.Write(1);
+				writer.Write(DockVersion);
 				writer.Flush();
 
                 // The layout goes to the same stream, directly after the 4-byte header.
