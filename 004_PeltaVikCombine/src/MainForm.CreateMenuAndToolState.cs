@@ -834,8 +834,7 @@ namespace PeltaVik.Combine
                     for (int index = 0; index < activeEnvironmentCombo.ValueList.ValueListItems.Count; index++)
                     {
                         PeltaVik.Containers.Environment env = activeEnvironmentCombo.ValueList.ValueListItems[index].DataValue as PeltaVik.Containers.Environment;
-                        PeltaVik.Containers.Environment env2 = env;
-                        if (null != env && null != ContainerSettings.Instance.ActiveEnvironment && env2.Key == ContainerSettings.Instance.ActiveEnvironment.Key)
+                        if (null != env && null != ContainerSettings.Instance.ActiveEnvironment && env.Key == ContainerSettings.Instance.ActiveEnvironment.Key)
                         {
                             activeEnvironmentCombo.SelectedIndex = index;
                             break;

@@ -192,16 +192,14 @@ namespace PeltaVik.Combine
             Hashtable scriptNodes = null;
 			Hashtable folderNodes = null;
 
-			PackageExplorerControl packageExplorerControl = this;
-
 			// A wrapped package is one controlled file, so only the root node is checked and
 			// CurrentControlledFile stands in for every item.
-			if (packageExplorerControl.Package.Wrapped)
+			if (this.Package.Wrapped)
 			{
 				scriptNodes = new Hashtable();
 				folderNodes = new Hashtable();
-				scriptNodes.Add(packageExplorerControl.ultraTree.Nodes[0].Key, (ObjectBaseTreeNodeEx) packageExplorerControl.ultraTree.Nodes[0]);
-				folderNodes.Add(packageExplorerControl.ultraTree.Nodes[0].Key, (ObjectBaseTreeNodeEx) packageExplorerControl.ultraTree.Nodes[0]);
+				scriptNodes.Add(this.ultraTree.Nodes[0].Key, (ObjectBaseTreeNodeEx) this.ultraTree.Nodes[0]);
+				folderNodes.Add(this.ultraTree.Nodes[0].Key, (ObjectBaseTreeNodeEx) this.ultraTree.Nodes[0]);
 			}
 			else
 			{
@@ -224,14 +222,14 @@ namespace PeltaVik.Combine
                             if (null != pssd && null != pssd.Script)
                             {
                                 PackableSqlScript script = pssd.Script;
-                                selectedNode = packageExplorerControl.ultraTree.GetNodeByKey(script.Key.ToString()) as ObjectBaseTreeNodeEx;
+                                selectedNode = this.ultraTree.GetNodeByKey(script.Key.ToString()) as ObjectBaseTreeNodeEx;
                             }
                         }
                     }
                 }
                 else
                 {
-                    selectedNode = packageExplorerControl.FindNodeFromUnwrappedFileName(null, fileNameOfScriptInSqlWinWithFocus, true);
+                    selectedNode = this.FindNodeFromUnwrappedFileName(null, fileNameOfScriptInSqlWinWithFocus, true);
                 }
 
 				if (selectedNode != null)
@@ -245,7 +243,7 @@ namespace PeltaVik.Combine
 				
 				if (!haveNodes)
 				{
-					packageExplorerControl.ultraTree.CollectAllSelectedBranches(ref scriptNodes, ref folderNodes);
+					this.ultraTree.CollectAllSelectedBranches(ref scriptNodes, ref folderNodes);
 				}
 			}
 
@@ -265,14 +263,14 @@ namespace PeltaVik.Combine
 
 					ControlledFile controlledFile = null;
 					
-					if (packageExplorerControl.Package.Wrapped)
+					if (this.Package.Wrapped)
 					{
 						controlledFile = this.CurrentControlledFile;
 					}
 					else
 					{
 						controlledFile = 
-							this.SourceControlHandler.FindControlledFile(packageExplorerControl.FullPathToUnwrappedNode(node), MainForm.Instance.Handle);
+							this.SourceControlHandler.FindControlledFile(this.FullPathToUnwrappedNode(node), MainForm.Instance.Handle);
 						if (controlledFile != null)
 						{
 							localFileName = controlledFile.LocalFileName;
