@@ -340,13 +340,13 @@ namespace PeltaVik.Combine
 
                     // Paths are compared without regard to case, so C:\Snips and c:\snips count as
                     // the same folder.
-                    foreach (UltraTreeNodeEx testndx in ute.Nodes)
+                    foreach (UltraTreeNodeEx childNode in ute.Nodes)
                     {
-                        ObjectBaseTreeNodeEx testte = testndx as ObjectBaseTreeNodeEx;
-                        if (null != testte && (testte.ObjectBase is PeltaVik.Snippets.SnippetRootFolder))
+                        ObjectBaseTreeNodeEx objectNode = childNode as ObjectBaseTreeNodeEx;
+                        if (null != objectNode && (objectNode.ObjectBase is PeltaVik.Snippets.SnippetRootFolder))
                         {
-                            PeltaVik.Snippets.SnippetRootFolder testrfsf = testte.ObjectBase as PeltaVik.Snippets.SnippetRootFolder;
-                            if (null != (object)testrfsf && 0 == String.Compare(selectedPath, testrfsf.FolderName, true))
+                            PeltaVik.Snippets.SnippetRootFolder existingRootFolder = objectNode.ObjectBase as PeltaVik.Snippets.SnippetRootFolder;
+                            if (null != (object)existingRootFolder && 0 == String.Compare(selectedPath, existingRootFolder.FolderName, true))
                             {
                                 MessageBox.Show(this, string.Format("Cannot add snippets folder: A snippets folder with that name already exists (folder names must be unique)."), "Cannot Add new Snippets Folder",
                                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
