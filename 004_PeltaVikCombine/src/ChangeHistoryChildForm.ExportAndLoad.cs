@@ -131,7 +131,7 @@ namespace PeltaVik.Combine
             }
         }
 
-        private static String QuoteCsvField(String value)
+        internal static String QuoteCsvField(String value)
         {
             if (String.IsNullOrEmpty(value) || value.IndexOfAny(new Char[] { ',', '"', '\r', '\n' }) < 0)
                 return value;

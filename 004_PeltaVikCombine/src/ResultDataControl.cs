@@ -911,7 +911,7 @@ namespace PeltaVik.Combine
 						{
 							firstValue = false;
 						}
-						sb.Append(QuoteCsvValue(cell.Text));
+						sb.Append(ChangeHistoryChildForm.QuoteCsvField(cell.Text));
 					}
 					sr.WriteLine(sb.ToString());
 
@@ -1208,19 +1208,6 @@ namespace PeltaVik.Combine
 					}
 				}
 			}
-		}
-
-		private static string QuoteCsvValue(string value)
-		{
-			if (value == null)
-			{
-				return string.Empty;
-			}
-			if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) == -1)
-			{
-				return value;
-			}
-			return "\"" + value.Replace("\"", "\"\"") + "\"";
 		}
 
 		private static string GetXmlElementName(string caption)
