@@ -286,7 +286,7 @@ namespace PeltaVik.Containers
                                         // Variables are inserted before items, and Any stops at
                                         // the first failure, so later variables and items are left
                                         // unsaved.
-                                        if (this.Variables.Any(v => false == v.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false)))
+                                        if (null != this.Variables && this.Variables.Any(v => false == v.ExecuteRepositoryOperation(conn, RepositoryOperation.InsertUpdate, false)))
                                         {
                                             return false;
                                         }

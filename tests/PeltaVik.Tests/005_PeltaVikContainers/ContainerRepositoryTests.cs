@@ -75,5 +75,22 @@ namespace PeltaVik.Tests.Containers
 			var loadedDynamic = Assert.IsType<DynamicContainer>(loadedFolder.Items[1]);
 			Assert.Equal("SELECT name FROM sys.databases", loadedDynamic.Query.Text);
 		}
+
+		[Fact]
+		public void CopyOfAnEnvironmentWithoutVariablesIsSavedWithItsFolder()
+		{
+			string database = CreateRepository();
+			ContainerDatabaseStore store = LoadStore(database);
+			string errors = string.Empty;
+			store.StoredObjectBase.SaveError += (sender, e) => errors += e.Message;
+			var source = new Environment { Name = "Prod", Variables = null };
+			source.Items.Add(new Folder { Name = "Europe" });
+
+			store.StoredObjectBase.Items.Add((Environment)source.Clone(true));
+
+			Assert.Equal(string.Empty, errors);
+			Environment loaded = LoadStore(database).StoredObjectBase.Items.Cast<Environment>().Single();
+			Assert.Equal("Europe", Assert.IsType<Folder>(Assert.Single(loaded.Items.Cast<object>())).Name);
+		}
 	}
 }
