@@ -231,9 +231,10 @@ namespace PeltaVik.UI.UltraTreeExs {
       // here.
       UltraTreeNodeEx sourceEx=(UltraTreeNodeEx)source;
       ImageSetItemName=sourceEx.ImageSetItemName;
-      // The clone shares the source's OverrideEx instance, and assigning it re-points that
-      // override's owner to the clone.
-      OverrideEx=sourceEx.OverrideEx;
+      // The clone gets its own OverrideEx with the source's values, so the source's override
+      // keeps pointing to the source.
+      OverrideEx.NodeDoubleClickActionEx=sourceEx.OverrideEx.NodeDoubleClickActionEx;
+      OverrideEx.RefreshNodesOnRefresh=sourceEx.OverrideEx.RefreshNodesOnRefresh;
       RefreshBeforeExpand=sourceEx.RefreshBeforeExpand;
       if (deep) {
         // Children are cleared first so a deep copy does not append to children copied by the base

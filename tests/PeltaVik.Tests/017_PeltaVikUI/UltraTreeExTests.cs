@@ -40,5 +40,26 @@ namespace PeltaVik.Tests.UI
 				Assert.Equal(raised ? folder : null, clicked);
 			}
 		}
+
+		[Fact]
+		public void CloningANodeLeavesTheSourceNodeFollowingItsOwnTree()
+		{
+			using (Form form = new Form())
+			using (ClickableTree tree = new ClickableTree { Dock = DockStyle.Fill })
+			{
+				form.Controls.Add(tree);
+				UltraTreeNodeEx folder = (UltraTreeNodeEx)tree.Nodes.Add(new UltraTreeNodeEx { Key = "folder", Text = "Folder" });
+				tree.OverrideEx.NodeDoubleClickActionEx = NodeDoubleClickActionEx.FireNodeDoubleClickedEvent;
+				UltraTreeNode clicked = null;
+				tree.NodeDoubleClicked += (sender, e) => clicked = e.Node;
+				form.Show();
+				Application.DoEvents();
+
+				folder.Clone(true);
+				tree.DoubleClick(folder);
+
+				Assert.Equal(folder, clicked);
+			}
+		}
 	}
 }
