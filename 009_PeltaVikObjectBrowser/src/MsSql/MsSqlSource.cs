@@ -189,13 +189,13 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         // Length-based types show MaximumLength in parentheses.
                         return string.Format("{0}({1})", dataType.Name, dataType.MaximumLength);
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Decimal:
+                    case Microsoft.SqlServer.Management.Smo.SqlDataType.Numeric:
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Time:
                         // Time is grouped with Decimal, so it is shown with both precision and
                         // scale.
                         return string.Format("{0}({1}, {2})", dataType.Name, dataType.NumericPrecision, dataType.NumericScale);
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Float:
-                    case Microsoft.SqlServer.Management.Smo.SqlDataType.Numeric:
-                        // Float and Numeric show only their precision.
+                        // Float shows only its precision.
                         return string.Format("{0}({1})", dataType.Name, dataType.NumericPrecision);
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.NVarCharMax:
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.VarBinaryMax:

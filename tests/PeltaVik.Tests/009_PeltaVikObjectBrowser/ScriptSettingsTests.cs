@@ -90,5 +90,11 @@ namespace PeltaVik.Tests.ObjectBrowser
 				File.Delete(Path.Combine(SettingsDirectory.SettingsPath, file));
 			}
 		}
+
+		[Fact]
+		public void NumericTypeTextShowsPrecisionAndScale()
+		{
+			Assert.Equal("numeric(18, 2)", MsSqlSource.GetDataTypeText(new Smo.DataType(Smo.SqlDataType.Numeric, 18, 2)));
+		}
 	}
 }
