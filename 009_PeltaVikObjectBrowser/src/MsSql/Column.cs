@@ -364,11 +364,8 @@ namespace PeltaVik.ObjectBrowser.MsSql
 			if (callBaseRefresh)
 				base.Refresh(callBaseRefresh, false, false, false);
 
-			if (updateDisplayName)
-				UpdateDisplayName();
-
-			// This runs after UpdateDisplayName, so a label built in the same refresh uses the
-			// type text from the previous refresh.
+			// This runs before UpdateDisplayName, so a label built in the same refresh uses the
+			// fresh type text.
 			if (SMOColumn != null)
 			{
 				try
@@ -382,6 +379,9 @@ namespace PeltaVik.ObjectBrowser.MsSql
 					fullDataType = "unknown";
 				}
 			}
+
+			if (updateDisplayName)
+				UpdateDisplayName();
 		}
 
 		private string fullDataType = string.Empty;

@@ -102,11 +102,6 @@ namespace PeltaVik.ObjectBrowser.MsSql
                 base.Refresh(callBaseRefresh, false, false, false);
             }
 
-            if (updateDisplayName)
-            {
-                UpdateDisplayName();
-            }
-
             if (SMOParameterBase != null)
             {
                 try
@@ -119,6 +114,11 @@ namespace PeltaVik.ObjectBrowser.MsSql
                     // GetDataTypeText gives for types it does not handle.
                     fullDataType = "unknown";
                 }
+            }
+
+            if (updateDisplayName)
+            {
+                UpdateDisplayName();
             }
         }
     }

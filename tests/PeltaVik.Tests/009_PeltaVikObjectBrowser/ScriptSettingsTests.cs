@@ -96,5 +96,28 @@ namespace PeltaVik.Tests.ObjectBrowser
 		{
 			Assert.Equal("numeric(18, 2)", MsSqlSource.GetDataTypeText(new Smo.DataType(Smo.SqlDataType.Numeric, 18, 2)));
 		}
+
+		[Fact]
+		public void RefreshedColumnAndParameterLabelsShowTheNewDataType()
+		{
+			// A server that is never connected: SMO asks only for its version and engine.
+			var server = new Smo.Server();
+			server.ConnectionContext.ServerVersion = new Microsoft.SqlServer.Management.Common.ServerVersion(15, 0);
+			server.ConnectionContext.DatabaseEngineType = Microsoft.SqlServer.Management.Common.DatabaseEngineType.Standalone;
+			server.ConnectionContext.DatabaseEngineEdition = Microsoft.SqlServer.Management.Common.DatabaseEngineEdition.Enterprise;
+			var database = new Smo.Database(server, "db");
+			var smoColumn = new Smo.Column(new Smo.Table(database, "t"), "Amount", Smo.DataType.Int);
+			var column = new Column(smoColumn);
+			var smoParameter = new Smo.StoredProcedureParameter(new Smo.StoredProcedure(database, "p"), "@amount", Smo.DataType.Int);
+			var parameter = new StoredProcedureParameter(smoParameter);
+			smoColumn.DataType = Smo.DataType.BigInt;
+			smoParameter.DataType = Smo.DataType.BigInt;
+
+			column.Refresh(false, false, true, false);
+			parameter.Refresh(false, false, true, false);
+
+			Assert.Equal("Amount (bigint, not null)", column.DisplayName);
+			Assert.Equal("@amount (bigint, Input, No default)", parameter.DisplayName);
+		}
 	}
 }
