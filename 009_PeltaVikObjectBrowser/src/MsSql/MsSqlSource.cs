@@ -190,10 +190,10 @@ namespace PeltaVik.ObjectBrowser.MsSql
                         return string.Format("{0}({1})", dataType.Name, dataType.MaximumLength);
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Decimal:
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Numeric:
-                    case Microsoft.SqlServer.Management.Smo.SqlDataType.Time:
-                        // Time is grouped with Decimal, so it is shown with both precision and
-                        // scale.
                         return string.Format("{0}({1}, {2})", dataType.Name, dataType.NumericPrecision, dataType.NumericScale);
+                    case Microsoft.SqlServer.Management.Smo.SqlDataType.Time:
+                        // Time takes only its fractional-second scale, e.g. "time(7)".
+                        return string.Format("{0}({1})", dataType.Name, dataType.NumericScale);
                     case Microsoft.SqlServer.Management.Smo.SqlDataType.Float:
                         // Float shows only its precision.
                         return string.Format("{0}({1})", dataType.Name, dataType.NumericPrecision);

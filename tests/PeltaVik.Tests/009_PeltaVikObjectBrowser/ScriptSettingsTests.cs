@@ -98,6 +98,12 @@ namespace PeltaVik.Tests.ObjectBrowser
 		}
 
 		[Fact]
+		public void TimeTypeTextShowsOnlyItsScale()
+		{
+			Assert.Equal("time(7)", MsSqlSource.GetDataTypeText(new Smo.DataType(Smo.SqlDataType.Time, 7)));
+		}
+
+		[Fact]
 		public void RefreshedColumnAndParameterLabelsShowTheNewDataType()
 		{
 			// A server that is never connected: SMO asks only for its version and engine.
