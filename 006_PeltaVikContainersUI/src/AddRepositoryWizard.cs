@@ -539,9 +539,11 @@ namespace PeltaVik.Containers.UI
 				passwordLabel.Enabled = true;
 				passwordTextBox.Enabled = true;
 
-				authTypeComboBox.SelectedIndex = 1;
+				// The boxes are filled before the index changes: its handler copies them into the
+				// connection properties.
 				loginNameTextBox.Text = ConnectionProperties.UserID;
 				passwordTextBox.Text = ConnectionProperties.Password;
+				authTypeComboBox.SelectedIndex = 1;
 			}
 
 			databaseCombo.Text = ConnectionProperties.InitialCatalog;

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using PeltaVik.ConnectionProperties;
 using PeltaVik.Containers;
 using PeltaVik.Containers.UI;
 using Environment = PeltaVik.Containers.Environment;
@@ -9,7 +10,7 @@ using Xunit;
 namespace PeltaVik.Tests.ContainersUI
 {
 	/// <summary>
-	/// The static and dynamic container wizards, filled in through their own controls as the container manager opens them.
+	/// The static and dynamic container wizards and the repository wizard, filled in through their own controls as the container manager opens them.
 	/// </summary>
 	[Collection("Windows Forms")]
 	public class ContainerWizardsTests
@@ -69,6 +70,19 @@ namespace PeltaVik.Tests.ContainersUI
 				wizard.Commit();
 
 				Assert.Equal(new[] { "SRV2 [Hr]" }, reference.Items.Cast<ObjectBase>().OfType<MsSqlDatabaseInfo>().Select(d => d.Name).ToArray());
+			}
+		}
+
+		[Fact]
+		public void SqlLoginPropertiesAppliedWhileWindowsAuthenticationIsShownKeepTheirLogin()
+		{
+			using (var wizard = new AddRepositoryWizard(new ContainerStoreManager()))
+			{
+				wizard.Show();
+				wizard.ConnectionProperties = new SqlConnectionProperties { DataSource = "SRV1", IntegratedSecurity = false, UserID = "sa", Password = "pw" };
+
+				Assert.Equal(new[] { "sa", "pw" }, new[] { wizard.ConnectionProperties.UserID, wizard.ConnectionProperties.Password });
+				Assert.Equal("sa", Field<TextBox>(wizard, "loginNameTextBox").Text);
 			}
 		}
 
