@@ -285,13 +285,15 @@ namespace PeltaVik.Scheduling.UI
 
 					this.weeklyWeeksNumeric.Value = weeklyTrigger.WeeksInterval;
 					DaysOfTheWeek weekDays = weeklyTrigger.WeekDays;
-					this.weeklyDaysList.SetItemChecked( 0, ( weekDays & DaysOfTheWeek.Monday ) != 0 );
+					// Monday, checked by the defaults, is set last: the ItemCheck guard keeps it
+					// checked while it is the only day checked.
 					this.weeklyDaysList.SetItemChecked( 1, ( weekDays & DaysOfTheWeek.Tuesday ) != 0 );
 					this.weeklyDaysList.SetItemChecked( 2, ( weekDays & DaysOfTheWeek.Wednesday ) != 0 );
 					this.weeklyDaysList.SetItemChecked( 3, ( weekDays & DaysOfTheWeek.Thursday ) != 0 );
 					this.weeklyDaysList.SetItemChecked( 4, ( weekDays & DaysOfTheWeek.Friday ) != 0 );
 					this.weeklyDaysList.SetItemChecked( 5, ( weekDays & DaysOfTheWeek.Saturday ) != 0 );
 					this.weeklyDaysList.SetItemChecked( 6, ( weekDays & DaysOfTheWeek.Sunday ) != 0 );
+					this.weeklyDaysList.SetItemChecked( 0, ( weekDays & DaysOfTheWeek.Monday ) != 0 );
 				}
 				else if ( trigger is MonthlyTrigger )
 				{

@@ -53,6 +53,17 @@ namespace PeltaVik.Tests.Scheduling
 		}
 
 		[Fact]
+		public void WeeklyScheduleWithoutMondayReadsBackWithoutMonday()
+		{
+			using (var control = new ScheduleControl())
+			{
+				control.SetTrigger(new WeeklyTrigger(8, 0, DaysOfTheWeek.Tuesday, 1), 10);
+
+				Assert.Equal(DaysOfTheWeek.Tuesday, Assert.IsType<WeeklyTrigger>(control.GetTrigger()).WeekDays);
+			}
+		}
+
+		[Fact]
 		public void MonthlyDayOfWeekScheduleKeepsItsWeekDayAndMonths()
 		{
 			using (var control = new ScheduleControl())
