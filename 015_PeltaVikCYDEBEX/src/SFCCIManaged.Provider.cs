@@ -81,6 +81,9 @@ namespace PeltaVik.CYDEBEX
         private delegate int SccGetCommandOptionsProc(IntPtr context, IntPtr hWnd, int command, ref IntPtr commandOptions);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate int SccGetExtendedCapabilitiesProc(IntPtr context, int sccExCap, out bool supported);
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         private delegate int SccPopulateDirListProc(IntPtr context, int dirCount, IntPtr dirPaths, PopulateDirListProc populate, IntPtr callerData, int options);
 
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]

@@ -388,7 +388,15 @@ namespace PeltaVik.CYDEBEX
             }
 
             context = newContext;
-            caps = new SccCaps(unchecked((uint)sccCaps));
+            // Folder lists are an extended capability, asked for apart from the mask; a provider
+            // that cannot be asked is taken at its export of SccPopulateDirList.
+            SccGetExtendedCapabilitiesProc getExtendedCapabilities = GetProviderFunction<SccGetExtendedCapabilitiesProc>("SccGetExtendedCapabilities");
+            bool populateListDir = true;
+            if (getExtendedCapabilities != null && !IsSuccess(getExtendedCapabilities(context, (int)SccCaps.SCC_EXCAP_POPULATELIST_DIR, out populateListDir)))
+            {
+                populateListDir = false;
+            }
+            caps = new SccCaps(unchecked((uint)sccCaps), populateListDir);
             // The kind of provider is told by its registered name, its own name and its library.
             string registeredName = string.Empty;
             foreach (ProviderDescriptor descriptor in AvailableCCIProviderList)

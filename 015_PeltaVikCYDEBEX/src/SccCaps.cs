@@ -66,12 +66,14 @@ namespace PeltaVik.CYDEBEX
         #endregion
 
         private readonly UInt32 _lpSccCaps;
+        private readonly bool _populateListDir;
 
         /// <summary>
-        /// Each test below ANDs the mask with one constant and checks that every bit of that
-        /// constant is present.
+        /// SCC_EXCAP_POPULATELIST_DIR is no bit of the mask: the provider's answer for it is given
+        /// at construction. Each test after this one ANDs the mask with one constant and checks
+        /// that every bit of that constant is present.
         /// </summary>
-        public bool SupportsSccPopulateDirList => (_lpSccCaps & SCC_EXCAP_POPULATELIST_DIR) == SCC_EXCAP_POPULATELIST_DIR;
+        public bool SupportsSccPopulateDirList => _populateListDir;
 
         public bool SupportsSccPopulateList => (_lpSccCaps & SCC_CAP_POPULATELIST) == SCC_CAP_POPULATELIST;
 
@@ -98,11 +100,12 @@ namespace PeltaVik.CYDEBEX
         public bool SupportsSccDiffAlways => (_lpSccCaps & SCC_CAP_DIFFALWAYS) == SCC_CAP_DIFFALWAYS;
         
         /// <summary>
-        /// The value is stored as given, with no validation, and cannot change afterwards.
+        /// The values are stored as given, with no validation, and cannot change afterwards.
         /// </summary>
-        public SccCaps(UInt32 lpSccCaps)
+        public SccCaps(UInt32 lpSccCaps, bool populateListDir = false)
         {
             _lpSccCaps = lpSccCaps;
+            _populateListDir = populateListDir;
         }
     }
 }

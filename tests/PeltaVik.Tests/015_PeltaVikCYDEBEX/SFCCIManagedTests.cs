@@ -60,6 +60,24 @@ namespace PeltaVik.Tests.SourceControl
 		}
 
 		[Fact]
+		public void DirectoryListsAreTheProvidersExtendedAnswerNotTheDiffBit()
+		{
+			Assert.False(new SccCaps(SccCaps.SCC_CAP_DIFF).SupportsSccPopulateDirList);
+
+			// The provider here cannot be asked, so its export of SccPopulateDirList decides.
+			var scc = new SFCCIManaged(IntPtr.Zero, "tests");
+			try
+			{
+				Assert.True(scc.LoadProviderCCI(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SccProvider.so")), scc.LastError);
+				Assert.True(scc.ProviderSupportsSccPopulateDirListValidated);
+			}
+			finally
+			{
+				scc.Release();
+			}
+		}
+
+		[Fact]
 		public void FilesGoIntoAndComeOutOfTheProvidersRepository()
 		{
 			string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
