@@ -69,9 +69,9 @@ namespace PeltaVik.Data
             foreach (DataMessageEx message in this.AggregatedMessages)
             {
                 // Every entry in AggregatedMessages must be an AggregatedDataMessageEx, or this
-                // cast throws.
+                // cast throws. Each copy is tagged with the path of the header above it.
                 var aggregated = (AggregatedDataMessageEx)(object)message;
-                messages.Add(aggregated);
+                messages.Add(new ScriptAggregatedDataMessageEx(aggregated, path));
             }
 
             if (this.SaveResults != null)

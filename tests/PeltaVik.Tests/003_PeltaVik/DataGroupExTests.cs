@@ -62,6 +62,23 @@ namespace PeltaVik.Tests.Core
 		}
 
 		[Fact]
+		public void EachMessageOfAScriptCarriesThePathOfItsHeader()
+		{
+			using (var group = new DataGroupEx { Name = "Pkg" })
+			{
+				group.SubGroups.Add(new ScriptDataGroupEx { Name = "a.sql" });
+				group.SubGroups[0].Sets.Add(MakeSet("s1", 1, new DataMessageEx("(1 row affected)")));
+
+				group.Aggregate();
+
+				var message = Assert.IsType<ScriptAggregatedDataMessageEx>(group.AllAggregatedMessages[1]);
+				Assert.Equal("Pkg\\a.sql", message.ScriptRelativePath);
+				Assert.Equal("s1", message.ServerName);
+				Assert.Equal("(1 row affected)", message.Message);
+			}
+		}
+
+		[Fact]
 		public void ColumnsInsertedAddedTogetherOrReplacedKeepNamesThatFindThem()
 		{
 			var columns = new DataColumnExCollection();
