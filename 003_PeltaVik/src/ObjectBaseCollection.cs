@@ -103,8 +103,9 @@ namespace PeltaVik
 
                 if (value > 0)
                 {
-                    // mArray is read here without CreateInnerArray. The length check runs only on
-                    // the positive branch.
+                    // A null array (new or cleared collection) is created first, so the length
+                    // check has an array to read.
+                    CreateInnerArray();
                     if (value != mArray.Length)
                     {
                         var newArray = new ObjectBase[value];

@@ -94,5 +94,16 @@ namespace PeltaVik.Tests.Core
 			Assert.Equal(3, columns.IndexOf("Total"));
 			Assert.Equal(typeof(long), columns["Id"].Type);
 		}
+
+		[Fact]
+		public void CapacityCanBeSetOnANewOrClearedObjectBaseCollection()
+		{
+			var collection = new ObjectBaseCollection { Capacity = 40 };
+			Assert.Equal(40, collection.Capacity);
+
+			collection.Clear();
+			collection.Capacity = 8;
+			Assert.Equal(8, collection.Capacity);
+		}
 	}
 }
