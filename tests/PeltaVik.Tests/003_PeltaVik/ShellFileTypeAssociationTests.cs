@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using PeltaVik.Windows.Shell;
 using Xunit;
@@ -47,6 +49,29 @@ namespace PeltaVik.Tests.Core
 			{
 				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\" + Extension, false);
 				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\PeltaVik.Test.Type", false);
+			}
+		}
+
+		[Fact]
+		public void AStrretFromTheShellGivesTheStringThatFollowsItsType()
+		{
+			// As shlobj.h lays it out: the union starts at the pointer boundary after uType.
+			IntPtr native = Marshal.AllocHGlobal(272);
+			IntPtr text = Marshal.StringToCoTaskMemUni("Script.sql");
+			try
+			{
+				Marshal.WriteInt32(native, 0, (int)ShellStringReturnTypes.WideString);
+				Marshal.WriteIntPtr(native, IntPtr.Size, text);
+
+				var name = (STRRET)Marshal.PtrToStructure(native, typeof(STRRET));
+
+				Assert.Equal(IntPtr.Size == 8 ? 272 : 264, Marshal.SizeOf(typeof(STRRET)));
+				Assert.Equal("Script.sql", Marshal.PtrToStringUni(name.union.pOleStr));
+			}
+			finally
+			{
+				Marshal.FreeCoTaskMem(text);
+				Marshal.FreeHGlobal(native);
 			}
 		}
 	}
