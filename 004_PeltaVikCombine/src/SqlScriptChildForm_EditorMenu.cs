@@ -678,12 +678,10 @@ namespace PeltaVik.Combine {
                 ToolManager.Instance.Update();
 
                 if(result == System.Windows.Forms.DialogResult.Yes) {
-                    // Answering Yes cancels the scheduled run only when databaseExecutioner is
-                    // set; with it null the method returns false and the timer is left as it is.
-                    if(this.databaseExecutioner != null) {
-                        this.CancelDelayExecuteScript();
-                        return true;
-                    }
+                    // Answering Yes cancels the scheduled run, whether it runs on a connection or
+                    // on a container.
+                    this.CancelDelayExecuteScript();
+                    return true;
                 }
 
                 return false;

@@ -70,6 +70,34 @@ namespace PeltaVik.Tests.CombineScript
 		}
 
 		[Fact]
+		public void ConfirmingTheCancelOfAScheduledRunWithoutAConnectionStopsTheSchedule()
+		{
+			// A run scheduled in ten minutes in a window that has no connection, as a container's run is; the prompt is
+			// answered Yes
+			MainWindowHost.Run(form =>
+			{
+				MainWindowHost.Click(form, "fileNewFile");
+				SqlScriptChildForm script = Assert.IsType<SqlScriptChildForm>(form.ActiveMdiChild);
+				Type window = typeof(SqlScriptChildForm);
+				window.GetField("executeOptions", NonPublic).SetValue(script, new ExecuteOptions());
+				window.GetMethod("StartDelayExecuteScript", NonPublic, null, new[] { typeof(PeltaVik.Harvest.Engine.DatabaseExecutionOptions), typeof(DateTime) }, null)
+					.Invoke(script, new object[] { PeltaVik.Harvest.Engine.DatabaseExecutionOptions.Execute, DateTime.Now.AddMinutes(10) });
+
+				bool cancelled = script.AskCancelExecutingQuery();
+				bool scheduled = (bool)window.GetField("delayTimerEnabled", NonPublic).GetValue(script);
+				window.GetMethod("CancelDelayExecuteScript", NonPublic).Invoke(script, null);
+
+				Assert.True(cancelled);
+				Assert.False(scheduled);
+			}, open =>
+			{
+				if (open.GetType().Name == "MessageBoxForm" && open.Visible)
+					open.BeginInvoke(new MethodInvoker(delegate { open.DialogResult = DialogResult.Yes; }));
+				return false;
+			});
+		}
+
+		[Fact]
 		public void BookmarksStayOnTheirLinesAfterReplaceAllAndOneUndoTakesItBack()
 		{
 			WithScriptWindow((form, toolbars, script, syntaxEditor) =>
