@@ -98,9 +98,10 @@ namespace PeltaVik.Combine
             }
             catch (System.Exception exc)
             {
-                // Write failures are logged here and not rethrown, so callers see a normal return;
+                // Write failures are logged here and rethrown, so that the caller reports them;
                 // rows written before the failure stay in the file.
                 Lawg.Error(log, exc);
+                throw;
             }
             finally
             {
@@ -184,9 +185,10 @@ namespace PeltaVik.Combine
             }
             catch (System.Exception exc)
             {
-                // As in SaveAssemblies, the error is only logged and the partly written file is
-                // kept.
+                // As in SaveAssemblies, the error is logged and rethrown, and the partly written
+                // file is kept.
                 Lawg.Error(log, exc);
+                throw;
             }
             finally
             {

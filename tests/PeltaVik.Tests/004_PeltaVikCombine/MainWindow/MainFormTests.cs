@@ -51,6 +51,18 @@ namespace PeltaVik.Tests.CombineMainWindow
 		}
 
 		[Fact]
+		public void TheDebugPagesExportsOfAssembliesAndThreadsHandTheirFailureToTheCallersErrorBox()
+		{
+			TestHost.Ensure();
+			string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "list.txt");
+			using (var page = new DebugSettingsControl())
+			{
+				Assert.ThrowsAny<IOException>(() => page.SaveAssemblies(fileName));
+				Assert.ThrowsAny<IOException>(() => page.SaveThreads(fileName));
+			}
+		}
+
+		[Fact]
 		public void TheChangeHistoryWindowExportsTextWithCommasQuotesAndMarkupAsOneCsvFieldAndAsReadableXml()
 		{
 			TestHost.Ensure();
