@@ -1639,7 +1639,7 @@ namespace PeltaVik.Combine
 					progressDialog = new ExportProgressDialog();
 					progressDialog.ProgressText =
 						string.Format(progressTextFormat, 0, exportRowCount);
-					System.Threading.ThreadPool.QueueUserWorkItem(
+					BeginInvoke(
 						new System.Threading.WaitCallback(ExportToCSV), saveFileDialog.FileName);
 					progressDialog.ShowDialog(this);
 				}
@@ -1668,7 +1668,7 @@ namespace PeltaVik.Combine
 					progressDialog = new ExportProgressDialog();
 					progressDialog.ProgressText =
 						string.Format(progressTextFormat, 0, exportRowCount);
-					System.Threading.ThreadPool.QueueUserWorkItem(
+					BeginInvoke(
 						new System.Threading.WaitCallback(ExportToDB),
 							new ExportToDBData(
 								dialog.ConnectionProperties,
@@ -1727,7 +1727,7 @@ namespace PeltaVik.Combine
 					progressDialog = new ExportProgressDialog();
 					progressDialog.ProgressText =
 						string.Format(progressTextFormat, 0, exportRowCount);
-					System.Threading.ThreadPool.QueueUserWorkItem(
+					BeginInvoke(
 						new System.Threading.WaitCallback(ExportToXLS), saveFileDialog.FileName);
 					progressDialog.ShowDialog(this);
 				}
@@ -1764,7 +1764,7 @@ namespace PeltaVik.Combine
 					progressDialog = new ExportProgressDialog();
 					progressDialog.ProgressText =
 						string.Format(progressTextFormat, 0, exportRowCount);
-					System.Threading.ThreadPool.QueueUserWorkItem(
+					BeginInvoke(
 						new System.Threading.WaitCallback(ExportToXML), saveFileDialog.FileName);
 					progressDialog.ShowDialog(this);
 				}
@@ -2160,8 +2160,8 @@ namespace PeltaVik.Combine
 
 		private void ShowExportError(string text, Exception ex)
 		{
-			// The export runs on a worker thread: the box is shown on the thread of this control's
-			// window, so that no window of the dialog is made on the worker.
+			// The export runs on the thread of this control's window; a call from another thread
+			// shows the box there too, so that no window of the dialog is made on that thread.
 			if (InvokeRequired)
 			{
 				Invoke(new MethodInvoker(delegate { ShowExportError(text, ex); }));

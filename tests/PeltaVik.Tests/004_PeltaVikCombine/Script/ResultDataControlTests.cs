@@ -1,7 +1,10 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Infragistics.Win.UltraWinGrid;
@@ -69,6 +72,46 @@ namespace PeltaVik.Tests.CombineScript
 		{
 			Export("ExportToXLS", Path.Combine(dir, "missing", "result.xls"), progress =>
 				Assert.True((bool)typeof(ExportProgressDialog).GetField("done", NonPublic).GetValue(progress)));
+		}
+
+		/// <summary>A row whose value notes whether a thread other than the windows' read it.</summary>
+		public class Part
+		{
+			public static int WindowsThread;
+			public static bool ReadElsewhere;
+			public string Name { get { ReadElsewhere |= Thread.CurrentThread.ManagedThreadId != WindowsThread; return "bolt"; } }
+		}
+
+		[Fact]
+		public void TheCsvExportToolReadsTheGridOnTheWindowsThread()
+		{
+			string fileName = Path.Combine(dir, "result.csv");
+			bool answered = false;
+			MainWindowHost.Run(form =>
+			{
+				using (var host = new Form())
+				{
+					var results = new ResultDataControl { Dock = DockStyle.Fill };
+					host.Controls.Add(results);
+					host.Show();
+					Part.WindowsThread = Thread.CurrentThread.ManagedThreadId;
+					Part.ReadElsewhere = false;
+					((UltraGrid)typeof(ResultDataControl).GetField("grid", NonPublic).GetValue(results)).DataSource = new BindingList<Part> { new Part() };
+					results.OnFileExportToCSV(null);
+				}
+			}, open =>
+			{
+				// The file dialog is given the file's name and saves
+				if (open.GetType().Name == "DialogForm" && open.Visible && !answered)
+				{
+					answered = true;
+					TestHost.Descendants(open).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+					TestHost.Descendants(open).OfType<Button>().First(button => button.Text == "Save").PerformClick();
+				}
+				return false;
+			});
+			Assert.Equal(new[] { "Name", "bolt" }, File.ReadAllLines(fileName));
+			Assert.False(Part.ReadElsewhere);
 		}
 
 		[Fact]
