@@ -517,10 +517,13 @@ namespace PeltaVik.Combine
 				ValidateResult validation = currentNode.ObjectBase.ValidateName(name);
 
 				// On a name rejected by the object itself, the old name is put back on the node
-				// and the edit is not cancelled, so the tree keeps the old label.
+				// and the edit is cancelled, so the tree keeps the old label and a new script
+				// keeps its "new" tag.
 				if (validation != ValidateResult.Valid)
 				{
 					currentNode.Text = currentNode.ObjectBase.Name;
+					e.Cancel = true;
+					validateSuceeded = false;
 					return;
 				}
 

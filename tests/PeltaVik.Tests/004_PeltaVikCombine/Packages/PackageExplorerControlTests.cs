@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using PeltaVik.Combine;
 using PeltaVik.Packages;
@@ -56,6 +58,49 @@ namespace PeltaVik.Tests.CombinePackages
 			Package reopened = Package.LoadPackage(fileName);
 			PackableFolder saved = Assert.IsType<PackableFolder>(Assert.Single(reopened.Items));
 			Assert.IsType<PackableSqlScript>(Assert.Single(saved.Items));
+		}
+
+		[Fact]
+		public void ANewScriptNamedOnlyWithSpaces_StaysInEdit_AndIsWrittenUnderTheNextName()
+		{
+			string fileName = Path.Combine(dir, "Build.cpa");
+			var store = new PackageFileStore { FileName = fileName };
+			store.StoredObjectBase.Items.Add(new Package { Name = "Build", Wrapped = false });
+			Assert.True(store.Save());
+
+			bool editing = false;
+			string name = null;
+			MainWindowHost.Run(form =>
+			{
+				PackageExplorerControl explorer = form.PackageExplorer;
+				explorer.OpenPackage(fileName, null, false, false);
+				var tree = (UltraTree)typeof(PackageExplorerControl).GetField("ultraTree", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(explorer);
+				tree.ActiveNode = tree.Nodes[0];
+				explorer.OnPackageAddSQLScriptNew(null);
+				UltraTreeNode node = tree.ActiveNode;
+				void Type(string text)
+				{
+					tree.Controls.OfType<TextBox>().Single().Text = text;
+					node.EndEdit(false);
+					Application.DoEvents();
+				}
+
+				// The trimmed name is empty, which the script itself rejects.
+				Type("   ");
+				editing = node.IsEditing;
+				Type("Orders");
+				name = explorer.Package.Items[0].Name;
+				explorer.Package.Modified = false;
+			}, open =>
+			{
+				if (open.GetType().Name == "MessageBoxForm" && open.Visible)
+					open.BeginInvoke(new MethodInvoker(open.Close));
+				return false;
+			});
+
+			Assert.True(editing);
+			Assert.Equal("Orders", name);
+			Assert.True(File.Exists(Path.Combine(dir, "Orders.sql")));
 		}
 	}
 }
