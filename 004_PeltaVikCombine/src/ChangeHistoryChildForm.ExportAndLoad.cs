@@ -100,8 +100,8 @@ namespace PeltaVik.Combine
                         else
                             progressDialog.ProgressPercent = 0;
 
-                        // This runs on a pool thread but pumps messages so the progress dialog can
-                        // repaint and its Cancel button can register before the next check.
+                        // This runs on the window's thread and pumps messages so the progress dialog
+                        // can repaint and its Cancel button can register before the next check.
                         Application.DoEvents();
                     }
                 }
@@ -144,9 +144,9 @@ namespace PeltaVik.Combine
         }
 
         /// <summary>
-        /// Runs as a pool work item. progressDialog.Done is called in finally, so the dialog closes
-        /// on success, on failure and on cancel. Progress and cancellation come from the exporter's
-        /// RowExporting and EndExport events.
+        /// Runs on the window's thread inside the progress dialog. progressDialog.Done is called in
+        /// finally, so the dialog closes on success, on failure and on cancel. Progress and
+        /// cancellation come from the exporter's RowExporting and EndExport events.
         /// </summary>
         private void ExportToXLS(Object state)
         {

@@ -348,12 +348,12 @@ namespace PeltaVik.Combine
 
                 try
                 {
-                    // The dialog is made before the work is queued so the worker can report
-                    // progress to it; ShowDialog blocks until the worker closes it.
+                    // The dialog is made before the export is posted to this window's thread, where
+                    // it runs inside ShowDialog, reports progress to it and closes it.
                     progressDialog = new ExportProgressDialog();
                     progressDialog.ProgressText = string.Format(progressTextFormat, 0, exportRowCount);
 
-                    System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(ExportToCSV), data);
+                    BeginInvoke(new WaitCallback(ExportToCSV), data);
                     progressDialog.ShowDialog(this);
                 }
                 finally
@@ -387,7 +387,7 @@ namespace PeltaVik.Combine
 			if (grid == null)
 				return; // Should never happen
 
-			// The count is kept in a field so the worker can show progress as a share of it.
+			// The count is kept in a field so the export can show progress as a share of it.
 			exportRowCount = grid.DisplayLayout.Rows.FilteredInNonGroupByRowCount;
 			if (0 == exportRowCount)
 				return;
@@ -398,7 +398,7 @@ namespace PeltaVik.Combine
 			if (System.Windows.Forms.DialogResult.OK == exportToTableDialog.ShowDialog(this))
 			{
 				// The drop-table choice, connection and name from the dialog travel with the grid
-				// to the worker as one object.
+				// to the export as one object.
 				ExportToDBData data = new ExportToDBData(exportToTableDialog.ConnectionProperties, exportToTableDialog.TableName, exportToTableDialog.DropTable, grid);
 
                 try
@@ -406,7 +406,7 @@ namespace PeltaVik.Combine
                     progressDialog = new ExportProgressDialog();
                     progressDialog.ProgressText = string.Format(progressTextFormat, 0, exportRowCount);
 
-                    System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(ExportToDB), data);
+                    BeginInvoke(new WaitCallback(ExportToDB), data);
                     progressDialog.ShowDialog(this);
                 }
                 finally
@@ -476,7 +476,7 @@ namespace PeltaVik.Combine
                     progressDialog = new ExportProgressDialog();
                     progressDialog.ProgressText = string.Format(progressTextFormat, 0, exportRowCount);
 
-                    System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(ExportToXLS), data);
+                    BeginInvoke(new WaitCallback(ExportToXLS), data);
                     progressDialog.ShowDialog(this);
                 }
                 finally
@@ -532,7 +532,7 @@ namespace PeltaVik.Combine
                     progressDialog = new ExportProgressDialog();
                     progressDialog.ProgressText = string.Format(progressTextFormat, 0, exportRowCount);
 
-                    System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(ExportToXML), data);
+                    BeginInvoke(new WaitCallback(ExportToXML), data);
                     progressDialog.ShowDialog(this);
                 }
                 finally

@@ -1,13 +1,16 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Infragistics.Win.UltraWinGrid;
 using PeltaVik.Combine;
 using PeltaVik.Combine.Documents;
+using PeltaVik.Tests.CombineScript;
 using Xunit;
 
 namespace PeltaVik.Tests.CombineMainWindow
@@ -93,6 +96,39 @@ namespace PeltaVik.Tests.CombineMainWindow
 			Assert.Equal("UPDATE t SET a = \"x\" WHERE b < 2 & c = 1", (string)row.Element("SQL"));
 			File.Delete(csv);
 			File.Delete(xml);
+		}
+
+		[Fact]
+		public void TheChangeHistoryWindowsCsvExportToolReadsItsGridOnTheWindowsThread()
+		{
+			string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			bool answered = false;
+			MainWindowHost.Run(form =>
+			{
+				using (var history = new ChangeHistoryChildForm())
+				{
+					history.Show();
+					var grid = (UltraGrid)typeof(ChangeHistoryChildForm).GetField("deploymentGrid", NonPublic).GetValue(history);
+					ResultDataControlTests.Part.WindowsThread = Thread.CurrentThread.ManagedThreadId;
+					ResultDataControlTests.Part.ReadElsewhere = false;
+					grid.DataSource = new BindingList<ResultDataControlTests.Part> { new ResultDataControlTests.Part() };
+					grid.Focus();
+					history.OnFileExportToCSV(null);
+				}
+			}, open =>
+			{
+				// The file dialog is given the file's name and saves
+				if (open.GetType().Name == "DialogForm" && open.Visible && !answered)
+				{
+					answered = true;
+					TestHost.Descendants(open).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+					TestHost.Descendants(open).OfType<Button>().First(button => button.Text == "Save").PerformClick();
+				}
+				return false;
+			});
+			Assert.Equal(new[] { "Name", "bolt" }, File.ReadAllLines(fileName));
+			Assert.False(ResultDataControlTests.Part.ReadElsewhere);
+			File.Delete(fileName);
 		}
 	}
 }
