@@ -102,7 +102,6 @@ namespace PeltaVik.Tests.CombineMainWindow
 		public void TheChangeHistoryWindowsCsvExportToolReadsItsGridOnTheWindowsThread()
 		{
 			string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
-			bool answered = false;
 			MainWindowHost.Run(form =>
 			{
 				using (var history = new ChangeHistoryChildForm())
@@ -115,17 +114,7 @@ namespace PeltaVik.Tests.CombineMainWindow
 					grid.Focus();
 					history.OnFileExportToCSV(null);
 				}
-			}, open =>
-			{
-				// The file dialog is given the file's name and saves
-				if (open.GetType().Name == "DialogForm" && open.Visible && !answered)
-				{
-					answered = true;
-					TestHost.Descendants(open).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-					TestHost.Descendants(open).OfType<Button>().First(button => button.Text == "Save").PerformClick();
-				}
-				return false;
-			});
+			}, MainWindowHost.SaveAs(fileName));
 			Assert.Equal(new[] { "Name", "bolt" }, File.ReadAllLines(fileName));
 			Assert.False(ResultDataControlTests.Part.ReadElsewhere);
 			File.Delete(fileName);

@@ -61,6 +61,22 @@ namespace PeltaVik.Tests
 			return (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", NonPublic).GetValue(form);
 		}
 
+		/// <summary>An answer that gives the first file dialog shown the file's name and saves.</summary>
+		public static Func<Form, bool> SaveAs(string fileName)
+		{
+			bool answered = false;
+			return open =>
+			{
+				if (open.GetType().Name == "DialogForm" && open.Visible && !answered)
+				{
+					answered = true;
+					TestHost.Descendants(open).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+					TestHost.Descendants(open).OfType<Button>().First(button => button.Text == "Save").PerformClick();
+				}
+				return false;
+			};
+		}
+
 		/// <summary>Clicks the main window's tool as its toolbar does.</summary>
 		public static void Click(MainForm form, string key)
 		{

@@ -86,7 +86,6 @@ namespace PeltaVik.Tests.CombineScript
 		public void TheCsvExportToolReadsTheGridOnTheWindowsThread()
 		{
 			string fileName = Path.Combine(dir, "result.csv");
-			bool answered = false;
 			MainWindowHost.Run(form =>
 			{
 				using (var host = new Form())
@@ -99,17 +98,7 @@ namespace PeltaVik.Tests.CombineScript
 					((UltraGrid)typeof(ResultDataControl).GetField("grid", NonPublic).GetValue(results)).DataSource = new BindingList<Part> { new Part() };
 					results.OnFileExportToCSV(null);
 				}
-			}, open =>
-			{
-				// The file dialog is given the file's name and saves
-				if (open.GetType().Name == "DialogForm" && open.Visible && !answered)
-				{
-					answered = true;
-					TestHost.Descendants(open).OfType<ComboBox>().First(box => box.GetType() == typeof(ComboBox) && box.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
-					TestHost.Descendants(open).OfType<Button>().First(button => button.Text == "Save").PerformClick();
-				}
-				return false;
-			});
+			}, MainWindowHost.SaveAs(fileName));
 			Assert.Equal(new[] { "Name", "bolt" }, File.ReadAllLines(fileName));
 			Assert.False(Part.ReadElsewhere);
 		}
