@@ -111,9 +111,11 @@ namespace PeltaVik.UI.UltraTreeExs {
       CheckedState=CheckState.Checked;
       using (NodeEnumerator enumerator=Nodes.GetEnumerator()) {
         while (enumerator.MoveNext()) {
-          // Every child must be an UltraTreeNodeEx, or the cast throws InvalidCastException.
-          UltraTreeNodeEx node=(UltraTreeNodeEx)enumerator.Current;
-          node.CheckAll();
+          UltraTreeNode node=enumerator.Current;
+          if (node is UltraTreeNodeEx nodeEx)
+            nodeEx.CheckAll();
+          else
+            node.CheckedState=CheckState.Checked;
         } // End while
       } // End using
     } // End CheckAll
@@ -207,8 +209,11 @@ namespace PeltaVik.UI.UltraTreeExs {
         CheckedState=CheckState.Unchecked;
       using (NodeEnumerator enumerator=Nodes.GetEnumerator()) {
         while (enumerator.MoveNext()) {
-          UltraTreeNodeEx node=(UltraTreeNodeEx)enumerator.Current;
-          node.UncheckAll(skipNode);
+          UltraTreeNode node=enumerator.Current;
+          if (node is UltraTreeNodeEx nodeEx)
+            nodeEx.UncheckAll(skipNode);
+          else if (skipNode==null || skipNode.Key!=node.Key)
+            node.CheckedState=CheckState.Unchecked;
         } // End while
       } // End using
     } // End UncheckAll
@@ -282,9 +287,11 @@ namespace PeltaVik.UI.UltraTreeExs {
               UltraTreeNode sourceChildNode=enumerator.Current;
               // Children are matched by key; source children with no same-keyed child here are
               // skipped.
-              UltraTreeNodeEx childNodeEx=(UltraTreeNodeEx)Nodes[sourceChildNode.Key];
-              if (childNodeEx!=null)
+              UltraTreeNode childNode=Nodes[sourceChildNode.Key];
+              if (childNode is UltraTreeNodeEx childNodeEx)
                 childNodeEx.CopyUIProperties(sourceChildNode, true);
+              else if (childNode!=null)
+                childNode.Expanded=sourceChildNode.Expanded;
             } // End while
           } // End using
         } // End if

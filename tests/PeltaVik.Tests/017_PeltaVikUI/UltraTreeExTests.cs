@@ -61,5 +61,26 @@ namespace PeltaVik.Tests.UI
 				Assert.Equal(folder, clicked);
 			}
 		}
+
+		[Fact]
+		public void CheckAllUncheckAllAndCopyUIPropertiesReachPlainChildNodes()
+		{
+			UltraTreeNodeEx folder = new UltraTreeNodeEx("folder", "Folder");
+			UltraTreeNode plain = folder.Nodes.Add(new UltraTreeNode("plain", "Plain"));
+			UltraTreeNode kept = folder.Nodes.Add(new UltraTreeNode("kept", "Kept"));
+
+			folder.CheckAll();
+			Assert.Equal(CheckState.Checked, plain.CheckedState);
+
+			folder.UncheckAll(kept);
+			Assert.Equal(new[] { CheckState.Unchecked, CheckState.Unchecked, CheckState.Checked }, new[] { folder.CheckedState, plain.CheckedState, kept.CheckedState });
+
+			UltraTreeNodeEx source = new UltraTreeNodeEx("folder", "Folder");
+			source.Nodes.Add(new UltraTreeNode("plain", "Plain")).Nodes.Add("child", "Child");
+			plain.Nodes.Add("child", "Child");
+			source.Nodes["plain"].Expanded = true;
+			folder.CopyUIProperties(source, true);
+			Assert.True(plain.Expanded);
+		}
 	}
 }
