@@ -26,8 +26,8 @@ namespace PeltaVik.UI.UltraTreeExs {
     object tag2;
 
     /// <summary>
-    /// The parameterless constructor turns refresh-before-expand off, although
-    /// ResetRefreshBeforeExpand and DefaultValue treat true as the default.
+    /// The parameterless constructor turns refresh-before-expand off, its default for
+    /// ResetRefreshBeforeExpand and DefaultValue as well.
     /// </summary>
     public UltraTreeNodeEx(): this(false) {
     }
@@ -270,7 +270,7 @@ namespace PeltaVik.UI.UltraTreeExs {
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Advanced)]
     public void ResetRefreshBeforeExpand() {
-      refreshBeforeExpand=true;
+      refreshBeforeExpand=false;
     } // End ResetRefreshBeforeExpand
 
     /// <summary>
@@ -410,7 +410,7 @@ namespace PeltaVik.UI.UltraTreeExs {
     /// </summary>
     public bool IsParentSelected => (Parent!=null && Parent.Selected);
 
-    [Category("Behavior"), DefaultValue(true)]
+    [Category("Behavior"), DefaultValue(false)]
     public bool RefreshBeforeExpand {
       get => refreshBeforeExpand;
       set => refreshBeforeExpand=value;

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
@@ -60,6 +61,21 @@ namespace PeltaVik.Tests.UI
 
 				Assert.Equal(folder, clicked);
 			}
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void RefreshBeforeExpandSurvivesTheDesignersRoundTrip(bool value)
+		{
+			UltraTreeNodeEx node = new UltraTreeNodeEx { RefreshBeforeExpand = value };
+			PropertyDescriptor property = TypeDescriptor.GetProperties(node)["RefreshBeforeExpand"];
+
+			UltraTreeNodeEx recreated = new UltraTreeNodeEx();
+			if (property.ShouldSerializeValue(node))
+				property.SetValue(recreated, property.GetValue(node));
+
+			Assert.Equal(value, recreated.RefreshBeforeExpand);
 		}
 
 		[Fact]
