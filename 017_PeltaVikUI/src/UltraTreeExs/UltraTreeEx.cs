@@ -701,11 +701,12 @@ namespace PeltaVik.UI.UltraTreeExs
 		}
 		public virtual void CheckAll()
 		{
-			// The foreach cast assumes every root node is an UltraTreeNodeEx; another node type
-			// throws.
-			foreach (UltraTreeNodeEx treeNode in Nodes)
+			foreach (UltraTreeNode treeNode in Nodes)
 			{
-				treeNode.CheckAll();
+				if (treeNode is UltraTreeNodeEx treeNodeEx)
+					treeNodeEx.CheckAll();
+				else
+					treeNode.CheckedState = CheckState.Checked;
 			}
 		}
 		/// <summary>
@@ -774,9 +775,12 @@ namespace PeltaVik.UI.UltraTreeExs
 		}
 		public virtual void UncheckAll(UltraTreeNode skipNode)
 		{
-			foreach (UltraTreeNodeEx treeNode in Nodes)
+			foreach (UltraTreeNode treeNode in Nodes)
 			{
-				treeNode.UncheckAll(skipNode);
+				if (treeNode is UltraTreeNodeEx treeNodeEx)
+					treeNodeEx.UncheckAll(skipNode);
+				else if (skipNode == null || skipNode.Key != treeNode.Key)
+					treeNode.CheckedState = CheckState.Unchecked;
 			}
 		}
 		#endregion // Public Methods

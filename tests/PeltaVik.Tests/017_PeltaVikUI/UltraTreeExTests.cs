@@ -79,7 +79,7 @@ namespace PeltaVik.Tests.UI
 		}
 
 		[Fact]
-		public void CheckAllUncheckAllAndCopyUIPropertiesReachPlainChildNodes()
+		public void CheckAllUncheckAllAndCopyUIPropertiesReachPlainNodes()
 		{
 			UltraTreeNodeEx folder = new UltraTreeNodeEx("folder", "Folder");
 			UltraTreeNode plain = folder.Nodes.Add(new UltraTreeNode("plain", "Plain"));
@@ -97,6 +97,15 @@ namespace PeltaVik.Tests.UI
 			source.Nodes["plain"].Expanded = true;
 			folder.CopyUIProperties(source, true);
 			Assert.True(plain.Expanded);
+
+			using (UltraTreeEx tree = new UltraTreeEx())
+			{
+				UltraTreeNode root = tree.Nodes.Add(new UltraTreeNode("root", "Root"));
+				tree.CheckAll();
+				Assert.Equal(CheckState.Checked, root.CheckedState);
+				tree.UncheckAll(null);
+				Assert.Equal(CheckState.Unchecked, root.CheckedState);
+			}
 		}
 	}
 }
