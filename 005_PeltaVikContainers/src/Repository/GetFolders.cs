@@ -112,9 +112,16 @@ namespace PeltaVik.Containers.Repository
 		public int RecordsAffected { get; private set; } = -1;
 
 		/// <summary>
-		/// Return Value
+		/// Return Value. After ExecuteReader the procedure's return value arrives only once the
+		/// reader has been closed.
 		/// </summary>
-		public int ReturnValue { get; private set; }
+		public int ReturnValue
+		{
+			get { return _readerReturnValue != null && _readerReturnValue.Value is int ? (int)_readerReturnValue.Value : _returnValue; }
+			private set { _returnValue = value; _readerReturnValue = null; }
+		}
+		private int _returnValue;
+		private SqlParameter _readerReturnValue;
 
 		public uspGetFolders()
 		{
@@ -187,8 +194,7 @@ namespace PeltaVik.Containers.Repository
 
 				reader = _ownsConnection ? cmd.ExecuteReader(CommandBehavior.CloseConnection) : cmd.ExecuteReader();
 
-				if (paramReturnValue.Value != null && paramReturnValue.Value != System.DBNull.Value)
-					ReturnValue = ((int)(paramReturnValue.Value));
+				_readerReturnValue = paramReturnValue;
 			}
 			catch
 			{

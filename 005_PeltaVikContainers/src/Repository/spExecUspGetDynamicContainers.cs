@@ -34,9 +34,15 @@ namespace PeltaVik.Containers.Repository
         /// </summary>
         public string ConnectionString { get; set; } = string.Empty;
         /// <summary>
-        /// Gets Return Value
+        /// Gets Return Value. After ExecuteReader it is the procedure's, which arrives once the reader has been closed.
         /// </summary>
-        public int ReturnValue { get; private set; }
+        public int ReturnValue
+        {
+            get { return _readerReturnValue != null && _readerReturnValue.Value is int ? (int)_readerReturnValue.Value : _returnValue; }
+            private set { _returnValue = value; _readerReturnValue = null; }
+        }
+        private int _returnValue;
+        private SqlParameter _readerReturnValue;
 
 		#region Constructor
 
@@ -148,12 +154,8 @@ namespace PeltaVik.Containers.Repository
 				// CloseConnection is used only for an owned connection, so a borrowed connection
 				// outlives the reader.
 				reader = _ownsConnection ? cmd.ExecuteReader(CommandBehavior.CloseConnection) : cmd.ExecuteReader() ;
-				// The reader is still open here, so the return value may not yet be set, and
-				// ReturnValue then keeps its earlier value.
-				if (prmReturnValue.Value != null && prmReturnValue.Value != DBNull.Value)
-				{
-					ReturnValue = (int)prmReturnValue.Value;
-				}
+				// The RETURN status arrives once the reader has been closed, and ReturnValue gives it then.
+				_readerReturnValue = prmReturnValue;
 
 			}
 			catch

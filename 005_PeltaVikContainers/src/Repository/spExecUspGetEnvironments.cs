@@ -34,9 +34,15 @@ namespace PeltaVik.Containers.Repository
         /// </summary>
         public string ConnectionString { get; set; } = string.Empty;
         /// <summary>
-        /// Gets Return Value
+        /// Gets Return Value. After ExecuteReader it is the procedure's, which arrives once the reader has been closed.
         /// </summary>
-        public int ReturnValue { get; private set; }
+        public int ReturnValue
+        {
+            get { return _readerReturnValue != null && _readerReturnValue.Value is int ? (int)_readerReturnValue.Value : _returnValue; }
+            private set { _returnValue = value; _readerReturnValue = null; }
+        }
+        private int _returnValue;
+        private SqlParameter _readerReturnValue;
 
 		#region Constructor
 
@@ -147,11 +153,8 @@ namespace PeltaVik.Containers.Repository
 
 				// Only an owned connection closes with the reader.
 				reader = _ownsConnection ? cmd.ExecuteReader(CommandBehavior.CloseConnection) : cmd.ExecuteReader() ;
-				// Read before the reader is closed, so the RETURN status may not be available yet.
-				if (prmReturnValue.Value != null && prmReturnValue.Value != DBNull.Value)
-				{
-					ReturnValue = (int)prmReturnValue.Value;
-				}
+				// The RETURN status arrives once the reader has been closed, and ReturnValue gives it then.
+				_readerReturnValue = prmReturnValue;
 
 			}
 			catch

@@ -34,9 +34,15 @@ namespace PeltaVik.Containers.Repository
         /// </summary>
         public string ConnectionString { get; set; } = string.Empty;
         /// <summary>
-        /// Gets Return Value
+        /// Gets Return Value. After ExecuteReader it is the procedure's, which arrives once the reader has been closed.
         /// </summary>
-        public int ReturnValue { get; private set; }
+        public int ReturnValue
+        {
+            get { return _readerReturnValue != null && _readerReturnValue.Value is int ? (int)_readerReturnValue.Value : _returnValue; }
+            private set { _returnValue = value; _readerReturnValue = null; }
+        }
+        private int _returnValue;
+        private SqlParameter _readerReturnValue;
 
 		#region Constructor
 
@@ -152,12 +158,8 @@ namespace PeltaVik.Containers.Repository
 				// An owned connection is tied to the reader's lifetime. A borrowed one is never
 				// closed here.
 				reader = _ownsConnection ? cmd.ExecuteReader(CommandBehavior.CloseConnection) : cmd.ExecuteReader() ;
-				// This is read while the reader is still open, so ReturnValue may keep its
-				// previous value (0 on a new instance).
-				if (prmReturnValue.Value != null && prmReturnValue.Value != DBNull.Value)
-				{
-					ReturnValue = (int)prmReturnValue.Value;
-				}
+				// The RETURN status arrives once the reader has been closed, and ReturnValue gives it then.
+				_readerReturnValue = prmReturnValue;
 
 			}
 			catch

@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using PeltaVik.ConnectionProperties;
 using PeltaVik.Containers;
+using PeltaVik.Containers.Repository;
 using Environment = PeltaVik.Containers.Environment;
 using Xunit;
 
@@ -91,6 +92,26 @@ namespace PeltaVik.Tests.Containers
 			Assert.Equal(string.Empty, errors);
 			Environment loaded = LoadStore(database).StoredObjectBase.Items.Cast<Environment>().Single();
 			Assert.Equal("Europe", Assert.IsType<Folder>(Assert.Single(loaded.Items.Cast<object>())).Name);
+		}
+
+		[Fact]
+		public void ReadersGiveTheProcedureReturnValueOnceClosed()
+		{
+			string connectionString = server.ConnectionString(CreateRepository());
+			var environments = new uspGetEnvironments(connectionString);
+			var variables = new uspGetEnvironmentVariables(connectionString);
+			var folders = new uspGetFolders(connectionString);
+			var statics = new uspGetStaticContainers(connectionString);
+			var databases = new uspGetDatabases(connectionString);
+			var dynamics = new uspGetDynamicContainers(connectionString);
+			// The shipped procedures all end with RETURN 1.
+			environments.ExecuteReader().Close();
+			variables.ExecuteReader().Close();
+			folders.ExecuteReader().Close();
+			statics.ExecuteReader().Close();
+			databases.ExecuteReader().Close();
+			dynamics.ExecuteReader().Close();
+			Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, new[] { environments.ReturnValue, variables.ReturnValue, folders.ReturnValue, statics.ReturnValue, databases.ReturnValue, dynamics.ReturnValue });
 		}
 	}
 }
