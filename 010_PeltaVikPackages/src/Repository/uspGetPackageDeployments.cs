@@ -49,10 +49,10 @@ namespace PeltaVik.Packages.Repository
     /// <summary>
     /// Gets the return value from the SqlCommand after it has been executed.
     /// </summary>
-    /// <value>The return value; 0 typically signifies success</value>
+    /// <value>The return value; 0 typically signifies success. After <c>ExecuteReader()</c> it arrives once the reader has been closed.</value>
     public int ReturnValue
     {
-      get { return _returnValue; }
+      get { return null != _returnParam && _returnParam.Value is int ? (int)_returnParam.Value : _returnValue; }
     }
     
     /// <summary>
@@ -240,6 +240,7 @@ namespace PeltaVik.Packages.Repository
     protected SqlConnection _connection;
     protected SqlTransaction _transaction;
     protected int _returnValue;
+    protected SqlParameter _returnParam;
     protected SqlCommand _currentCommand;
     protected volatile bool _currentCommandStop = false;
     protected SqlInt32 _topCount = SqlInt32.Null;
@@ -490,9 +491,9 @@ namespace PeltaVik.Packages.Repository
           if (_currentCommandStop) return null;
           returnValue = _currentCommand.ExecuteReader();
         }
-        // The return value is copied only when the provider has filled it. Otherwise ReturnValue
-        // keeps its previous value, which is 0 on a fresh instance.
-        if (returnParam.Value != null && returnParam.Value != System.DBNull.Value) _returnValue = (int)returnParam.Value;
+        // The provider fills the return value only once the reader has been closed, so ReturnValue
+        // reads it from the parameter then. Until then it gives _returnValue, 0 on a fresh instance.
+        _returnParam = returnParam;
       }
       finally
       {
