@@ -69,6 +69,23 @@ namespace PeltaVik.Tests.UI
 		}
 
 		[Fact]
+		public void APathFindsItsNodeUnderTheRootWhosePathItStartsWith()
+		{
+			ContainerStoreManager manager = new ContainerStoreManager();
+			foreach (string name in new[] { "Env", "Env2" })
+			{
+				ContainerFileStore store = new ContainerFileStore { FileName = name };
+				manager.Stores.Add(store);
+				store.StoredObjectBase = new StoredEnvironments();
+				store.StoredObjectBase.Items.Add(new PeltaVik.Containers.Environment { Name = "X" + name });
+			}
+			ObjectBaseTreeEx storeTree = new ObjectBaseTreeEx { StoreManager = manager };
+
+			Assert.Equal("XEnv", storeTree.GetNodeFromPath(@"Env\XEnv").Text);
+			Assert.Equal("XEnv2", storeTree.GetNodeFromPath(@"Env2\XEnv2").Text);
+		}
+
+		[Fact]
 		public void DeletingNodesRemovesTheirItemsAndRebuildsTheTree()
 		{
 			tree.DeleteObjectBases(new List<ObjectBaseTreeNodeEx> { Node(sales) });

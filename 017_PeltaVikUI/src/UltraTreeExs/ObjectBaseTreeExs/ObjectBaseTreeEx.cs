@@ -1388,11 +1388,11 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                         break;
                     }
 
-                    // A prefix match is accepted only if the start path is shorter than the given
-                    // path. One separator character after the prefix is then skipped. For example,
-                    // a root path "A" with the given path "A/B" leaves "B" to look up below that
-                    // root.
-                    if (0 != possibleStart.Length && possibleStart.Length < path.Length && possibleStart == path.Substring(0, possibleStart.Length))
+                    // A prefix match is accepted only if the start path is followed by the path
+                    // separator in the given path; the separator is then skipped. For example,
+                    // a root path "A" with the given path "A\B" leaves "B" to look up below that
+                    // root, while "AB\C" does not match it.
+                    if (0 != possibleStart.Length && possibleStart.Length < path.Length && possibleStart + "\\" == path.Substring(0, possibleStart.Length + 1))
                     {
                         path = path.Substring(possibleStart.Length + 1);
                         findStartNode = rootIndexNode;
