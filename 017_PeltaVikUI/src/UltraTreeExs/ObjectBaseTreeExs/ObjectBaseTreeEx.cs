@@ -966,9 +966,9 @@ namespace PeltaVik.UI.UltraTreeExs.ObjectBaseTreeExs
                                     }
                                 }
 
-                                // Removing a node while enumerating node.Nodes changes the
-                                // collection during the loop.
-                                foreach (UltraTreeNode treeNode in node.Nodes)
+                                // A copy of node.Nodes is enumerated, so removing a node does
+                                // not change the collection during the loop.
+                                foreach (UltraTreeNode treeNode in node.Nodes.Cast<UltraTreeNode>().ToList())
                                 {
                                     bool match = false;
                                     foreach (ObjectBase item in node.ObjectBase.Items)
