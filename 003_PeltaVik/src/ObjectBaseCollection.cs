@@ -234,9 +234,8 @@ namespace PeltaVik
                 throw new ArgumentNullException("list");
             }
 
-            // The wrapper shares the list and does not copy it. It locks only the members it
-            // overrides; Clone, GetAllOfType, Merge and the others run unlocked on the wrapper's
-            // own empty state.
+            // The wrapper shares the list and does not copy it. Each member takes the wrapper's
+            // lock and runs on the list; Merge takes it step by step, not for the whole merge.
             return new SyncObjectBaseCollection(list);
         }
 
@@ -726,7 +725,7 @@ namespace PeltaVik
         /// <param name="skipItem">The item that should not be retrieved.</param>
         /// <param name="includeSubclasses">Indicates whether or not sub-classes of the specified type are returned.</param>
         /// <returns>A collection containing all child objects that derive from the specified type.</returns>
-        public ObjectBaseCollection GetAllOfType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+        public virtual ObjectBaseCollection GetAllOfType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
         {
             // The method returns null, not an empty collection, when nothing matches. Callers must
             // check for null.
@@ -787,7 +786,7 @@ namespace PeltaVik
         /// <param name="skipItem">The item that should not be retrieved.</param>
         /// <param name="includeSubclasses">Indicates whether or not sub-classes of the specified type will cause the function to return true.</param>
         /// <returns></returns>
-        public bool ContainsType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+        public virtual bool ContainsType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
         {
             if (mCount != 0 && mArray != null)
             {
@@ -833,7 +832,7 @@ namespace PeltaVik
         /// <param name="key">The item key.</param>
         /// <param name="searchDescendents">Indicates whether to search descendents.</param>
         /// <returns>true if the key is found, otherwise false.</returns>
-        public bool ContainsKey(Guid key, bool searchDescendents)
+        public virtual bool ContainsKey(Guid key, bool searchDescendents)
         {
             if (mCount != 0 && mArray != null)
             {
@@ -864,7 +863,7 @@ namespace PeltaVik
         /// </summary>
         /// <param name="item">The item to search for.</param>
         /// <returns>true if the collection contains a duplicate item, otherwise false.</returns>
-        public bool ContainsDuplicate(ObjectBase item)
+        public virtual bool ContainsDuplicate(ObjectBase item)
         {
             // Any scans the whole backing array, including spare null slots, and passes each
             // element to IsDuplicateItem.
@@ -876,7 +875,7 @@ namespace PeltaVik
         /// </summary>
         /// <param name="item">The item to search for.</param>
         /// <returns>The item if a match is found, otherwise NULL.</returns>
-        public ObjectBase FindDuplicate(ObjectBase item)
+        public virtual ObjectBase FindDuplicate(ObjectBase item)
         {
             if ((mCount == 0) || (mArray == null))
             {
@@ -927,7 +926,7 @@ namespace PeltaVik
             }
         }
 
-        internal void SetParent(ObjectBase parent)
+        internal virtual void SetParent(ObjectBase parent)
         {
             // The parent is stored even when null. A null parent leaves the children's existing
             // parents unchanged.
@@ -1344,6 +1343,146 @@ namespace PeltaVik
                 try
                 {
                     return collection.AddRange(x);
+                }
+                finally
+                {
+                    rwLock.ReleaseWriterLock();
+                }
+            }
+
+            public override object Clone()
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.Clone();
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override void GetObjectData(SerializationInfo info, StreamingContext context)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    collection.GetObjectData(info, context);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override int Add(ObjectBase x, bool skipRepoOp)
+            {
+                rwLock.AcquireWriterLock(Timeout);
+
+                try
+                {
+                    return collection.Add(x, skipRepoOp);
+                }
+                finally
+                {
+                    rwLock.ReleaseWriterLock();
+                }
+            }
+
+            public override void Clear(bool setParentToNull)
+            {
+                rwLock.AcquireWriterLock(Timeout);
+
+                try
+                {
+                    collection.Clear(setParentToNull);
+                }
+                finally
+                {
+                    rwLock.ReleaseWriterLock();
+                }
+            }
+
+            public override ObjectBaseCollection GetAllOfType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.GetAllOfType(type, checkDescendants, skipItem, includeSubclasses);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override bool ContainsType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.ContainsType(type, checkDescendants, skipItem, includeSubclasses);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override bool ContainsKey(Guid key, bool searchDescendents)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.ContainsKey(key, searchDescendents);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override bool ContainsDuplicate(ObjectBase item)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.ContainsDuplicate(item);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            public override ObjectBase FindDuplicate(ObjectBase item)
+            {
+                rwLock.AcquireReaderLock(Timeout);
+
+                try
+                {
+                    return collection.FindDuplicate(item);
+                }
+                finally
+                {
+                    rwLock.ReleaseReaderLock();
+                }
+            }
+
+            internal override void SetParent(ObjectBase parent)
+            {
+                rwLock.AcquireWriterLock(Timeout);
+
+                try
+                {
+                    collection.SetParent(parent);
                 }
                 finally
                 {

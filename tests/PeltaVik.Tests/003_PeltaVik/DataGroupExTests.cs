@@ -105,5 +105,30 @@ namespace PeltaVik.Tests.Core
 			collection.Capacity = 8;
 			Assert.Equal(8, collection.Capacity);
 		}
+
+		private class Named : ObjectBase
+		{
+			public override bool IsDuplicateItem(ObjectBase item) => item is Named other && other.Name == Name;
+		}
+
+		[Fact]
+		public void ASynchronizedObjectBaseCollectionWorksOnTheSharedList()
+		{
+			var list = new ObjectBaseCollection();
+			var a = new Named { Name = "a" };
+			list.Add(a);
+			var sync = ObjectBaseCollection.Synchronized(list);
+
+			Assert.True(sync.ContainsKey(a.Key));
+			Assert.Same(a, sync.GetAllOfType(typeof(Named), false, null, false)[0]);
+			sync.Merge(new ObjectBaseCollection(new ObjectBase[] { new Named { Name = "a" }, new Named { Name = "b" } }));
+			sync.Add(new Named { Name = "c" }, true);
+			Assert.Equal(new[] { "a", "b", "c" }, list.Cast<Named>().Select(n => n.Name));
+			Assert.Same(a, list[0]);
+
+			var owner = new ObjectBase { Items = sync };
+			sync.Add(new Named { Name = "d" });
+			Assert.Same(owner, list[3].Parent);
+		}
 	}
 }
