@@ -1492,8 +1492,7 @@ namespace PeltaVik
         }
 
         /// <summary>
-        /// Reads pass through to the wrapped list, and every mutating override throws. Clear(bool)
-        /// and Add(item, skipRepoOp) are not overridden.
+        /// Reads pass through to the wrapped list, and every mutating override throws.
         /// </summary>
         private class ReadOnlyObjectBaseCollection : ObjectBaseCollection
         {
@@ -1628,6 +1627,41 @@ namespace PeltaVik
             public override int AddRange(ObjectBase[] x)
             {
                 throw new NotSupportedException("This is a Read Only Collection and can not be modified");
+            }
+
+            public override int Add(ObjectBase x, bool skipRepoOp)
+            {
+                throw new NotSupportedException("This is a Read Only Collection and can not be modified");
+            }
+
+            public override void Clear(bool setParentToNull)
+            {
+                throw new NotSupportedException("This is a Read Only Collection and can not be modified");
+            }
+
+            public override ObjectBaseCollection GetAllOfType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+            {
+                return mCollection.GetAllOfType(type, checkDescendants, skipItem, includeSubclasses);
+            }
+
+            public override bool ContainsType(Type type, bool checkDescendants, ObjectBase skipItem, bool includeSubclasses)
+            {
+                return mCollection.ContainsType(type, checkDescendants, skipItem, includeSubclasses);
+            }
+
+            public override bool ContainsKey(Guid key, bool searchDescendents)
+            {
+                return mCollection.ContainsKey(key, searchDescendents);
+            }
+
+            public override bool ContainsDuplicate(ObjectBase item)
+            {
+                return mCollection.ContainsDuplicate(item);
+            }
+
+            public override ObjectBase FindDuplicate(ObjectBase item)
+            {
+                return mCollection.FindDuplicate(item);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using PeltaVik.Data;
 using Xunit;
@@ -129,6 +130,17 @@ namespace PeltaVik.Tests.Core
 			var owner = new ObjectBase { Items = sync };
 			sync.Add(new Named { Name = "d" });
 			Assert.Same(owner, list[3].Parent);
+		}
+
+		[Fact]
+		public void AReadOnlyObjectBaseCollectionReadsTheSharedListAndRefusesAdds()
+		{
+			var a = new Named { Name = "a" };
+			var readOnly = ObjectBaseCollection.ReadOnly(new ObjectBaseCollection(new ObjectBase[] { a }));
+
+			Assert.True(readOnly.ContainsKey(a.Key));
+			Assert.Same(a, readOnly.FindDuplicate(new Named { Name = "a" }));
+			Assert.Throws<NotSupportedException>(() => readOnly.Add(new Named { Name = "b" }, true));
 		}
 	}
 }
